@@ -1,0 +1,38 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using MovementEffects;
+
+public class BattleResourceLoadingTestComponentForTestingWithReallyLongName : MonoBehaviour
+{
+  public Image TestImage;
+  
+  void OnEnable()
+  {
+    // Adds the listener on every enable without removing it, so later clicks load the scene more
+    // than once.
+    GetComponent<Button>().onClick.AddListener(LoadScene);
+    TestImage = GetComponent<Image>();
+    TestImage.fillMethod = Image.FillMethod.Radial360;    
+  }
+
+  private void LoadScene()
+  {
+    Timing.RunCoroutine(LoadingSceneAsync());
+  }
+
+  private IEnumerator<float> LoadingSceneAsync() 
+  {
+    // Loads build index 1 on top of the current scene.
+    AsyncOperation test = SceneManager.LoadSceneAsync(1, LoadSceneMode.Additive);
+    while(!test.isDone)
+    { 
+        // Async progress stops at 0.9 until activation, so the fill jumps to the end only when
+        // done.
+        TestImage.fillAmount = test.progress;     
+        yield return 0f;
+    }
+  }
+}

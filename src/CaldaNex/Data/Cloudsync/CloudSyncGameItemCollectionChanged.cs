@@ -1,0 +1,5 @@
+namespace CaldaNex.Data.Cloudsync {
+    public class CloudSyncGameItemCollectionChanged
+    {
+    }
+}

@@ -1,0 +1,7 @@
+using CaldaNex.Data.Shop;
+
+namespace CaldaNex.Data.Cloudsync {
+	public class PackagesCache : SyncCollection<Content> {
+		public override string name => "Packages";
+	}
+}

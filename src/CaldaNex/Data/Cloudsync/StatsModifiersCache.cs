@@ -1,0 +1,9 @@
+using CaldaNex.Data.Equipment;
+using CaldaNex.Data.Equipment.GSItem;
+using UnityEngine;
+
+namespace CaldaNex.Data.Cloudsync {
+	public class StatsModifiersCache : SyncCollection<Stats> {
+		public override string name => "StatsModifiers";
+	}
+}

@@ -1,0 +1,7 @@
+using CaldaNex.Data.Missions;
+
+namespace CaldaNex.Data.Cloudsync {
+	public class TasksCache : SyncCollection<Task> {
+		public override string name => "Tasks";
+	}
+}

@@ -1,0 +1,7 @@
+using CaldaNex.Data.Equipment;
+
+namespace CaldaNex.Data.Cloudsync {
+	public class UpgradeDetailsCache : SyncCollection<UpgradeDetails> {
+		public override string name => "UpgradeDetails";
+	}
+}

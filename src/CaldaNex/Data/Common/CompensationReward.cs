@@ -1,0 +1,5 @@
+namespace CaldaNex.Data.Common {
+	public class CompensationReward : Reward {
+		public override string Type { get { return "compensation"; } }
+	}
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace CaldaNex.Data.Responses
+{
+    /// <summary>
+    /// synclog data as gs response payload
+    /// </summary>
+    public class MetaList : Dictionary<string, long> {}
+}

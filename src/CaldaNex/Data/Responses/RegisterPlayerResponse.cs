@@ -1,0 +1,9 @@
+namespace CaldaNex.Data.Responses
+{
+    /// <summary>
+    /// No payload of its own. Only the GSResponse base fields are filled.
+    /// </summary>
+    public class RegisterPlayerResponse : GSResponse
+    {
+    }
+}

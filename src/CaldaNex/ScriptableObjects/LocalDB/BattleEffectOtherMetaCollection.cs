@@ -1,0 +1,11 @@
+using CaldaNex.Data.DataBase;
+
+namespace CaldaNex.ScriptableObjects.LocalDB
+{
+    /// <summary>
+    /// Concrete asset type for other battle effect rows.
+    /// </summary>
+    public class BattleEffectOtherMetaCollection : DataCollection<BattleEffectOtherMeta>
+    {
+    }
+}
