@@ -1,0 +1,61 @@
+// Stand-in for UnityEngine.Events: UnityAction delegates and UnityEvent with runtime listeners.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
+    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
+
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        internal readonly List<Delegate> Listeners = new List<Delegate>();
+
+        public void RemoveAllListeners()
+        {
+            Listeners.Clear();
+        }
+
+        public int GetPersistentEventCount()
+        {
+            return 0;
+        }
+
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) { Listeners.Add(call); }
+        public void RemoveListener(UnityAction call) { Listeners.Remove(call); }
+        public void Invoke() { foreach (Delegate d in Listeners.ToArray()) ((UnityAction)d)(); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) { Listeners.Add(call); }
+        public void RemoveListener(UnityAction<T0> call) { Listeners.Remove(call); }
+        public void Invoke(T0 arg0) { foreach (Delegate d in Listeners.ToArray()) ((UnityAction<T0>)d)(arg0); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1> call) { Listeners.Add(call); }
+        public void RemoveListener(UnityAction<T0, T1> call) { Listeners.Remove(call); }
+        public void Invoke(T0 arg0, T1 arg1) { foreach (Delegate d in Listeners.ToArray()) ((UnityAction<T0, T1>)d)(arg0, arg1); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1, T2> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1, T2> call) { Listeners.Add(call); }
+        public void RemoveListener(UnityAction<T0, T1, T2> call) { Listeners.Remove(call); }
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2) { foreach (Delegate d in Listeners.ToArray()) ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2); }
+    }
+}
