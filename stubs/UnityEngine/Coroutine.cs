@@ -23,6 +23,7 @@ namespace UnityEngine
         private readonly System.Collections.Generic.Stack<IEnumerator> _stack = new System.Collections.Generic.Stack<IEnumerator>();
         private object _waitingOn;
         private float _resumeAt;
+        private int _yieldFrame;
         internal bool Done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -48,7 +49,7 @@ namespace UnityEngine
                 case WaitForFixedUpdate _:
                     return kind == WaitKind.FixedUpdate;
             }
-            if (kind != WaitKind.Frame) return false;
+            if (kind != WaitKind.Frame || Time.frameCount <= _yieldFrame) return false;
             switch (_waitingOn)
             {
                 case null:
@@ -97,6 +98,7 @@ namespace UnityEngine
                     continue;
                 }
                 _waitingOn = current;
+                _yieldFrame = Time.frameCount;
                 if (current is WaitForSeconds wfs) _resumeAt = Time.time + wfs.Seconds;
                 return;
             }

@@ -142,7 +142,8 @@ namespace UnityEngine.SceneManagement
             return d;
         }
 
-        internal static Scene DontDestroyOnLoadScene
+        /// <summary>The scene DontDestroyOnLoad moves objects to. Not a Unity member.</summary>
+        public static Scene DontDestroyOnLoadScene
         {
             get { return new Scene(_ddol); }
         }
