@@ -7,7 +7,6 @@ using CaldaNex.Data.Common;
 using CaldaNex.Data.Story;
 using CaldaNex.Interfaces;
 using I2.Loc;
-using Opencoding.Shared.Utils;
 using Zenject;
 
 public class SalaryReward : MonoBehaviour

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using DG.Tweening;
 using CaldaNex.Data;
 using CaldaNex.Data.Battle;
 using CaldaNex.Data.Battle.Character;

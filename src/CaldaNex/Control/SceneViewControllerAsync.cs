@@ -7,7 +7,6 @@ using CaldaNex.Data.Signals;
 using UnityEngine.SceneManagement;
 using System.Threading.Tasks;
 using CaldaNex.View;
-using com.ootii.Messages;
 using CaldaNex.Configuration;
 using Opencoding.Console;
 using CaldaNex.UI.Toaster;

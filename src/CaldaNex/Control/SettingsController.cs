@@ -1,7 +1,6 @@
 using System;
 using I2.Loc;
 using Newtonsoft.Json;
-using com.ootii.Messages;
 using CaldaNex.Data.Audio;
 using CaldaNex.Data.Characters;
 using CaldaNex.Data.Responses;
@@ -11,7 +10,6 @@ using Zenject;
 using Opencoding.Console;
 using CaldaNex.UI.Confirm;
 using CaldaNex.UI.Toaster;
-using com.ootii.Messages;
 using CaldaNex.UI.Popup.Blocker;
 using CaldaNex.Extensions;
 using CaldaNex.Data.Requests;

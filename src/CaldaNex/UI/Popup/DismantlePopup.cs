@@ -14,7 +14,6 @@ using CaldaNex.View.Formation;
 using CaldaNex.Views.Registry.Cards;
 using CaldaNex.Views.Registry.Equipment;
 using I2.Loc;
-using Opencoding.Shared.Extensions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -8,8 +8,6 @@ using CaldaNex.Interfaces;
 using CaldaNex.View.Formation.FTUE;
 using I2.Loc;
 using Newtonsoft.Json;
-using Opencoding.Shared;
-using Opencoding.Shared.Extensions;
 using Sirenix.OdinInspector;
 using UnityEngine;
 using Zenject;

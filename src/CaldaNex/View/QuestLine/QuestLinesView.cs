@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using CarbonTween;
 using CaldaNex.Data;
 using CaldaNex.Data.FTUE;
 using CaldaNex.Data.Missions;

@@ -7,7 +7,6 @@ namespace CaldaNex.View.Source
   using Data.Source;
   using Data.UI;
   using Extensions;
-  using INab.Dynamics.Touch;
   using Interfaces;
   using Sirenix.OdinInspector;
   using System;
