@@ -71,8 +71,8 @@ namespace BestHTTP
 
         internal static void Hook()
         {
-            // Engine.Reset drops every hook and starts the frame count again: a new player run.
-            if (Time.frameCount < _seenFrame)
+            // Hooked, Tick runs every frame; a gap in the frames seen means Engine.Reset dropped the hook: a new player run.
+            if (Time.frameCount < _seenFrame || Time.frameCount > _seenFrame + 1)
             {
                 lock (Finished) Finished.Clear();
             }

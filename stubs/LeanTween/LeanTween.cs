@@ -247,8 +247,8 @@ public static class LeanTween
 
     private static void Track(LTDescr d)
     {
-        // Engine.Reset drops every hook and starts the frame count again: a new player run.
-        if (Time.frameCount < _seenFrame) Tweens.Clear();
+        // Hooked, Tick runs every frame; a gap in the frames seen means Engine.Reset dropped the hook: a new player run.
+        if (Time.frameCount < _seenFrame || Time.frameCount > _seenFrame + 1) Tweens.Clear();
         _seenFrame = Time.frameCount;
         Engine.Updating -= Tick;
         Engine.Updating += Tick;

@@ -76,8 +76,8 @@ namespace MovementEffects
 
         private static void Hook()
         {
-            // Engine.Reset drops every hook and starts the frame count again: a new player run.
-            if (Time.frameCount < _seenFrame) Running.Clear();
+            // Hooked, Tick runs every frame; a gap in the frames seen means Engine.Reset dropped the hook: a new player run.
+            if (Time.frameCount < _seenFrame || Time.frameCount > _seenFrame + 1) Running.Clear();
             _seenFrame = Time.frameCount;
             Engine.Updating -= Tick;
             Engine.Updating += Tick;

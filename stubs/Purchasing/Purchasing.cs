@@ -166,7 +166,7 @@ namespace UnityEngine.Purchasing
         /// </summary>
         public static void PayNextPurchase()
         {
-            Later(null);
+            Hook();
             _paidPurchases++;
         }
 
@@ -179,8 +179,14 @@ namespace UnityEngine.Purchasing
 
         internal static void Later(Action action)
         {
-            // Engine.Reset drops every hook and starts the frame count again: a new player run.
-            if (Time.frameCount < _seenFrame)
+            Hook();
+            Due.Add(action);
+        }
+
+        private static void Hook()
+        {
+            // Hooked, Tick runs every frame; a gap in the frames seen means Engine.Reset dropped the hook: a new player run.
+            if (Time.frameCount < _seenFrame || Time.frameCount > _seenFrame + 1)
             {
                 Due.Clear();
                 _paidPurchases = 0;
@@ -188,7 +194,6 @@ namespace UnityEngine.Purchasing
             _seenFrame = Time.frameCount;
             Engine.Updating -= Tick;
             Engine.Updating += Tick;
-            if (action != null) Due.Add(action);
         }
 
         private static void Tick()
