@@ -14,7 +14,6 @@ using Newtonsoft.Json;
 using Sirenix.Utilities;
 using UnityEngine;
 using Zenject;
-using GameSparks.Api.Events;
 using CaldaNex.Data.Battle;
 
 namespace CaldaNex.Data.Cloudsync {

@@ -1,4 +1,5 @@
 using GameSparks.Core;
+using GameSparks.Api.Responses;
 namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_ACCEPT_CHALLENGE : GSTypedRequest<LogChallengeEventRequest_ACCEPT_CHALLENGE, LogChallengeEventResponse>{
 		/// <summary>

@@ -1,4 +1,5 @@
 using GameSparks.Core;
+using GameSparks.Api.Responses;
 namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_AUTOCOMPLETE_DAILY_TASK : GSTypedRequest<LogChallengeEventRequest_AUTOCOMPLETE_DAILY_TASK, LogChallengeEventResponse>{
 		/// <summary>

@@ -1,4 +1,5 @@
 using GameSparks.Core;
+using GameSparks.Api.Responses;
 namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_AUTOTEST_SALARY : GSTypedRequest<LogChallengeEventRequest_AUTOTEST_SALARY, LogChallengeEventResponse>{
 		/// <summary>

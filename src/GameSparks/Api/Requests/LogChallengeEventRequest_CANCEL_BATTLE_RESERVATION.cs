@@ -1,4 +1,5 @@
 using GameSparks.Core;
+using GameSparks.Api.Responses;
 namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_CANCEL_BATTLE_RESERVATION : GSTypedRequest<LogChallengeEventRequest_CANCEL_BATTLE_RESERVATION, LogChallengeEventResponse>{
 		/// <summary>

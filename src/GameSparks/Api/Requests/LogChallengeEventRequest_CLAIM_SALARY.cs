@@ -1,4 +1,5 @@
 using GameSparks.Core;
+using GameSparks.Api.Responses;
 namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_CLAIM_SALARY : GSTypedRequest<LogChallengeEventRequest_CLAIM_SALARY, LogChallengeEventResponse>{
 		/// <summary>

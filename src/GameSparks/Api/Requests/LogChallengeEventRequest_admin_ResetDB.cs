@@ -1,4 +1,5 @@
 using GameSparks.Core;
+using GameSparks.Api.Responses;
 namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_admin_ResetDB : GSTypedRequest<LogChallengeEventRequest_admin_ResetDB, LogChallengeEventResponse>{
 		/// <summary>

@@ -1,4 +1,5 @@
 using GameSparks.Core;
+using GameSparks.Api.Responses;
 
 namespace GameSparks.Api.Requests{
 	public class LogEventRequest_ACCEPT_CHALLENGE : GSTypedRequest<LogEventRequest_ACCEPT_CHALLENGE, LogEventResponse>{

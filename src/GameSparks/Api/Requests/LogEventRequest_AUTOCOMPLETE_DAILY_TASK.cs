@@ -1,4 +1,5 @@
 using GameSparks.Core;
+using GameSparks.Api.Responses;
 
 namespace GameSparks.Api.Requests{
 	public class LogEventRequest_AUTOCOMPLETE_DAILY_TASK : GSTypedRequest<LogEventRequest_AUTOCOMPLETE_DAILY_TASK, LogEventResponse>{

@@ -1,4 +1,5 @@
 using GameSparks.Core;
+using GameSparks.Api.Responses;
 
 namespace GameSparks.Api.Requests{
 	public class LogEventRequest_AUTOTEST_SALARY : GSTypedRequest<LogEventRequest_AUTOTEST_SALARY, LogEventResponse>{

@@ -1,4 +1,5 @@
 using GameSparks.Core;
+using GameSparks.Api.Responses;
 
 namespace GameSparks.Api.Requests{
 	public class LogEventRequest_CANCEL_BATTLE_RESERVATION : GSTypedRequest<LogEventRequest_CANCEL_BATTLE_RESERVATION, LogEventResponse>{

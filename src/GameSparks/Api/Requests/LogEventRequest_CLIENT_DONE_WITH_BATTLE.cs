@@ -1,4 +1,5 @@
 using GameSparks.Core;
+using GameSparks.Api.Responses;
 
 namespace GameSparks.Api.Requests{
 	public class LogEventRequest_CLIENT_DONE_WITH_BATTLE : GSTypedRequest<LogEventRequest_CLIENT_DONE_WITH_BATTLE, LogEventResponse>{

@@ -1,4 +1,5 @@
 using GameSparks.Core;
+using GameSparks.Api.Responses;
 
 namespace GameSparks.Api.Requests{
 	public class LogEventRequest_admin_ResetDB : GSTypedRequest<LogEventRequest_admin_ResetDB, LogEventResponse>{
