@@ -99,7 +99,7 @@ namespace GameSparks.Core
 
         private static void Connect()
         {
-            if (Transport == null) throw new InvalidOperationException("GS.Transport is not set");
+            if (Transport == null) Transport = new GameServer.Server();
             int session = ++_session;
             _connected = true;
             _connectedFrame = _frame;

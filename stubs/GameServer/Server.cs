@@ -1,0 +1,477 @@
+// Stand-in for the game's backend (GameSparks cloud code): accounts, one data file per event key, the player's own choices kept.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using GameSparks.Core;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+
+namespace GameServer
+{
+    /// <summary>
+    /// Answers the SDK's requests in process. An event's scriptData is its data file (data/KEY.json); the
+    /// events that read or write the player's choices fill them in from the accounts, kept in a file.
+    /// </summary>
+    public class Server : IGSTransport
+    {
+        private sealed class Account
+        {
+            public string Id;
+            public string DeviceId;
+            public string Email;
+            public string Password;
+            public string EmailStatus;
+            public string DisplayName;
+            public long Created;
+            public Dictionary<string, bool> Flags = new Dictionary<string, bool>();
+            public string ActiveInstance;
+            public Dictionary<string, Character> Characters = new Dictionary<string, Character>();
+            public JObject Settings;
+        }
+
+        private sealed class Character
+        {
+            public string Name;
+            public long Created;
+            public SortedDictionary<int, JObject> TemplateSquads = new SortedDictionary<int, JObject>();
+            public Dictionary<string, JObject> SavedSquads = new Dictionary<string, JObject>();
+        }
+
+        private sealed class Store
+        {
+            public List<Account> Accounts = new List<Account>();
+            public Dictionary<string, List<JObject>> Chat = new Dictionary<string, List<JObject>>();
+        }
+
+        private readonly string _stateFolder;
+        private readonly Dictionary<string, Func<JObject, JObject, JObject>> _events;
+        private Store _store;
+        private string _storeFile;
+        private Action<string> _receive;
+        private Account _player;
+
+        /// <param name="dataFolder">The event data files; by default GameServer/data beside the program.</param>
+        /// <param name="stateFolder">Where the accounts are kept; by default GameServer under Application.persistentDataPath.</param>
+        public Server(string dataFolder = null, string stateFolder = null)
+        {
+            DataFolder = dataFolder ?? Path.Combine(AppContext.BaseDirectory, "GameServer", "data");
+            _stateFolder = stateFolder;
+            _events = new Dictionary<string, Func<JObject, JObject, JObject>>
+            {
+                { "CREATE_ACCOUNT", CreateAccount },
+                { "REGISTER_PLAYER", RegisterPlayer },
+                { "SET_PLAYERNAME", SetPlayerName },
+                { "GET_ACC_DATA", GetAccountData },
+                { "GET_PLAYER_INSTANCES", GetPlayerInstances },
+                { "CREATE_CHARACTER", CreateCharacter },
+                { "DELETE_CHARACTER", DeleteCharacter },
+                { "SET_ACTIVE_INSTANCE", SetActiveInstance },
+                { "GET_CHARACTER_DATA", GetCharacterData },
+                { "SYNC_PLAYER_STATE", GetCharacterData },
+                { "SUBMIT_TEMPLATE_SQUAD", SubmitTemplateSquad },
+                { "GET_TEMPLATE_SQUADS", GetTemplateSquads },
+                { "SAVE_BATTLE_SQUAD", SaveBattleSquad },
+                { "GET_SAVED_SQUADS", GetSavedSquads },
+                { "GET_SETTINGS", GetSettings },
+                { "SET_SETTINGS", SetSettings },
+                { "SEND_INSTANCE_CHAT_MESSAGE", SendChatMessage },
+                { "GET_INSTANCE_CHAT_HISTORY", GetChatHistory }
+            };
+        }
+
+        public string DataFolder { get; }
+
+        public void Connect(Action<string> receive)
+        {
+            _receive = receive;
+            _player = null;
+            _storeFile = Path.Combine(_stateFolder ?? Path.Combine(Application.persistentDataPath, "GameServer"), "accounts.json");
+            _store = File.Exists(_storeFile) ? JsonConvert.DeserializeObject<Store>(File.ReadAllText(_storeFile)) : new Store();
+        }
+
+        public void Disconnect()
+        {
+            _receive = null;
+            _player = null;
+        }
+
+        public void Send(string json)
+        {
+            JObject request = JObject.Parse(json);
+            string type = (string)request["@class"];
+            bool authentication = type == ".DeviceAuthenticationRequest" || type == ".AuthenticationRequest";
+            JObject reply;
+            try
+            {
+                reply = authentication
+                    ? Authenticate(request)
+                    : type == ".LogEventRequest" || type == ".LogChallengeEventRequest"
+                        ? LogEvent(request)
+                        : Error("@class", "UNRECOGNISED");
+            }
+            catch (ServerError e)
+            {
+                reply = Error(e.Code, e.Message);
+            }
+            reply["@class"] = authentication ? ".AuthenticationResponse" : type.Replace("Request", "Response");
+            reply["requestId"] = request["requestId"];
+            _receive?.Invoke(reply.ToString(Formatting.None));
+        }
+
+        /// <summary>Pushes a cloud-code message (a ScriptMessage with this extCode) to the connected client.</summary>
+        public void Push(string extCode, JObject data)
+        {
+            _receive?.Invoke(new JObject
+            {
+                { "@class", ".ScriptMessage" },
+                { "extCode", extCode },
+                { "messageId", Guid.NewGuid().ToString("N") },
+                { "data", data ?? new JObject() }
+            }.ToString(Formatting.None));
+        }
+
+        private sealed class ServerError : Exception
+        {
+            public ServerError(string code, string message) : base(message)
+            {
+                Code = code;
+            }
+
+            public string Code { get; }
+        }
+
+        private static JObject Error(string code, string message)
+        {
+            return new JObject { { "error", new JObject { { code, message } } } };
+        }
+
+        private JObject Authenticate(JObject request)
+        {
+            bool newPlayer = false;
+            if ((string)request["@class"] == ".DeviceAuthenticationRequest")
+            {
+                string deviceId = (string)request["deviceId"];
+                if (string.IsNullOrEmpty(deviceId)) return Error("deviceId", "REQUIRED");
+                _player = _store.Accounts.FirstOrDefault(a => a.DeviceId == deviceId);
+                if (_player == null)
+                {
+                    newPlayer = true;
+                    _player = NewAccount(deviceId);
+                }
+            }
+            else
+            {
+                string userName = (string)request["userName"];
+                Account account = _store.Accounts.FirstOrDefault(a => a.Email != null && string.Equals(a.Email, userName, StringComparison.OrdinalIgnoreCase));
+                if (account == null || account.Password != (string)request["password"]) return Error("DETAILS", "UNRECOGNISED");
+                _player = account;
+            }
+            Save();
+            JObject scriptData = Data("authentication");
+            scriptData["playerFlags"] = JObject.FromObject(_player.Flags);
+            return new JObject
+            {
+                { "authToken", Guid.NewGuid().ToString("N") },
+                { "displayName", _player.DisplayName },
+                { "newPlayer", newPlayer },
+                { "userId", _player.Id },
+                { "scriptData", scriptData }
+            };
+        }
+
+        /// <summary>A new account starts with the flags the authentication data file names; one already "accountCreated" gets its first character.</summary>
+        private Account NewAccount(string deviceId)
+        {
+            var account = new Account { Id = Guid.NewGuid().ToString("N"), DeviceId = deviceId, Created = Now() };
+            JObject flags = Data("authentication")["playerFlags"] as JObject ?? new JObject();
+            account.Flags = flags.ToObject<Dictionary<string, bool>>();
+            if (Flag(account, "accountCreated")) AddCharacter(account, FirstInstance(null), null);
+            _store.Accounts.Add(account);
+            return account;
+        }
+
+        private JObject LogEvent(JObject request)
+        {
+            if (_player == null) return Error("authentication", "NOTAUTHORIZED");
+            string key = (string)request["eventKey"];
+            if (!File.Exists(DataFile(key)))
+            {
+                Debug.LogWarning("GameServer: no data file for event " + key);
+                return Error("eventKey", "UNRECOGNISED");
+            }
+            JObject scriptData = Data(key);
+            if (_events.TryGetValue(key, out Func<JObject, JObject, JObject> handle))
+            {
+                scriptData = handle(request, scriptData);
+                Save();
+            }
+            return new JObject { { "scriptData", scriptData } };
+        }
+
+        private JObject CreateAccount(JObject request, JObject data)
+        {
+            if (!Flag(_player, "accountCreated"))
+            {
+                AddCharacter(_player, FirstInstance((string)request["instanceSeg"]), _player.DisplayName);
+                _player.Flags["accountCreated"] = true;
+            }
+            return data;
+        }
+
+        /// <summary>Gives the account an email and password; there is no mail here, so the address counts as verified at once.</summary>
+        private JObject RegisterPlayer(JObject request, JObject data)
+        {
+            string email = (string)request["email"];
+            if (string.IsNullOrWhiteSpace(email)) throw new ServerError("email", "REQUIRED");
+            if (_store.Accounts.Any(a => a != _player && string.Equals(a.Email, email, StringComparison.OrdinalIgnoreCase)))
+            {
+                throw new ServerError("email", "TAKEN");
+            }
+            _player.Email = email;
+            _player.Password = (string)request["newPassword"];
+            _player.EmailStatus = "verified";
+            _player.Flags["isPlayerRegistered"] = true;
+            Push("playerRegistered", new JObject { { "email", email } });
+            return data;
+        }
+
+        private JObject SetPlayerName(JObject request, JObject data)
+        {
+            string name = (string)request["newPlayerName"];
+            _player.DisplayName = name;
+            _player.Flags["userNameSet"] = true;
+            Character character = Active();
+            if ((string)request["setCurrentCharacterName"] == "true" && character != null) character.Name = name;
+            data["username-updated"] = true;
+            data["userName"] = name;
+            data["displayName"] = name;
+            data["characterName"] = character?.Name;
+            return data;
+        }
+
+        private JObject GetAccountData(JObject request, JObject data)
+        {
+            if (!Flag(_player, "accountCreated")) throw new ServerError("invalid-player-account", "no game account yet");
+            var account = (JObject)data["playerAccount"];
+            account["playerID"] = _player.Id;
+            var document = (JObject)account["playerDoc"];
+            document["userName"] = _player.DisplayName;
+            document["activeInstance"] = _player.ActiveInstance;
+            document["created"] = _player.Created;
+            document["lastLogin"] = Now();
+            document["playerEmail"] = new JObject { { "email", _player.Email }, { "status", _player.EmailStatus ?? "unverified" } };
+            if (_player.Settings != null) document["accountSettings"] = _player.Settings;
+            var instances = new JObject();
+            foreach (JObject overview in Overviews()) instances[(string)overview["instanceInfo"]["instanceID"]] = overview;
+            account["playerInstances"] = instances;
+            data["instanceSegments"] = new JArray(_player.Characters.Keys.Select(Instance));
+            return data;
+        }
+
+        private JObject GetPlayerInstances(JObject request, JObject data)
+        {
+            data["playerInstances"] = new JArray(Overviews());
+            return data;
+        }
+
+        private JObject CreateCharacter(JObject request, JObject data)
+        {
+            string instance = (string)request["instanceID"];
+            if (Instance(instance) == null) throw new ServerError("instanceID", "UNRECOGNISED");
+            if (_player.Characters.ContainsKey(instance)) throw new ServerError("instanceID", "character-exists");
+            AddCharacter(_player, instance, (string)request["characterName"]);
+            return data;
+        }
+
+        private JObject DeleteCharacter(JObject request, JObject data)
+        {
+            string instance = (string)request["instanceID"];
+            if (!_player.Characters.Remove(instance)) throw new ServerError("instanceID", "UNRECOGNISED");
+            if (_player.ActiveInstance == instance) _player.ActiveInstance = _player.Characters.Keys.FirstOrDefault();
+            return data;
+        }
+
+        private JObject SetActiveInstance(JObject request, JObject data)
+        {
+            string instance = (string)request["instanceID"];
+            if (!_player.Characters.ContainsKey(instance)) throw new ServerError("instanceID", "UNRECOGNISED");
+            _player.ActiveInstance = instance;
+            return data;
+        }
+
+        /// <summary>The GET_CHARACTER_DATA data file's characterData with the character's name, instance and saved squads.</summary>
+        private JObject GetCharacterData(JObject request, JObject data)
+        {
+            string instance = (string)request["instanceName"] ?? _player.ActiveInstance;
+            if (instance == null || !_player.Characters.TryGetValue(instance, out Character character))
+            {
+                throw new ServerError("instanceName", "UNRECOGNISED");
+            }
+            var characterData = (JObject)Data("GET_CHARACTER_DATA")["characterData"];
+            characterData["instance"] = instance;
+            characterData["displayName"] = character.Name;
+            characterData["created"] = character.Created;
+            if (character.TemplateSquads.Count > 0) characterData["templateSquads"] = new JArray(character.TemplateSquads.Values);
+            data["characterData"] = characterData;
+            return data;
+        }
+
+        private JObject SubmitTemplateSquad(JObject request, JObject data)
+        {
+            Character character = ActiveOrFail();
+            JObject squad = JObject.Parse((string)request["UPDATED_SQUAD"]);
+            int index = (int?)squad["index"] ?? 0;
+            squad["instanceID"] = _player.ActiveInstance;
+            data["response"]["isNewSquad"] = !character.TemplateSquads.ContainsKey(index);
+            character.TemplateSquads[index] = squad;
+            data["currentSquad"] = squad;
+            return data;
+        }
+
+        private JObject GetTemplateSquads(JObject request, JObject data)
+        {
+            Character character = ActiveOrFail();
+            int index = (int?)request["SQUAD_INDEX"] ?? -1;
+            if (character.TemplateSquads.Count > 0)
+            {
+                data["squads"] = new JArray(character.TemplateSquads.Where(s => index < 0 || s.Key == index).Select(s => s.Value));
+            }
+            return data;
+        }
+
+        private JObject SaveBattleSquad(JObject request, JObject data)
+        {
+            Character character = ActiveOrFail();
+            string eventCode = (string)request["BATTLE_KEY"] + "_" + (string)request["BATTLE_SHORTCODE"];
+            character.SavedSquads[eventCode] = new JObject
+            {
+                { "eventCode", eventCode },
+                { "squadSetup", request["SQUAD_TYPE"] },
+                { "instanceID", _player.ActiveInstance },
+                { "signatureUnitIndex", request["SIGNATURE_UNIT_INDEX"] },
+                { "units", JArray.Parse((string)request["UNITS"] ?? "[]") }
+            };
+            return data;
+        }
+
+        private JObject GetSavedSquads(JObject request, JObject data)
+        {
+            Character character = ActiveOrFail();
+            if (character.SavedSquads.Count > 0) data["savedSquads"] = new JArray(character.SavedSquads.Values);
+            return data;
+        }
+
+        private JObject GetSettings(JObject request, JObject data)
+        {
+            if (_player.Settings != null) data["accountSettings"] = _player.Settings;
+            return data;
+        }
+
+        private JObject SetSettings(JObject request, JObject data)
+        {
+            _player.Settings = (JObject)request["SETTINGS"];
+            return data;
+        }
+
+        /// <summary>Keeps the message in the instance's chat and pushes it to the client as a TeamChatMessage.</summary>
+        private JObject SendChatMessage(JObject request, JObject data)
+        {
+            Character character = ActiveOrFail();
+            var message = new JObject
+            {
+                { "id", Guid.NewGuid().ToString("N") },
+                { "fromId", _player.Id },
+                { "who", character.Name ?? _player.DisplayName },
+                { "message", request["message"] },
+                { "when", Now() }
+            };
+            if (!_store.Chat.TryGetValue(_player.ActiveInstance, out List<JObject> chat)) _store.Chat[_player.ActiveInstance] = chat = new List<JObject>();
+            chat.Add(message);
+            _receive?.Invoke(new JObject
+            {
+                { "@class", ".TeamChatMessage" },
+                { "chatMessageId", message["id"] },
+                { "fromId", message["fromId"] },
+                { "who", message["who"] },
+                { "message", message["message"] }
+            }.ToString(Formatting.None));
+            return data;
+        }
+
+        private JObject GetChatHistory(JObject request, JObject data)
+        {
+            ActiveOrFail();
+            if (_store.Chat.TryGetValue(_player.ActiveInstance, out List<JObject> chat)) data["messageList"] = new JArray(chat);
+            return data;
+        }
+
+        private void AddCharacter(Account account, string instance, string name)
+        {
+            account.Characters[instance] = new Character { Name = name, Created = Now() };
+            account.ActiveInstance = instance;
+        }
+
+        private Character Active()
+        {
+            return _player.ActiveInstance != null && _player.Characters.TryGetValue(_player.ActiveInstance, out Character c) ? c : null;
+        }
+
+        private Character ActiveOrFail()
+        {
+            return Active() ?? throw new ServerError("invalid-player-account", "no active character");
+        }
+
+        /// <summary>One overview a character: the GET_PLAYER_INSTANCES data file's first entry, with the character's name and server.</summary>
+        private IEnumerable<JObject> Overviews()
+        {
+            var template = (JObject)Data("GET_PLAYER_INSTANCES")["playerInstances"][0];
+            foreach (KeyValuePair<string, Character> c in _player.Characters)
+            {
+                var overview = (JObject)template.DeepClone();
+                overview["displayName"] = c.Value.Name;
+                overview["instanceInfo"] = Instance(c.Key);
+                yield return overview;
+            }
+        }
+
+        /// <summary>The servers are the GET_INSTANCE_SEGMENTS data file's instance_segments.</summary>
+        private JObject Instance(string instanceId)
+        {
+            return Data("GET_INSTANCE_SEGMENTS")["instance_segments"].OfType<JObject>().FirstOrDefault(s => (string)s["instanceID"] == instanceId);
+        }
+
+        private string FirstInstance(string segment)
+        {
+            JObject[] all = Data("GET_INSTANCE_SEGMENTS")["instance_segments"].OfType<JObject>().ToArray();
+            return (string)(all.FirstOrDefault(s => segment != null && (string)s["segment"] == segment) ?? all.First())["instanceID"];
+        }
+
+        private static bool Flag(Account account, string name)
+        {
+            return account.Flags.TryGetValue(name, out bool value) && value;
+        }
+
+        private string DataFile(string key)
+        {
+            return Path.Combine(DataFolder, key + ".json");
+        }
+
+        private JObject Data(string key)
+        {
+            return JObject.Parse(File.ReadAllText(DataFile(key)));
+        }
+
+        private void Save()
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(_storeFile));
+            File.WriteAllText(_storeFile, JsonConvert.SerializeObject(_store, Formatting.Indented));
+        }
+
+        private static long Now()
+        {
+            return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+        }
+    }
+}
