@@ -48,8 +48,8 @@ public class FreezeSalaryItem : MonoBehaviour
         _segment = segment;
         _salaryController = salaryController;
 
-        rewardFactory.Create(assetController.GetCurrencyIcon(Currencies.Credits), segment.credits, content: _rewardContent);
-        rewardFactory.Create(assetController.GetCurrencyIcon(Currencies.Sparks), segment.sparks, content: _rewardContent);
+        rewardFactory.Create(assetController.GetCurrencyIcon(Currencies.Credits), segment.credits, null, _rewardContent);
+        rewardFactory.Create(assetController.GetCurrencyIcon(Currencies.Sparks), segment.sparks, null, _rewardContent);
 
         float clipsPerHour = 0f;
 
@@ -92,7 +92,7 @@ public class FreezeSalaryItem : MonoBehaviour
             foreach (var reward in segment.ItemsData)
             {
                 // An item with no Count is shown as 1.
-                rewardFactory.Create(assetController.GetItemIcon(reward.Id), reward.Count ?? 1, content: this._rewardContent);
+                rewardFactory.Create(assetController.GetItemIcon(reward.Id), reward.Count ?? 1, null, this._rewardContent);
             }
         }
 

@@ -238,14 +238,14 @@ public class SalaryView : BaseView
     /// </summary>
     private void AddRewardsToRewardBar(Clip.Reward rewards, RectTransform parent)
     {
-        _rewardFactory.Create(_assetController.GetCurrencyIcon(Currencies.Credits), rewards.Balances.Credits, parent: parent);
-        _rewardFactory.Create(_assetController.GetCurrencyIcon(Currencies.Sparks), rewards.Balances.Sparks, parent: parent);
+        _rewardFactory.Create(_assetController.GetCurrencyIcon(Currencies.Credits), rewards.Balances.Credits, null, parent);
+        _rewardFactory.Create(_assetController.GetCurrencyIcon(Currencies.Sparks), rewards.Balances.Sparks, null, parent);
         foreach (var itemRewardData in rewards.ItemsData)
         {
             _rewardFactory.Create(
                 _assetController.GetItemIcon(itemRewardData.Id), 
                 itemRewardData.Count ?? 1, 
-                 parent: parent);
+                null, parent);
         }
     }
 
