@@ -40,6 +40,7 @@ namespace Zenject
                     if (info.Constructor != null) info.ConstructorArgs = info.Constructor.GetParameters().Select(Parameter).ToArray();
                 }
                 var chain = new List<Type>();
+                var methods = new HashSet<MethodInfo>();
                 for (Type t = type; t != null && t != typeof(object); t = t.BaseType) chain.Insert(0, t);
                 foreach (Type t in chain)
                 {
@@ -59,7 +60,11 @@ namespace Zenject
                     }
                     foreach (MethodInfo m in t.GetMethods(Declared))
                     {
-                        if (m.IsDefined(typeof(InjectAttribute), true) && !m.IsAbstract) info.Methods.Add((m, m.GetParameters().Select(Parameter).ToArray()));
+                        // An override is called through its base method once, not twice.
+                        if (m.IsDefined(typeof(InjectAttribute), true) && !m.IsAbstract && methods.Add(m.GetBaseDefinition()))
+                        {
+                            info.Methods.Add((m, m.GetParameters().Select(Parameter).ToArray()));
+                        }
                     }
                 }
                 return Cache[type] = info;
