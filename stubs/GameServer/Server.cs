@@ -37,6 +37,16 @@ namespace GameServer
             public long Created;
             public SortedDictionary<int, JObject> TemplateSquads = new SortedDictionary<int, JObject>();
             public Dictionary<string, JObject> SavedSquads = new Dictionary<string, JObject>();
+            public Reservation Reservation;
+            public List<int> JoinedQuestLines = new List<int>();
+        }
+
+        /// <summary>A battle the player asked for (an arena opponent or an accepted challenge), held until confirmed, cancelled or expired.</summary>
+        private sealed class Reservation
+        {
+            public string Id;
+            public bool Challenge;
+            public long ExpireAt;
         }
 
         private sealed class Store
@@ -77,7 +87,24 @@ namespace GameServer
                 { "GET_SETTINGS", GetSettings },
                 { "SET_SETTINGS", SetSettings },
                 { "SEND_INSTANCE_CHAT_MESSAGE", SendChatMessage },
-                { "GET_INSTANCE_CHAT_HISTORY", GetChatHistory }
+                { "GET_INSTANCE_CHAT_HISTORY", GetChatHistory },
+                { "COLLECT_TASK_REWARD", Echo("taskID") },
+                { "AUTOCOMPLETE_DAILY_TASK", Echo("taskID") },
+                { "COLLECT_DAILY_REWARD", Echo("rewardIndex") },
+                { "COLLECT_DAILY_CHALLENGE_REWARD", Echo("challengeID") },
+                { "UNLOCK_UNIQUE_ITEM", Echo("itemID") },
+                { "GET_OPPONENTS", FillOwnPosition },
+                { "GET_TOPX", FillOwnPosition },
+                { "REQUEST_BATTLE", (request, data) => Reserve(data, false) },
+                { "ACCEPT_CHALLENGE", (request, data) => Reserve(data, true) },
+                { "CANCEL_BATTLE_RESERVATION", CancelReservation },
+                { "GET_OPPONENT_BATTLE_SQUAD", GetOpponentSquad },
+                { "CONFIRM_BATTLE_START", ConfirmBattle },
+                { "GET_BATTLE_SUMMARY_LIST", FillOwnSummaries },
+                { "GET_QUESTLINES", GetQuestLines },
+                { "JOIN_QUESTLINE", JoinQuestLine },
+                { "INITIATE_PURCHASE", InitiatePurchase },
+                { "PROCESS_PURCHASE", ProcessPurchase }
             };
         }
 
@@ -405,6 +432,148 @@ namespace GameServer
             ActiveOrFail();
             if (_store.Chat.TryGetValue(_player.ActiveInstance, out List<JObject> chat)) data["messageList"] = new JArray(chat);
             return data;
+        }
+
+        /// <summary>The answer names what the player chose (the task, challenge or item the request names); the rest is the data file's.</summary>
+        private static Func<JObject, JObject, JObject> Echo(string attribute)
+        {
+            return (request, data) =>
+            {
+                if (request[attribute] != null) data[attribute] = request[attribute];
+                return data;
+            };
+        }
+
+        /// <summary>The player's own place in a leaderboard answer is the entry with no userId; it gets the player's names.</summary>
+        private JObject FillOwnPosition(JObject request, JObject data)
+        {
+            Character character = ActiveOrFail();
+            foreach (JObject position in data["data"].OfType<JObject>().Where(p => p["userId"] == null || p["userId"].Type == JTokenType.Null))
+            {
+                position["userId"] = _player.Id;
+                position["characterName"] = character.Name ?? _player.DisplayName;
+                position["userName"] = _player.DisplayName;
+                position["instance"] = _player.ActiveInstance;
+            }
+            return data;
+        }
+
+        /// <summary>In a battle summary the player's own side is the one with no playerID, and a winningPlayerID of null means the player won.</summary>
+        private JObject FillOwnSummaries(JObject request, JObject data)
+        {
+            Character character = ActiveOrFail();
+            foreach (JObject summary in data["battleSummaryList"].OfType<JObject>())
+            {
+                if (summary["winningPlayerID"] == null || summary["winningPlayerID"].Type == JTokenType.Null) summary["winningPlayerID"] = _player.Id;
+                foreach (JObject side in new[] { summary["attacker"], summary["defender"] }.OfType<JObject>())
+                {
+                    if (side["playerID"] != null && side["playerID"].Type != JTokenType.Null) continue;
+                    side["playerID"] = _player.Id;
+                    side["name"] = character.Name ?? _player.DisplayName;
+                }
+            }
+            return data;
+        }
+
+        /// <summary>Holds a new reservation for the player, valid for the data file's reservationSeconds.</summary>
+        private JObject Reserve(JObject data, bool challenge)
+        {
+            Character character = ActiveOrFail();
+            long seconds = (long?)data["reservationSeconds"] ?? 0;
+            data.Remove("reservationSeconds");
+            character.Reservation = new Reservation { Id = Guid.NewGuid().ToString("N"), Challenge = challenge, ExpireAt = Now() + seconds * 1000 };
+            var reservation = (JObject)data["reservationData"];
+            reservation["reservationID"] = character.Reservation.Id;
+            reservation["expireAt"] = character.Reservation.ExpireAt;
+            return data;
+        }
+
+        /// <summary>The player's reservation with the id the request names, if it has not expired.</summary>
+        private Reservation LiveReservation(JObject request)
+        {
+            Reservation reservation = ActiveOrFail().Reservation;
+            if (reservation == null || reservation.Id != (string)request["BATTLE_RESERVATION_ID"] || reservation.ExpireAt < Now())
+            {
+                throw new ServerError("invalid_reservation", "no such reservation");
+            }
+            return reservation;
+        }
+
+        private JObject CancelReservation(JObject request, JObject data)
+        {
+            LiveReservation(request);
+            Active().Reservation = null;
+            return data;
+        }
+
+        /// <summary>The opponent of an accepted challenge is a computer squad (PIBS); an arena opponent is a player's.</summary>
+        private JObject GetOpponentSquad(JObject request, JObject data)
+        {
+            data["defensive-squad"]["isPIBS"] = LiveReservation(request).Challenge;
+            return data;
+        }
+
+        /// <summary>Uses up the reservation; the battle, its result and rewards are the data file's.</summary>
+        private JObject ConfirmBattle(JObject request, JObject data)
+        {
+            LiveReservation(request);
+            Active().Reservation = null;
+            return data;
+        }
+
+        /// <summary>The quest lines the player joined answer as active, the rest as the data file has them.</summary>
+        private JObject GetQuestLines(JObject request, JObject data)
+        {
+            Character character = ActiveOrFail();
+            var lines = (JObject)data["questLines"];
+            foreach (JObject line in lines["openQuestLines"].OfType<JObject>().ToArray())
+            {
+                if (!character.JoinedQuestLines.Contains((int)line["questLineID"])) continue;
+                line.Remove();
+                ((JArray)lines["activeQuestLines"]).Add(Joined(line));
+            }
+            return data;
+        }
+
+        private JObject JoinQuestLine(JObject request, JObject data)
+        {
+            Character character = ActiveOrFail();
+            int id = (int?)request["questLineID"] ?? -1;
+            JObject line = Data("GET_QUESTLINES")["questLines"]["openQuestLines"].OfType<JObject>().FirstOrDefault(l => (int)l["questLineID"] == id);
+            if (line == null || character.JoinedQuestLines.Contains(id)) throw new ServerError("questLineID", "cannot-join");
+            character.JoinedQuestLines.Add(id);
+            data["questLineJoined"] = true;
+            data["questLineAdded"] = Joined(line);
+            return data;
+        }
+
+        private static JObject Joined(JObject line)
+        {
+            line["state"] = "active";
+            line["currentIndex"] = 0;
+            return line;
+        }
+
+        /// <summary>
+        /// A product sold for soft currency completes at once with its content; a store product stays pending until the
+        /// store takes the payment (PROCESS_PURCHASE).
+        /// </summary>
+        private JObject InitiatePurchase(JObject request, JObject data)
+        {
+            string productId = (string)request["productId"];
+            JObject product = Data("GET_PRODUCT_LIST")["products"].OfType<JObject>().FirstOrDefault(p => (string)p["productId"] == productId);
+            if (product == null) throw new ServerError("productId", "UNRECOGNISED");
+            bool store = (bool?)product["isStoreProduct"] ?? false;
+            data["result"] = store ? "Pending" : "Completed";
+            data["transactionId"] = Guid.NewGuid().ToString("N");
+            if (!store) data["content"] = product["content"];
+            return data;
+        }
+
+        /// <summary>No store receipt can be validated here, so no payment is ever taken as made.</summary>
+        private JObject ProcessPurchase(JObject request, JObject data)
+        {
+            throw new ServerError("purchase-validation-failed", "the receipt could not be validated");
         }
 
         private void AddCharacter(Account account, string instance, string name)
