@@ -59,8 +59,7 @@ namespace UnityEngine
         {
             if (_defaultMaterial == null)
             {
-                _defaultMaterial = (Material)System.Activator.CreateInstance(typeof(Material), true);
-                _defaultMaterial.name = "Default UI Material";
+                _defaultMaterial = new Material(Shader.Find("UI/Default")) { name = "Default UI Material" };
             }
             return _defaultMaterial;
         }
@@ -119,7 +118,7 @@ namespace UnityEngine
         /// <summary>With no camera (an overlay canvas) world positions are screen positions, as in Unity.</summary>
         public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
         {
-            return new Vector2(worldPoint.x, worldPoint.y);
+            return cam == null ? new Vector2(worldPoint.x, worldPoint.y) : (Vector2)cam.WorldToScreenPoint(worldPoint);
         }
 
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint)
