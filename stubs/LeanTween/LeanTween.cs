@@ -76,6 +76,13 @@ public class LTDescr
         return this;
     }
 
+    /// <summary>The curve maps the share of the time passed (0 to 1) to the share of the way gone.</summary>
+    public LTDescr setEase(AnimationCurve easeCurve)
+    {
+        _ease = easeCurve == null ? (Func<float, float>)(t => t) : easeCurve.Evaluate;
+        return this;
+    }
+
     public LTDescr setOnUpdate(Action<float> onUpdate)
     {
         _onUpdate = onUpdate;
