@@ -216,7 +216,7 @@ public static class LeanTween
         return scale(rectTrans.gameObject, to, time);
     }
 
-    /// <summary>Fades the colour alpha of every component of the object and its children that has a colour.</summary>
+    /// <summary>Fades the colour alpha of the object and its children (see Colours).</summary>
     public static LTDescr alpha(GameObject gameObject, float to, float time)
     {
         return Add(gameObject, time, () => new Vector3(ReadAlpha(gameObject), 0f, 0f), new Vector3(to, 0f, 0f), v => WriteAlpha(gameObject, v.x));
@@ -288,28 +288,37 @@ public static class LeanTween
         }
     }
 
-    private static IEnumerable<(Component, PropertyInfo)> Colours(GameObject gameObject)
+    /// <summary>The colours of the object and its children: components with a colour, and renderers' materials.</summary>
+    private static IEnumerable<(Func<Color> Get, Action<Color> Set)> Colours(GameObject gameObject)
     {
         foreach (Component c in gameObject.GetComponentsInChildren<Component>(true))
         {
             PropertyInfo p = c.GetType().GetProperty("color", BindingFlags.Public | BindingFlags.Instance);
-            if (p != null && p.PropertyType == typeof(Color) && p.CanRead && p.CanWrite) yield return (c, p);
+            if (p != null && p.PropertyType == typeof(Color) && p.CanRead && p.CanWrite)
+            {
+                yield return (() => (Color)p.GetValue(c), v => p.SetValue(c, v));
+            }
+            else if (c is Renderer r && r.material != null)
+            {
+                Material m = r.material;
+                yield return (() => m.color, v => m.color = v);
+            }
         }
     }
 
     private static float ReadAlpha(GameObject gameObject)
     {
-        foreach ((Component c, PropertyInfo p) in Colours(gameObject)) return ((Color)p.GetValue(c)).a;
+        foreach ((Func<Color> get, Action<Color> _) in Colours(gameObject)) return get().a;
         return 1f;
     }
 
     private static void WriteAlpha(GameObject gameObject, float a)
     {
-        foreach ((Component c, PropertyInfo p) in Colours(gameObject))
+        foreach ((Func<Color> get, Action<Color> set) in Colours(gameObject))
         {
-            var colour = (Color)p.GetValue(c);
+            Color colour = get();
             colour.a = a;
-            p.SetValue(c, colour);
+            set(colour);
         }
     }
 }
