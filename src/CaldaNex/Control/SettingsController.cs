@@ -17,7 +17,6 @@ using CaldaNex.Data;
 using GameSparks.Api.Responses;
 using CaldaNex.Data.Cloudsync;
 using CaldaNex.Managers;
-using UnityEngine.Networking;
 using CaldaNex.Data.Configuration;
 
 namespace CaldaNex.Control

@@ -4,7 +4,6 @@ using System.Linq;
 using CaldaNex.Data.Configs;
 using CaldaNex.Data.Equipment;
 using Newtonsoft.Json;
-using UnityEngine.Assertions;
 using UnityEngine.Serialization;
 
 namespace CaldaNex.Data.Squads
