@@ -11,16 +11,42 @@ namespace I2.Loc
         public delegate void OnLocalizeCallback();
 
         private static readonly Regex Parameter = new Regex(@"\{\[(.*?)\]\}");
+        private static readonly List<LanguageSourceData> SourceList = new List<LanguageSourceData>();
+        private static readonly List<ILocalizationParamsManager> Managers = new List<ILocalizationParamsManager>();
+        private static OnLocalizeCallback _onLocalize;
         private static string _currentLanguage;
+        private static int _seenFrame = -1;
 
-        public static List<LanguageSourceData> Sources = new List<LanguageSourceData>();
+        public static List<LanguageSourceData> Sources
+        {
+            get
+            {
+                CheckRun();
+                return SourceList;
+            }
+        }
 
         /// <summary>Resources paths of the sources every scene shares.</summary>
         public static string[] GlobalSources = { "I2Languages" };
 
-        public static List<ILocalizationParamsManager> ParamManagers = new List<ILocalizationParamsManager>();
+        public static List<ILocalizationParamsManager> ParamManagers
+        {
+            get
+            {
+                CheckRun();
+                return Managers;
+            }
+        }
 
-        public static event OnLocalizeCallback OnLocalizeEvent;
+        public static event OnLocalizeCallback OnLocalizeEvent
+        {
+            add
+            {
+                CheckRun();
+                _onLocalize += value;
+            }
+            remove { _onLocalize -= value; }
+        }
 
         public static string CurrentLanguage
         {
@@ -158,7 +184,31 @@ namespace I2.Loc
         public static void LocalizeAll(bool Force = false)
         {
             foreach (Localize localize in Object.FindObjectsOfType<Localize>()) localize.OnLocalize(Force);
-            OnLocalizeEvent?.Invoke();
+            _onLocalize?.Invoke();
+        }
+
+        /// <summary>
+        /// What a player run registered (sources, parameter managers, listeners, the language) goes
+        /// with it: hooked, Tick runs every frame, so a gap in the frames seen means Engine.Reset
+        /// dropped the hook and a new run began.
+        /// </summary>
+        private static void CheckRun()
+        {
+            if (_seenFrame >= 0 && (Time.frameCount < _seenFrame || Time.frameCount > _seenFrame + 1))
+            {
+                SourceList.Clear();
+                Managers.Clear();
+                _onLocalize = null;
+                _currentLanguage = null;
+            }
+            _seenFrame = Time.frameCount;
+            Engine.Updating -= Tick;
+            Engine.Updating += Tick;
+        }
+
+        private static void Tick()
+        {
+            _seenFrame = Time.frameCount;
         }
     }
 }
