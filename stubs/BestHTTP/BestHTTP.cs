@@ -42,7 +42,14 @@ namespace BestHTTP
     {
         private static readonly List<Action> Finished = new List<Action>();
         private static HttpClient _client;
-        private static int _seenFrame;
+
+        static HTTPManager()
+        {
+            Engine.Resetting += () =>
+            {
+                lock (Finished) Finished.Clear();
+            };
+        }
 
         public static TimeSpan MaxConnectionIdleTime { get; set; } = TimeSpan.FromSeconds(20);
         public static bool KeepAliveDefaultValue { get; set; } = true;
@@ -71,19 +78,12 @@ namespace BestHTTP
 
         internal static void Hook()
         {
-            // Hooked, Tick runs every frame; a gap in the frames seen means Engine.Reset dropped the hook: a new player run.
-            if (Time.frameCount < _seenFrame || Time.frameCount > _seenFrame + 1)
-            {
-                lock (Finished) Finished.Clear();
-            }
-            _seenFrame = Time.frameCount;
             Engine.Updating -= Tick;
             Engine.Updating += Tick;
         }
 
         private static void Tick()
         {
-            _seenFrame = Time.frameCount;
             Action[] now;
             lock (Finished)
             {

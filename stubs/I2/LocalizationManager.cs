@@ -15,7 +15,6 @@ namespace I2.Loc
         private static readonly List<ILocalizationParamsManager> Managers = new List<ILocalizationParamsManager>();
         private static OnLocalizeCallback _onLocalize;
         private static string _currentLanguage;
-        private static int _seenFrame = -1;
 
         public static List<LanguageSourceData> Sources
         {
@@ -187,28 +186,20 @@ namespace I2.Loc
             _onLocalize?.Invoke();
         }
 
-        /// <summary>
-        /// What a player run registered (sources, parameter managers, listeners, the language) goes
-        /// with it: hooked, Tick runs every frame, so a gap in the frames seen means Engine.Reset
-        /// dropped the hook and a new run began.
-        /// </summary>
+        /// <summary>What a player run registered (sources, parameter managers, listeners, the language) goes with it.</summary>
         private static void CheckRun()
         {
-            if (_seenFrame >= 0 && (Time.frameCount < _seenFrame || Time.frameCount > _seenFrame + 1))
+            if (_hooked) return;
+            _hooked = true;
+            Engine.Resetting += () =>
             {
                 SourceList.Clear();
                 Managers.Clear();
                 _onLocalize = null;
                 _currentLanguage = null;
-            }
-            _seenFrame = Time.frameCount;
-            Engine.Updating -= Tick;
-            Engine.Updating += Tick;
+            };
         }
 
-        private static void Tick()
-        {
-            _seenFrame = Time.frameCount;
-        }
+        private static bool _hooked;
     }
 }

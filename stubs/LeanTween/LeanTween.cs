@@ -157,7 +157,11 @@ public static class LeanTween
 {
     private static readonly List<LTDescr> Tweens = new List<LTDescr>();
     private static int _nextId;
-    private static int _seenFrame;
+
+    static LeanTween()
+    {
+        Engine.Resetting += () => Tweens.Clear();
+    }
 
     public static LTDescr value(GameObject gameObject, Action<float> callOnUpdate, float from, float to, float time)
     {
@@ -254,9 +258,6 @@ public static class LeanTween
 
     private static void Track(LTDescr d)
     {
-        // Hooked, Tick runs every frame; a gap in the frames seen means Engine.Reset dropped the hook: a new player run.
-        if (Time.frameCount < _seenFrame || Time.frameCount > _seenFrame + 1) Tweens.Clear();
-        _seenFrame = Time.frameCount;
         Engine.Updating -= Tick;
         Engine.Updating += Tick;
         d.StartFrame = Time.frameCount;
@@ -265,7 +266,6 @@ public static class LeanTween
 
     private static void Tick()
     {
-        _seenFrame = Time.frameCount;
         foreach (LTDescr d in Tweens.ToArray())
         {
             if (d.StartFrame == Time.frameCount || !Tweens.Contains(d)) continue;

@@ -39,7 +39,11 @@ namespace MovementEffects
 
         private static readonly List<Routine> Running = new List<Routine>();
         private static int _nextId;
-        private static int _seenFrame;
+
+        static Timing()
+        {
+            Engine.Resetting += () => Running.Clear();
+        }
 
         public static float WaitForOneFrame { get { return 0f; } }
 
@@ -76,16 +80,12 @@ namespace MovementEffects
 
         private static void Hook()
         {
-            // Hooked, Tick runs every frame; a gap in the frames seen means Engine.Reset dropped the hook: a new player run.
-            if (Time.frameCount < _seenFrame || Time.frameCount > _seenFrame + 1) Running.Clear();
-            _seenFrame = Time.frameCount;
             Engine.Updating -= Tick;
             Engine.Updating += Tick;
         }
 
         private static void Tick()
         {
-            _seenFrame = Time.frameCount;
             foreach (Routine routine in Running.ToArray())
             {
                 if (routine.LastFrame == Time.frameCount || routine.ResumeAt > LocalTime || !Running.Contains(routine)) continue;

@@ -151,7 +151,15 @@ namespace UnityEngine.Purchasing
     {
         private static readonly List<Action> Due = new List<Action>();
         private static int _paidPurchases;
-        private static int _seenFrame;
+
+        static UnityPurchasing()
+        {
+            Engine.Resetting += () =>
+            {
+                Due.Clear();
+                _paidPurchases = 0;
+            };
+        }
 
         /// <summary>Reports the builder's products to the listener's OnInitialized in the next frame.</summary>
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
@@ -185,20 +193,12 @@ namespace UnityEngine.Purchasing
 
         private static void Hook()
         {
-            // Hooked, Tick runs every frame; a gap in the frames seen means Engine.Reset dropped the hook: a new player run.
-            if (Time.frameCount < _seenFrame || Time.frameCount > _seenFrame + 1)
-            {
-                Due.Clear();
-                _paidPurchases = 0;
-            }
-            _seenFrame = Time.frameCount;
             Engine.Updating -= Tick;
             Engine.Updating += Tick;
         }
 
         private static void Tick()
         {
-            _seenFrame = Time.frameCount;
             Action[] now = Due.ToArray();
             Due.Clear();
             foreach (Action a in now) a();

@@ -33,6 +33,9 @@ namespace UnityEngine
         /// <summary>Seconds of game time one frame stands for.</summary>
         public static float FrameTime = 1f / 30f;
 
+        /// <summary>Called by Reset, before anything is cleared: libraries drop what the old run left. Kept across resets.</summary>
+        public static event Action Resetting;
+
         /// <summary>Called at the start of each frame, before Start and Update (scene loads run here).</summary>
         public static event Action FrameStarting;
 
@@ -371,6 +374,7 @@ namespace UnityEngine
         /// <summary>Clears every scene, object and pending call: a new player run.</summary>
         public static void Reset()
         {
+            Resetting?.Invoke();
             Live.Clear();
             Destroys.Clear();
             Running.Clear();
