@@ -1,9 +1,7 @@
 using CaldaNex;
 using CaldaNex.Data.Battle;
-using CaldaNex.Data.Dtos;
 using CaldaNex.Data.Squads;
 using CaldaNex.Interfaces;
-using CaldaNex.Utils;
 using CaldaNex.View;
 using UnityEngine;
 using UnityEngine.UI;

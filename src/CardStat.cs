@@ -1,6 +1,4 @@
 using CaldaNex.Assets.Scripts.Data;
-using CaldaNex.Data.Data.Static;
-using CaldaNex.Extensions.Foriero;
 using CaldaNex.Interfaces;
 using CaldaNex.UI.Tooltip;
 using I2.Loc;

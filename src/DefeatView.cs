@@ -1,11 +1,5 @@
-using CaldaNex.Animations;
 using CaldaNex.Data.Battle;
-using CaldaNex.Data.Dtos;
-using CaldaNex.Data.LongTermProgression;
-using CaldaNex.Data.Progression;
 using CaldaNex.Interfaces;
-using CaldaNex.Signals.Battle;
-using CaldaNex.Utils;
 using CaldaNex.View;
 using Opencoding.Console;
 using UnityEngine;

@@ -10,8 +10,6 @@ using GameSparks.Core;
 using CaldaNex;
 using CaldaNex.Data.Common;
 using CaldaNex.Interfaces;
-using CaldaNex.Salary;
-using CaldaNex.UI.Message;
 using CaldaNex.Data.Salary;
 using System.Collections.Generic;
 

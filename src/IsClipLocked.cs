@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using CaldaNex.Data.Salary.Clip;
+using static CaldaNex.Data.Salary.Clip;
 
 using I2.Loc;
 using TMPro;

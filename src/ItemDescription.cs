@@ -5,13 +5,10 @@ using CaldaNex.Data.Localization;
 using CaldaNex.Data.Squads;
 using CaldaNex.Data.UI;
 using CaldaNex.Interfaces;
-using CaldaNex.Signals.UI.Elements;
-using CaldaNex.Utils;
 using UnityEngine.Events;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
-using CaldaNex.View.UI.Events;
 
 public class ItemDescription : UnityEngine.MonoBehaviour
 {

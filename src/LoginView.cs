@@ -1,4 +1,5 @@
 using CaldaNex.Assets.Scripts.Data;
+using CaldaNex;
 using CaldaNex.Data;
 using CaldaNex.Interfaces;
 using CaldaNex.UI.Toaster;

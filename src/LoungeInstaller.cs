@@ -1,4 +1,3 @@
-using CaldaNex.Control.Graphics;
 using CaldaNex.Interfaces;
 using UnityEngine;
 using Zenject;

@@ -1,12 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using CaldaNex.Data.Social;
 using CaldaNex.Data.Squads;
-using CaldaNex.Game;
 using CaldaNex.Interfaces;
 using CaldaNex.UI.FTUE;
-using CaldaNex.UI.VerticalRadial_Menu.Logic;
 using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;

@@ -1,13 +1,10 @@
 using CaldaNex;
 using CaldaNex.UI.Tooltip;
-using Stores;
 using UnityEngine;
 using UnityEngine.UI;
 using CaldaNex.Data.Common;
-using CaldaNex.Data.Story;
 using CaldaNex.Interfaces;
 using I2.Loc;
-using Opencoding.Shared.Utils;
 using Zenject;
 
 public class SalaryReward : MonoBehaviour

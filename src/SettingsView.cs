@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using CaldaNex.Data.UI;
-using CaldaNex.Extensions.Foriero;
 using CaldaNex.Interfaces;
 using CaldaNex.UI.Popup;
 using CaldaNex.View;

@@ -1,6 +1,5 @@
 using CaldaNex.Data.Localization;
 using CaldaNex.Interfaces;
-using CaldaNex.Utils;
 using TMPro;
 using UnityEngine;
 using Zenject;

@@ -1,5 +1,4 @@
 using CaldaNex.Battle.Interfaces;
-using CaldaNex.Battle.Unit.Controllers.TurnControler;
 using CaldaNex.Effects;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using CaldaNex.Data.UI;
 using CaldaNex.Interfaces;
-using CaldaNex.UI.Popup.NoticePopup;
+using static CaldaNex.UI.Popup.NoticePopup;
 using UnityEngine;
 using Zenject;
 

@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using CaldaNex.Extensions.Foriero;
 using System.Collections.Generic;
 
 

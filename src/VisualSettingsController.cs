@@ -1,3 +1,4 @@
+using CaldaNex;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CaldaNex.Components.SlideShow;
 using CaldaNex.Control;
-using CaldaNex.Data.Highlight;
 using CaldaNex.Data.Responses;
 using CaldaNex.Data.Signals;
 using CaldaNex.Interfaces;

@@ -1,6 +1,4 @@
 using CaldaNex.Data.Equipment;
-using CaldaNex.Data.ResultObjects;
-using CaldaNex.Data.Sync;
 using CaldaNex.Interfaces;
 using UnityEngine;
 

@@ -1,10 +1,8 @@
 using System;
 using CaldaNex.Control;
-using CaldaNex.Data.Profile;
 using CaldaNex.Data.Responses;
 using CaldaNex.Data.Signals;
 using CaldaNex.Interfaces;
-using CaldaNex.UI.Views;
 using CaldaNex.View.Arena;
 using Sirenix.OdinInspector;
 using UnityEngine;

@@ -127,7 +127,7 @@ namespace CaldaNex.Battle {
 
         }
         
-        public void LoadBattleLogicScene(Action callback = null) {
+        public void LoadBattleLogicScene(System.Action callback = null) {
             _assetController.LoadSceneAsync(31, true, true, () => {
                 _currentBattleLogicScene = SceneManager.GetSceneByBuildIndex(31);
                 callback?.Invoke();
@@ -149,7 +149,7 @@ namespace CaldaNex.Battle {
         public void AssignGuardsToSlots() {
             var grid = _cloudSyncController.QueryCache<GridsCache, GridInfo>(x => x.gridID == _battleData.AttackerGrid);
             var grid2 = _cloudSyncController.QueryCache<GridsCache, GridInfo>(x => x.gridID == _battleData.DefenderGrid);
-            FriendlySquad = LoadGuards(_battleData.AttackingSquad.Units, _battleField.friendlySlots, TakingTeam.Friendly, grid.rowCount);
+            FriendlySquad = LoadGuards(_battleData.AttackingSquad.Units, _battleField.friendlySlots, TakingTeam.Player, grid.rowCount);
             EnemySquad = LoadGuards(_battleData.DefendingSquad.Units, _battleField.enemySlots, TakingTeam.Enemy, grid2.rowCount);
         }
 

@@ -1,5 +1,4 @@
 using CaldaNex.Data.Chat;
-using CaldaNex.Data.Locations;
 using CaldaNex.View.Notices;
 using CaldaNex.Interfaces;
 using Zenject;

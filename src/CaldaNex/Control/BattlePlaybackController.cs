@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
-using DG.Tweening;
 using CaldaNex.Data;
 using CaldaNex.Data.Battle;
 using CaldaNex.Data.Battle.Character;
 using CaldaNex.Data.FTUE;
-using CaldaNex.Data.Items;
 using CaldaNex.Data.Signals;
 using CaldaNex.Interfaces;
 using CaldaNex.Signals;

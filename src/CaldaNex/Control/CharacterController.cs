@@ -19,7 +19,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Zenject;
-using HeaderValues = global::HeaderValues;
+using HeaderValues = CaldaNex.HeaderValues;
 
 namespace CaldaNex.Control
 {

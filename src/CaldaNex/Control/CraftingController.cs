@@ -8,7 +8,6 @@ using CaldaNex.Data.Signals;
 using CaldaNex.Data.Squads;
 using CaldaNex.Interfaces;
 using Zenject;
-using ItemCategory = CaldaNex.Data.Equipment.GSItem.ItemCategory;
 
 namespace CaldaNex.Control
 {

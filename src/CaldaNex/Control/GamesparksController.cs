@@ -18,7 +18,7 @@ using CaldaNex.Data.Signals;
 using CaldaNex.Data.Squads;
 using CaldaNex.Data.UI;
 using CaldaNex.Extensions;
-using CaldaNex.UI.Popup.Blocker;
+using static CaldaNex.UI.Popup.Blocker;
 using GameSparks.Api;
 using GameSparks.Api.Messages;
 using GameSparks.Api.Requests;
@@ -1246,8 +1246,8 @@ namespace CaldaNex.Control
         public void GetSavedSquads(Action<GetSavedSquadsResponse> aCallback, Action<GSError> onError, string key = "LB", string shortcode = "arenaLeaderboard")
         {
             var request = new LogEventRequest_GET_SAVED_SQUADS();
-            request.Set_BATTLE_KEY(key);
-            request.Set_BATTLE_SHORTCODE(shortcode);
+            request.Set_BATTLE_KEY(subLeaderboardShortCode);
+            request.Set_BATTLE_SHORTCODE(leaderboardShortCode);
             SendRequest(aCallback, onError, request);
         }
 
@@ -1259,7 +1259,7 @@ namespace CaldaNex.Control
             SendRequest(aCallback, onError, request);
         }
 
-        public void SaveBattleSquad(Action<SaveBattleSquadResponse> aCallback, Action<GSError> onError, Squad squad, Squad.State squadType = Squad.State.BOTH, string shortcode = "arenaLeaderboard", string key = "LB")
+        public void SaveBattleSquad(Action<SaveBattleSquadResponse> aCallback, Action<GSError> onError, Squad squad, Squad.State squadType = Squad.State.BOTH, string leaderboardShortCode = "arenaLeaderboard", string subLeaderboardShortCode = "LB")
         {
             var request = new LogEventRequest_SAVE_BATTLE_SQUAD();
             request.Set_BATTLE_KEY(key);

@@ -10,8 +10,6 @@ using CaldaNex.Data.Missions;
 using CaldaNex.Data.Quests;
 using CaldaNex.Data.Responses;
 using CaldaNex.Data.Signals;
-using CaldaNex.Events;
-using CaldaNex.FGAssets.Code.FGAssets;
 using CaldaNex.Interfaces;
 using CaldaNex.UI.Toaster;
 using GameSparks.Api.Messages;
@@ -19,7 +17,6 @@ using GameSparks.Api.Responses;
 using Sirenix.Utilities;
 using UnityEngine;
 using Zenject;
-using States = CaldaNex.Data.Signals.ChangeViewSignal.ViewStates;
 
 namespace CaldaNex.Control
 {

@@ -1,7 +1,6 @@
 using System;
 using I2.Loc;
 using Newtonsoft.Json;
-using com.ootii.Messages;
 using CaldaNex.Data.Audio;
 using CaldaNex.Data.Characters;
 using CaldaNex.Data.Responses;
@@ -9,18 +8,12 @@ using CaldaNex.Interfaces;
 using UnityEngine;
 using Zenject;
 using Opencoding.Console;
-using CaldaNex.UI.Confirm;
 using CaldaNex.UI.Toaster;
-using com.ootii.Messages;
-using CaldaNex.UI.Popup.Blocker;
+using static CaldaNex.UI.Popup.Blocker;
 using CaldaNex.Extensions;
-using CaldaNex.Data.Requests;
 using CaldaNex.Data;
 using GameSparks.Api.Responses;
 using CaldaNex.Data.Cloudsync;
-using CaldaNex.Managers;
-using UnityEngine.Networking;
-using CaldaNex.Data.Configuration;
 
 namespace CaldaNex.Control
 {

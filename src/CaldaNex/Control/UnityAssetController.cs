@@ -1,13 +1,6 @@
 using AssetBundles;
-using CaldaNex.Assets.Data.Header;
 using CaldaNex.Assets.Scripts.Control;
-using CaldaNex.Data.Equipment.Collection;
-using CaldaNex.Data.Inventory.Extensions;
-using CaldaNex.Data.Pilots;
 using CaldaNex.Data.Shop;
-using CaldaNex.Data.Utilities;
-using CaldaNex.Equipment;
-using CaldaNex.Equipment.Data;
 using CaldaNex.Interfaces;
 using System;
 using System.Collections;

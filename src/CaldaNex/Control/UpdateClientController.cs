@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CaldaNex.Data.GamesSparks.GlobalMessages;
 using GameSparks.Api.Messages;
 using UnityEngine;
 using Zenject;

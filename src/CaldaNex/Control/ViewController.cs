@@ -1,12 +1,10 @@
 using CaldaNex.Data.Signals;
-using CaldaNex.Generics;
 using CaldaNex.Hangar;
 using CaldaNex.Interfaces;
-using CaldaNex.UI.InventoryWindow;
-using CaldaNex.UI.LoadingPanel;
-using CaldaNex.UI.Popup.Blocker;
-using CaldaNex.UI.Popup.MessagePopup;
-using CaldaNex.UI.Popup.NoticePopup;
+using static CaldaNex.UI.LoadingPanel;
+using static CaldaNex.UI.Popup.Blocker;
+using BuildSettings = CaldaNex.ScenesGlobals;
+using static CaldaNex.UI.Popup.NoticePopup;
 using CaldaNex.View;
 using I2.Loc;
 using MovementEffects;

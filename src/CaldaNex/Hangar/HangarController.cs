@@ -128,7 +128,7 @@ namespace CaldaNex.Hangar
               _guardFactory.DeSpawn(_hangarCells[i].Guard.GuardId, _hangarCells[i].Guard);
             }
 
-            GameObject guardGameObject = _guardFactory.Spawn(unit.Guard.Value.Id ?? guardId, _isLoungeSetup ? GuardObject.Setup.IdleFightToggle : GuardObject.Setup.WithCollider).gameObject;
+            GameObject guardGameObject = _guardFactory.Spawn(unit.Guard.Value.Id ?? guardId, _isLoungeSetup ? GuardObject.Setup.Lounge : GuardObject.Setup.Equipment).gameObject;
             _hangarCells[i].ChangeGuardGameObject(guardGameObject);
           }
           else
@@ -214,7 +214,7 @@ namespace CaldaNex.Hangar
           int guardId = unit.Guard.Value.Id ?? -1;
           if (guardId >= 0)
           {
-            GameObject guardGameObject = _guardFactory.Spawn(unit.Guard.Value.Id ?? guardId, _isLoungeSetup ? GuardObject.Setup.IdleFightToggle : GuardObject.Setup.WithCollider).gameObject;
+            GameObject guardGameObject = _guardFactory.Spawn(unit.Guard.Value.Id ?? guardId, _isLoungeSetup ? GuardObject.Setup.Lounge : GuardObject.Setup.Equipment).gameObject;
             HangarCell hangarCell = _hangarCellFactory.Create(new HangarCell.Data(_hangarCellsParent, guardGameObject, unit.Index));
             _hangarCells.Add(hangarCell);
           }

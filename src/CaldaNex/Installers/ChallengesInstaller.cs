@@ -1,8 +1,5 @@
 using CaldaNex.Data.Missions;
 using CaldaNex.Interfaces;
-using CaldaNex.HUD;
-using CaldaNex.Services;
-using CaldaNex.Utility;
 using CaldaNex.View.Challenges;
 using CaldaNex.View.Inventory;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System;
 using CaldaNex.Data.Characters;
 using CaldaNex.Data.Player;
 using CaldaNex.Data.Servers;
-using CaldaNex.Core;
 using CaldaNex.Data;
 
 namespace CaldaNex.Interfaces

@@ -1,4 +1,3 @@
-using CaldaNex.Core;
 using CaldaNex.Interfaces;
 using CaldaNex.Data.Shop;
 using UnityEngine.Purchasing;

@@ -1,9 +1,7 @@
 using System.Collections;
-using CaldaNex.Battle.RealtimeAssets;
 using UnityEngine;
 using System;
 using CaldaNex.Effects;
-using CaldaNex.Settings;
 using CaldaNex.Data.Equipment;
 
 namespace CaldaNex.Interfaces

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CaldaNex.Core;
 using CaldaNex.Data.Battle;
 using CaldaNex.Data.Squads;
 using CaldaNex.View.Formation;

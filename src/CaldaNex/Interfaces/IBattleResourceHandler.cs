@@ -66,7 +66,7 @@ namespace CaldaNex.Interfaces
     /// </summary>
     IEnumerator<float> LoadBattleGround(int mapID);
 
-    void LoadBattleLogicScene(Action callback = null);
+    void LoadBattleLogicScene(System.Action callback = null);
 
     void UnloadBattle();
 

@@ -1,6 +1,5 @@
 using System;
 using CaldaNex.Data.Chat;
-using CaldaNex.Core;
 
 namespace CaldaNex.Interfaces
 {

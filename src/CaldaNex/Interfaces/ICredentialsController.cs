@@ -1,4 +1,3 @@
-using CaldaNex.Core;
 
 namespace CaldaNex.Interfaces
 {

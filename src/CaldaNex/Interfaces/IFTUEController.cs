@@ -1,6 +1,5 @@
 using System;
 using CaldaNex.Control;
-using CaldaNex.Core;
 
 namespace CaldaNex.Interfaces
 {

@@ -3,7 +3,6 @@ using CaldaNex.Data.Battle;
 using CaldaNex.Data.Equipment;
 using CaldaNex.Data.Missions;
 using CaldaNex.Data.Shop;
-using CaldaNex.Settings;
 using UnityEngine;
 
 namespace CaldaNex.Interfaces

@@ -1,4 +1,3 @@
-using CaldaNex.Core;
 using CaldaNex.Interfaces;
 
 namespace CaldaNex.Interfaces

@@ -14,7 +14,7 @@ namespace CaldaNex.UI
         private RectTransform _targetRectTransform;
 
         [SerializeField]
-        private Scrollbar _scrollbar;
+        private UnityEngine.UI.Scrollbar _scrollbar;
 
         [SerializeField]
         private float _speed = 300f;
@@ -45,7 +45,7 @@ namespace CaldaNex.UI
                 StopCoroutine(_coroutine);
         }
 
-        private IEnumerator MoveCoroutine(RectTransform movingRectTransform, RectTransform targetRectTransform, Scrollbar scrollbar, float speed, bool isHorizontal, Action callback = null)
+        private IEnumerator MoveCoroutine(RectTransform movingRectTransform, RectTransform targetRectTransform, UnityEngine.UI.Scrollbar scrollbar, float speed, bool isHorizontal, Action callback = null)
         {
             // Waits first so layout can settle before positions are read.
             yield return new WaitForSeconds(_delay);

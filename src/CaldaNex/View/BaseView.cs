@@ -1,7 +1,6 @@
 using System;
 using CaldaNex;
 using CaldaNex.Data.Signals;
-using CaldaNex.UI.Control;
 using Sirenix.OdinInspector;
 using UnityEngine;
 using Zenject;

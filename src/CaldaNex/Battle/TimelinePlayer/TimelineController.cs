@@ -1,6 +1,7 @@
 using System.Linq;
 using CaldaNex.Battle;
 using CaldaNex.Data.Battle;
+using ActionR = CaldaNex.Data.Battle.ActionId;
 using CaldaNex.Data.FTUE;
 using CaldaNex.Effects;
 using CaldaNex.Interfaces;

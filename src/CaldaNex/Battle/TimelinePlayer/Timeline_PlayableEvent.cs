@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using CaldaNex.Data.Battle;
+using ActionR = CaldaNex.Data.Battle.ActionId;
 using CaldaNex.Data.Battle.Character;
 using CaldaNex.Data.Battle.Signals;
 using CaldaNex.Effects;

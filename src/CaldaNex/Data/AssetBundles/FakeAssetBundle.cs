@@ -1,5 +1,4 @@
 using System;
-using CaldaNex.Zenject.Installers;
 using Zenject;
 using UnityEngine;
 

@@ -10,7 +10,7 @@ namespace CaldaNex.Data.Battle
         /// Each pre-attack id is one less than an attack id in IsAttack, except 10, which sits
         /// before 11 from IsPostAttack; keep the sets in step when adding ids.
         /// </summary>
-        public static bool IsPreAttack(int actionId)
+        public static bool IsPreAttack(this int actionId)
         {
             switch (actionId)
             {
@@ -82,13 +82,13 @@ namespace CaldaNex.Data.Battle
             return (actionId == 5 || actionId == 2 || actionId == 8 || actionId == 41 || actionId == 44 || actionId == 53 || actionId == 18 || actionId == 23 || actionId == 26 || actionId == 29 || actionId == 35 || actionId == 38 || actionId == 47 || actionId == 50 || actionId == 62 || actionId == 32 || actionId == 56 || actionId == 59);
         }
 
-        public static bool IsPostAttack(int actionId)
+        public static bool IsPostAttack(this int actionId)
         {
             // Id 3 and 11 are the only post-attack ids.
             return (actionId == 3 || actionId == 11);
         }
 
-        public static bool IsPostDefend(int actionId)
+        public static bool IsPostDefend(this int actionId)
         {
             // Id 9 is both post-defend and destroyed, so callers checking IsPostDefend also catch
             // destruction.
@@ -96,14 +96,14 @@ namespace CaldaNex.Data.Battle
         }
 
 
-        public static bool IsDestroyed(int actionId)
+        public static bool IsDestroyed(this int actionId)
         {
             return (actionId == 9);
         }
         /// <summary>
         /// Id 5 is also a defend id, so a dodge passes IsDefend as well.
         /// </summary>
-        public static bool IsDodge(int actionId)
+        public static bool IsDodge(this int actionId)
         {
             return (actionId == 5);
         }

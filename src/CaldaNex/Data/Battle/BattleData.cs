@@ -11,7 +11,7 @@ namespace CaldaNex.Data.Battle
     public class BattleData
     {
         [JsonProperty("_id")]
-        public Id Id { get; set; }
+        public Cloudsync.ID Id { get; set; }
 
         [JsonProperty("maxRoundsReached")]
         public bool MaxRoundsReached { get; set; }

@@ -1,4 +1,4 @@
-using CaldaNex.Data.Equipment.GSItem;
+using static CaldaNex.Data.Equipment.GSItem;
 
 namespace CaldaNex.Data.Cloudsync {
 	public class BaseStatsStructuresCache : SyncCollection<Stats> {

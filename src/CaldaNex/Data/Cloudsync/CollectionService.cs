@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CaldaNex.Data.Equipment;
-using CaldaNex.Data.Equipment.GSItem;
+using static CaldaNex.Data.Equipment.GSItem;
 using CaldaNex.Data.Missions;
 using CaldaNex.Data.Responses;
 using CaldaNex.Data.Salary;
@@ -14,7 +14,6 @@ using Newtonsoft.Json;
 using Sirenix.Utilities;
 using UnityEngine;
 using Zenject;
-using GameSparks.Api.Events;
 using CaldaNex.Data.Battle;
 
 namespace CaldaNex.Data.Cloudsync {
@@ -76,7 +75,7 @@ namespace CaldaNex.Data.Cloudsync {
 
 				PersistentStorage.SaveFile(PersistentStorage.eFileType.Persistent, String.Format(filename, collection), data, true);
 			} catch (Exception e) {
-				Debug.LogError(e.Message);
+				UnityEngine.Debug.LogError(e.Message);
 			}
 		}
 
@@ -112,7 +111,7 @@ namespace CaldaNex.Data.Cloudsync {
 				var data = Encryptor.DecryptString(PersistentStorage.LoadFile(PersistentStorage.eFileType.Persistent, file, true));
 				_collections.Add(JsonConvert.DeserializeObject<ISyncedCollection>(data, _settings));
 			} catch (Exception e) {
-				Debug.LogError(e.Message);
+				UnityEngine.Debug.LogError(e.Message);
 				PersistentStorage.DeleteFile(PersistentStorage.eFileType.Persistent, file, true);
 			}
 		}
@@ -120,7 +119,7 @@ namespace CaldaNex.Data.Cloudsync {
 		public T GetCollection<T>() where T : ISyncedCollection {
 			T collection = (T) _collections.FirstOrDefault(x => x is T);
 			if (collection == null) {
-				Debug.LogWarning($"{typeof(T)} missing collection.");
+				UnityEngine.Debug.LogWarning($"{typeof(T)} missing collection.");
 				collection = (T) Activator.CreateInstance(typeof(T));
 			}
 
@@ -192,7 +191,7 @@ namespace CaldaNex.Data.Cloudsync {
 
 			Type collection = Type.GetType("CaldaNex.Data.Cloudsync." + name + "Cache");
 			if (collection == null) {
-				Debug.LogWarning("Collection: " + name + " isn't defined.");
+				UnityEngine.Debug.LogWarning("Collection: " + name + " isn't defined.");
 				return;
 			}
 

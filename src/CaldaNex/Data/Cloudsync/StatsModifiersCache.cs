@@ -1,5 +1,5 @@
 using CaldaNex.Data.Equipment;
-using CaldaNex.Data.Equipment.GSItem;
+using static CaldaNex.Data.Equipment.GSItem;
 using UnityEngine;
 
 namespace CaldaNex.Data.Cloudsync {

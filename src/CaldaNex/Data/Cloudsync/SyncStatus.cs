@@ -1,5 +1,5 @@
 using CaldaNex.Data.Equipment;
-using CaldaNex.Data.Equipment.GSItem;
+using static CaldaNex.Data.Equipment.GSItem;
 using CaldaNex.Data.Missions;
 using CaldaNex.Data.Salary;
 using CaldaNex.Data.Source;
@@ -8,7 +8,6 @@ using Newtonsoft.Json;
 using UnityEngine;
 using JsonSubTypes;
 using CaldaNex.Data.Events;
-using CaldaNex.Data.Battle;
 
 namespace CaldaNex.Data.Cloudsync {
 	[JsonConverter(typeof(JsonSubtypes), "metaCollection")]

@@ -1,4 +1,3 @@
-using CaldaNex.Data.Model;
 using JetBrains.Annotations;
 using Newtonsoft.Json;
 using UnityEngine;

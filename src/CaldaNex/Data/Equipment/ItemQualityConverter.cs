@@ -1,4 +1,3 @@
-using CaldaNex.Data.Model;
 
 namespace CaldaNex.Data.Equipment
 {

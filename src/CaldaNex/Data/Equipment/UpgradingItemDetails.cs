@@ -1,5 +1,4 @@
 using CaldaNex.Data.Common;
-using CaldaNex.Data.Model;
 using Newtonsoft.Json;
 
 namespace CaldaNex.Data.Equipment

@@ -1,6 +1,6 @@
 using System;
 using CaldaNex.Control;
-using CaldaNex.UI.FTUE.DialoguePopup;
+using CaldaNex.UI.FTUE;
 using JetBrains.Annotations;
 using Sirenix.OdinInspector;
 using UnityEngine;

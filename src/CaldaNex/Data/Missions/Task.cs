@@ -2,7 +2,6 @@ using CaldaNex.Data.Cloudsync;
 using CaldaNex.Data.Common;
 using System;
 using System.Collections.Generic;
-using CaldaNex.Control.Missions;
 using Newtonsoft.Json;
 
 namespace CaldaNex.Data.Missions

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CaldaNex.Data.Configs;
 using CaldaNex.Data.Equipment;
 using Newtonsoft.Json;
 using UnityEngine;

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CaldaNex.Data.Configs;
 using CaldaNex.Data.Equipment;
 using Newtonsoft.Json;
-using UnityEngine.Assertions;
 using UnityEngine.Serialization;
 
 namespace CaldaNex.Data.Squads

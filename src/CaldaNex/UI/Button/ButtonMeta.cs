@@ -34,7 +34,7 @@ namespace CaldaNex.UI.Button
 
         [SerializeField, TabGroup("References")] private RectTransform _rectTransform;
         [SerializeField, TabGroup("References")] private Image _backgroundImage;
-        [SerializeField, TabGroup("References")] private Button _button;
+        [SerializeField, TabGroup("References")] private UnityEngine.UI.Button _button;
         [SerializeField, TabGroup("References")] private Image _iconImage;
         [SerializeField, TabGroup("References")] private Gradient3 _iconGradient;
         [SerializeField, TabGroup("References")] private LayoutElement _iconLayoutElement;

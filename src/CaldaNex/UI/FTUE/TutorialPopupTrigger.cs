@@ -173,7 +173,7 @@ namespace CaldaNex.UI.FTUE
 			}
 			// The secondary hook only counts when it is set, so a None signal does not complete
 			// every trigger that left it unset.
-			if (signal.Trigger == CompletonString || (signal.Trigger != TutorialHooks.None && signal.Trigger == CompletonSecondary))
+			if (signal.Trigger == CompletonString || (signal.Trigger != TutorialHooks.Empty && signal.Trigger == CompletonSecondary))
 			{
 				MoveToDefault();
 				return;

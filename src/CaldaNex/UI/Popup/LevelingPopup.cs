@@ -1,15 +1,11 @@
 using CaldaNex.Control;
-using CaldaNex.Data.API.RequestObjects;
 using CaldaNex.Data.Cloudsync;
 using CaldaNex.Data.Characters;
 using CaldaNex.Data.Common;
 using CaldaNex.Data.FTUE;
 using CaldaNex.Interfaces;
-using CaldaNex.View.Formation.FTUE;
 using I2.Loc;
 using Newtonsoft.Json;
-using Opencoding.Shared;
-using Opencoding.Shared.Extensions;
 using Sirenix.OdinInspector;
 using UnityEngine;
 using Zenject;

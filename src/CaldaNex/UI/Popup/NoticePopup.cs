@@ -26,8 +26,8 @@ namespace CaldaNex.UI.Popup
         [SerializeField, TabGroup("References")] private PopupButton _leftButton;
         [SerializeField, TabGroup("References")] private PopupButton _centerButton;
         [SerializeField, TabGroup("References")] private PopupButton _rightButton;
-        [SerializeField, TabGroup("References")] private Button _closeButton;
-        [SerializeField, TabGroup("References")] private Button _backgroundCloseButton;
+        [SerializeField, TabGroup("References")] private UnityEngine.UI.Button _closeButton;
+        [SerializeField, TabGroup("References")] private UnityEngine.UI.Button _backgroundCloseButton;
 
         [TabGroup("Sprites")] public Sprite PositiveIcon;
         [TabGroup("Sprites")] public Sprite NegativeIcon;

@@ -5,11 +5,11 @@ using UnityEngine.UI;
 
 namespace CaldaNex.UI.Popup
 {
-    [RequireComponent(typeof(Button))]
+    [RequireComponent(typeof(UnityEngine.UI.Button))]
     public class PopupButton : MonoBehaviour
     {
         #region properties
-        [SerializeField] private Button Button;
+        [SerializeField] private UnityEngine.UI.Button Button;
         [SerializeField] private Localize ButtonLabel;
         [SerializeField] private NoticePopup _popup;
         [SerializeField] private Image _icon;

@@ -1,4 +1,3 @@
-using CaldaNex.Assets.Scripts.Controller;
 using CaldaNex.Interfaces;
 using TMPro;
 using UnityEngine;

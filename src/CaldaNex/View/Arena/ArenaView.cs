@@ -5,7 +5,8 @@ namespace CaldaNex.View.Arena
     using System.Collections.Generic;
     using System.Linq;
     using Data.Battle;
-    using Data.Battle.Character.GuardObject;
+    using static Data.Battle.Character.GuardObject;
+    using Data.Battle.Character;
     using Data.Equipment;
     using Data.Leaderboard;
     using Data.Squads;

@@ -1,5 +1,4 @@
 using Cinemachine;
-using CaldaNex.Data.Controllers;
 using CaldaNex.Data.Responses;
 using CaldaNex.Data.Signals;
 using CaldaNex.Interfaces;
@@ -78,7 +77,7 @@ namespace CaldaNex.View.Authentication
             if (jsono != null)
             {
                 _signalBus.Fire(new ChangeViewSignal(
-                    Data.Constants.States.UpdateClient,
+                    States.UpdateClient,
                     jsono,
                     false));
             }

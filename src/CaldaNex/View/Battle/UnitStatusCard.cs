@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CaldaNex.Constants;
 using CaldaNex.Data.Battle.Character;
 using CaldaNex.Data.Squads;
 using CaldaNex.Extensions.Foriero;

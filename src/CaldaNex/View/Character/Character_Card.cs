@@ -1,4 +1,3 @@
-using CaldaNex.Data.Ranking;
 using CaldaNex.Data.UI;
 using CaldaNex.Data.Characters;
 using CaldaNex.Data.Servers;

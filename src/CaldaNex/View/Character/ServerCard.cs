@@ -31,15 +31,15 @@ namespace CaldaNex.View.Character
         private ServerInfo _serverInfo;
         private SignalBus _signalBus;
 
-        [SerializeField] private UI.Image _flag;
+        [SerializeField] private UnityEngine.UI.Image _flag;
         [SerializeField] private TMP.TextMeshProUGUI _server;
         [SerializeField] private TMP.TextMeshProUGUI _serverName;
         [SerializeField] private TMP.TextMeshProUGUI _creationDate;
-        [TabGroup("Population"), SerializeField] private UI.Image _population;
+        [TabGroup("Population"), SerializeField] private UnityEngine.UI.Image _population;
         [TabGroup("Population"), SerializeField] private Color _lowPop;
         [TabGroup("Population"), SerializeField] private Color _medPop;
         [TabGroup("Population"), SerializeField] private Color _highPop;
-        [TabGroup("States"), SerializeField] private UI.Image[] _images;
+        [TabGroup("States"), SerializeField] private UnityEngine.UI.Image[] _images;
         [TabGroup("States"), SerializeField] private Color _defaultColor;
         [TabGroup("States"), SerializeField] private Color _selectedColor;
 

@@ -5,12 +5,11 @@ using CaldaNex.Data.Signals;
 using CaldaNex.Data.UI;
 using CaldaNex.Interfaces;
 using CaldaNex.UI.Popup;
-using CaldaNex.UI.Popup.Blocker;
+using static CaldaNex.UI.Popup.Blocker;
 using UnityEngine;
 using Zenject;
 using static I2.Loc.ScriptLocalization;
 using CoroutineHandle = MovementEffects.CoroutineHandle;
-using CaldaNex.UI.View;
 using UnityEngine.UI.Extensions;
 using UnityEngine.UI;
 
@@ -83,7 +82,7 @@ namespace CaldaNex.View.ClientData
         /// </summary>
         public IEnumerator<float> Initialize()
         {
-            _signalBus.Fire(new Signal(Source.Device, Status.Loading, GetType().Name, false, false));
+            _signalBus.Fire(new Signal(Blocker.Source.Device, Status.Loading, GetType().Name, false, false));
 
             var timers = new Dictionary<IGSInitialize, float>();
             var attempts = new Dictionary<IGSInitialize, int>();
@@ -191,7 +190,7 @@ namespace CaldaNex.View.ClientData
                 GoToLounge();
             }
 
-            _signalBus.Fire(new Signal(Source.Device, Status.Complete, GetType().Name, false, true));
+            _signalBus.Fire(new Signal(Blocker.Source.Device, Status.Complete, GetType().Name, false, true));
         }
 
         public void GoToLounge()

@@ -4,18 +4,17 @@ using System.Collections.Generic;
 using System.Linq;
 using CaldaNex.Components;
 using CaldaNex.Data.Common;
-using CaldaNex.Data.Common.Component;
 using CaldaNex.Data.Events;
 using CaldaNex.Data.FTUE;
-using CaldaNex.Data.GameItemData;
+using BuildSceneIndex = CaldaNex.ScenesGlobals;
 using CaldaNex.Data.Equipment;
 using CaldaNex.Data.Squads;
 using CaldaNex.Data.UI;
 using CaldaNex.Hangar;
 using CaldaNex.Interfaces;
 using CaldaNex.UI.Dialog;
-using CaldaNex.UI.Popup.Blocker;
-using CaldaNex.UI.Popup.NoticePopup;
+using static CaldaNex.UI.Popup.Blocker;
+using static CaldaNex.UI.Popup.NoticePopup;
 using CaldaNex.View.Common.Pilot;
 using CaldaNex.View.Formation;
 using I2.Loc;
@@ -24,7 +23,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using Zenject;
-using Debug = CaldaNex.FGDebug;
 
 namespace CaldaNex.View.Equipment
 {
@@ -331,11 +329,11 @@ namespace CaldaNex.View.Equipment
             if (_squadController.IsSquadModified)
             {
                 FusionButton.SetBlock(true);
-                _signalBus.Fire(new Signal(Source.GameSparks, Status.Loading, GetType().Name, false, true));
+                _signalBus.Fire(new Signal(CaldaNex.UI.Popup.Blocker.Source.GameSparks, Status.Loading, GetType().Name, false, true));
                 _squadController.SubmitTemplateSquad(CurrentSquad, (value) =>
                 {
                     FusionButton.SetBlock(false);
-                    _signalBus.Fire(new Signal(Source.GameSparks, Status.Complete, GetType().Name, false, true));
+                    _signalBus.Fire(new Signal(CaldaNex.UI.Popup.Blocker.Source.GameSparks, Status.Complete, GetType().Name, false, true));
                 });
             }
             _statsPanel.Dispose();

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using CaldaNex.Data.Equipment;
-using CaldaNex.Data.Equipment.GSItem;
+using static CaldaNex.Data.Equipment.GSItem;
 using CaldaNex.Data.Squads;
 using CaldaNex.Interfaces;
 using Sirenix.OdinInspector;

@@ -1,5 +1,3 @@
-using Common;
-using CaldaNex.Common;
 using UnityEngine;
 using System.Collections.Generic;
 using Zenject;

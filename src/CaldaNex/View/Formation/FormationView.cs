@@ -3,12 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using I2.Loc;
 using CaldaNex.Components;
-using CaldaNex.Components.UI;
 using CaldaNex.Data;
 using CaldaNex.Data.Battle;
 using CaldaNex.Data.Battle.Character;
 using CaldaNex.Data.Common;
-using CaldaNex.Data.Equipment.GSItem;
+using static CaldaNex.Data.Equipment.GSItem;
 using CaldaNex.Data.FTUE;
 using CaldaNex.Data.Squads;
 using CaldaNex.Data.UI;
@@ -328,7 +327,7 @@ namespace CaldaNex.View.Formation
             CalculateStats(() => LoadPilotPositions(() => { _gridController?.GetGridInfo(0, LoadGridObjects); }));
         }
 
-        private void CalculateStats(Action onComplete)
+        private void CalculateStats(System.Action onComplete)
         {
             // Unity's overloaded null check: this catches a view destroyed while an async callback
             // was pending.
@@ -344,7 +343,7 @@ namespace CaldaNex.View.Formation
                 onComplete?.Invoke();
             });
         }
-        private void LoadPilotPositions(Action onComplete)
+        private void LoadPilotPositions(System.Action onComplete)
         {
             if (this == null)
                 return;
@@ -524,7 +523,7 @@ namespace CaldaNex.View.Formation
             _signalBus.Fire(signal);
         }
 
-        private void CheckLoadFormation3DScene(Action callback)
+        private void CheckLoadFormation3DScene(System.Action callback)
         {
             _assetController.LoadSceneAsync(5, true, true, callback);
         }

@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CaldaNex.Control;
-using CaldaNex.Data.Collection;
 using CaldaNex.Data.Common;
 using CaldaNex.Data.Equipment;
 using CaldaNex.Data.FTUE;
 using CaldaNex.Data.Shop;
 using CaldaNex.Data.Squads;
-using CaldaNex.Extensions.Foriero;
 using CaldaNex.Interfaces;
 using CaldaNex.UI.Animation;
 using CaldaNex.UI.FTUE;
@@ -842,6 +840,7 @@ namespace CaldaNex.View.Formation
                 ItemInfoPopup,
                 CollectionPanel,
                 InventoryPanel_SelectedItem,
+                InventoryPanel_Shard,
             }
 
             public CreationParams(ItemData? itemData, RectTransform parent, bool isTiled,

@@ -1,7 +1,5 @@
 using CaldaNex.Data.Battle;
 using CaldaNex.Data.Common;
-using CaldaNex.Data.Config;
-using CaldaNex.Data.Platoon;
 using CaldaNex.Data.Squads;
 using System;
 using UnityEngine;

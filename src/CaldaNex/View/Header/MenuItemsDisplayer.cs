@@ -1,4 +1,3 @@
-using CaldaNex.View.Quests;
 using CaldaNex.UI.Animation;
 using CaldaNex.Data.FTUE;
 using UnityEngine;

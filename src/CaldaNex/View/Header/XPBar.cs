@@ -2,7 +2,6 @@ using System;
 using CaldaNex.Data.Characters;
 using CaldaNex.Data.FTUE;
 using CaldaNex.Data.Player;
-using CaldaNex.Data.Setup;
 using CaldaNex.Data.Signals;
 using CaldaNex.Interfaces;
 using Sirenix.OdinInspector;

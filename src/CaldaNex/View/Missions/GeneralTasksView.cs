@@ -1,9 +1,7 @@
 using CaldaNex.Data.Missions;
 using CaldaNex.Data.Responses;
 using CaldaNex.Interfaces;
-using CaldaNex.Shop;
 using CaldaNex.UI;
-using CaldaNex.View.MetaView;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

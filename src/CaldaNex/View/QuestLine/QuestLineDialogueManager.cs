@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using CaldaNex.Data.Dialogue;
 using CaldaNex.Interfaces;
-using CaldaNex.UI.FTUE.DialoguePopup.Signal;
+using static CaldaNex.UI.FTUE.DialoguePopup.Signal;
 using Zenject;
 using DialoguePayload = CaldaNex.UI.FTUE.DialoguePopup.Signal.Payload;
 

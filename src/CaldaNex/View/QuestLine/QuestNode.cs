@@ -1,6 +1,5 @@
 using CaldaNex.Data.Common;
 using CaldaNex.Data.Equipment;
-using CaldaNex.Data.Formation;
 using CaldaNex.Data.Missions;
 using CaldaNex.Data.Quests;
 using CaldaNex.Interfaces;

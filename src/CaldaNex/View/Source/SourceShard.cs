@@ -5,7 +5,6 @@ using CaldaNex.Data;
 using CaldaNex.Data.Equipment;
 using CaldaNex.Data.Signals;
 using CaldaNex.Interfaces;
-using SeldeNor_VFX;
 using I2.Loc;
 using Sirenix.OdinInspector;
 using TMPro;

@@ -7,7 +7,6 @@ namespace CaldaNex.View.Source
   using Data.Source;
   using Data.UI;
   using Extensions;
-  using INab.Dynamics.Touch;
   using Interfaces;
   using Sirenix.OdinInspector;
   using System;
@@ -15,7 +14,7 @@ namespace CaldaNex.View.Source
   using System.Collections.Generic;
   using System.Linq;
   using UI.Popup;
-  using UI.Popup.Blocker;
+  using static UI.Popup.Blocker;
   using UnityEngine;
   using UnityEngine.Playables;
   using UnityEngine.SceneManagement;

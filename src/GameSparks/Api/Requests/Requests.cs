@@ -4,7 +4,6 @@ namespace GameSparks.Api.Requests {
 	using GameSparks.Api.Requests;
 	using GameSparks.Api.Responses;
 	using GameSparks.Api.Messages;
-	using GameSparks.Api.Types;
 	
 	/// <summary>
 	/// Sends GET_ACC_DATA as an event inside a challenge, so the server runs it against the

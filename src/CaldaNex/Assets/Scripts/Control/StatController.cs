@@ -6,7 +6,6 @@ using System.Linq;
 using CaldaNex.Control;
 using CaldaNex.Data;
 using CaldaNex.Data.Cloudsync;
-using CaldaNex.Data.Equipment.Types;
 using CaldaNex.Data.Squads;
 using CaldaNex.Data.UI;
 using CaldaNex.Extensions;

@@ -5,7 +5,6 @@ using CaldaNex.Data.Battle;
 using CaldaNex.Data.Battle.Character;
 using CaldaNex.Data.Battle.Signals;
 using CaldaNex.Effects;
-using CaldaNex.Utilities;
 using UnityEngine;
 using Zenject;
 

@@ -2,7 +2,6 @@ using CaldaNex.Data;
 using CaldaNex.Data.Battle;
 using CaldaNex.Data.Battle.Character;
 using CaldaNex.Data.Battle.Signals;
-using CaldaNex.Helper;
 using CaldaNex.UI;
 using UnityEngine;
 using Zenject;

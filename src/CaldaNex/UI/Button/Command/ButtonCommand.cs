@@ -10,10 +10,10 @@ namespace CaldaNex.UI.Button.Command
     public abstract class ButtonCommand : MonoBehaviour
     {
         [SerializeField, BoxGroup("Button Command")]
-        private Button _button;
+        private UnityEngine.UI.Button _button;
 
         [SerializeField, BoxGroup("Button Command")]
-        private Button.ButtonClickedEvent _event;
+        private UnityEngine.UI.Button.ButtonClickedEvent _event;
 
         /// <summary>
         /// Replaces the button's whole onClick with the serialized event, so listeners added

@@ -1,5 +1,4 @@
 using CaldaNex.Assets.Scripts.Data;
-using CaldaNex.Assets.Scripts.StringExtension;
 using CaldaNex.Interfaces;
 using CaldaNex.UI.Popup;
 using CaldaNex.UI.Toaster;

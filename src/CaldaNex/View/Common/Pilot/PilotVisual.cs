@@ -3,7 +3,6 @@ using Zenject;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using CaldaNex.Interfaces;
-using DG.Tweening;
 using CaldaNex.View.Equipment;
 using CaldaNex.Data.Common;
 using CaldaNex.Data.Equipment;

@@ -1,0 +1,9 @@
+namespace CaldaNex.Battle.Unit
+{
+    /// <summary>
+    /// Plays a guard's animations.
+    /// </summary>
+    public interface IGuardAnimationController
+    {
+    }
+}

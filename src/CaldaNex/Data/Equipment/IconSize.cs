@@ -1,0 +1,9 @@
+namespace CaldaNex.Data.Equipment
+{
+    public enum IconSize
+    {
+        Small,
+        Medium,
+        Large
+    }
+}

@@ -1,0 +1,6 @@
+namespace CaldaNex.Interfaces
+{
+    public interface IApplicationController
+    {
+    }
+}

@@ -1,0 +1,56 @@
+using System.Globalization;
+using System.Text.RegularExpressions;
+using UnityEngine;
+
+namespace CaldaNex
+{
+    public static class StringExtensions
+    {
+        private static readonly Regex EmailPattern = new Regex(@"^[^@\s]+@[^@\s]+\.[^@\s]+$");
+
+        /// <summary>
+        /// Whether the text is an address of the form name@domain.tld, with no blanks.
+        /// </summary>
+        public static bool IsEmail(this string text)
+        {
+            return text != null && EmailPattern.IsMatch(text);
+        }
+
+        /// <summary>
+        /// Cuts a name at its first '#': "Ace#1234" gives "Ace"; a name without one is left whole.
+        /// </summary>
+        public static string RemoveAfterPound(this string text)
+        {
+            var index = text?.IndexOf('#') ?? -1;
+            return index < 0 ? text : text.Substring(0, index);
+        }
+
+        /// <summary>
+        /// Puts value in place of the parameter {[tag]} of a localized text.
+        /// </summary>
+        public static string BindLocalizedValues(this string text, string tag, string value)
+        {
+            return text?.Replace("{[" + tag + "]}", value);
+        }
+
+        /// <summary>
+        /// Reads a colour written as hex, "#RRGGBB" or "#RRGGBBAA" (the '#' may be left out); any
+        /// other text gives white.
+        /// </summary>
+        public static Color GetColorForString(this string text)
+        {
+            var hex = text?.Trim().TrimStart('#') ?? string.Empty;
+            if ((hex.Length != 6 && hex.Length != 8) || !uint.TryParse(hex, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out var value))
+            {
+                return Color.white;
+            }
+
+            if (hex.Length == 6)
+            {
+                value = (value << 8) | 0xFF;
+            }
+
+            return new Color((value >> 24) / 255f, ((value >> 16) & 0xFF) / 255f, ((value >> 8) & 0xFF) / 255f, (value & 0xFF) / 255f);
+        }
+    }
+}

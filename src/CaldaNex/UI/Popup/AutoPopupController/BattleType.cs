@@ -1,0 +1,11 @@
+namespace CaldaNex.UI.Popup.AutoPopupController
+{
+    /// <summary>
+    /// The kind of battle being loaded, passed by name to the battle loading view.
+    /// </summary>
+    public enum BattleType
+    {
+        BattlePvP,
+        BattleReplay
+    }
+}
