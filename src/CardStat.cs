@@ -1,4 +1,5 @@
 using CaldaNex.Assets.Scripts.Data;
+using CaldaNex.Extensions.Foriero;
 using CaldaNex.Interfaces;
 using CaldaNex.UI.Tooltip;
 using I2.Loc;

@@ -140,7 +140,7 @@ using CaldaNex.Interfaces;
             BuildTranslations();
         }
 
-        public void OverrideFormat(TimerLocaOverride[] formats)
+        public void OverrideFormat(params TimerLocaOverride[] formats)
         {
             if (formats == null || formats.Length == 0)
             {

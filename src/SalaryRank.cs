@@ -2,6 +2,7 @@ using System.IO;
 using CaldaNex;
 using CaldaNex.Data.Equipment;
 using CaldaNex.Data.Salary;
+using CaldaNex.Extensions.Foriero;
 using CaldaNex.Interfaces;
 using CaldaNex.View.Salary;
 using I2.Loc;

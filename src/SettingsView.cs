@@ -188,7 +188,7 @@ public class SettingsView : BaseView
 		// The empty delegates make both buttons valid; only Yes resets the data.
 		var negativeButton = NoticeButtonData.Factory.NegativeWithCrossSetup(ButtonTextId.No, delegate { });
 		var signal = new NoticePopup.Signal(ScriptLocalization.Interface_Settings.resetDataPopup, negativeButton,
-			positiveButton, delegate { }, destroyOnClick: false, destroyOverlayOnClick: false);
+			positiveButton, delegate { });
 		_signalBus.Fire(signal);
 	}
 	#endregion

@@ -1,5 +1,6 @@
 using Newtonsoft.Json.Linq;
 using System.Linq;
+using CaldaNex;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Zenject;

@@ -47,15 +47,10 @@ namespace CaldaNex
         }
 
         /// <summary>
-        /// ITEM_NAME, ITEM_DESCRIPTION and ITEM_CATEGORY of the item; a null item binds nothing.
+        /// ITEM_NAME, ITEM_DESCRIPTION and ITEM_CATEGORY of the item.
         /// </summary>
         public static Localize BindGSItem(this Localize localize, GSItem item)
         {
-            if (item == null)
-            {
-                return localize;
-            }
-
             return localize.BindString(Tags.ITEM_NAME, Translate(item.NameID.ToString(), Categories.ItemName))
                 .BindString(Tags.ITEM_DESCRIPTION, Translate(item.NameID.ToString(), Categories.ItemDescription))
                 .BindString(Tags.ITEM_CATEGORY, Translate(item.CategoryID.ToString(), Categories.CategoryName));

@@ -16,12 +16,12 @@ namespace CaldaNex
             Persistent
         }
 
-        public static bool HasFile(eFileType type, string fileName, bool logErrors)
+        public static bool HasFile(eFileType type, string fileName, bool logErrors = false)
         {
             return File.Exists(GetPath(type, fileName));
         }
 
-        public static string LoadFile(eFileType type, string fileName, bool logErrors)
+        public static string LoadFile(eFileType type, string fileName, bool logErrors = false)
         {
             try
             {
@@ -34,7 +34,7 @@ namespace CaldaNex
             }
         }
 
-        public static void SaveFile(eFileType type, string fileName, string data, bool logErrors)
+        public static void SaveFile(eFileType type, string fileName, string data, bool logErrors = false)
         {
             try
             {
@@ -48,7 +48,7 @@ namespace CaldaNex
             }
         }
 
-        public static void DeleteFile(eFileType type, string fileName, bool logErrors)
+        public static void DeleteFile(eFileType type, string fileName, bool logErrors = false)
         {
             try
             {

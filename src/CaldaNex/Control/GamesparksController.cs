@@ -546,7 +546,7 @@ namespace CaldaNex.Control
             SendRequest(aCallback, onError, requestBattle);
         }
 
-        public void GetBattleSummaryList(Action<GetBattleSummaryListResponse> aCallback, Action<GSError> onError)
+        public void GetBattleSummaryList(Action<GetBattleSummaryListResponse> aCallback, Action<GSError> onError = null)
         {
             var request = new LogEventRequest_GET_BATTLE_SUMMARY_LIST();
             SendRequest(aCallback, onError, request);
@@ -702,7 +702,7 @@ namespace CaldaNex.Control
             SendRequest(aCallback, onError, request);
         }
 
-        public void DismantleItems(ItemData item, Action<DismantleItemResponse> aCallback, Action<GSError> onError)
+        public void DismantleItems(ItemData item, Action<DismantleItemResponse> aCallback, Action<GSError> onError = null)
         {
             var request = new LogEventRequest_DISMANTLE_ITEM();
             request.Set_level(item.Level.Value);
@@ -917,7 +917,7 @@ namespace CaldaNex.Control
             SendRequest(onSuccess, onError, request);
         }
 
-        public void SetAccountSettings(AccountSettings settings, Action<SetSettingsResponse> onSuccess, Action<GSError> onError)
+        public void SetAccountSettings(AccountSettings settings, Action<SetSettingsResponse> onSuccess, Action<GSError> onError = null)
         {
             var request = new LogEventRequest_SET_SETTINGS();
             request.Set_SETTINGS(settings.GSData());
@@ -1023,7 +1023,7 @@ namespace CaldaNex.Control
             SendRequest(aCallback, onError, request);
         }
 
-        public void ClaimSalaryRewards(Action<ClaimSalaryResponse> aCallback, Action<GSError> onError, string leaderboard = "arenaLeaderboard")
+        public void ClaimSalaryRewards(Action<ClaimSalaryResponse> aCallback, Action<GSError> onError = null, string leaderboard = "arenaLeaderboard")
         {
             var request = new LogEventRequest_CLAIM_SALARY();
             request.Set_lbShortCode(leaderboard);
@@ -1122,7 +1122,7 @@ namespace CaldaNex.Control
             {
                 ProductId = "my_product_02",
                 IsStoreProduct = false,
-                Cost = new Cost {Credits = 100, Sparks = 200},
+                Cost = new Data.Shop.Cost {Credits = 100, Sparks = 200},
                 CategoryId = "category_01",
                 TitleId = "title_02",
                 DescriptionId = "description_02",
@@ -1246,12 +1246,12 @@ namespace CaldaNex.Control
         public void GetSavedSquads(Action<GetSavedSquadsResponse> aCallback, Action<GSError> onError, string key = "LB", string shortcode = "arenaLeaderboard")
         {
             var request = new LogEventRequest_GET_SAVED_SQUADS();
-            request.Set_BATTLE_KEY(subLeaderboardShortCode);
-            request.Set_BATTLE_SHORTCODE(leaderboardShortCode);
+            request.Set_BATTLE_KEY(key);
+            request.Set_BATTLE_SHORTCODE(shortcode);
             SendRequest(aCallback, onError, request);
         }
 
-        public void GetTemplateSquads(Action<GetTemplateSquadsResponse> aCallback, Action<GSError> onError, int squadIndex, bool includeLocation)
+        public void GetTemplateSquads(Action<GetTemplateSquadsResponse> aCallback, Action<GSError> onError, int squadIndex, bool includeLocation = false)
         {
             var request = new LogEventRequest_GET_TEMPLATE_SQUADS();
             request.Set_SQUAD_INDEX(squadIndex);
@@ -1262,8 +1262,8 @@ namespace CaldaNex.Control
         public void SaveBattleSquad(Action<SaveBattleSquadResponse> aCallback, Action<GSError> onError, Squad squad, Squad.State squadType = Squad.State.BOTH, string leaderboardShortCode = "arenaLeaderboard", string subLeaderboardShortCode = "LB")
         {
             var request = new LogEventRequest_SAVE_BATTLE_SQUAD();
-            request.Set_BATTLE_KEY(key);
-            request.Set_BATTLE_SHORTCODE(shortcode);
+            request.Set_BATTLE_KEY(subLeaderboardShortCode);
+            request.Set_BATTLE_SHORTCODE(leaderboardShortCode);
             request.Set_SQUAD_TYPE(squadType.ToString().ToUpper());
 
             // With no signature unit chosen, index 0 is sent.

@@ -90,9 +90,7 @@ namespace CaldaNex.Control
         {
             switch (signal.Status)
             {
-                case Blocker.Status.blocker_default:
-                    break;
-                case Blocker.Status.blocker_start:
+                case Blocker.Status.Loading:
                     if (!signal.ShowGraphic)
                     {
                         // Only the latest caller that hid the spinner is remembered; its own
@@ -120,7 +118,7 @@ namespace CaldaNex.Control
 
                     // Any source other than Gamesparks or Device counts as one request of each
                     // kind, so its matching complete must use the same source.
-                    if (signal.Source == Blocker.Source.Gamesparks)
+                    if (signal.Source == Blocker.Source.GameSparks)
                     {
                         _gamesparksRequests++;
                     }
@@ -135,8 +133,8 @@ namespace CaldaNex.Control
                     }
 
                     break;
-                case Blocker.Status.blocker_complete:
-                case Blocker.Status.blocker_fail:
+                case Blocker.Status.Complete:
+                case Blocker.Status.Failed:
                     // An unknown caller's complete still decrements the totals below.
                     if (_counters.ContainsKey(signal.Caller))
                     {
@@ -150,7 +148,7 @@ namespace CaldaNex.Control
                         }
                     }
                     
-                    if (signal.Source == Blocker.Source.Gamesparks)
+                    if (signal.Source == Blocker.Source.GameSparks)
                     {
                         _gamesparksRequests--;
                     }

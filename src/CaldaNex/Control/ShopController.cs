@@ -375,7 +375,7 @@ namespace CaldaNex.Control
             (
                 content.Value.ItemsData ?? new ItemData[0], 
                 balance,
-                xpChange: null
+                xpChangePayload: null
             ));
         }
 
@@ -391,7 +391,7 @@ namespace CaldaNex.Control
                 {
                     if(storeSeller.definition.id == product.ProductId)
                     {
-                        product.Cost = new Cost
+                        product.Cost = new Data.Shop.Cost
                         {
                             Price = storeSeller.metadata.localizedPriceString,
                             DecimalPrice = storeSeller.metadata.localizedPrice

@@ -1,10 +1,9 @@
 using CaldaNex.Data.Signals;
 using CaldaNex.Hangar;
 using CaldaNex.Interfaces;
-using static CaldaNex.UI.LoadingPanel;
-using static CaldaNex.UI.Popup.Blocker;
+using CaldaNex.UI;
+using CaldaNex.UI.Popup;
 using BuildSettings = CaldaNex.ScenesGlobals;
-using static CaldaNex.UI.Popup.NoticePopup;
 using CaldaNex.View;
 using I2.Loc;
 using MovementEffects;

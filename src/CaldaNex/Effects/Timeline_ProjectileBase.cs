@@ -28,7 +28,7 @@ namespace CaldaNex.Effects
             public readonly ShotData ShotData;
             public readonly OnImpact OnImpact;
 
-            public Data(Vector3 position, Quaternion rotation, GuardObject guardObject, ShotData shotData, OnImpact onImpact)
+            public Data(Vector3 position, Quaternion rotation, GuardObject guardObject, ShotData shotData = null, OnImpact onImpact = null)
             {
                 Position = position;
                 Rotation = rotation;

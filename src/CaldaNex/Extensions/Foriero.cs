@@ -28,11 +28,35 @@ namespace CaldaNex.Extensions.Foriero
             SetSize(transform, new Vector2(transform.rect.size.x, height));
         }
 
+        /// <summary>
+        /// Back to a scale of one.
+        /// </summary>
+        public static void SetDefaultScale(this RectTransform transform)
+        {
+            transform.localScale = Vector3.one;
+        }
+
         private static void SetSize(RectTransform transform, Vector2 size)
         {
             Vector2 delta = size - transform.rect.size;
             transform.offsetMin -= Vector2.Scale(delta, transform.pivot);
             transform.offsetMax += Vector2.Scale(delta, Vector2.one - transform.pivot);
+        }
+    }
+
+    public static class ColorExtensions
+    {
+        /// <summary>
+        /// The colour as hex digits RRGGBB, as rich text writes it after '#'.
+        /// </summary>
+        public static string ToHex(this Color color)
+        {
+            return $"{ToByte(color.r):X2}{ToByte(color.g):X2}{ToByte(color.b):X2}";
+        }
+
+        private static int ToByte(float value)
+        {
+            return Mathf.RoundToInt(Mathf.Clamp01(value) * 255f);
         }
     }
 

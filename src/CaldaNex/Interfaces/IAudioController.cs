@@ -22,7 +22,7 @@ namespace CaldaNex.Interfaces
 
     void PlayEffect(AudioClip clip, bool loop);
 
-    void PlayBackground(int clip, bool loop);
+    void PlayBackground(int clip, bool loop = true);
 
     float EffectVolume { get; }
 

@@ -30,6 +30,7 @@ namespace CaldaNex.Interfaces
         void ClearStats(RectTransform[] containers);
 
         void PopulateStats(RectTransform[] statContainers, ItemData itemData);
+        void PopulateStats(RectTransform[] statContainers, GSItem.Stats item);
         void PopulateStats(RectTransform[] statContainers, GSItem.Stats item, bool includeAll);
         void PopulateStats(RectTransform[] statContainers, ItemData itemData, ItemData value);
         void PopulateStats(RectTransform[] statContainers, GSItem.Stats item, GSItem.Stats value);

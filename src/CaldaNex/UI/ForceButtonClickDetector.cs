@@ -74,7 +74,7 @@ namespace CaldaNex.UI
 
             foreach (RaycastResult result in results)
             {
-                if (result.gameObject.GetComponent<Button>() != null)
+                if (result.gameObject.GetComponent<UnityEngine.UI.Button>() != null)
                 {
                     Debug.LogWarning($"BUTTON CLICK: {result.gameObject.name}");
                 }

@@ -119,7 +119,7 @@ namespace CaldaNex.Battle.TimelinePlayer
 			DefendingTeamId = DefendAction.TeamIndex;
 
 			// Any team id other than Friendly is treated as the enemy side.
-			if (AttackingTeamId == (int)Team.Friendly)
+			if (AttackingTeamId == (int)TakingTeam.Player)
 			{
 				AttackingSquad = TimelineController.BattleResourceHandler.FriendlySquad;
 				DefendingSquad = TimelineController.BattleResourceHandler.EnemySquad;

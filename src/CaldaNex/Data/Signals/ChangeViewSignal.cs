@@ -21,7 +21,7 @@ namespace CaldaNex.Data.Signals
 		/// <summary>
 		/// Lets a bare state be cast to a signal without data or force.
 		/// </summary>
-		public static explicit operator ChangeViewSignal(States state)
+		public static implicit operator ChangeViewSignal(States state)
 		{
 			return new ChangeViewSignal(state);
 		}

@@ -98,7 +98,7 @@ namespace CaldaNex.UI.Popup
             /// With no isError argument, IsError is false because Error is null. The background
             /// click then does nothing for this notice.
             /// </summary>
-            public Signal(string message, ButtonTextId btnLocaId)
+            public Signal(string message, ButtonTextId btnLocaId = ButtonTextId.Ok)
             {
                 Headline = ApplyParams(DefaultHeadlineText);
                 Subline = ApplyParams(DefaultSublineText);
@@ -130,7 +130,7 @@ namespace CaldaNex.UI.Popup
                 ButtonRightData = null;
             }
 
-            public Signal(string message, NoticeButtonData centerButtonData, UnityAction onCloseAction)
+            public Signal(string message, NoticeButtonData centerButtonData, UnityAction onCloseAction = null)
             {
                 Headline = ApplyParams(DefaultHeadlineText);
                 Subline = ApplyParams(DefaultSublineText);

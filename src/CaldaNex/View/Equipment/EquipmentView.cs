@@ -13,8 +13,7 @@ using CaldaNex.Data.UI;
 using CaldaNex.Hangar;
 using CaldaNex.Interfaces;
 using CaldaNex.UI.Dialog;
-using static CaldaNex.UI.Popup.Blocker;
-using static CaldaNex.UI.Popup.NoticePopup;
+using CaldaNex.UI.Popup;
 using CaldaNex.View.Common.Pilot;
 using CaldaNex.View.Formation;
 using I2.Loc;
@@ -329,11 +328,11 @@ namespace CaldaNex.View.Equipment
             if (_squadController.IsSquadModified)
             {
                 FusionButton.SetBlock(true);
-                _signalBus.Fire(new Signal(CaldaNex.UI.Popup.Blocker.Source.GameSparks, Status.Loading, GetType().Name, false, true));
+                _signalBus.Fire(new Blocker.Signal(Blocker.Source.GameSparks, Blocker.Status.Loading, GetType().Name, false, true));
                 _squadController.SubmitTemplateSquad(CurrentSquad, (value) =>
                 {
                     FusionButton.SetBlock(false);
-                    _signalBus.Fire(new Signal(CaldaNex.UI.Popup.Blocker.Source.GameSparks, Status.Complete, GetType().Name, false, true));
+                    _signalBus.Fire(new Blocker.Signal(Blocker.Source.GameSparks, Blocker.Status.Complete, GetType().Name, false, true));
                 });
             }
             _statsPanel.Dispose();
@@ -1066,7 +1065,7 @@ namespace CaldaNex.View.Equipment
 
         private void CheckLoadHangarScene(Action callback)
         {
-            _assetController.LoadSceneAsync((int)BuildSceneIndex.Hangar, isAdditive: true, disableCamera: true, callback);
+            _assetController.LoadSceneAsync((int)BuildSceneIndex.Hangar, isAdditive: true, setAsActiveScene: true, callback);
         }
 
         private void SetMinimumSubmitTemplateSquadInterval()

@@ -255,10 +255,7 @@ namespace CaldaNex.View.Equipment
                                                   ? ItemCard.CreationParams.ContextType.InventoryPanel_Shard
                                                   : ItemCard.CreationParams.ContextType.InventoryPanel_List,
                                                 isEquipped: isEquipped,
-                                                displayTooltip: false,
-                                                toggleHighlight: !isItShardsContext,
-                                                equipmentView: _equipmentView,
-                                                toggleLock: !isItShardsContext));
+                                                equipmentView: _equipmentView));
           card.ToggleAmount(!isEquipped);
 
           if (_equipmentView)
@@ -331,9 +328,6 @@ namespace CaldaNex.View.Equipment
                                    !_equipmentView || IsTiled,
                                    ItemCard.CreationParams.ContextType.InventoryPanel_List,
                                    isEquipped: itemDataFound.IsEquipped(),
-                                   displayTooltip: false,
-                                   toggleHighlight: true,
-                                   toggleLock: true,
                                    equipmentView: _equipmentView));
           
           // Collection cards hide level and amount.

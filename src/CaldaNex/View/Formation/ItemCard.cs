@@ -7,6 +7,7 @@ using CaldaNex.Data.Equipment;
 using CaldaNex.Data.FTUE;
 using CaldaNex.Data.Shop;
 using CaldaNex.Data.Squads;
+using CaldaNex.Extensions.Foriero;
 using CaldaNex.Interfaces;
 using CaldaNex.UI.Animation;
 using CaldaNex.UI.FTUE;
@@ -554,7 +555,7 @@ namespace CaldaNex.View.Formation
             }
 
             this._statController.PopulateStats(this.Stats, this.ItemData.Value, itemData,
-                deltaValueOnly: true);
+                includeAll: false, includeDelta: true);
         }
 
         public void ShowList()

@@ -462,13 +462,8 @@ namespace CaldaNex.View.QuestLine
                     var itemCard = _itemCardPool.Spawn(new ItemCard.CreationParams(
                         rewardData,
                         _rewardsContainer,
-                        isCompact: true,
-                        context: ItemCard.CreationParams.ContextType.RewardPanel,
-                        overrideItemCardCategory: default,
-                        overrideIsItemSelection: default,
-                        overrideIsEquipped: default,
-                        ignoreInteraction: true,
-                        onClickedCallback: default));
+                        isTiled: true,
+                        context: ItemCard.CreationParams.ContextType.RewardPanel));
                     _rewardItemCards.Add(itemCard);
                 }
             }

@@ -64,7 +64,7 @@ namespace CaldaNex.Battle.TimelinePlayer.TimeLinePlayableEvent
                         + unit.particleSpawnPosition.transform.right,
                         Quaternion.LookRotation(unit.particleSpawnPosition.transform.right),
                         firedTarget,
-                        SpecialShotData.Factory.CreateData_Tsurugi(isMaximumCharge: false),
+                        SpecialShotData.Factory.CreateData_Tsurugi(isCritical: false),
                         OnProjectileImpact
                     ));
                     // Flags the final missile of the burst so the impact handler can tell it apart

@@ -124,7 +124,7 @@ namespace CaldaNex.UI.GamesparksUIUpdates.Player
                 // A rule failure shows a notice popup rather than a toast, so the full rules text
                 // fits.
                 _signalBus.Fire(new NoticePopup.Signal(
-                    ScriptLocalization.Errors.password_rules, ButtonTextId.Ok));
+                    ScriptLocalization.Errors.password_rules, Data.UI.ButtonTextId.Ok));
                 return false;
             }
 
