@@ -1,16 +1,14 @@
-using System.Collections.Generic;
 using CaldaNex.Data.Equipment;
 using CaldaNex.Data.Localization;
 using CaldaNex.Interfaces;
 using I2.Loc;
-using UnityEngine;
 
 namespace CaldaNex
 {
     /// <summary>
     /// Fills the parameters of a Localize's text ({[AMOUNT]}, {[ITEM_NAME]}, ...). The values are
-    /// kept by a Parameters component beside the Localize, which I2 asks when it localizes the
-    /// text; every bind localizes the text again. Returns the Localize, so binds can be chained.
+    /// kept by a LocalizationParamsManager beside the Localize; every bind localizes the text
+    /// again. Returns the Localize, so binds can be chained.
     /// </summary>
     public static class LocalizationExtension
     {
@@ -21,9 +19,13 @@ namespace CaldaNex
 
         public static Localize BindString(this Localize localize, string tag, string value)
         {
-            var parameters = localize.GetComponent<Parameters>() ?? localize.gameObject.AddComponent<Parameters>();
-            parameters.Values[tag] = value;
-            localize.SetTerm(localize.Term);
+            var parameters = localize.GetComponent<LocalizationParamsManager>();
+            if (parameters == null)
+            {
+                parameters = localize.gameObject.AddComponent<LocalizationParamsManager>();
+            }
+
+            parameters.SetParameterValue(tag, value);
             return localize;
         }
 
@@ -64,19 +66,6 @@ namespace CaldaNex
         private static string Translate(string identifier, string category)
         {
             return _localizationController?.GetTranslation(identifier, category) ?? category + "/" + identifier;
-        }
-
-        /// <summary>
-        /// The parameter values bound to the Localize on the same object.
-        /// </summary>
-        public class Parameters : MonoBehaviour, ILocalizationParamsManager
-        {
-            public readonly Dictionary<string, string> Values = new Dictionary<string, string>();
-
-            public string GetParameterValue(string param)
-            {
-                return Values.TryGetValue(param, out var value) ? value : null;
-            }
         }
     }
 }

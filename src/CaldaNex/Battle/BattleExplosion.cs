@@ -28,7 +28,7 @@ namespace CaldaNex.Battle
                 // can be chosen; an empty list throws.
                 var prefab = _battlePrefabsCollection.BattleExplosionPrefabs[
                     Random.Range(0, _battlePrefabsCollection.BattleExplosionPrefabs.Count)];
-                _explosionGameObject = Instantiate(prefab, worldPosition, Quaternion.identity, transform);
+                _explosionGameObject = (GameObject)Instantiate(prefab, worldPosition, Quaternion.identity, transform);
             }
             else
             {

@@ -118,7 +118,7 @@ namespace CaldaNex.UI.Popup
                 if (reward is ItemReward)
                 {
                     var r = reward as ItemReward;
-                    var data = new ItemData
+                    var data = new Data.Equipment.ItemData
                     {
                         Id = r.Id,
                         Count = r.Count,

@@ -513,7 +513,7 @@ namespace CaldaNex.View.Equipment
                         _assetController.GetItemCategoryIcon(
                             (ItemCategory)_gameItemController.GetItem(consumedItem.Id)
                                 .CategoryID.GetValueOrDefault(), IconSize.Small),
-                        consumedItem.Count.GetValueOrDefault(1), parent: _levelCostTransform);
+                        consumedItem.Count.GetValueOrDefault(1), null, _levelCostTransform);
                     cost.UseBlueHue();
                     cost.SetTooltip(_gameItemController.GetItemName(consumedItem.Id.Value));
 
@@ -534,7 +534,7 @@ namespace CaldaNex.View.Equipment
             var creditCost = _costFactory.Create(
                 _assetController.GetCurrencyIcon(Currencies.Credits),
                 response.upgradeDetails.Cost, _characterController.Balances.Credits,
-                parent: _levelCostTransform);
+                _levelCostTransform);
             creditCost.SetAsDeficit(_characterController.Balances.Credits < response.upgradeDetails.Cost);
             creditCost.SetTooltip(_localizationController.GetTranslation("Common/StandardCurrency"));
             _costs.Add(creditCost);
@@ -592,7 +592,7 @@ namespace CaldaNex.View.Equipment
                     _assetController.GetCurrencyIcon(Currencies.Credits),
                     response.craftingDetails.Cost.Balance.Credits,
                     _characterController.Balances.Credits,
-                    parent: _upgradeCostTransform);
+                    _upgradeCostTransform);
                 c.SetAsDeficit(_characterController.Balances.Credits < response.craftingDetails.Cost.Balance.Credits);
                 c.SetTooltip(_localizationController.GetTranslation("Common/StandardCurrency"));
                 _costs.Add(c);
@@ -604,7 +604,7 @@ namespace CaldaNex.View.Equipment
                     _assetController.GetCurrencyIcon(Currencies.Sparks),
                     response.craftingDetails.Cost.Balance.Sparks,
                     _characterController.Balances.Sparks,
-                    parent: _upgradeCostTransform);
+                    _upgradeCostTransform);
                 c.SetAsDeficit(_characterController.Balances.Sparks < response.craftingDetails.Cost.Balance.Sparks);
                 c.SetTooltip(_localizationController.GetTranslation("Common/PremiumCurrency"));
                 _costs.Add(c);
