@@ -4,7 +4,6 @@ using CaldaNex.Data;
 using CaldaNex.Data.Battle;
 using CaldaNex.Data.Battle.Character;
 using CaldaNex.Data.FTUE;
-using CaldaNex.Data.Items;
 using CaldaNex.Data.Signals;
 using CaldaNex.Interfaces;
 using CaldaNex.Signals;

@@ -8,16 +8,12 @@ using CaldaNex.Interfaces;
 using UnityEngine;
 using Zenject;
 using Opencoding.Console;
-using CaldaNex.UI.Confirm;
 using CaldaNex.UI.Toaster;
-using CaldaNex.UI.Popup.Blocker;
+using static CaldaNex.UI.Popup.Blocker;
 using CaldaNex.Extensions;
-using CaldaNex.Data.Requests;
 using CaldaNex.Data;
 using GameSparks.Api.Responses;
 using CaldaNex.Data.Cloudsync;
-using CaldaNex.Managers;
-using CaldaNex.Data.Configuration;
 
 namespace CaldaNex.Control
 {

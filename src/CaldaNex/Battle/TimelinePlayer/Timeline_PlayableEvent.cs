@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using CaldaNex.Data.Battle;
+using ActionR = CaldaNex.Data.Battle.ActionId;
 using CaldaNex.Data.Battle.Character;
 using CaldaNex.Data.Battle.Signals;
 using CaldaNex.Effects;
@@ -118,7 +119,7 @@ namespace CaldaNex.Battle.TimelinePlayer
 			DefendingTeamId = DefendAction.TeamIndex;
 
 			// Any team id other than Friendly is treated as the enemy side.
-			if (AttackingTeamId == (int)Team.Friendly)
+			if (AttackingTeamId == (int)TakingTeam.Player)
 			{
 				AttackingSquad = TimelineController.BattleResourceHandler.FriendlySquad;
 				DefendingSquad = TimelineController.BattleResourceHandler.EnemySquad;

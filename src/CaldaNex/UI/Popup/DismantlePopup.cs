@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Components.UI.Extensions;
 using CaldaNex.Control;
-using CaldaNex.Data.API.RequestObjects;
 using CaldaNex.Data.Cloudsync;
 using CaldaNex.Data.Common;
 using CaldaNex.Data.Equipment;
@@ -11,8 +9,6 @@ using CaldaNex.Data.FTUE;
 using CaldaNex.Data.Responses;
 using CaldaNex.Interfaces;
 using CaldaNex.View.Formation;
-using CaldaNex.Views.Registry.Cards;
-using CaldaNex.Views.Registry.Equipment;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.EventSystems;

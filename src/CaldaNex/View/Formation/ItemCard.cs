@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CaldaNex.Control;
-using CaldaNex.Data.Collection;
 using CaldaNex.Data.Common;
 using CaldaNex.Data.Equipment;
 using CaldaNex.Data.FTUE;
@@ -556,7 +555,7 @@ namespace CaldaNex.View.Formation
             }
 
             this._statController.PopulateStats(this.Stats, this.ItemData.Value, itemData,
-                deltaValueOnly: true);
+                includeAll: false, includeDelta: true);
         }
 
         public void ShowList()
@@ -842,6 +841,7 @@ namespace CaldaNex.View.Formation
                 ItemInfoPopup,
                 CollectionPanel,
                 InventoryPanel_SelectedItem,
+                InventoryPanel_Shard,
             }
 
             public CreationParams(ItemData? itemData, RectTransform parent, bool isTiled,

@@ -5,7 +5,6 @@ using System.Linq;
 using CaldaNex.Data;
 using CaldaNex.Data.FTUE;
 using CaldaNex.Data.Missions;
-using CaldaNex.Helpers;
 using CaldaNex.Interfaces;
 using CaldaNex.UI;
 using I2.Loc;

@@ -1,6 +1,5 @@
 using CaldaNex.Data.Common;
 using CaldaNex.Data.Equipment;
-using CaldaNex.Data.Formation;
 using CaldaNex.Data.Missions;
 using CaldaNex.Data.Quests;
 using CaldaNex.Interfaces;
@@ -463,13 +462,8 @@ namespace CaldaNex.View.QuestLine
                     var itemCard = _itemCardPool.Spawn(new ItemCard.CreationParams(
                         rewardData,
                         _rewardsContainer,
-                        isCompact: true,
-                        context: ItemCard.CreationParams.ContextType.RewardPanel,
-                        overrideItemCardCategory: default,
-                        overrideIsItemSelection: default,
-                        overrideIsEquipped: default,
-                        ignoreInteraction: true,
-                        onClickedCallback: default));
+                        isTiled: true,
+                        context: ItemCard.CreationParams.ContextType.RewardPanel));
                     _rewardItemCards.Add(itemCard);
                 }
             }

@@ -14,7 +14,7 @@ namespace CaldaNex.View.Source
   using System.Collections.Generic;
   using System.Linq;
   using UI.Popup;
-  using UI.Popup.Blocker;
+  using static UI.Popup.Blocker;
   using UnityEngine;
   using UnityEngine.Playables;
   using UnityEngine.SceneManagement;

@@ -3,7 +3,6 @@ using CaldaNex.Data.Battle;
 using CaldaNex.Data.Battle.Character;
 using CaldaNex.Data.Battle.Signals;
 using CaldaNex.Effects;
-using CaldaNex.Utilities;
 using UnityEngine;
 using Zenject;
 
@@ -65,7 +64,7 @@ namespace CaldaNex.Battle.TimelinePlayer.TimeLinePlayableEvent
                         + unit.particleSpawnPosition.transform.right,
                         Quaternion.LookRotation(unit.particleSpawnPosition.transform.right),
                         firedTarget,
-                        SpecialShotData.Factory.CreateData_Tsurugi(isMaximumCharge: false),
+                        SpecialShotData.Factory.CreateData_Tsurugi(isCritical: false),
                         OnProjectileImpact
                     ));
                     // Flags the final missile of the burst so the impact handler can tell it apart
