@@ -13,7 +13,8 @@ namespace CaldaNex
     public static class LocalizationExtension
     {
         /// <summary>
-        /// Set by the LocalizationController when it is made; names are translated through it.
+        /// Set by the LocalizationController when it is made; names are translated through it, or
+        /// straight through I2 before it exists.
         /// </summary>
         public static ILocalizationController _localizationController;
 
@@ -65,7 +66,9 @@ namespace CaldaNex
 
         private static string Translate(string identifier, string category)
         {
-            return _localizationController?.GetTranslation(identifier, category) ?? category + "/" + identifier;
+            return _localizationController != null
+                ? _localizationController.GetTranslation(identifier, category)
+                : LocalizationManager.GetTranslation(category + "/" + identifier);
         }
     }
 }

@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
@@ -34,23 +33,12 @@ namespace CaldaNex
         }
 
         /// <summary>
-        /// Reads a colour written as hex, "#RRGGBB" or "#RRGGBBAA" (the '#' may be left out); any
-        /// other text gives white.
+        /// Reads a colour written as "#RRGGBB" (or any form ColorUtility reads, a name too); any other
+        /// text gives white.
         /// </summary>
         public static Color GetColorForString(this string text)
         {
-            var hex = text?.Trim().TrimStart('#') ?? string.Empty;
-            if ((hex.Length != 6 && hex.Length != 8) || !uint.TryParse(hex, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out var value))
-            {
-                return Color.white;
-            }
-
-            if (hex.Length == 6)
-            {
-                value = (value << 8) | 0xFF;
-            }
-
-            return new Color((value >> 24) / 255f, ((value >> 16) & 0xFF) / 255f, ((value >> 8) & 0xFF) / 255f, (value & 0xFF) / 255f);
+            return ColorUtility.TryParseHtmlString(text, out var color) ? color : Color.white;
         }
     }
 }

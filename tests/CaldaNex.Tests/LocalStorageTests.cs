@@ -59,21 +59,21 @@ namespace CaldaNex.Tests
                 currentVersion = 3,
                 docs = new SyncDocs<SyncedGSItem>
                 {
-                    docsAdded = new List<SyncedGSItem> { new SyncedGSItem { _id = new ID { oid = "a1" }, ItemID = 7 } },
+                    docsAdded = new List<SyncedGSItem> { new SyncedGSItem { _id = new ID { oid = "item-oid-1" }, ItemID = 7 } },
                     docsUpdated = new List<SyncedGSItem>(),
                     docsDeleted = new List<string>()
                 }
             });
 
             var file = File.ReadAllText(Path.Combine(_folder, "cache_GameItems.dat"));
-            Assert.DoesNotContain("a1", file);
+            Assert.DoesNotContain("item-oid-1", file);
 
             var restarted = new CollectionService();
             var cache = (GameItemsCache)restarted.GetCollection("GameItems");
 
             Assert.Contains("GameItems", restarted.CachedCollections);
             Assert.Equal(3, cache.currentVersion);
-            Assert.Equal(7, cache.QueryFirst(x => x._id.oid == "a1").ItemID);
+            Assert.Equal(7, cache.QueryFirst(x => x._id.oid == "item-oid-1").ItemID);
         }
 
         [Fact]
