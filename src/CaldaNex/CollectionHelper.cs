@@ -39,10 +39,5 @@ namespace CaldaNex
         {
             return Enumerable.Reverse(list);
         }
-
-        public static bool HasAtMost<T>(this ICollection<T> collection, int count)
-        {
-            return collection.Count <= count;
-        }
     }
 }

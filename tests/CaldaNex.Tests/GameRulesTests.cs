@@ -68,8 +68,6 @@ namespace CaldaNex.Tests
             Assert.Equal("Ace", "Ace".RemoveAfterPound());
             Assert.Null(((string)null).RemoveAfterPound());
             Assert.Equal("Clip lasts 5 min", "Clip lasts {[AMOUNT]} {[TIME_UNIT]}".BindLocalizedValues("AMOUNT", "5").BindLocalizedValues("TIME_UNIT", "min"));
-            Assert.True(new[] { "Dialogue" }.HasAtMost(1));
-            Assert.False("Dialogue/QuestLine/3#1#2".Split('/').HasAtMost(2));
         }
 
         [Fact]
