@@ -7,7 +7,9 @@ namespace CaldaNex
     /// </summary>
     public enum ScenesGlobals
     {
-        Login = Scenes.Login,
+        // The scene Root loads to start the login: the main scene with the game's container and
+        // canvases. The view scenes, the one named Login among them, load into it by name.
+        Login = Scenes.Static,
         HangarScene = Scenes.HangarScene,
         Hangar = HangarScene
     }

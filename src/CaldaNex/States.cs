@@ -36,6 +36,11 @@ namespace CaldaNex
         Contracts,
         DebugBattle,
         TestBattle,
-        TestGamesparks
+        TestGamesparks,
+        Collection,
+        Registration,
+        Settings,
+        UpdatePackages,
+        QuestLines
     }
 }

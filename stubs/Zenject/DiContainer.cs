@@ -705,18 +705,18 @@ namespace Zenject
 
         // ---- Context lifecycle ----
 
-        /// <summary>End of the install: the lists for Initialize/Tick/Dispose, then NonLazy bindings, then the inject queue.</summary>
+        /// <summary>End of the install: NonLazy bindings in binding order, then the lists for Initialize/Tick/Dispose, then the inject queue.</summary>
         internal void ResolveRoots(Action afterManagers)
         {
+            foreach (BindInfo b in _bindings.Where(b => b.NonLazy).ToArray())
+            {
+                GetInstance(b, new InjectContext { Container = this, MemberType = b.Contracts.FirstOrDefault() ?? b.Concrete });
+            }
             _initializables = ResolveLocal(typeof(IInitializable));
             _tickables = ResolveLocal(typeof(ITickable));
             _disposables = ResolveLocal(typeof(IDisposable));
             _lateDisposables = ResolveLocal(typeof(ILateDisposable));
             afterManagers?.Invoke();
-            foreach (BindInfo b in _bindings.Where(b => b.NonLazy).ToArray())
-            {
-                GetInstance(b, new InjectContext { Container = this, MemberType = b.Contracts.FirstOrDefault() ?? b.Concrete });
-            }
             FlushInjectQueue();
         }
 

@@ -301,12 +301,12 @@ namespace UnityEngine.SceneManagement
 
         private static void Load(string name, int buildIndex, Action build, LoadSceneMode mode)
         {
+            SceneData d = NewScene(name, buildIndex);
+            _loading = d.Handle;
             if (mode == LoadSceneMode.Single)
             {
                 foreach (SceneData old in LoadedScenes().ToArray()) Unload(old.Handle);
             }
-            SceneData d = NewScene(name, buildIndex);
-            _loading = d.Handle;
             try
             {
                 build?.Invoke();
@@ -333,7 +333,7 @@ namespace UnityEngine.SceneManagement
             if (_active == handle)
             {
                 SceneData next = LoadedScenes().FirstOrDefault();
-                _active = next?.Handle ?? NewScene("Untitled", -1).Handle;
+                _active = next?.Handle ?? (_loading != 0 ? _loading : NewScene("Untitled", -1).Handle);
             }
             sceneUnloaded?.Invoke(new Scene(handle));
             Scenes.Remove(handle);

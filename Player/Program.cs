@@ -1,0 +1,33 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+namespace Player
+{
+    /// <summary>
+    /// Starts the game as the Unity player does, then takes one command a line from standard input
+    /// in place of the touch screen (see README).
+    /// </summary>
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            string data = null;
+            for (int i = 0; i < args.Length - 1; i++)
+            {
+                if (args[i] == "--data") data = args[i + 1];
+            }
+            Boot.Start(data ?? Path.Combine(Path.GetTempPath(), "caldanex-player"));
+            var touch = new Touchscreen(Console.Out);
+            string line;
+            while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+            {
+                if (line.Trim() == "quit") return 0;
+                touch.Run(line);
+            }
+            if (!Engine.QuitRequested) touch.RunUntilSettled();
+            Console.Out.Write(touch.Screen());
+            return 0;
+        }
+    }
+}

@@ -1,0 +1,279 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using CaldaNex;
+using CaldaNex.Components.SlideShow;
+using CaldaNex.Data.FTUE;
+using CaldaNex.Hangar;
+using CaldaNex.Installers;
+using CaldaNex.ScriptableObjects;
+using CaldaNex.ScriptableObjects.LocalDB;
+using CaldaNex.UI;
+using CaldaNex.UI.FTUE;
+using CaldaNex.UI.GamesparksUIUpdates.Player;
+using CaldaNex.UI.Popup;
+using CaldaNex.View;
+using CaldaNex.View.Arena;
+using CaldaNex.View.Authentication;
+using CaldaNex.View.Battle;
+using CaldaNex.View.Challenges;
+using CaldaNex.View.Character;
+using CaldaNex.View.ClientData;
+using CaldaNex.View.Common.Pilot;
+using CaldaNex.View.Equipment;
+using CaldaNex.View.Formation;
+using CaldaNex.View.Header;
+using CaldaNex.View.Missions;
+using CaldaNex.View.Outcome;
+using CaldaNex.View.QuestLine;
+using CaldaNex.View.Rewards;
+using CaldaNex.View.Shop;
+using CaldaNex.View.Source;
+using I2.Loc;
+using UnityConstants;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using Zenject;
+
+namespace Player
+{
+    /// <summary>
+    /// What each scene of the build settings (src/UnityConstants/Scenes.cs) holds, built in code in
+    /// place of the editor's scene files: the objects and components the game's code looks up.
+    /// </summary>
+    public static class SceneTable
+    {
+        private const string MainContract = "Main";
+
+        /// <summary>The game component each prefab field names carries; the rest of a prefab is blank.</summary>
+        private static readonly Dictionary<string, Type> PrefabComponents = new Dictionary<string, Type>
+        {
+            { "FloatingTextPrefab", typeof(FloatingText) },
+            { "ItemCardPrefab", typeof(ItemCard) },
+            { "SalaryRewardPrefab", typeof(SalaryReward) },
+            { "RewardSlotPrefab", typeof(RewardSlot) },
+            { "EventCardPrefab", typeof(EventCard) },
+            { "FloatingXPPrefab", typeof(FloatingXP) },
+            { "NewsArticleCardPrefab", typeof(NewsArticleCard) },
+            { "RegisterPopupPrefab", typeof(Register) },
+            { "ArenaCardPrefab", typeof(ArenaPositionLabel) },
+            { "CardStatPrefab", typeof(CardStat) },
+            { "PilotVisualPrefab", typeof(PilotVisual) },
+            { "HangarCellPrefab", typeof(HangarCell) },
+            { "ServerCardPrefab", typeof(ServerCard) },
+            { "CharacterCardPrefab", typeof(Character_Card) },
+            { "BattleSummaryEntryPrefab", typeof(BattleSummaryEntry) },
+            { "LoadingBlockerPrefab", typeof(Blocker) },
+            { "RewardEntryPrefab", typeof(RewardEntry) },
+            { "ToasterPrefab", typeof(CaldaNex.UI.Toaster.Toaster) },
+            { "NoticePopupPrefab", typeof(NoticePopup) },
+            { "TooltipPrefab", typeof(CaldaNex.UI.Tooltip.Tooltip) },
+            { "RewardPopupPrefab", typeof(RewardPopup) },
+            { "ItemInfoPopupPrefab", typeof(ItemInfoPopup) },
+            { "ItemShortInfoPopupPrefab", typeof(ItemShortInfoPopup) },
+            { "DismantlePopupPrefab", typeof(DismantlePopup) },
+            { "LevelingPopupPrefab", typeof(LevelingPopup) },
+            { "FullRewardsPopupPrefab", typeof(FullRewardsPopup) },
+            { "slidePrefab", typeof(Slide) },
+            { "selectorPrefab", typeof(SlideSelector) },
+            { "ChallengeCardPrefab", typeof(ChallengeCard) },
+            { "UnitCardPrefab", typeof(FormationPanelUnit) },
+            { "RestrictionEntryPrefab", typeof(RestrictionEntry) },
+            { "SalaryRankPrefab", typeof(SalaryRank) },
+            { "SalaryPopupPrefab", typeof(FreezeSalaryPopup) },
+            { "FreezeSalaryTimeItemPrefab", typeof(FreezeSalaryItem) },
+            { "ShopProductPrefab", typeof(ShopProduct) },
+            { "SourceEntryPrefab", typeof(SourceEntry) },
+            { "SourceShardPrefab", typeof(SourceShard) },
+        };
+
+        public static void Register()
+        {
+            SceneManager.Register(Scenes.root, "root", () => new GameObject("Root").AddComponent<Root>());
+            SceneManager.Register(Scenes.Static, "Static", MainScene);
+            View<AuthenticationView>(Scenes.Authentication, States.Authentication, Hidden());
+            View<AccountLoadDataView>(Scenes.AccountLoadData, States.AccountLoadData, Hidden());
+            View<LoginView>(Scenes.Login, States.Login, Hidden());
+            View<MainMenuView>(Scenes.Lounge, States.Lounge, Header(home: false), typeof(LoungeInstaller));
+            View<CollectionView>(Scenes.Collection, States.Collection, Header());
+            View<Top25View>(Scenes.Top25, States.Top25, Header());
+            View<ArenaView>(Scenes.Arena, States.Arena, Header());
+            View<BattleView>(Scenes.Battle, States.Battle, Hidden(), typeof(BattleInstaller));
+            View<BattleLoadDataView>(Scenes.BattleLoadingData, States.BattleLoadingData, Hidden());
+            View<DailiesView>(Scenes.Dailies, States.Dailies, Header());
+            View<EquipmentView>(Scenes.Equipment, States.Equipment, Header());
+            View<FormationView>(Scenes.Formation, States.Formation, Header(), typeof(FormationInstaller));
+            View<GeneralTasksView>(Scenes.GeneralTasks, States.GeneralTasks, Header());
+            View<OutcomeView>(Scenes.Outcome, States.Outcome, Hidden());
+            View<RegisterView>(Scenes.Registration, States.Registration, Header());
+            View<SalaryView>(Scenes.Salary, States.Salary, Header(), typeof(SalaryInstaller));
+            View<SettingsView>(Scenes.Settings, States.Settings, Header());
+            View<ShopView>(Scenes.Shop, States.Shop, Header(), typeof(ShopInstaller));
+            View<SourceView>(Scenes.Source, States.Source, Header(), typeof(SourceInstaller));
+            View<ChallengesView>(Scenes.Challenges, States.Challenges, Header(), typeof(ChallengesInstaller));
+            View<CharacterView>(Scenes.Character, States.Character, Header());
+            View<QuestLinesView>(Scenes.QuestLines, States.QuestLines, Header(), typeof(QuestLinesInstaller));
+            Resources.Register("VersionInformation", () => Asset<VersionInformation>("VersionInformation"));
+            Resources.Register("FloatingTextVariables", () => Asset<FloatingTextVariables>("FloatingTextVariables"));
+            Resources.Register("UI/Common/SetNamePopup", () => Prefab("SetNamePopup", typeof(SetNamePopup)));
+            Resources.Register("I2Languages", Languages);
+        }
+
+        /// <summary>The global language source: the languages the game offers, and the terms it names in code.</summary>
+        private static UnityEngine.Object Languages()
+        {
+            var asset = Asset<LanguageSourceAsset>("I2Languages");
+            asset.mSource.mLanguages.Add(new LanguageData { Name = "English", Code = "en" });
+            return asset;
+        }
+
+        private static HeaderValues Hidden()
+        {
+            return new HeaderValues { HideHeader = true };
+        }
+
+        private static HeaderValues Header(bool home = true)
+        {
+            return new HeaderValues { ShowHomeButton = home, ShowHelp = true, ShowCurrencies = true, ShowSettings = true, ShowPlayerInfo = !home };
+        }
+
+        /// <summary>The main scene, loaded by Root: the game's container and the canvases every view shares.</summary>
+        private static void MainScene()
+        {
+            var context = new GameObject("SceneContext");
+            var sceneContext = context.AddComponent<SceneContext>();
+            sceneContext.ContractNames = new[] { MainContract };
+
+            var camera = new GameObject("Main Camera", typeof(Camera), typeof(AudioListener)) { tag = "MainCamera" };
+            var eventSystem = new GameObject("EventSystem", typeof(EventSystem), typeof(StandaloneInputModule));
+
+            GameObject staticCanvas = Canvas("StaticCanvas");
+            var header = Child(staticCanvas, "Header");
+            var back = Button(header, "Back", States.Previous);
+            var home = Button(header, "Home", States.Lounge);
+            var settings = Button(header, "Settings", States.Settings);
+            var help = Child(header, "Help", typeof(UnityEngine.UI.Button));
+            var currencies = Child(header, "Currencies");
+            var playerInfo = Child(header, "PlayerInfo", typeof(ArenaPositionLabel));
+            var canvas = staticCanvas.AddComponent<StaticCanvas>();
+            Set(canvas, "_headerTransform", header.transform);
+            Set(canvas, "_backTransform", back.transform);
+            Set(canvas, "_homeTransform", home.transform);
+            Set(canvas, "_helpTransform", help.transform);
+            Set(canvas, "_currenciesTransform", currencies.transform);
+            Set(canvas, "_settingsTransform", settings.transform);
+            Set(canvas, "_playerInfo", playerInfo.GetComponent<ArenaPositionLabel>());
+            var popups = Child(staticCanvas, "Popups");
+            Bound(Child(staticCanvas, "XPBar", typeof(XPBar)).GetComponent<XPBar>());
+            Bound(Child(staticCanvas, "LoadingPanel", typeof(LoadingPanel)).GetComponent<LoadingPanel>());
+            Bound(Child(staticCanvas, "DialoguePopup", typeof(DialoguePopup)).GetComponent<DialoguePopup>());
+            Bound(Child(staticCanvas, "Presentation", typeof(Presentation)).GetComponent<Presentation>());
+
+            GameObject gui = Canvas("GUI");
+            gui.AddComponent<UiCanvas>();
+
+            var fusion = context.AddComponent<FusionInstaller>();
+            fusion.LocalDB = Placeholders.FillAsset(Asset<LocalDBScriptableObject>("LocalDB"));
+            fusion.PrefabsCollection = Prefabs(Asset<PrefabsCollectionScriptableObject>("PrefabsCollection"));
+            fusion.RuntimeKeysCollection = Asset<RuntimeKeysCollectionScriptableObject>("RuntimeKeysCollection");
+            fusion.TutorialOrder = Asset<TutorialOrder>("TutorialOrder");
+            fusion.gameSparksUnity = Prefab("GameSparksUnity", typeof(FusionGameSparksUnity));
+            var popupInstaller = Prefabs(context.AddComponent<PopupInstaller>());
+            popupInstaller.Parent = (RectTransform)popups.transform;
+            var mainInstaller = context.AddComponent<MainSceneInstaller>();
+            mainInstaller.staticCanvas = (RectTransform)staticCanvas.transform;
+            mainInstaller.guiCanvas = gui.transform;
+            var presentation = Prefabs(context.AddComponent<PresentationInstaller>());
+            sceneContext.Installers = new MonoInstaller[] { fusion, popupInstaller, mainInstaller, presentation };
+            foreach (GameObject root in new[] { camera, eventSystem, staticCanvas, gui }) Placeholders.Fill(root);
+        }
+
+        /// <summary>A view scene: its context under the main one, its installer, and the view, inactive until shown.</summary>
+        private static void View<T>(int buildIndex, States state, HeaderValues header, Type installer = null) where T : BaseView
+        {
+            SceneManager.Register(buildIndex, state.ToString(), () =>
+            {
+                var context = new GameObject("SceneContext");
+                var sceneContext = context.AddComponent<SceneContext>();
+                sceneContext.ParentContractNames = new[] { MainContract };
+                GameObject root = Canvas(state.ToString());
+                var view = Child(root, typeof(T).Name, typeof(T)).GetComponent<T>();
+                view.State = state;
+                view.HeaderValue = header;
+                view.gameObject.SetActive(false);
+                if (installer != null)
+                {
+                    var install = (MonoInstaller)Prefabs(context.AddComponent(installer));
+                    foreach (FieldInfo f in installer.GetFields())
+                    {
+                        if (f.FieldType == typeof(RectTransform) && f.GetValue(install) == null) f.SetValue(install, view.transform);
+                    }
+                    sceneContext.Installers = new[] { install };
+                }
+                Placeholders.Fill(context);
+                Placeholders.Fill(root);
+            });
+        }
+
+        private static GameObject Canvas(string name)
+        {
+            return new GameObject(name, typeof(RectTransform), typeof(UnityEngine.Canvas), typeof(UnityEngine.UI.GraphicRaycaster));
+        }
+
+        private static GameObject Child(GameObject parent, string name, params Type[] components)
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            go.transform.SetParent(parent.transform, false);
+            foreach (Type t in components) go.AddComponent(t);
+            return go;
+        }
+
+        private static GameObject Button(GameObject parent, string name, States target)
+        {
+            GameObject go = Child(parent, name, typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button));
+            go.AddComponent<SwitchState>().targetState = target;
+            return go;
+        }
+
+        /// <summary>A scene MonoBehaviour that the container initializes and disposes, as a ZenjectBinding does.</summary>
+        private static void Bound(Component component)
+        {
+            var binding = component.gameObject.AddComponent<ZenjectBinding>();
+            binding.Components = new[] { component };
+            binding.BindType = ZenjectBinding.BindTypes.AllInterfaces;
+        }
+
+        private static T Asset<T>(string name) where T : ScriptableObject
+        {
+            var asset = ScriptableObject.CreateInstance<T>();
+            asset.name = name;
+            return asset;
+        }
+
+        /// <summary>A prefab: a GameObject in no scene carrying the given components, its references blank.</summary>
+        public static GameObject Prefab(string name, params Type[] components)
+        {
+            GameObject go = Engine.NewPrefab(name, typeof(RectTransform));
+            foreach (Type t in components) go.AddComponent(t);
+            Placeholders.Fill(go);
+            return go;
+        }
+
+        /// <summary>Gives every null prefab field of an installer or collection the prefab its name calls for.</summary>
+        private static T Prefabs<T>(T holder) where T : class
+        {
+            foreach (FieldInfo f in holder.GetType().GetFields())
+            {
+                if (f.FieldType != typeof(GameObject) || f.GetValue(holder) as GameObject != null) continue;
+                if (PrefabComponents.TryGetValue(f.Name, out Type component)) f.SetValue(holder, Prefab(f.Name.Replace("Prefab", ""), component));
+            }
+            return holder;
+        }
+
+        private static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        }
+    }
+}

@@ -1,0 +1,171 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Player
+{
+    /// <summary>
+    /// Stands in for the touch screen: taps, typing and a view's button wiring, and the screen as text.
+    /// </summary>
+    public class Touchscreen
+    {
+        private const int SettleFrames = 90;
+        private const int MaxFrames = 3600;
+        private readonly TextWriter _out;
+
+        public Touchscreen(TextWriter output)
+        {
+            _out = output;
+        }
+
+        public void Run(string line)
+        {
+            string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#")) return;
+            try
+            {
+                switch (words[0])
+                {
+                    case "frames":
+                        Engine.Frames(int.Parse(words[1]));
+                        break;
+                    case "tap":
+                        Tap(Find(Rest(words, 1)));
+                        break;
+                    case "type":
+                        Type(Find(words[1]), words.Length > 2 ? words[2] : "");
+                        break;
+                    case "send":
+                        string[] parts = Rest(words, 1).Split(new[] { ' ' }, 3);
+                        Find(parts[0]).SendMessage(parts[1], parts.Length > 2 ? parts[2] : null, SendMessageOptions.RequireReceiver);
+                        break;
+                    case "screen":
+                        _out.Write(Screen());
+                        break;
+                    default:
+                        _out.WriteLine("? unknown command: " + words[0]);
+                        break;
+                }
+            }
+            catch (Exception e)
+            {
+                _out.WriteLine("? " + e.Message);
+            }
+        }
+
+        private static string Rest(string[] words, int from)
+        {
+            return string.Join(" ", words.Skip(from));
+        }
+
+        /// <summary>Runs frames until the screen has not changed for a while.</summary>
+        public void RunUntilSettled()
+        {
+            string last = Screen();
+            int still = 0;
+            for (int i = 0; i < MaxFrames && still < SettleFrames && !Engine.QuitRequested; i++)
+            {
+                Engine.Step();
+                string now = Screen();
+                still = now == last ? still + 1 : 0;
+                last = now;
+            }
+        }
+
+        /// <summary>The active object at a hierarchy path from a scene root, e.g. "GUI/Header/Back".</summary>
+        public static GameObject Find(string path)
+        {
+            string[] parts = path.Trim('/').Split(new[] { '/' }, 2);
+            for (int i = 0; i < SceneManager.sceneCount + 1; i++)
+            {
+                Scene scene = i < SceneManager.sceneCount ? SceneManager.GetSceneAt(i) : SceneManager.DontDestroyOnLoadScene;
+                foreach (GameObject root in scene.GetRootGameObjects())
+                {
+                    if (root.name != parts[0] || !root.activeInHierarchy) continue;
+                    Transform t = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
+                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+                }
+            }
+            throw new ArgumentException("no active object at " + path);
+        }
+
+        public static void Tap(GameObject target)
+        {
+            var data = new PointerEventData(EventSystem.current);
+            var selectable = target.GetComponent<Selectable>();
+            if (selectable != null && !selectable.IsInteractable()) throw new InvalidOperationException(target.name + " is not interactable");
+            foreach (IPointerDownHandler h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
+            foreach (IPointerUpHandler h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
+            foreach (IPointerClickHandler h in target.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);
+        }
+
+        public static void Type(GameObject target, string text)
+        {
+            var input = target.GetComponent<InputField>();
+            if (input != null)
+            {
+                input.text = text;
+                input.onEndEdit.Invoke(text);
+                return;
+            }
+            var tmp = target.GetComponent<TMP_InputField>();
+            if (tmp == null) throw new ArgumentException(target.name + " has no input field");
+            tmp.text = text;
+            tmp.onEndEdit.Invoke(text);
+        }
+
+        /// <summary>The active objects as an indented tree, with their texts, sprites and state.</summary>
+        public string Screen()
+        {
+            var sb = new StringBuilder();
+            for (int i = 0; i < SceneManager.sceneCount; i++)
+            {
+                Scene scene = SceneManager.GetSceneAt(i);
+                sb.Append("# ").Append(scene.name).Append('\n');
+                foreach (GameObject root in scene.GetRootGameObjects()) Print(root, 0, sb);
+            }
+            sb.Append("# DontDestroyOnLoad\n");
+            foreach (GameObject root in SceneManager.DontDestroyOnLoadScene.GetRootGameObjects()) Print(root, 0, sb);
+            return sb.ToString();
+        }
+
+        private static void Print(GameObject go, int depth, StringBuilder sb)
+        {
+            if (!go.activeInHierarchy) return;
+            sb.Append(' ', depth * 2).Append(go.name);
+            foreach (Component c in go.GetComponents<Component>())
+            {
+                switch (c)
+                {
+                    case Text text when text.enabled:
+                        sb.Append(" \"").Append(text.text).Append('"');
+                        break;
+                    case TMP_Text tmp when tmp.enabled:
+                        sb.Append(" \"").Append(tmp.text).Append('"');
+                        break;
+                    case Image image when image.enabled && image.sprite != null:
+                        sb.Append(" <").Append(image.sprite.name).Append('>');
+                        break;
+                    case Toggle toggle:
+                        sb.Append(toggle.isOn ? " [x]" : " [ ]");
+                        break;
+                    case InputField input:
+                        sb.Append(" [input \"").Append(input.text).Append("\"]");
+                        break;
+                    case TMP_InputField tmpInput:
+                        sb.Append(" [input \"").Append(tmpInput.text).Append("\"]");
+                        break;
+                }
+                if (c is Selectable s && !s.IsInteractable()) sb.Append(" (disabled)");
+            }
+            sb.Append('\n');
+            foreach (Transform child in go.transform) Print(child.gameObject, depth + 1, sb);
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using System.Linq;
+using CaldaNex;
+using CaldaNex.View;
+using Player;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace CaldaNex.Tests
+{
+    /// <summary>The game booted as Player boots it, in a fresh data folder, and driven by its frames and touch commands.</summary>
+    public sealed class Game
+    {
+        public readonly Touchscreen Touch = new Touchscreen(new StringWriter());
+
+        public Game(string data = null)
+        {
+            Data = data ?? Path.Combine(Path.GetTempPath(), "caldanex-test-" + Guid.NewGuid().ToString("N"));
+            Boot.Start(Data);
+        }
+
+        public string Data { get; }
+
+        /// <summary>The view that is shown, or null.</summary>
+        public BaseView View
+        {
+            get
+            {
+                for (int i = 0; i < SceneManager.sceneCount; i++)
+                {
+                    BaseView view = SceneManager.GetSceneAt(i).GetRootGameObjects()
+                        .Select(g => g.GetComponentInChildren<BaseView>()).FirstOrDefault(v => v != null);
+                    if (view != null) return view;
+                }
+                return null;
+            }
+        }
+
+        /// <summary>Runs frames until the view of that state is shown; false if it isn't within the frames given.</summary>
+        public bool WaitFor(States state, int frames = 1500)
+        {
+            return Engine.RunUntil(() => View != null && View.State == state, frames);
+        }
+
+        public void Run(params string[] commands)
+        {
+            foreach (string c in commands) Touch.Run(c);
+        }
+    }
+}
