@@ -24,6 +24,7 @@ using CaldaNex.View.Equipment;
 using CaldaNex.View.Formation;
 using CaldaNex.View.Header;
 using CaldaNex.View.Missions;
+using CaldaNex.View.OutOfDate;
 using CaldaNex.View.Outcome;
 using CaldaNex.View.QuestLine;
 using CaldaNex.View.Rewards;
@@ -95,6 +96,9 @@ namespace Player
             View<AuthenticationView>(Scenes.Authentication, States.Authentication, Hidden());
             View<AccountLoadDataView>(Scenes.AccountLoadData, States.AccountLoadData, Hidden());
             View<LoginView>(Scenes.Login, States.Login, Hidden());
+            View<UpdateClientView>(Scenes.UpdateClient, States.UpdateClient, Hidden(),
+                setup: view => Set(view, "_outOfDatePanel", Child(view.gameObject, "OutOfDate", typeof(OutOfDateView))));
+            View<UpdatePackagesView>(Scenes.UpdatePackages, States.UpdatePackages, Hidden());
             View<MainMenuView>(Scenes.Lounge, States.Lounge, Header(home: false), typeof(LoungeInstaller));
             View<CollectionView>(Scenes.Collection, States.Collection, Header());
             View<Top25View>(Scenes.Top25, States.Top25, Header());
@@ -190,7 +194,7 @@ namespace Player
         }
 
         /// <summary>A view scene: its context under the main one, its installer, and the view, inactive until shown.</summary>
-        private static void View<T>(int buildIndex, States state, HeaderValues header, Type installer = null) where T : BaseView
+        private static void View<T>(int buildIndex, States state, HeaderValues header, Type installer = null, Action<T> setup = null) where T : BaseView
         {
             SceneManager.Register(buildIndex, state.ToString(), () =>
             {
@@ -202,6 +206,7 @@ namespace Player
                 view.State = state;
                 view.HeaderValue = header;
                 view.gameObject.SetActive(false);
+                setup?.Invoke(view);
                 if (installer != null)
                 {
                     var install = (MonoInstaller)Prefabs(context.AddComponent(installer));
