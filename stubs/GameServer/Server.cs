@@ -144,6 +144,7 @@ namespace GameServer
             }
             reply["@class"] = authentication ? ".AuthenticationResponse" : type.Replace("Request", "Response");
             reply["requestId"] = request["requestId"];
+            Debug.Log("GameServer: " + (string)(request["eventKey"] ?? type) + (reply["error"] != null ? " error " + reply["error"].ToString(Formatting.None) : " ok"));
             _receive?.Invoke(reply.ToString(Formatting.None));
         }
 
