@@ -33,6 +33,14 @@ namespace UnityEngine
         /// <summary>Seconds of game time one frame stands for.</summary>
         public static float FrameTime = 1f / 30f;
 
+        /// <summary>
+        /// Wall-clock milliseconds a frame takes at least, as a device's frame does: the game's own
+        /// worker threads (response decoding) get real time to finish while frames pass.
+        /// </summary>
+        public static int MinFrameMilliseconds = 4;
+
+        private static readonly System.Diagnostics.Stopwatch FrameClock = System.Diagnostics.Stopwatch.StartNew();
+
         /// <summary>Called by Reset, before anything is cleared: libraries drop what the old run left. Kept across resets.</summary>
         public static event Action Resetting;
 
@@ -64,8 +72,20 @@ namespace UnityEngine
             return condition();
         }
 
+        /// <summary>Whether the caller runs on the player loop's thread (true before the first frame).</summary>
+        public static bool IsMainThread
+        {
+            get { return _mainThread == 0 || _mainThread == Environment.CurrentManagedThreadId; }
+        }
+
+        private static int _mainThread;
+
         public static void Step()
         {
+            long wait = MinFrameMilliseconds - FrameClock.ElapsedMilliseconds;
+            if (wait > 0) System.Threading.Thread.Sleep((int)wait);
+            FrameClock.Restart();
+            _mainThread = Environment.CurrentManagedThreadId;
             Time.Advance(FrameTime);
             Guard(FrameStarting);
             foreach (MonoBehaviour mb in Live.ToArray())
