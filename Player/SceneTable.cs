@@ -93,6 +93,7 @@ namespace Player
         {
             SceneManager.Register(Scenes.root, "root", () => new GameObject("Root").AddComponent<Root>());
             SceneManager.Register(Scenes.Static, "Static", MainScene);
+            SceneManager.Register(Scenes.HangarScene, "HangarScene", () => new GameObject("Hangar"));
             View<AuthenticationView>(Scenes.Authentication, States.Authentication, Hidden());
             View<AccountLoadDataView>(Scenes.AccountLoadData, States.AccountLoadData, Hidden());
             View<LoginView>(Scenes.Login, States.Login, Hidden());
@@ -129,6 +130,16 @@ namespace Player
         {
             var asset = Asset<LanguageSourceAsset>("I2Languages");
             asset.mSource.mLanguages.Add(new LanguageData { Name = "English", Code = "en" });
+            foreach (var term in new Dictionary<string, string>
+            {
+                { "timer_week", "{3}d {0}h" },
+                { "timer_day", "{3}d {0}h" },
+                { "timer_hours", "{0}h {1}m" },
+                { "timer_minutes", "{1}m {2}s" },
+            })
+            {
+                asset.mSource.mTerms.Add(new TermData { Term = term.Key, Languages = new[] { term.Value } });
+            }
             return asset;
         }
 
