@@ -17,28 +17,25 @@ namespace CaldaNex.Tests
         }
 
         [Fact]
-        public void NewDeviceSignsInAndGoesToLoginThenACreatedAccountLoadsIntoTheLounge()
+        public void FirstLaunchSignsInWithTheDeviceAndLoadsIntoTheLounge()
         {
             var game = new Game();
-            Assert.True(game.WaitFor(States.Login));
-
-            game.Run("send Login/LoginView CreateAccount");
 
             Assert.True(game.WaitFor(States.Lounge));
+            Assert.Contains("MainMenuView", game.Touch.Screen());
         }
 
         [Fact]
-        public void SameDeviceSignsInSilentlyAndLoadsStraightIntoTheLounge()
+        public void LaterLaunchOnTheSameDataSignsInToTheSameAccount()
         {
             var first = new Game();
-            first.WaitFor(States.Login);
-            first.Run("send Login/LoginView CreateAccount");
             Assert.True(first.WaitFor(States.Lounge));
 
             var again = new Game(first.Data);
 
             Assert.True(again.WaitFor(States.Lounge));
-            Assert.DoesNotContain("# Login", again.Touch.Screen());
+            JObject store = JObject.Parse(File.ReadAllText(Path.Combine(first.Data, "GameServer", "accounts.json")));
+            Assert.Single(store["Accounts"]);
         }
 
         [Fact]
