@@ -15,7 +15,7 @@ namespace Player
     /// </summary>
     public class Touchscreen
     {
-        private const int SettleFrames = 90;
+        private const int SettleFrames = 300;
         private const int MaxFrames = 3600;
         private readonly TextWriter _out;
 
