@@ -96,7 +96,7 @@ namespace Player
             SceneManager.Register(Scenes.HangarScene, "HangarScene", () => new GameObject("Hangar"));
             View<AuthenticationView>(Scenes.Authentication, States.Authentication, Hidden());
             View<AccountLoadDataView>(Scenes.AccountLoadData, States.AccountLoadData, Hidden());
-            View<LoginView>(Scenes.Login, States.Login, Hidden());
+            View<LoginView>(Scenes.Login, States.Login, Hidden(), setup: AccountScenes.Login);
             View<UpdateClientView>(Scenes.UpdateClient, States.UpdateClient, Hidden(),
                 setup: view => Set(view, "_outOfDatePanel", Child(view.gameObject, "OutOfDate", typeof(OutOfDateView))));
             View<UpdatePackagesView>(Scenes.UpdatePackages, States.UpdatePackages, Hidden());
@@ -117,12 +117,13 @@ namespace Player
             View<ShopView>(Scenes.Shop, States.Shop, Header(), typeof(ShopInstaller));
             View<SourceView>(Scenes.Source, States.Source, Header(), typeof(SourceInstaller));
             View<ChallengesView>(Scenes.Challenges, States.Challenges, Header(), typeof(ChallengesInstaller));
-            View<CharacterView>(Scenes.Character, States.Character, Header());
+            View<CharacterView>(Scenes.Character, States.Character, Header(), setup: AccountScenes.Character);
             View<QuestLinesView>(Scenes.QuestLines, States.QuestLines, Header(), typeof(QuestLinesInstaller));
             Resources.Register("VersionInformation", () => Asset<VersionInformation>("VersionInformation"));
             Resources.Register("FloatingTextVariables", () => Asset<FloatingTextVariables>("FloatingTextVariables"));
             Resources.Register("UI/Common/SetNamePopup", () => Prefab("SetNamePopup", typeof(SetNamePopup)));
             Resources.Register("I2Languages", Languages);
+            AccountScenes.Register();
         }
 
         /// <summary>The global language source: the languages the game offers, and the terms it names in code.</summary>
@@ -130,6 +131,7 @@ namespace Player
         {
             var asset = Asset<LanguageSourceAsset>("I2Languages");
             asset.mSource.mLanguages.Add(new LanguageData { Name = "English", Code = "en" });
+            AccountScenes.AddTerms(asset.mSource);
             foreach (var term in new Dictionary<string, string>
             {
                 { "timer_week", "{3}d {0}h" },
@@ -196,6 +198,7 @@ namespace Player
             fusion.gameSparksUnity = Prefab("GameSparksUnity", typeof(FusionGameSparksUnity));
             var popupInstaller = Prefabs(context.AddComponent<PopupInstaller>());
             popupInstaller.Parent = (RectTransform)popups.transform;
+            popupInstaller.ToasterPrefab.GetComponent<CaldaNex.UI.Toaster.Toaster>().DisplayTime = 3;
             var mainInstaller = context.AddComponent<MainSceneInstaller>();
             mainInstaller.staticCanvas = (RectTransform)staticCanvas.transform;
             mainInstaller.guiCanvas = gui.transform;

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using GameSparks.Core;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -40,6 +41,12 @@ namespace Player
                         break;
                     case "type":
                         Type(Find(words[1]), words.Length > 2 ? words[2] : "");
+                        break;
+                    case "choose":
+                        Choose(Find(words[1]), words.Length > 2 ? words[2] : "");
+                        break;
+                    case "push":
+                        Push(words[1]);
                         break;
                     case "send":
                         string[] parts = Rest(words, 1).Split(new[] { ' ' }, 3);
@@ -88,11 +95,43 @@ namespace Player
                 foreach (GameObject root in scene.GetRootGameObjects())
                 {
                     if (root.name != parts[0] || !root.activeInHierarchy) continue;
-                    Transform t = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
+                    Transform t = parts.Length == 1 ? root.transform : Child(root.transform, parts[1]);
                     if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
                 }
             }
             throw new ArgumentException("no active object at " + path);
+        }
+
+        /// <summary>Transform.Find, where "Name[n]" is the n-th (from 0) active child of that name, as the eye picks one of a list.</summary>
+        private static Transform Child(Transform from, string path)
+        {
+            foreach (string part in path.Split('/'))
+            {
+                int open = part.EndsWith("]") ? part.LastIndexOf('[') : -1;
+                string name = open > 0 ? part.Substring(0, open) : part;
+                int index = open > 0 ? int.Parse(part.Substring(open + 1, part.Length - open - 2)) : 0;
+                from = from.Cast<Transform>().Where(c => c.name == name && (open < 0 || c.gameObject.activeInHierarchy)).Skip(index).FirstOrDefault();
+                if (from == null) return null;
+            }
+            return from;
+        }
+
+        /// <summary>Opens a dropdown and taps the option with that text.</summary>
+        public static void Choose(GameObject target, string option)
+        {
+            var dropdown = target.GetComponent<TMP_Dropdown>();
+            if (dropdown == null) throw new ArgumentException(target.name + " has no dropdown");
+            int index = dropdown.options.FindIndex(o => o.text == option);
+            if (index < 0) throw new ArgumentException("no option " + option);
+            dropdown.value = index;
+        }
+
+        /// <summary>The game server's own doing: a cloud-code message with that extCode, or SessionTerminatedMessage.</summary>
+        public static void Push(string message)
+        {
+            var server = (GameServer.Server)GS.Transport;
+            if (message == "SessionTerminatedMessage") server.TerminateSession();
+            else server.Push(message, null);
         }
 
         public static void Tap(GameObject target)

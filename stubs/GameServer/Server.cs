@@ -160,6 +160,12 @@ namespace GameServer
             }.ToString(Formatting.None));
         }
 
+        /// <summary>Ends the connected client's session (a SessionTerminatedMessage), as when its account signs in elsewhere.</summary>
+        public void TerminateSession()
+        {
+            _receive?.Invoke(new JObject { { "@class", ".SessionTerminatedMessage" }, { "messageId", Guid.NewGuid().ToString("N") } }.ToString(Formatting.None));
+        }
+
         private sealed class ServerError : Exception
         {
             public ServerError(string code, string message) : base(message)
@@ -577,10 +583,11 @@ namespace GameServer
             throw new ServerError("purchase-validation-failed", "the receipt could not be validated");
         }
 
+        /// <summary>A new character; it becomes the active one only for an account that has none (the player switches to others).</summary>
         private void AddCharacter(Account account, string instance, string name)
         {
             account.Characters[instance] = new Character { Name = name, Created = Now() };
-            account.ActiveInstance = instance;
+            account.ActiveInstance = account.ActiveInstance ?? instance;
         }
 
         private Character Active()

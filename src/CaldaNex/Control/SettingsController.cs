@@ -218,7 +218,7 @@ namespace CaldaNex.Control
         public void ChangeAccount(string accountName)
         {
             // Switching to the account that is already active, or to a blank name, is ignored.
-            if (string.IsNullOrWhiteSpace(accountName) || _characterController.Name == accountName)
+            if (string.IsNullOrWhiteSpace(accountName) || _accountController.Account?.PlayerDocument?.PlayerEmail?.Email == accountName)
                 return;
 
             _authController.Login(accountName, true);

@@ -57,6 +57,9 @@ namespace CaldaNex.View.Character
 
         private ServerInfo _selectedServer;
 
+        /// <summary>The saved accounts are listed by email, the name they sign in with.</summary>
+        private string CurrentAccount => _accountManagementController.Account?.PlayerDocument?.PlayerEmail?.Email;
+
         [Inject]
         public void Construct(
             ICharacterController characterController,
@@ -83,9 +86,9 @@ namespace CaldaNex.View.Character
 
             if (_otherAccounts)
             {
-                // Selects the entry whose text equals the current name. FindIndex gives -1 when
-                // nothing matches.
-                _otherAccounts.value = _otherAccounts.options.FindIndex(a => a.text == _characterController.Name);
+                // Selects the entry whose text equals the signed-in account's email. FindIndex
+                // gives -1 when nothing matches.
+                _otherAccounts.value = _otherAccounts.options.FindIndex(a => a.text == CurrentAccount);
                 // The listener is added after the initial value is set, so setting the value here
                 // does not go through OnChangeAccount.
                 _otherAccounts.onValueChanged.AddListener(OnChangeAccount);
@@ -209,7 +212,7 @@ namespace CaldaNex.View.Character
             if (index == _otherAccounts.options.Count - 1)
             {
                 _addAccount.gameObject.SetActive(true);
-                _otherAccounts.value = _otherAccounts.options.FindIndex(a => a.text == _characterController.Name);
+                _otherAccounts.value = _otherAccounts.options.FindIndex(a => a.text == CurrentAccount);
                 return;
             }
 

@@ -79,8 +79,8 @@ namespace CaldaNex.View.Character
 
         public void ShowInfo()
         {
-            // ServerCard.Signal is fired here. Highlighting and the info popup react to
-            // ServerInfoPopup.Signal, which this card does not fire.
+            // ServerCard.Signal is fired here; Select fires ServerInfoPopup.Signal, which the
+            // highlighting, the info popup and the character view's chosen server react to.
             _signalBus.Fire(new Signal(_serverInfo));
             Select();
         }
@@ -92,7 +92,7 @@ namespace CaldaNex.View.Character
                 return;
             }
 
-            _signalBus.Fire(new Signal(_serverInfo));
+            _signalBus.Fire(new ServerInfoPopup.Signal(_serverInfo));
         }
 
         private void Select(bool selected)

@@ -1,0 +1,154 @@
+using System;
+using System.Reflection;
+using CaldaNex.Assets.Scripts.Components;
+using CaldaNex.View.Character;
+using I2.Loc;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.U2D;
+using UnityEngine.UI;
+
+namespace Player
+{
+    /// <summary>
+    /// What the Login and Character scenes hold besides their view: the panels, input fields and
+    /// buttons the editor wired to the view's properties and public methods.
+    /// </summary>
+    public static class AccountScenes
+    {
+        /// <summary>The texts the account views show; each term reads as its own name (and the values it binds).</summary>
+        private static readonly string[] Terms =
+        {
+            "Errors/regex_invalid_email", "Errors/empty_password", "Errors/email-empty", "Errors/password-rules",
+            "Errors/passwords-not-matching", "Errors/userName-empty", "Errors/userName-short", "Errors/userName-long",
+            "Errors/createCharacter-noInstance", "Errors/createCharacter", "Errors/session-terminated", "Errors/DETAILS",
+            "Errors/email", "Errors/instanceID", "Notices/email-sent", "Notices/registerAccountSuccess",
+            "Notices/createdCharacter", "Notices/deletedCharacter", "Notices/LogoutConfirm",
+            "Notices/characterSwapConfirm {[NAME]} {[SEGMENT]}", "Interface/Settings/addAccount"
+        };
+
+        /// <summary>The flag atlas: a blank flag for each country the game server's servers name.</summary>
+        public static void Register()
+        {
+            Resources.Register("Sheets/Flags", () =>
+            {
+                var atlas = new SpriteAtlas { name = "Flags" };
+                foreach (string country in new[] { "EU", "US" })
+                {
+                    Sprite flag = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+                    flag.name = country;
+                    atlas.Add(flag);
+                }
+                return atlas;
+            });
+        }
+
+        public static void AddTerms(LanguageSourceData source)
+        {
+            foreach (string text in Terms)
+            {
+                source.mTerms.Add(new TermData { Term = text.Split(' ')[0], Languages = new[] { text } });
+            }
+        }
+
+        /// <summary>The create-account panel (shown first) and the login panel with the password reset.</summary>
+        public static void Login(LoginView view)
+        {
+            GameObject create = Child(view.gameObject, "CreatePanel");
+            GameObject login = Child(view.gameObject, "LoginPanel");
+            Button(create, "CreateAccount", view.CreateAccount);
+            Button(create, "HaveAccount", () => Swap(create, login));
+            Input(login, "Email", text => view.Username = text);
+            Input(login, "Password", text => view.Password = text);
+            Button(login, "Login", view.Login);
+            Button(login, "NewAccount", () => Swap(login, create));
+            Input(login, "ResetEmail", text => view.ForgotPasswordEmail = text);
+            Button(login, "SendReset", view.SubmitPasswordReset);
+            Set(view, "_createAccountGameObject", create);
+            Set(view, "_loginAccountGameObject", login);
+        }
+
+        /// <summary>Servers, a new character, the saved accounts, and the switch and delete popups.</summary>
+        public static void Character(CharacterView view)
+        {
+            GameObject root = view.gameObject;
+            view._serverContent = (RectTransform)Child(root, "Servers").transform;
+            Set(view, "_characterName", Input(root, "CharacterName", null));
+            Button(root, "Create", view.CreateCharacter);
+            Button(root, "Register", view.RegisterUser);
+            Button(root, "Logout", view.Logout);
+            Button(root, "Switch", view.ShowSwitchCharacter);
+
+            GameObject accounts = Child(root, "Accounts", typeof(TMP_Dropdown));
+            var dropdown = accounts.GetComponent<TMP_Dropdown>();
+            dropdown.captionText = Child(accounts, "Label", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
+            accounts.AddComponent<ListCredentials>();
+            Set(view, "_otherAccounts", dropdown);
+            GameObject add = Child(root, "AddAccount");
+            Set(view, "_addAccount", add.transform);
+            Set(view, "_addUser", Input(add, "User", null));
+            Set(view, "_addPass", Input(add, "Password", null));
+            Button(add, "Add", view.AddUser);
+            Button(add, "Close", () => add.SetActive(false));
+
+            GameObject switchPopup = Child(root, "SwitchPopup");
+            view._switchTransform = (RectTransform)switchPopup.transform;
+            view._activeCharacterCardSwitch = (RectTransform)Child(switchPopup, "Active").transform;
+            view._characterSelectContent = (RectTransform)Child(switchPopup, "Characters").transform;
+            Button(switchPopup, "Close", () => switchPopup.SetActive(false));
+
+            GameObject deleteList = Child(root, "DeleteList");
+            view._activeCharacterCardDelete = (RectTransform)Child(deleteList, "Active").transform;
+            view._characterDeleteContent = (RectTransform)Child(deleteList, "Characters").transform;
+            Button(deleteList, "Close", () => deleteList.SetActive(false));
+            Button(root, "Delete", () => deleteList.SetActive(true));
+
+            GameObject deletePopup = Child(root, "DeletePopup");
+            Set(view, "_deletePopup", deletePopup.transform);
+            Set(view, "_deletePopupRank", Child(deletePopup, "Rank", typeof(Image)).GetComponent<Image>());
+            Set(view, "_deletePopupRankLabel", Child(deletePopup, "RankLabel", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+            Set(view, "_deletePopupName", Child(deletePopup, "Name", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+            Set(view, "_deletePopupTeam", Child(deletePopup, "Team", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+            Button(deletePopup, "Confirm", () =>
+            {
+                view.ConfirmDelete();
+                deletePopup.SetActive(false);
+            });
+            Button(deletePopup, "Cancel", () => deletePopup.SetActive(false));
+
+            foreach (GameObject hidden in new[] { add, switchPopup, deleteList, deletePopup }) hidden.SetActive(false);
+        }
+
+        private static void Swap(GameObject hide, GameObject show)
+        {
+            hide.SetActive(false);
+            show.SetActive(true);
+        }
+
+        private static GameObject Child(GameObject parent, string name, params Type[] components)
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            go.transform.SetParent(parent.transform, false);
+            foreach (Type t in components) go.AddComponent(t);
+            return go;
+        }
+
+        private static void Button(GameObject parent, string name, UnityAction onClick)
+        {
+            Child(parent, name, typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(onClick);
+        }
+
+        private static TMP_InputField Input(GameObject parent, string name, UnityAction<string> onEndEdit)
+        {
+            var input = Child(parent, name, typeof(TMP_InputField)).GetComponent<TMP_InputField>();
+            if (onEndEdit != null) input.onEndEdit.AddListener(onEndEdit);
+            return input;
+        }
+
+        private static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        }
+    }
+}
