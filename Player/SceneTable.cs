@@ -43,7 +43,7 @@ namespace Player
     /// What each scene of the build settings (src/UnityConstants/Scenes.cs) holds, built in code in
     /// place of the editor's scene files: the objects and components the game's code looks up.
     /// </summary>
-    public static class SceneTable
+    public static partial class SceneTable
     {
         private const string MainContract = "Main";
 
@@ -56,7 +56,6 @@ namespace Player
             { "RewardSlotPrefab", typeof(RewardSlot) },
             { "EventCardPrefab", typeof(EventCard) },
             { "FloatingXPPrefab", typeof(FloatingXP) },
-            { "NewsArticleCardPrefab", typeof(NewsArticleCard) },
             { "RegisterPopupPrefab", typeof(Register) },
             { "ArenaCardPrefab", typeof(ArenaPositionLabel) },
             { "CardStatPrefab", typeof(CardStat) },
@@ -99,7 +98,7 @@ namespace Player
             View<UpdateClientView>(Scenes.UpdateClient, States.UpdateClient, Hidden(),
                 setup: view => Set(view, "_outOfDatePanel", Child(view.gameObject, "OutOfDate", typeof(OutOfDateView))));
             View<UpdatePackagesView>(Scenes.UpdatePackages, States.UpdatePackages, Hidden());
-            View<MainMenuView>(Scenes.Lounge, States.Lounge, Header(home: false), typeof(LoungeInstaller));
+            View<MainMenuView>(Scenes.Lounge, States.Lounge, Header(home: false), typeof(LoungeInstaller), setup: LoungeChatAndNews);
             View<CollectionView>(Scenes.Collection, States.Collection, Header());
             View<Top25View>(Scenes.Top25, States.Top25, Header());
             View<ArenaView>(Scenes.Arena, States.Arena, Header());
@@ -112,7 +111,8 @@ namespace Player
             View<OutcomeView>(Scenes.Outcome, States.Outcome, Hidden());
             View<RegisterView>(Scenes.Registration, States.Registration, Header());
             View<SalaryView>(Scenes.Salary, States.Salary, Header(), typeof(SalaryInstaller));
-            View<SettingsView>(Scenes.Settings, States.Settings, Header());
+            View<SettingsView>(Scenes.Settings, States.Settings, Header(), setup: SettingsScene);
+            View<NewsView>(Scenes.News, States.News, Header(), setup: view => Set(view, "_articleContainer", Child(view.gameObject, "Articles").transform));
             View<ShopView>(Scenes.Shop, States.Shop, Header(), typeof(ShopInstaller));
             View<SourceView>(Scenes.Source, States.Source, Header(), typeof(SourceInstaller));
             View<ChallengesView>(Scenes.Challenges, States.Challenges, Header(), typeof(ChallengesInstaller));
@@ -122,6 +122,7 @@ namespace Player
             Resources.Register("FloatingTextVariables", () => Asset<FloatingTextVariables>("FloatingTextVariables"));
             Resources.Register("UI/Common/SetNamePopup", () => Prefab("SetNamePopup", typeof(SetNamePopup)));
             Resources.Register("I2Languages", Languages);
+            Resources.Register(ZendeskSettings.zendeskSettingsAssetName, SupportSettings);
         }
 
         /// <summary>The global language source: the languages the game offers, and the terms it names in code.</summary>
@@ -129,6 +130,7 @@ namespace Player
         {
             var asset = Asset<LanguageSourceAsset>("I2Languages");
             asset.mSource.mLanguages.Add(new LanguageData { Name = "English", Code = "en" });
+            NewsAndSettingsTerms(asset.mSource);
             return asset;
         }
 
@@ -180,6 +182,7 @@ namespace Player
             var fusion = context.AddComponent<FusionInstaller>();
             fusion.LocalDB = Placeholders.FillAsset(Asset<LocalDBScriptableObject>("LocalDB"));
             fusion.PrefabsCollection = Prefabs(Asset<PrefabsCollectionScriptableObject>("PrefabsCollection"));
+            fusion.PrefabsCollection.NewsArticleCardPrefab = NewsArticleCardPrefab();
             fusion.RuntimeKeysCollection = Asset<RuntimeKeysCollectionScriptableObject>("RuntimeKeysCollection");
             fusion.TutorialOrder = Asset<TutorialOrder>("TutorialOrder");
             fusion.gameSparksUnity = Prefab("GameSparksUnity", typeof(FusionGameSparksUnity));
@@ -191,6 +194,7 @@ namespace Player
             var presentation = Prefabs(context.AddComponent<PresentationInstaller>());
             sceneContext.Installers = new MonoInstaller[] { fusion, popupInstaller, mainInstaller, presentation };
             foreach (GameObject root in new[] { camera, eventSystem, staticCanvas, gui }) Placeholders.Fill(root);
+            DebugConsoleObject();
         }
 
         /// <summary>A view scene: its context under the main one, its installer, and the view, inactive until shown.</summary>

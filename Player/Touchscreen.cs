@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -105,8 +106,23 @@ namespace Player
             foreach (IPointerClickHandler h in target.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);
         }
 
+        /// <summary>Enters text in an input field, moves a slider to a number or picks a dropdown's option by its text.</summary>
         public static void Type(GameObject target, string text)
         {
+            var slider = target.GetComponent<Slider>();
+            if (slider != null)
+            {
+                slider.value = float.Parse(text, CultureInfo.InvariantCulture);
+                return;
+            }
+            var dropdown = target.GetComponent<TMP_Dropdown>();
+            if (dropdown != null)
+            {
+                int option = dropdown.options.FindIndex(o => o.text == text);
+                if (option < 0) throw new ArgumentException(target.name + " has no option " + text);
+                dropdown.value = option;
+                return;
+            }
             var input = target.GetComponent<InputField>();
             if (input != null)
             {
@@ -151,6 +167,9 @@ namespace Player
                         break;
                     case Image image when image.enabled && image.sprite != null:
                         sb.Append(" <").Append(image.sprite.name).Append('>');
+                        break;
+                    case Slider slider:
+                        sb.Append(" [slider ").Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture)).Append(']');
                         break;
                     case Toggle toggle:
                         sb.Append(toggle.isOn ? " [x]" : " [ ]");

@@ -403,20 +403,30 @@ namespace GameServer
             return data;
         }
 
-        /// <summary>Keeps the message in the instance's chat and pushes it to the client as a TeamChatMessage.</summary>
         private JObject SendChatMessage(JObject request, JObject data)
         {
             Character character = ActiveOrFail();
+            Chat(_player.Id, character.Name ?? _player.DisplayName, (string)request["message"]);
+            return data;
+        }
+
+        /// <summary>
+        /// A chat message in the active instance, from the player or from another player there: kept in the instance's
+        /// chat and pushed to the client as a TeamChatMessage.
+        /// </summary>
+        public void Chat(string fromId, string who, string text)
+        {
             var message = new JObject
             {
                 { "id", Guid.NewGuid().ToString("N") },
-                { "fromId", _player.Id },
-                { "who", character.Name ?? _player.DisplayName },
-                { "message", request["message"] },
+                { "fromId", fromId },
+                { "who", who },
+                { "message", text },
                 { "when", Now() }
             };
             if (!_store.Chat.TryGetValue(_player.ActiveInstance, out List<JObject> chat)) _store.Chat[_player.ActiveInstance] = chat = new List<JObject>();
             chat.Add(message);
+            Save();
             _receive?.Invoke(new JObject
             {
                 { "@class", ".TeamChatMessage" },
@@ -425,13 +435,16 @@ namespace GameServer
                 { "who", message["who"] },
                 { "message", message["message"] }
             }.ToString(Formatting.None));
-            return data;
         }
 
+        /// <summary>The data file's messages (the other players' earlier ones), then those kept since.</summary>
         private JObject GetChatHistory(JObject request, JObject data)
         {
             ActiveOrFail();
-            if (_store.Chat.TryGetValue(_player.ActiveInstance, out List<JObject> chat)) data["messageList"] = new JArray(chat);
+            if (_store.Chat.TryGetValue(_player.ActiveInstance, out List<JObject> chat))
+            {
+                foreach (JObject message in chat) ((JArray)data["messageList"]).Add(message);
+            }
             return data;
         }
 
