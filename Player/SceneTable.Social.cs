@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using CaldaNex;
 using CaldaNex.Chat;
 using CaldaNex.Components;
@@ -22,7 +23,11 @@ namespace Player
         /// <summary>The ticket service the ZendeskSettings asset points at: one on this machine for the whole run.</summary>
         public static Zendesk.SupportServer SupportServer { get; private set; }
 
-        /// <summary>The News articles (terms News/&lt;id&gt;_&lt;field&gt;), the external links and the texts of settings and support.</summary>
+        /// <summary>
+        /// A second language, German, and the News articles (terms News/&lt;id&gt;_&lt;field&gt;), the external links and the
+        /// texts of settings and support. Terms with no German text keep the English one there, as an untranslated sheet
+        /// column does.
+        /// </summary>
         private static void NewsAndSettingsTerms(LanguageSourceData source)
         {
             source.mLanguages.Add(new LanguageData { Name = "German", Code = "de" });
@@ -52,6 +57,10 @@ namespace Player
             Term(source, "Errors/zendeskSubmitFailed", "The ticket could not be submitted.", "Das Ticket konnte nicht gesendet werden.");
             Term(source, "Errors/zendeskCreateFailed", "The ticket could not be created.", "Das Ticket konnte nicht erstellt werden.");
             Term(source, "Notices/zendeskCreateSuccess", "Thank you! Your ticket was sent.", "Danke! Dein Ticket wurde gesendet.");
+            foreach (TermData untranslated in source.mTerms.Where(t => t.Languages.Length < source.mLanguages.Count))
+            {
+                untranslated.Languages = untranslated.Languages.Concat(Enumerable.Repeat(untranslated.Languages[0], source.mLanguages.Count - untranslated.Languages.Length)).ToArray();
+            }
         }
 
         private static void Term(LanguageSourceData source, string term, params string[] translations)
