@@ -64,6 +64,14 @@ namespace Player
             {
                 if (!typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) continue;
                 if (f.GetValue(owner) as UnityEngine.Object != null) continue;
+                // A reference to another kind of game component its object sits under (a popup's button to its popup)
+                // links to that one; one to its own kind (the next in a chain) does not.
+                Component enclosing = IsGameType(f.FieldType) && !f.FieldType.IsInstanceOfType(owner) ? owner.transform.parent?.GetComponentInParent(f.FieldType) : null;
+                if (enclosing != null)
+                {
+                    f.SetValue(owner, enclosing);
+                    continue;
+                }
                 UnityEngine.Object blank = Make(f.FieldType, f.Name, owner.gameObject, depth);
                 if (blank != null) f.SetValue(owner, blank);
             }

@@ -1,9 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using CaldaNex;
 using CaldaNex.Chat;
 using CaldaNex.Components;
 using CaldaNex.View;
+using CaldaNex.View.Notices;
 using CaldaNex.View.Support;
 using I2.Loc;
 using Opencoding.Console;
@@ -83,6 +85,10 @@ namespace Player
             GameObject openLink = Engine.NewPrefab("OpenLink", typeof(RectTransform), typeof(Image), typeof(UnityEngine.UI.Button));
             openLink.transform.SetParent(card.transform, false);
             Set(component, "_openLinkButton", openLink.GetComponent<UnityEngine.UI.Button>());
+            foreach (string look in new[] { "Selected", "SelectedUnread", "Default", "DefaultUnread" })
+            {
+                Set(component, "_" + char.ToLowerInvariant(look[0]) + look.Substring(1) + "Color", new Material(Shader.Find("UI/Default")) { name = look });
+            }
             Placeholders.Fill(card);
             return card;
         }
@@ -103,9 +109,13 @@ namespace Player
             GameObject open = Wire(view.gameObject, "ChatButton", () => panel.SetActive(true));
             var counter = open.AddComponent<UnreadChatCounter>();
             GameObject badge = Child(open, "Unread");
-            Set(counter, "_useText", true);
-            Set(counter, "_rTRound", badge.transform);
-            Set(counter, "_label", Child(badge, "Count", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+            SetCounter(counter, "_useText", true);
+            SetCounter(counter, "_rTRound", badge.transform);
+            SetCounter(counter, "_label", Child(badge, "Count", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+            GameObject wideBadge = Child(open, "UnreadMany");
+            wideBadge.SetActive(false);
+            SetCounter(counter, "_rTGreater", wideBadge.transform);
+            SetCounter(counter, "_labelGreater", Child(wideBadge, "Count", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
             Bound(counter);
         }
 
@@ -168,6 +178,12 @@ namespace Player
             Set(asset, "requestUri", SupportServer.Address.ToString().TrimEnd('/'));
             Set(asset, "faqUrl", SupportServer.Address + "hc/faq");
             return asset;
+        }
+
+        /// <summary>Sets a field NotificationCounter declares, on any of its kinds.</summary>
+        private static void SetCounter(NotificationCounter counter, string field, object value)
+        {
+            typeof(NotificationCounter).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(counter, value);
         }
 
         private static GameObject Wire(GameObject parent, string name, UnityAction click)

@@ -1,6 +1,7 @@
 using System;
 using CaldaNex;
 using CaldaNex.Data.News;
+using CaldaNex.Data.Signals;
 using CaldaNex.Interfaces;
 using I2.Loc;
 using JetBrains.Annotations;
@@ -138,7 +139,7 @@ public class NewsArticleCard : MonoBehaviour
                     // error.
                     if (Enum.TryParse(article.InAppLink, true, out States navigationState))
                     {
-                        _stateSignal.Fire(navigationState);
+                        _stateSignal.Fire((ChangeViewSignal)navigationState);
                     }
                 }
             );

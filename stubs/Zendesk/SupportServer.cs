@@ -79,9 +79,9 @@ namespace Zendesk
         {
             if (request.Headers["Authorization"] != _authorization)
             {
-                return (401, new JObject { { "error", "Couldn't authenticate you" } });
+                return (401, Error("Unauthorized", "Couldn't authenticate you"));
             }
-            if (request.HttpMethod != "POST") return (404, new JObject { { "error", "InvalidEndpoint" } });
+            if (request.HttpMethod != "POST") return (404, Error("InvalidEndpoint", "Not found"));
             switch (request.Url.AbsolutePath)
             {
                 case "/api/v2/uploads.json":
@@ -89,8 +89,13 @@ namespace Zendesk
                 case "/api/v2/tickets.json":
                     return CreateTicket(body);
                 default:
-                    return (404, new JObject { { "error", "InvalidEndpoint" } });
+                    return (404, Error("InvalidEndpoint", "Not found"));
             }
+        }
+
+        private static JObject Error(string title, string message)
+        {
+            return new JObject { { "error", new JObject { { "title", title }, { "message", message } } } };
         }
 
         private (int, JObject) Upload(byte[] body)
@@ -118,12 +123,9 @@ namespace Zendesk
             lock (_uploads) known = uploads.All(_uploads.Contains);
             if (string.IsNullOrWhiteSpace(subject) || string.IsNullOrWhiteSpace(comment) || !known)
             {
-                return (422, new JObject
-                {
-                    { "error", "RecordInvalid" },
-                    { "description", "Record validation errors" },
-                    { "details", new JObject { { "base", new JArray(new JObject { { "description", "Subject, description and uploads must be valid" } }) } } }
-                });
+                JObject refused = Error("RecordInvalid", "Record validation errors");
+                refused["description"] = "Subject, description and uploads must be valid";
+                return (422, refused);
             }
             JObject kept;
             lock (_tickets)

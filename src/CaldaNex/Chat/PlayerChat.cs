@@ -124,7 +124,7 @@ namespace CaldaNex.Chat
             messageCount++;
             // Line breaks inside a message become spaces, so each message takes exactly one line
             // and the trim above stays correct.
-            _builder.AppendLine(line.Replace(Environment.NewLine, " ").Replace("/n", " "));
+            _builder.AppendLine(line.Replace(Environment.NewLine, " ").Replace("\n", " "));
         }
         public void SendMessage()
         {
