@@ -102,14 +102,14 @@ namespace Player
             View<MainMenuView>(Scenes.Lounge, States.Lounge, Header(home: false), typeof(LoungeInstaller));
             View<CollectionView>(Scenes.Collection, States.Collection, Header());
             View<Top25View>(Scenes.Top25, States.Top25, Header());
-            View<ArenaView>(Scenes.Arena, States.Arena, Header());
-            View<BattleView>(Scenes.Battle, States.Battle, Hidden(), typeof(BattleInstaller));
+            View<ArenaView>(Scenes.Arena, States.Arena, Header(), setup: BattleScenes.Arena);
+            View<BattleView>(Scenes.Battle, States.Battle, Hidden(), setup: BattleScenes.BattleView);
             View<BattleLoadDataView>(Scenes.BattleLoadingData, States.BattleLoadingData, Hidden());
             View<DailiesView>(Scenes.Dailies, States.Dailies, Header());
             View<EquipmentView>(Scenes.Equipment, States.Equipment, Header());
             View<FormationView>(Scenes.Formation, States.Formation, Header(), typeof(FormationInstaller));
             View<GeneralTasksView>(Scenes.GeneralTasks, States.GeneralTasks, Header());
-            View<OutcomeView>(Scenes.Outcome, States.Outcome, Hidden());
+            View<OutcomeView>(Scenes.Outcome, States.Outcome, Hidden(), setup: BattleScenes.Outcome);
             View<RegisterView>(Scenes.Registration, States.Registration, Header());
             View<SalaryView>(Scenes.Salary, States.Salary, Header(), typeof(SalaryInstaller));
             View<SettingsView>(Scenes.Settings, States.Settings, Header());
@@ -119,9 +119,10 @@ namespace Player
             View<CharacterView>(Scenes.Character, States.Character, Header());
             View<QuestLinesView>(Scenes.QuestLines, States.QuestLines, Header(), typeof(QuestLinesInstaller));
             Resources.Register("VersionInformation", () => Asset<VersionInformation>("VersionInformation"));
-            Resources.Register("FloatingTextVariables", () => Asset<FloatingTextVariables>("FloatingTextVariables"));
+            Resources.Register("FloatingTextVariables", () => Placeholders.FillAsset(Asset<FloatingTextVariables>("FloatingTextVariables")));
             Resources.Register("UI/Common/SetNamePopup", () => Prefab("SetNamePopup", typeof(SetNamePopup)));
             Resources.Register("I2Languages", Languages);
+            BattleScenes.Register();
         }
 
         /// <summary>The global language source: the languages the game offers, and the terms it names in code.</summary>
@@ -178,7 +179,7 @@ namespace Player
             gui.AddComponent<UiCanvas>();
 
             var fusion = context.AddComponent<FusionInstaller>();
-            fusion.LocalDB = Placeholders.FillAsset(Asset<LocalDBScriptableObject>("LocalDB"));
+            fusion.LocalDB = BattleScenes.FillLocalDB(Placeholders.FillAsset(Asset<LocalDBScriptableObject>("LocalDB")));
             fusion.PrefabsCollection = Prefabs(Asset<PrefabsCollectionScriptableObject>("PrefabsCollection"));
             fusion.RuntimeKeysCollection = Asset<RuntimeKeysCollectionScriptableObject>("RuntimeKeysCollection");
             fusion.TutorialOrder = Asset<TutorialOrder>("TutorialOrder");
@@ -189,7 +190,7 @@ namespace Player
             mainInstaller.staticCanvas = (RectTransform)staticCanvas.transform;
             mainInstaller.guiCanvas = gui.transform;
             var presentation = Prefabs(context.AddComponent<PresentationInstaller>());
-            sceneContext.Installers = new MonoInstaller[] { fusion, popupInstaller, mainInstaller, presentation };
+            sceneContext.Installers = new MonoInstaller[] { fusion, popupInstaller, mainInstaller, presentation, BattleScenes.Particles(context) };
             foreach (GameObject root in new[] { camera, eventSystem, staticCanvas, gui }) Placeholders.Fill(root);
         }
 

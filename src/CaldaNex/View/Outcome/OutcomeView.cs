@@ -3,14 +3,18 @@ using CaldaNex.Data.Battle;
 using CaldaNex.Data.FTUE;
 using CaldaNex.Data.Signals;
 using CaldaNex.Interfaces;
+using I2.Loc;
+using TMPro;
+using UnityEngine;
 using Zenject;
 
 namespace CaldaNex.View.Outcome
 {
     /// <summary>
-    /// The screen after a battle: it hands out the battle's rewards when it opens and leads back
-    /// to the Arena or the Lounge. A battle played to its end opens it without parameters; a
-    /// simulated one passes the winning team and the challenge.
+    /// The screen after a battle: it shows who won, hands out the battle's rewards when it opens
+    /// and leads back to the Arena or the Lounge. A battle played to its end opens it without
+    /// parameters (the playback holds the winning team); a simulated one passes the winning team
+    /// and the challenge.
     /// </summary>
     public class OutcomeView : BaseView
     {
@@ -26,21 +30,35 @@ namespace CaldaNex.View.Outcome
             }
         }
 
+        [SerializeField] private TMP_Text _resultLabel;
+        [SerializeField] private TMP_Text _winnerLabel;
+
         private SignalBus _signalBus;
         private IBattleController _battleController;
+        private IBattlePlaybackController _playbackController;
+        private ICharacterController _characterController;
 
         public Parameters Outcome { get; private set; }
 
         [Inject]
-        public void Construct(SignalBus signalBus, IBattleController battleController)
+        public void Construct(SignalBus signalBus, IBattleController battleController, IBattlePlaybackController playbackController,
+            ICharacterController characterController)
         {
             _signalBus = signalBus;
             _battleController = battleController;
+            _playbackController = playbackController;
+            _characterController = characterController;
         }
 
         protected override void OnLoad(params object[] parameters)
         {
             Outcome = parameters?.OfType<Parameters>().FirstOrDefault();
+            // Team 0 attacks; the player is the attacker unless the challenge names them as the defender.
+            int winningTeam = Outcome?.WinningTeam ?? _playbackController.WinningTeam;
+            ChallengeData challenge = Outcome?.ChallengeData ?? _battleController.ChallengeData;
+            bool playerDefended = challenge?.Defender?.PlayerId == _characterController.Id;
+            _resultLabel.text = (winningTeam == 0) != playerDefended ? ScriptLocalization.Interface_Lounge.Victory : ScriptLocalization.Interface_Lounge.Defeat;
+            _winnerLabel.text = (winningTeam == 0 ? challenge?.Attacker : challenge?.Defender)?.NameWithoutNumber;
             _battleController.ProcessOutcomeRewards();
             IsLoadingCompleted = true;
             _signalBus.Fire(new TutorialSignal(TutorialHooks.Outcome_Loaded));
