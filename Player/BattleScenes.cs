@@ -37,8 +37,10 @@ namespace Player
     public static class BattleScenes
     {
         private const int GridSize = 3;
-        private const int BasicShotId = 1;
-        private static readonly int[] GuardModels = { 2, 8 };
+        /// <summary>The basic shot every guard fires (a guard's standardShotID is 0 unless set).</summary>
+        private const int BasicShotId = 0;
+        /// <summary>The guards' models by the game items' modelID (GET_ALL_ITEMS).</summary>
+        private static readonly int[] GuardModels = { 2, 8, 11 };
 
         public static void Register()
         {
@@ -48,6 +50,25 @@ namespace Player
             SceneManager.Register(Scenes.BattleLogic, "BattleLogic", BattleLogic);
             Resources.Register("FakeBundles/guards", Guards);
             Resources.Register("FakeBundles/AllFakeBundles", Effects);
+            Resources.Register("FakeBundles/Materials", Materials);
+        }
+
+        /// <summary>The terms the battle's texts and notices read.</summary>
+        public static void Terms(I2.Loc.LanguageSourceData source)
+        {
+            foreach (var (term, text) in new[]
+            {
+                ("Battle/Damage/standardHit", "{[AMOUNT]}"),
+                ("Battle/Damage/miss", "Miss"),
+                ("Battle/Damage/dodge", "Dodge"),
+                ("Interface/Lounge/Victory", "Victory"),
+                ("Interface/Lounge/Defeat", "Defeat"),
+                ("Errors/reservation-expired", "Your battle reservation has expired."),
+                ("Notices/retreateConfirm", "Retreat from this battle?"),
+            })
+            {
+                source.mTerms.Add(new I2.Loc.TermData { Term = term, Languages = new[] { text } });
+            }
         }
 
         /// <summary>The local DB rows the battle looks up: the guards' models and the basic shot's effect.</summary>
@@ -55,7 +76,7 @@ namespace Player
         {
             foreach (int model in GuardModels)
             {
-                db.ItemModelMetaCollection.Collection.Add(new ItemModelMeta { _id = model, Bundle = "guards", Identifier = "Guard_" + model });
+                db.ItemModelMetaCollection.Collection.Add(new ItemModelMeta { _id = model, Bundle = "guards", Identifier = "guard_" + model });
             }
             db.BattleEffectBasicMetaCollection.Collection.Add(new BattleEffectBasicMeta { _id = BasicShotId, Bundle = "effects", Identifier = "StandardAttack" });
             return db;
@@ -68,7 +89,7 @@ namespace Player
             installer.EmitterPrefab = Engine.NewPrefab("Muzzle", typeof(Timeline_Particle));
             installer.HitPrefab = Engine.NewPrefab("Impact", typeof(Timeline_Particle));
             GameObject missile = Engine.NewPrefab("Missile", typeof(TimeLine_Missile));
-            missile.GetComponent<TimeLine_Missile>().missileSpeed = 20f;
+            missile.GetComponent<TimeLine_Missile>().missileSpeed = 15f;
             installer.TavelPrefab = missile;
             return installer;
         }
@@ -96,6 +117,19 @@ namespace Player
             Button(view.gameObject, "Lounge", view.GoToLounge);
         }
 
+        private static void SetButton(BattleView view, string field, UnityEngine.Events.UnityAction click)
+        {
+            GameObject button = Button(view.gameObject, field.TrimStart('_'), click);
+            typeof(BattleView).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(view, button.GetComponent<UnityEngine.UI.Button>());
+        }
+
+        private static TMPro.TMP_Text Label(GameObject parent, string name)
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            go.transform.SetParent(parent.transform, false);
+            return go.AddComponent<TMPro.TextMeshProUGUI>();
+        }
+
         private static GameObject Button(GameObject parent, string name, UnityEngine.Events.UnityAction click)
         {
             var go = new GameObject(name, typeof(RectTransform), typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button));
@@ -105,15 +139,28 @@ namespace Player
         }
 
         /// <summary>
-        /// The Battle view's scene: the status cards the playback fills (the acting pair and one per
-        /// grid tile a side), the overlay with the floating texts, the explosion and fusion charge
+        /// The Battle view's scene: the status cards the playback fills (each side's health, the acting
+        /// pair and one per grid tile a side), its controls, the overlay with the floating texts, the explosion and fusion charge
         /// effects, and the battle installer's prefab collection.
         /// </summary>
         public static void BattleView(BattleView view)
         {
+            view.roundLabel = Label(view.gameObject, "Round");
+            view.playerSpeed = Label(view.gameObject, "PlayerSpeed");
+            view.defenderSpeed = Label(view.gameObject, "DefenderSpeed");
+            view.playerHealthBar = StatusCard(view, "PlayerHealth", true);
+            view.enemyHealthBar = StatusCard(view, "EnemyHealth", false);
             view.indicators = new List<UnitStatusCard> { StatusCard(view, "AttackerCard", true), StatusCard(view, "DefenderCard", false) };
             view.smallGuardIndicatorsAttacker = Enumerable.Range(0, GridSize * GridSize).Select(i => StatusCard(view, "AttackerTile" + i, true)).ToList();
             view.smallGuardIndicatorsDefender = Enumerable.Range(0, GridSize * GridSize).Select(i => StatusCard(view, "DefenderTile" + i, false)).ToList();
+            // The controls: the speed button shown cycles x1, x2, x4; pause, play and skip.
+            SetButton(view, "_1xButton", view.DoubleSpeed);
+            SetButton(view, "_2xButton", view.QuadrupleSpeed);
+            SetButton(view, "_4xButton", view.NormalSpeed);
+            SetButton(view, "_pauseButton", view.Pause);
+            SetButton(view, "_playButton", view.Play);
+            Button(view.gameObject, "Skip", view.Skip);
+            foreach (string hidden in new[] { "2xButton", "4xButton", "playButton" }) view.transform.Find(hidden).gameObject.SetActive(false);
             view.pausePanel = new GameObject("PausePanel", typeof(RectTransform));
             view.pausePanel.transform.SetParent(view.transform, false);
             view.pausePanel.SetActive(false);
@@ -141,6 +188,10 @@ namespace Player
             var card = go.AddComponent<UnitStatusCard>();
             card.IsAttacker = attacker;
             card.CanvasGroup = go.GetComponent<CanvasGroup>();
+            // The template of the health bar's separators, a UI element.
+            card.HealthMarkerGameObject = new GameObject("HealthMarker", typeof(RectTransform));
+            card.HealthMarkerGameObject.transform.SetParent(go.transform, false);
+            card.HealthMarkerGameObject.SetActive(false);
             Placeholders.Fill(go);
             card.energyImage.gameObject.AddComponent<Gradient3>();
             card.energyRightImage.gameObject.AddComponent<Gradient3>();
@@ -172,8 +223,8 @@ namespace Player
             for (int i = 0; i < GridSize * GridSize; i++)
             {
                 // Slot index is column * rows + row, as the resource handler places units.
-                float z = (i % GridSize - 1) * 8f;
-                float x = 10f + i / GridSize * 8f;
+                float z = (i % GridSize - 1) * 4f;
+                float x = 3f + i / GridSize * 3f;
                 battleField.friendlySlots.Add(Slot(field, "FriendlySlot" + i, new Vector3(-x, 0f, z), 90f));
                 battleField.enemySlots.Add(Slot(field, "EnemySlot" + i, new Vector3(x, 0f, z), -90f));
             }
@@ -185,7 +236,7 @@ namespace Player
             GameObject slot = Child(field, name);
             slot.transform.localPosition = position;
             slot.transform.localRotation = Quaternion.Euler(0f, yaw, 0f);
-            slot.transform.localScale = Vector3.one * 4f;
+            slot.transform.localScale = Vector3.one * 3f;
             return slot;
         }
 
@@ -196,12 +247,12 @@ namespace Player
             return go;
         }
 
-        /// <summary>The "guards" bundle: a model for each guard, with its animator, collider, muzzle and basic shot.</summary>
+        /// <summary>The "guards" bundle: a model for each guard, with its animator, collider and muzzle.</summary>
         private static Object Guards()
         {
             var bundle = ScriptableObject.CreateInstance<FakeAssetBundle>();
             bundle.name = "guards";
-            bundle.assets = GuardModels.Select(model => (Object)Guard("Guard_" + model)).ToArray();
+            bundle.assets = GuardModels.Select(model => (Object)Guard("guard_" + model)).ToArray();
             return bundle;
         }
 
@@ -211,7 +262,6 @@ namespace Player
             typeof(GuardAnimationController).GetField("_animator", BindingFlags.Instance | BindingFlags.NonPublic)
                 .SetValue(guard.GetComponent<GuardAnimationController>(), guard.GetComponent<Animator>());
             var guardObject = guard.GetComponent<GuardObject>();
-            guardObject.standardShotID = BasicShotId;
             guardObject.particleSpawnPosition = PrefabChild(guard, "Muzzle");
             guardObject.particleSpawnPosition.transform.localPosition = new Vector3(0f, 1f, 0f);
             guardObject.gameObjectToTarget = PrefabChild(guard, "Target");
@@ -225,9 +275,19 @@ namespace Player
             return go;
         }
 
+        /// <summary>The "Materials" bundle: the border material of each item quality.</summary>
+        private static Object Materials()
+        {
+            var bundle = ScriptableObject.CreateInstance<FakeAssetBundle>();
+            bundle.name = "Materials";
+            bundle.assets = new[] { "None", "Basic", "Common", "Unusual", "Rare", "Epic", "Legendary" }
+                .Select((quality, i) => (Object)new Material(Shader.Find("UI/Default")) { name = $"00 - Fusion Item {i} {quality}" }).ToArray();
+            return bundle;
+        }
+
         /// <summary>
         /// All the effect bundles; "effects" holds the basic shot: a standard attack whose timeline
-        /// aims at 0 s, fires its burst at 0.5 s and ends the hit at 2.5 s, each clip submitting the
+        /// aims at 0 s, fires its burst at 0.5 s and ends the hit at 3 s, each clip submitting the
         /// event trigger that calls the attack's step, as the effect prefab's timeline did.
         /// </summary>
         private static Object Effects()
@@ -239,7 +299,7 @@ namespace Player
             var director = effect.GetComponent<PlayableDirector>();
             director.playableAsset = timeline;
             var step = effect.GetComponent<StandardAttack_PlayableEvent>();
-            foreach (var (method, start) in new[] { ("Aim_Event", 0.0), ("Attack_Event", 0.5), ("Hit_Event", 2.5) })
+            foreach (var (method, start) in new[] { ("Aim_Event", 0.0), ("Attack_Event", 0.5), ("Hit_Event", 3.0) })
             {
                 GameObject holder = PrefabChild(effect, method);
                 var call = holder.AddComponent<EventTriggerCall>();

@@ -141,6 +141,7 @@ namespace Player
             {
                 asset.mSource.mTerms.Add(new TermData { Term = term.Key, Languages = new[] { term.Value } });
             }
+            BattleScenes.Terms(asset.mSource);
             return asset;
         }
 

@@ -30,8 +30,8 @@ namespace CaldaNex.View.Outcome
             }
         }
 
-        [SerializeField] private TMP_Text _resultLabel;
-        [SerializeField] private TMP_Text _winnerLabel;
+        [SerializeField] private TextMeshProUGUI _resultLabel;
+        [SerializeField] private TextMeshProUGUI _winnerLabel;
 
         private SignalBus _signalBus;
         private IBattleController _battleController;

@@ -1,0 +1,147 @@
+using System.Collections.Generic;
+using System.Linq;
+using CaldaNex.Data.Battle.Character;
+using CaldaNex.Data.Battle.Signals;
+using CaldaNex.Data.Signals;
+using CaldaNex.Signals;
+using TMPro;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+namespace CaldaNex.Tests
+{
+    /// <summary>
+    /// The arena, top 25, battle log and battle jobs (JOBS.md 26-31), from the Arena the player
+    /// reaches after signing in; the battle is the game server's recorded one (GET_BATTLE).
+    /// </summary>
+    public class BattleJobsTests
+    {
+        private const string Entry = "Arena/BattleSummaryPopup/_holder/BattleSummaryEntry(Clone)";
+
+        private static SignalBus Signals
+        {
+            get { return Object.FindObjectsOfType<SceneContext>().First(c => c.ContractNames.Contains("Main")).Container.Resolve<SignalBus>(); }
+        }
+
+        private static string Text(string path)
+        {
+            return GameObject.Find(path).GetComponent<TMP_Text>().text;
+        }
+
+        /// <summary>A new player in the Arena, its opponents loaded.</summary>
+        private static Game InArena()
+        {
+            var game = new Game();
+            Assert.True(game.WaitFor(States.Lounge));
+            Signals.Fire(new ChangeViewSignal(States.Arena));
+            Assert.True(game.WaitFor(States.Arena));
+            Assert.True(Engine.RunUntil(() => game.View.IsLoadingCompleted, 300));
+            return game;
+        }
+
+        /// <summary>Replays the battle of the log's first entry, at four times the speed, until its playback starts.</summary>
+        private static void Replay(Game game)
+        {
+            game.Run("tap Arena/ArenaView/BattleLog", "send " + Entry + " Replay");
+            Assert.True(game.WaitFor(States.Battle));
+            game.Run("tap Battle/BattleView/1xButton", "tap Battle/BattleView/2xButton");
+        }
+
+        [Fact]
+        public void Top25ListsTheLeadersByRank()
+        {
+            var game = InArena();
+
+            game.Run("tap Arena/ArenaView/Top25");
+
+            Assert.True(game.WaitFor(States.Top25));
+            Assert.True(Engine.RunUntil(() => game.View.IsLoadingCompleted, 300));
+            string[] ranks = GameObject.Find("Top25/Top25View/_list").GetComponentsInChildren<TMP_Text>()
+                .Where(t => t.name == "_rank").Select(t => t.text).ToArray();
+            Assert.Equal(new[] { "1", "2", "3", "4" }, ranks);
+            Assert.Equal("Orion", Text("Top25/Top25View/_list/ArenaCard(Clone)/_name"));
+        }
+
+        [Fact]
+        public void BattleLogReplaysTheRecordedBattleToItsOutcome()
+        {
+            var game = InArena();
+
+            game.Run("tap Arena/ArenaView/BattleLog");
+            Assert.Equal("Vega", Text(Entry + "/_defenderName"));
+            Replay(game);
+            Assert.Equal(4f, Time.timeScale);
+            Assert.Equal("Vega", Text("Battle/BattleView/_enemyNameLabel"));
+
+            Assert.True(game.WaitFor(States.Outcome, 1200));
+            Assert.Equal("Victory", Text("Outcome/OutcomeView/_resultLabel"));
+            game.Run("tap Outcome/OutcomeView/Arena");
+            Assert.True(game.WaitFor(States.Arena));
+        }
+
+        /// <summary>
+        /// The recorded battle: attacker units at tiles 4 and 5 (1000 and 900 health) against
+        /// defenders at 4 and 5 (800 and 700); three rounds, two evaded shots, defender 4 destroyed.
+        /// </summary>
+        [Fact]
+        public void PlaybackTakesTheTurnsInOrderAndHitsTheTargetedUnit()
+        {
+            var game = InArena();
+            var attacks = new List<string>();
+            var hits = new List<string>();
+            var dodges = new List<string>();
+            var destroyed = new List<string>();
+            string Unit(GuardObject g) => g.Team + " " + g.LocationInt;
+            Signals.Subscribe<GuardAttackStartedSignal>(s => attacks.Add(Unit(s.SourceGuardObject) + " > " + Unit(s.TargetGuardObjects[0])));
+            Signals.Subscribe<BattleInterfaceData>(s =>
+            {
+                if (s.Guard != null) hits.Add(Unit(s.Guard) + ": " + s.Guard.Health);
+            });
+            Signals.Subscribe<GuardDodgedSignal>(s => dodges.Add(Unit(s.GuardObject)));
+            Signals.Subscribe<GuardDestroyedSignal>(s => destroyed.Add(Unit(s.GuardObject)));
+
+            Replay(game);
+            Assert.True(game.WaitFor(States.Outcome, 1200));
+
+            Assert.Equal(new[]
+            {
+                "Player 4 > Enemy 4", "Player 5 > Enemy 5", "Enemy 5 > Player 5",
+                "Player 4 > Enemy 4", "Player 5 > Enemy 5", "Enemy 5 > Player 4",
+                "Player 4 > Enemy 5", "Enemy 5 > Player 5"
+            }, attacks);
+            Assert.Equal(new[]
+            {
+                "Enemy 4: 400", "Enemy 5: 400", "Player 5: 700",
+                "Enemy 4: 0", "Enemy 5: 150", "Player 4: 850",
+                "Enemy 5: 50", "Player 5: 600"
+            }, hits);
+            Assert.Equal(new[] { "Player 4", "Enemy 5" }, dodges.Distinct());
+            Assert.Equal(new[] { "Enemy 4" }, destroyed);
+            Assert.Equal("Victory", Text("Outcome/OutcomeView/_resultLabel"));
+        }
+
+        [Fact]
+        public void BattleViewPausesResumesAndSkipsToTheOutcome()
+        {
+            var game = InArena();
+            int attacks = 0;
+            Signals.Subscribe<GuardAttackStartedSignal>(s => attacks++);
+            Replay(game);
+            Assert.True(Engine.RunUntil(() => attacks == 1, 300));
+
+            game.Run("tap Battle/BattleView/pauseButton");
+            Engine.Frames(200);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Equal(1, attacks);
+
+            game.Run("tap Battle/BattleView/playButton");
+            Assert.Equal(1f, Time.timeScale);
+            Assert.True(Engine.RunUntil(() => attacks == 2, 300));
+
+            game.Run("tap Battle/BattleView/Skip");
+            Assert.True(game.WaitFor(States.Outcome, 60));
+            Assert.Equal(2, attacks);
+        }
+    }
+}
