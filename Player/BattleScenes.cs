@@ -110,9 +110,10 @@ namespace Player
             Button(view.gameObject, "BattleLog", popup.Show);
         }
 
-        /// <summary>The Outcome view's way back: to the Arena, or home to the Lounge.</summary>
+        /// <summary>The Outcome view's buttons: collect the rewards, back to the Arena, or home to the Lounge.</summary>
         public static void Outcome(OutcomeView view)
         {
+            Button(view.gameObject, "Collect", view.Collect);
             Button(view.gameObject, "Arena", view.GoToArena);
             Button(view.gameObject, "Lounge", view.GoToLounge);
         }

@@ -619,6 +619,9 @@ namespace CaldaNex.Control
         private void ConfirmBattleCallback(ConfirmBattleStartResponse aResponse)
         {
             _timer.Terminate = true;
+            // The confirmed battle has used the reservation up, so leaving the formation for it
+            // asks no retreat.
+            BattleReservationData = null;
             this._activeBattleId = aResponse.BattleID;
 
             // The averages are updated only when both are non-zero. A zero from the server leaves
@@ -651,6 +654,7 @@ namespace CaldaNex.Control
             this._requestingBattle = false;
 
             _timer.Terminate = true;
+            BattleReservationData = null;
             _signalBus.Fire(new ChangeViewSignal(States.Outcome, parameters));
         }
 
@@ -712,6 +716,8 @@ namespace CaldaNex.Control
             {
                 return;
             }
+            // The server no longer holds the expired reservation, so the way back asks no retreat.
+            BattleReservationData = null;
             _signalBus.Fire(new NoticeSignal(ScriptLocalization.Errors.reservation_expired,
                     new NoticeButtonData(() => { this._signalBus.Fire(new ChangeViewSignal(CanPlayerGoToArena())); },
                         ButtonTextId.Ok, ButtonIconType.None),

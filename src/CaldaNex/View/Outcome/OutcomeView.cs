@@ -11,8 +11,8 @@ using Zenject;
 namespace CaldaNex.View.Outcome
 {
     /// <summary>
-    /// The screen after a battle: it shows who won, hands out the battle's rewards when it opens
-    /// and leads back to the Arena or the Lounge. A battle played to its end opens it without
+    /// The screen after a battle: it shows who won, hands out the battle's rewards when the player
+    /// collects them and leads back to the Arena or the Lounge. A battle played to its end opens it without
     /// parameters (the playback holds the winning team); a simulated one passes the winning team
     /// and the challenge.
     /// </summary>
@@ -59,9 +59,14 @@ namespace CaldaNex.View.Outcome
             bool playerDefended = challenge?.Defender?.PlayerId == _characterController.Id;
             _resultLabel.text = (winningTeam == 0) != playerDefended ? ScriptLocalization.Interface_Lounge.Victory : ScriptLocalization.Interface_Lounge.Defeat;
             _winnerLabel.text = (winningTeam == 0 ? challenge?.Attacker : challenge?.Defender)?.NameWithoutNumber;
-            _battleController.ProcessOutcomeRewards();
             IsLoadingCompleted = true;
             _signalBus.Fire(new TutorialSignal(TutorialHooks.Outcome_Loaded));
+        }
+
+        /// <summary>Shows the rewards the confirmed battle delivered, once; a popup opened with the view would close as it is shown.</summary>
+        public void Collect()
+        {
+            _battleController.ProcessOutcomeRewards();
         }
 
         public void GoToArena()
