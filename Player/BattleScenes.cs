@@ -95,14 +95,14 @@ namespace Player
         }
 
         /// <summary>
-        /// The Arena's buttons (battle the selected opponent, the top 25, the battle log) and its
-        /// battle log popup, hidden until shown.
+        /// The Arena's buttons (battle the selected opponent, the battle log), its battle log popup,
+        /// hidden until shown, and the parallax backdrop that opens the top 25 when clicked.
         /// </summary>
         public static void Arena(ArenaView view)
         {
             GameObject battle = Button(view.gameObject, "BattleButton", view.BattleCurrent);
             typeof(ArenaView).GetField("_battleButton", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(view, battle);
-            Button(view.gameObject, "Top25", null).AddComponent<SwitchState>().targetState = States.Top25;
+            new GameObject("Parallax", typeof(BoxCollider), typeof(ParallaxArenaAction)).transform.SetParent(view.transform, false);
             var popup = new GameObject("BattleSummaryPopup", typeof(RectTransform)).AddComponent<BattleSummaryPopup>();
             popup.transform.SetParent(view.transform.parent, false);
             Button(popup.gameObject, "Close", popup.Close);

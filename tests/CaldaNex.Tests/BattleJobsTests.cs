@@ -53,7 +53,7 @@ namespace CaldaNex.Tests
         {
             var game = InArena();
 
-            game.Run("tap Arena/ArenaView/Top25");
+            game.Run("send Arena/ArenaView/Parallax OnMouseUpAsButton");
 
             Assert.True(game.WaitFor(States.Top25));
             Assert.True(Engine.RunUntil(() => game.View.IsLoadingCompleted, 300));
