@@ -118,7 +118,7 @@ namespace Player
             View<SourceView>(Scenes.Source, States.Source, Header(), typeof(SourceInstaller));
             View<ChallengesView>(Scenes.Challenges, States.Challenges, Header(), typeof(ChallengesInstaller));
             View<CharacterView>(Scenes.Character, States.Character, Header());
-            View<QuestLinesView>(Scenes.QuestLines, States.QuestLines, Header(), typeof(QuestLinesInstaller));
+            View<QuestLinesView>(Scenes.QuestLines, States.QuestLines, Header(), typeof(QuestLinesInstaller), MissionScenes.QuestLines);
             Resources.Register("VersionInformation", () => Asset<VersionInformation>("VersionInformation"));
             Resources.Register("FloatingTextVariables", () => Asset<FloatingTextVariables>("FloatingTextVariables"));
             Resources.Register("UI/Common/SetNamePopup", () => Prefab("SetNamePopup", typeof(SetNamePopup)));
@@ -140,6 +140,7 @@ namespace Player
             {
                 asset.mSource.mTerms.Add(new TermData { Term = term.Key, Languages = new[] { term.Value } });
             }
+            MissionScenes.AddTerms(asset.mSource);
             return asset;
         }
 

@@ -148,15 +148,21 @@ namespace GameServer
             _receive?.Invoke(reply.ToString(Formatting.None));
         }
 
-        /// <summary>Pushes a cloud-code message (a ScriptMessage with this extCode) to the connected client.</summary>
-        public void Push(string extCode, JObject data)
+        /// <summary>
+        /// Pushes a cloud-code message (a ScriptMessage with this extCode) to the connected client; title, subTitle
+        /// and summary are the message's own texts, as a notice carries them.
+        /// </summary>
+        public void Push(string extCode, JObject data, string title = null, string subTitle = null, string summary = null)
         {
             _receive?.Invoke(new JObject
             {
                 { "@class", ".ScriptMessage" },
                 { "extCode", extCode },
                 { "messageId", Guid.NewGuid().ToString("N") },
-                { "data", data ?? new JObject() }
+                { "data", data ?? new JObject() },
+                { "title", title },
+                { "subTitle", subTitle },
+                { "summary", summary }
             }.ToString(Formatting.None));
         }
 

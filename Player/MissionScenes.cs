@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using CaldaNex.UI;
+using CaldaNex.View.QuestLine;
+using I2.Loc;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Player
+{
+    /// <summary>
+    /// What the editor's QuestLines scene holds beyond blank placeholders: the two tile lists (quest
+    /// lines, and the quests of one line), each a MenuTileManager sharing its setup asset with the view.
+    /// </summary>
+    internal static class MissionScenes
+    {
+        /// <summary>
+        /// The mission screens' terms: task progress and stage counts, the names of the data's quest lines, and
+        /// their dialogues (line#quest#line of talk#speaker).
+        /// </summary>
+        private static readonly Dictionary<string, string> Terms = new Dictionary<string, string>
+        {
+            { "Parameter/Fraction", "{[AMOUNT_NOMINATOR]}/{[AMOUNT_DENOMINATOR]}" },
+            { "Interface/QuestLines/Stages", "{[PROGRESS]}/{[TOTAL]}" },
+            { "Quests/QuestLine/1/Title", "Scrap Run" },
+            { "Quests/QuestLine/2/Title", "Iron Road" },
+            { "Dialogue/QuestLine/1#0#0#1", "The scrapyard is ours if we move fast." },
+            { "Dialogue/QuestLine/1#0#1#2", "Then let's move." },
+            { "Dialogue/QuestLine/2#1#0#1", "The road ahead is guarded. Get ready." },
+            { "Notices/Compensation/Title", "Compensation" },
+            { "Notices/Compensation/Subtitle", "Sorry for the outage" },
+            { "Notices/Compensation/Summary", "A task with your compensation waits in the general tasks." },
+        };
+
+        public static void AddTerms(LanguageSourceData source)
+        {
+            foreach (KeyValuePair<string, string> term in Terms)
+            {
+                source.mTerms.Add(new TermData { Term = term.Key, Languages = new[] { term.Value } });
+            }
+        }
+
+        public static void QuestLines(QuestLinesView view)
+        {
+            GameObject questNode = SceneTable.Prefab("QuestNode", typeof(MenuTile), typeof(QuestNode));
+            Set(questNode.GetComponent<QuestNode>(), "_requirementPrefab", SceneTable.Prefab("RequirementPanel", typeof(RequirementPanel)));
+            TileList(view, "QuestLines", SceneTable.Prefab("QuestLineNode", typeof(MenuTile), typeof(QuestLineNode)));
+            TileList(view, "Quests", questNode);
+            Set(view, "_tagButtonPrefab", SceneTable.Prefab("QuestlineTagButton", typeof(QuestlineTagButton)));
+        }
+
+        /// <summary>A container with a scroll list whose MenuTileManager builds tiles of one prefab, one tile a row.</summary>
+        private static void TileList(QuestLinesView view, string name, GameObject tile)
+        {
+            Set(tile.GetComponent<MenuTile>(), "_size", MenuTile.ESize.Fill_100);
+            var setup = ScriptableObject.CreateInstance<MenuTileSetup>();
+            setup.name = name + "Tiles";
+            setup.dynamicTiles = new[] { new MenuTileSetup.DynamicTiles { Tile = tile } };
+
+            GameObject container = Child(view.gameObject, name + "Container");
+            GameObject list = Child(container, name + "List", typeof(ScrollRect), typeof(MenuTileManager));
+            var scroll = list.GetComponent<ScrollRect>();
+            scroll.viewport = (RectTransform)Child(list, "Viewport").transform;
+            scroll.content = (RectTransform)Child(scroll.viewport.gameObject, "Content").transform;
+            var manager = list.GetComponent<MenuTileManager>();
+            Set(manager, "_setup", setup);
+            Set(manager, "_overrideAutoPopulateOnAwake", true);
+            Set(manager, "_scroll", scroll);
+            Set(manager, "_contentParent", scroll.content);
+            Set(manager, "_containerPrefab", SceneTable.Prefab("MenuTileContainer", typeof(MenuTileContainer)).GetComponent<MenuTileContainer>());
+
+            string tab = name == "Quests" ? "_quests" : "_questLines";
+            Set(view, tab + "TileSetup", setup);
+            Set(view, tab + "TileManager", manager);
+            Set(view, tab + "ContainerGameObject", container);
+            container.SetActive(name != "Quests");
+        }
+
+        private static GameObject Child(GameObject parent, string name, params Type[] components)
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            go.transform.SetParent(parent.transform, false);
+            foreach (Type t in components) go.AddComponent(t);
+            return go;
+        }
+
+        private static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        }
+    }
+}
