@@ -103,6 +103,7 @@ namespace GameServer
                 { "GET_BATTLE_SUMMARY_LIST", FillOwnSummaries },
                 { "GET_QUESTLINES", GetQuestLines },
                 { "JOIN_QUESTLINE", JoinQuestLine },
+                { "UNLOCK_QUEST", UnlockQuest },
                 { "INITIATE_PURCHASE", InitiatePurchase },
                 { "PROCESS_PURCHASE", ProcessPurchase }
             };
@@ -564,6 +565,19 @@ namespace GameServer
             character.JoinedQuestLines.Add(id);
             data["questLineJoined"] = true;
             data["questLineAdded"] = Joined(line);
+            return data;
+        }
+
+        /// <summary>The quest asked for, as the quest lines data file has it, now open; the data file's answer if it has no such quest.</summary>
+        private JObject UnlockQuest(JObject request, JObject data)
+        {
+            JObject quest = Data("GET_QUESTLINES")["questLines"].Children<JProperty>().SelectMany(p => p.Value.OfType<JObject>())
+                .Where(l => (int)l["questLineID"] == ((int?)request["questLineID"] ?? -1))
+                .SelectMany(l => l["quests"].Children<JProperty>().Select(q => (JObject)q.Value))
+                .FirstOrDefault(q => (int)q["questID"] == ((int?)request["questID"] ?? -1));
+            if (quest == null) return data;
+            quest["open"] = true;
+            data["newQuestDetails"] = quest;
             return data;
         }
 
