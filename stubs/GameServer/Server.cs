@@ -103,6 +103,7 @@ namespace GameServer
                 { "GET_BATTLE_SUMMARY_LIST", FillOwnSummaries },
                 { "GET_QUESTLINES", GetQuestLines },
                 { "JOIN_QUESTLINE", JoinQuestLine },
+                { "UNLOCK_QUEST", UnlockQuest },
                 { "INITIATE_PURCHASE", InitiatePurchase },
                 { "PROCESS_PURCHASE", ProcessPurchase }
             };
@@ -148,15 +149,21 @@ namespace GameServer
             _receive?.Invoke(reply.ToString(Formatting.None));
         }
 
-        /// <summary>Pushes a cloud-code message (a ScriptMessage with this extCode) to the connected client.</summary>
-        public void Push(string extCode, JObject data)
+        /// <summary>
+        /// Pushes a cloud-code message (a ScriptMessage with this extCode) to the connected client; title, subTitle
+        /// and summary are the message's own texts, as a notice carries them.
+        /// </summary>
+        public void Push(string extCode, JObject data, string title = null, string subTitle = null, string summary = null)
         {
             _receive?.Invoke(new JObject
             {
                 { "@class", ".ScriptMessage" },
                 { "extCode", extCode },
                 { "messageId", Guid.NewGuid().ToString("N") },
-                { "data", data ?? new JObject() }
+                { "data", data ?? new JObject() },
+                { "title", title },
+                { "subTitle", subTitle },
+                { "summary", summary }
             }.ToString(Formatting.None));
         }
 
@@ -564,6 +571,19 @@ namespace GameServer
             character.JoinedQuestLines.Add(id);
             data["questLineJoined"] = true;
             data["questLineAdded"] = Joined(line);
+            return data;
+        }
+
+        /// <summary>The quest asked for, as the quest lines data file has it, now open; the data file's answer if it has no such quest.</summary>
+        private JObject UnlockQuest(JObject request, JObject data)
+        {
+            JObject quest = Data("GET_QUESTLINES")["questLines"].Children<JProperty>().SelectMany(p => p.Value.OfType<JObject>())
+                .Where(l => (int)l["questLineID"] == ((int?)request["questLineID"] ?? -1))
+                .SelectMany(l => l["quests"].Children<JProperty>().Select(q => (JObject)q.Value))
+                .FirstOrDefault(q => (int)q["questID"] == ((int?)request["questID"] ?? -1));
+            if (quest == null) return data;
+            quest["open"] = true;
+            data["newQuestDetails"] = quest;
             return data;
         }
 
