@@ -151,10 +151,20 @@ namespace GameServer
 
         /// <summary>
         /// Pushes a cloud-code message (a ScriptMessage with this extCode) to the connected client; title, subTitle
-        /// and summary are the message's own texts, as a notice carries them.
+        /// and summary are the message's own texts, as a notice carries them. Given none of them, the message is
+        /// the data file push/EXTCODE.json, when there is one.
         /// </summary>
         public void Push(string extCode, JObject data, string title = null, string subTitle = null, string summary = null)
         {
+            string file = Path.Combine(DataFolder, "push", extCode + ".json");
+            if (data == null && title == null && subTitle == null && summary == null && File.Exists(file))
+            {
+                JObject message = JObject.Parse(File.ReadAllText(file));
+                data = message["data"] as JObject;
+                title = (string)message["title"];
+                subTitle = (string)message["subTitle"];
+                summary = (string)message["summary"];
+            }
             _receive?.Invoke(new JObject
             {
                 { "@class", ".ScriptMessage" },

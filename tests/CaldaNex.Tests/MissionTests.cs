@@ -9,9 +9,7 @@ using CaldaNex.UI.FTUE;
 using CaldaNex.View.Challenges;
 using CaldaNex.View.Missions;
 using CaldaNex.View.QuestLine;
-using GameSparks.Core;
 using I2.Loc;
-using Newtonsoft.Json.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -51,8 +49,7 @@ namespace CaldaNex.Tests
             Assert.Equal("1/1", Field<TextMeshProUGUI>(detail, "_progressLabel").text);
             Assert.True(Field<UnityEngine.UI.Button>(detail, "_collectButton").gameObject.activeSelf);
 
-            Server().Push("COMPENSATION_WARNING_MESSAGE", null, "Notices/Compensation/Title", "Notices/Compensation/Subtitle", "Notices/Compensation/Summary");
-            Engine.Frames(5);
+            game.Run("push COMPENSATION_WARNING_MESSAGE", "frames 5");
             Assert.Contains("\"A task with your compensation waits in the general tasks.\"", game.Touch.Screen());
             game.Run("tap StaticCanvas/Popups/NoticePopup(Clone)/_centerButton/Button");
             var general = (GeneralTasksView)Wait(game, States.GeneralTasks);
@@ -93,7 +90,7 @@ namespace CaldaNex.Tests
 
             var missions = Resolve<IMissionController>();
             Assert.Equal(0, missions.CollectibleDailyChallenges);
-            Server().Push("CHALLENGE_COMPLETE", new JObject { { "challengeID", 1 } });
+            game.Run("push CHALLENGE_COMPLETE");
             Assert.True(Engine.RunUntil(() => missions.CollectibleDailyChallenges == 1, 30));
         }
 
@@ -205,11 +202,6 @@ namespace CaldaNex.Tests
         {
             GameObject context = SceneManager.GetSceneByName("Static").GetRootGameObjects().First(g => g.name == "SceneContext");
             return context.GetComponent<SceneContext>().Container.Resolve<T>();
-        }
-
-        private static GameServer.Server Server()
-        {
-            return (GameServer.Server)GS.Transport;
         }
 
         /// <summary>The event keys the game server answers from now on.</summary>
