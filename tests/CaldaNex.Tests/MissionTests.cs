@@ -181,7 +181,8 @@ namespace CaldaNex.Tests
         {
             var game = new Game();
             Assert.True(game.WaitFor(States.Lounge));
-            Engine.Frames(30);
+            // As a player waits for the Lounge's requests, whose blocker covers the screen.
+            Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType<CaldaNex.UI.Popup.Blocker>().Length == 0, 600));
             return game;
         }
 
