@@ -157,7 +157,7 @@ namespace CaldaNex.Tests
         }
 
         [Fact]
-        public void ProgressFromTheServerOverwritesTheTaskAndACompletedTaskShowsFullProgress()
+        public void ProgressFromTheServerOverwritesTasksAndQuestsAndACompletedTaskShowsFullProgress()
         {
             var game = Lounge();
             var dailies = (DailiesView)Open(game, States.Dailies);
@@ -175,6 +175,16 @@ namespace CaldaNex.Tests
             Assert.Equal("1/1", Field<TextMeshProUGUI>(card, "_progressLabel").text);
             Assert.True(Field<UnityEngine.UI.Button>(card, "_collectButton").gameObject.activeSelf);
             Assert.Equal(2, missions.CollectibleDailyTasks);
+
+            Resolve<SignalBus>().Fire(new MissionProgressChangedSignal
+            {
+                QuestObjectiveUpdated = new[] { new QuestModifiedPayload { QuestLineId = 2, QuestId = 3, Progress = 1, IsQuestComplete = true } }
+            });
+            QuestData quest = missions.GetQuestsOfQuestLine(2).Single(q => q.Id == 3);
+            Assert.Equal(1, quest.Progress);
+            Assert.True(quest.IsComplete);
+            // Complete but not yet unlocked: only the line's other quest, open and complete, can be collected.
+            Assert.Equal(1, missions.GetCollectibleQuests(2));
         }
 
         private static Game Lounge()
