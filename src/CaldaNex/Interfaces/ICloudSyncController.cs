@@ -8,7 +8,7 @@ namespace CaldaNex.Interfaces
   /// <summary>
   /// Keeps a local cache of synced meta collections and answers queries from it.
   /// </summary>
-  public interface ICloudSyncController
+  public interface ICloudSyncController : IGSInitialize
   {
     void GetSyncList();
 
