@@ -90,7 +90,11 @@ namespace Player
 
         public static void Register()
         {
-            SceneManager.Register(Scenes.root, "root", () => new GameObject("Root").AddComponent<Root>());
+            SceneManager.Register(Scenes.root, "root", () =>
+            {
+                new GameObject("Root", typeof(Root));
+                new GameObject("LogConfig", typeof(LogConfig));
+            });
             SceneManager.Register(Scenes.Static, "Static", MainScene);
             SceneManager.Register(Scenes.HangarScene, "HangarScene", () => new GameObject("Hangar"));
             View<AuthenticationView>(Scenes.Authentication, States.Authentication, Hidden());
@@ -124,6 +128,7 @@ namespace Player
             Resources.Register("UI/Common/SetNamePopup", () => Prefab("SetNamePopup", typeof(SetNamePopup)));
             Resources.Register("I2Languages", Languages);
             Resources.Register(ZendeskSettings.zendeskSettingsAssetName, SupportSettings);
+            Battles();
         }
 
         /// <summary>The global language source: the languages the game offers, and the terms it names in code.</summary>
@@ -142,6 +147,7 @@ namespace Player
                 asset.mSource.mTerms.Add(new TermData { Term = term.Key, Languages = new[] { term.Value } });
             }
             NewsAndSettingsTerms(asset.mSource);
+            TutorialTerms(asset);
             return asset;
         }
 
@@ -184,8 +190,9 @@ namespace Player
             var popups = Child(staticCanvas, "Popups");
             Bound(Child(staticCanvas, "XPBar", typeof(XPBar)).GetComponent<XPBar>());
             Bound(Child(staticCanvas, "LoadingPanel", typeof(LoadingPanel)).GetComponent<LoadingPanel>());
-            Bound(Child(staticCanvas, "DialoguePopup", typeof(DialoguePopup)).GetComponent<DialoguePopup>());
+            DialoguePopup(staticCanvas);
             Bound(Child(staticCanvas, "Presentation", typeof(Presentation)).GetComponent<Presentation>());
+            DebugTools(staticCanvas);
 
             GameObject gui = Canvas("GUI");
             gui.AddComponent<UiCanvas>();
@@ -195,7 +202,7 @@ namespace Player
             fusion.PrefabsCollection = Prefabs(Asset<PrefabsCollectionScriptableObject>("PrefabsCollection"));
             fusion.PrefabsCollection.NewsArticleCardPrefab = NewsArticleCardPrefab();
             fusion.RuntimeKeysCollection = Asset<RuntimeKeysCollectionScriptableObject>("RuntimeKeysCollection");
-            fusion.TutorialOrder = Asset<TutorialOrder>("TutorialOrder");
+            fusion.TutorialOrder = Tutorial();
             fusion.gameSparksUnity = Prefab("GameSparksUnity", typeof(FusionGameSparksUnity));
             var popupInstaller = Prefabs(context.AddComponent<PopupInstaller>());
             popupInstaller.Parent = (RectTransform)popups.transform;

@@ -1,0 +1,136 @@
+using System.Collections.Generic;
+using System.IO;
+using CaldaNex;
+using CaldaNex.Control;
+using CaldaNex.Data.FTUE;
+using CaldaNex.UI;
+using CaldaNex.UI.FTUE;
+using I2.Loc;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Player
+{
+    /// <summary>
+    /// The tutorial's assets and objects in the main scene (the order of its steps, the dialogue popup
+    /// with its buttons), the debug tools the scene holds, and the battles under Resources "Battles".
+    /// </summary>
+    public static partial class SceneTable
+    {
+        /// <summary>The plainest tutorial: a dialogue in the Lounge and in the Dailies, then the tutorial battle.</summary>
+        private static TutorialOrder Tutorial()
+        {
+            var order = Asset<TutorialOrder>("TutorialOrder");
+            order.Steps = new[]
+            {
+                Feature("Welcome", ETutorialState.Type,
+                    Step("Welcome_Lounge", States.Lounge, TutorialHooks.Lounge_Loaded, TutorialHooks.Continue, "FTUE/Welcome", "FTUE/Lounge")),
+                Feature("Dailies", ETutorialState.Type,
+                    Step("Dailies_Explain", States.Dailies, TutorialHooks.Dailies_Loaded, TutorialHooks.Continue, "FTUE/Dailies")),
+                Feature("Battle", ETutorialState.FormationQuest,
+                    Step("Battle_Start", States.Lounge, TutorialHooks.Lounge_Loaded, TutorialHooks.Start_Battle, "FTUE/Battle"),
+                    Step("Battle_Play", States.Battle, TutorialHooks.Battle_Loaded, TutorialHooks.Battle_Completed)),
+            };
+            return order;
+        }
+
+        private static TutorialFeature Feature(string name, ETutorialState state, params TutorialStepData[] steps)
+        {
+            var feature = Asset<TutorialFeature>(name);
+            feature.Step = state;
+            feature.savePosition = true;
+            feature.Steps = steps;
+            return feature;
+        }
+
+        private static TutorialStepData Step(string name, States state, TutorialHooks activate, TutorialHooks complete, params string[] dialogue)
+        {
+            var step = Asset<TutorialStepData>(name);
+            step.State = state;
+            step.TriggerToActivate = activate;
+            step.CompletionTrigger = complete;
+            var lines = new List<DialoguePopup.Signal.Payload>();
+            foreach (string term in dialogue) lines.Add(new DialoguePopup.Signal.Payload { textTerm = term, showContinue = true });
+            step.Dialogue = lines.ToArray();
+            return step;
+        }
+
+        private static readonly Dictionary<string, string> TutorialTexts = new Dictionary<string, string>
+        {
+            { "FTUE/Welcome", "Welcome, pilot. Let me show you around." },
+            { "FTUE/Lounge", "The Lounge leads to everything: battles, sources, quests." },
+            { "FTUE/Dailies", "Daily tasks bring rewards every day." },
+            { "FTUE/Battle", "Time for your first battle!" },
+            { "Notices/questionTutorialSkip", "Skip the tutorial?" },
+        };
+
+        private static void TutorialTerms(LanguageSourceAsset asset)
+        {
+            foreach (KeyValuePair<string, string> term in TutorialTexts)
+            {
+                asset.mSource.mTerms.Add(new TermData { Term = term.Key, Languages = new[] { term.Value } });
+            }
+        }
+
+        /// <summary>
+        /// The dialogue popup: a tap on it shows the next line; its Skip button skips the tutorial,
+        /// its Battle button starts the tutorial battle. Each button reports its clicks.
+        /// </summary>
+        private static void DialoguePopup(GameObject parent)
+        {
+            GameObject go = Child(parent, "DialoguePopup", typeof(Image), typeof(Button), typeof(DialoguePopup));
+            var popup = go.GetComponent<DialoguePopup>();
+            go.GetComponent<Button>().onClick.AddListener(popup.TryShowNextDialogue);
+            Reported(go, "DialogueNext");
+            Set(popup, "_partialComponent", DialogueComponent<CompactDialogueComponent>(go, "Compact"));
+            Set(popup, "_fullComponent", DialogueComponent<FullDialogueComponent>(go, "Full"));
+            Reported(Child(go, "Skip", typeof(Image), typeof(FusionButton), typeof(SkipTutorialButton)), "SkipTutorial");
+            GameObject battle = Child(go, "Battle", typeof(Image), typeof(Button), typeof(TutorialStartBattle));
+            battle.GetComponent<Button>().onClick.AddListener(battle.GetComponent<TutorialStartBattle>().OnClick);
+            Reported(battle, "TutorialBattle");
+            Bound(popup);
+        }
+
+        private static T DialogueComponent<T>(GameObject popup, string name) where T : DialogueComponent
+        {
+            GameObject go = Child(popup, name, typeof(T));
+            go.SetActive(false);
+            GameObject text = Child(go, "Text", typeof(TextMeshProUGUI), typeof(Localize));
+            Set(go.GetComponent<T>(), "_chatText", text.GetComponent<Localize>());
+            return go.GetComponent<T>();
+        }
+
+        private static void Reported(GameObject button, string id)
+        {
+            Set(button.AddComponent<ButtonClickReporter>(), "_id", id);
+        }
+
+        /// <summary>
+        /// The debug tools the main scene holds: the tutorial test panel and the time scale keys.
+        /// </summary>
+        private static void DebugTools(GameObject staticCanvas)
+        {
+            GameObject panel = Child(staticCanvas, "TutorialTestPanel", typeof(TutorialTestPanel));
+            var test = panel.GetComponent<TutorialTestPanel>();
+            Set(test, "_inProgress", Child(panel, "InProgress", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+            Set(test, "_lastSignal", Child(panel, "LastSignal", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+            Child(panel, "Skip", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(test.Skip);
+            Bound(test);
+
+            new GameObject("TimeScale", typeof(TimeScale));
+        }
+
+        /// <summary>Registers every battle file beside the program under Resources "Battles/name".</summary>
+        private static void Battles()
+        {
+            string folder = Path.Combine(System.AppContext.BaseDirectory, "Battles");
+            if (!Directory.Exists(folder)) return;
+            foreach (string file in Directory.GetFiles(folder, "*.json"))
+            {
+                string name = Path.GetFileNameWithoutExtension(file);
+                Resources.Register("Battles/" + name, () => new TextAsset(File.ReadAllText(file)) { name = name });
+            }
+        }
+    }
+}
