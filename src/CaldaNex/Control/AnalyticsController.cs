@@ -310,10 +310,10 @@ namespace CaldaNex.Control
             string items = string.Empty;
             if (rewards != null)
             {
-                // Each reward is cast to ItemReward, so any other Reward type throws here. Each
+                // Only item rewards are listed (a source may also drop currency). Each
                 // entry becomes "Id_Level_Id, " with a trailing separator, e.g. 5 at level 2 gives
                 // "5_2_5, ". Null rewards give an empty string.
-                items = rewards.Aggregate(items, 
+                items = rewards.OfType<ItemReward>().Aggregate(items, 
                     (current, lootItem) => current + $"{((ItemReward) lootItem).Id}_{((ItemReward) lootItem).Level}_{((ItemReward) lootItem).Id}, ");
             }
             ReportSourceOpened(items);
