@@ -1,4 +1,8 @@
+using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using GameSparks.Core;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -13,11 +17,24 @@ namespace Player
         public static void Start(string dataFolder)
         {
             Engine.Reset();
+            ForgetMessageListeners();
             Directory.CreateDirectory(dataFolder);
             Application.persistentDataPath = Path.GetFullPath(dataFolder);
             SceneTable.Register();
             SceneManager.LoadScene(0);
             Engine.Step();
+        }
+
+        /// <summary>
+        /// A run starts as a new process does: the pushed messages' static listeners hold none of an
+        /// earlier run's controllers.
+        /// </summary>
+        private static void ForgetMessageListeners()
+        {
+            foreach (Type t in new[] { typeof(GSMessage).Assembly, typeof(CaldaNex.Root).Assembly }.SelectMany(a => a.GetTypes()))
+            {
+                if (t.IsSubclassOf(typeof(GSMessage))) t.GetField("Listener", BindingFlags.Public | BindingFlags.Static)?.SetValue(null, null);
+            }
         }
     }
 }
