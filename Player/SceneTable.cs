@@ -90,7 +90,11 @@ namespace Player
 
         public static void Register()
         {
-            SceneManager.Register(Scenes.root, "root", () => new GameObject("Root").AddComponent<Root>());
+            SceneManager.Register(Scenes.root, "root", () =>
+            {
+                new GameObject("Root", typeof(Root));
+                new GameObject("LogConfig", typeof(LogConfig));
+            });
             SceneManager.Register(Scenes.Static, "Static", MainScene);
             SceneManager.Register(Scenes.HangarScene, "HangarScene", () => new GameObject("Hangar"));
             View<AuthenticationView>(Scenes.Authentication, States.Authentication, Hidden());
@@ -126,6 +130,7 @@ namespace Player
             AccountScenes.Register();
             Resources.Register(ZendeskSettings.zendeskSettingsAssetName, SupportSettings);
             BattleScenes.Register();
+            Battles();
         }
 
         /// <summary>The global language source: the languages the game offers, and the terms it names in code.</summary>
@@ -147,6 +152,7 @@ namespace Player
             BattleScenes.Terms(asset.mSource);
             MissionScenes.AddTerms(asset.mSource);
             NewsAndSettingsTerms(asset.mSource);
+            TutorialTerms(asset);
             return asset;
         }
 
@@ -189,8 +195,9 @@ namespace Player
             var popups = Child(staticCanvas, "Popups");
             Bound(Child(staticCanvas, "XPBar", typeof(XPBar)).GetComponent<XPBar>());
             Bound(Child(staticCanvas, "LoadingPanel", typeof(LoadingPanel)).GetComponent<LoadingPanel>());
-            Bound(Child(staticCanvas, "DialoguePopup", typeof(DialoguePopup)).GetComponent<DialoguePopup>());
+            DialoguePopup(staticCanvas);
             Bound(Child(staticCanvas, "Presentation", typeof(Presentation)).GetComponent<Presentation>());
+            DebugTools(staticCanvas);
 
             GameObject gui = Canvas("GUI");
             gui.AddComponent<UiCanvas>();
@@ -200,7 +207,7 @@ namespace Player
             fusion.PrefabsCollection = Prefabs(Asset<PrefabsCollectionScriptableObject>("PrefabsCollection"));
             fusion.PrefabsCollection.NewsArticleCardPrefab = NewsArticleCardPrefab();
             fusion.RuntimeKeysCollection = Asset<RuntimeKeysCollectionScriptableObject>("RuntimeKeysCollection");
-            fusion.TutorialOrder = Asset<TutorialOrder>("TutorialOrder");
+            fusion.TutorialOrder = Tutorial();
             fusion.gameSparksUnity = Prefab("GameSparksUnity", typeof(FusionGameSparksUnity));
             var popupInstaller = Prefabs(context.AddComponent<PopupInstaller>());
             popupInstaller.Parent = (RectTransform)popups.transform;
