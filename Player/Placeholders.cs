@@ -64,6 +64,13 @@ namespace Player
             {
                 if (!typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) continue;
                 if (f.GetValue(owner) as UnityEngine.Object != null) continue;
+                // A game component the owner sits under is what the editor links back to (a popup's button to its popup).
+                Component above = IsGameType(f.FieldType) ? owner.transform.parent?.GetComponentInParent(f.FieldType) : null;
+                if (above != null)
+                {
+                    f.SetValue(owner, above);
+                    continue;
+                }
                 UnityEngine.Object blank = Make(f.FieldType, f.Name, owner.gameObject, depth);
                 if (blank != null) f.SetValue(owner, blank);
             }

@@ -43,7 +43,7 @@ namespace Player
     /// What each scene of the build settings (src/UnityConstants/Scenes.cs) holds, built in code in
     /// place of the editor's scene files: the objects and components the game's code looks up.
     /// </summary>
-    public static class SceneTable
+    public static partial class SceneTable
     {
         private const string MainContract = "Main";
 
@@ -108,7 +108,7 @@ namespace Player
             View<BattleLoadDataView>(Scenes.BattleLoadingData, States.BattleLoadingData, Hidden());
             View<DailiesView>(Scenes.Dailies, States.Dailies, Header());
             View<EquipmentView>(Scenes.Equipment, States.Equipment, Header());
-            View<FormationView>(Scenes.Formation, States.Formation, Header(), typeof(FormationInstaller));
+            View<FormationView>(Scenes.Formation, States.Formation, Header(), typeof(FormationInstaller), FormationViewSetup);
             View<GeneralTasksView>(Scenes.GeneralTasks, States.GeneralTasks, Header());
             View<OutcomeView>(Scenes.Outcome, States.Outcome, Hidden());
             View<RegisterView>(Scenes.Registration, States.Registration, Header());
@@ -123,6 +123,7 @@ namespace Player
             Resources.Register("FloatingTextVariables", () => Asset<FloatingTextVariables>("FloatingTextVariables"));
             Resources.Register("UI/Common/SetNamePopup", () => Prefab("SetNamePopup", typeof(SetNamePopup)));
             Resources.Register("I2Languages", Languages);
+            RegisterFormation();
         }
 
         /// <summary>The global language source: the languages the game offers, and the terms it names in code.</summary>
@@ -140,6 +141,7 @@ namespace Player
             {
                 asset.mSource.mTerms.Add(new TermData { Term = term.Key, Languages = new[] { term.Value } });
             }
+            foreach (var term in FormationTerms) asset.mSource.mTerms.Add(new TermData { Term = term.Key, Languages = new[] { term.Value } });
             return asset;
         }
 
@@ -160,8 +162,8 @@ namespace Player
             var sceneContext = context.AddComponent<SceneContext>();
             sceneContext.ContractNames = new[] { MainContract };
 
-            var camera = new GameObject("Main Camera", typeof(Camera), typeof(AudioListener)) { tag = "MainCamera" };
-            var eventSystem = new GameObject("EventSystem", typeof(EventSystem), typeof(StandaloneInputModule));
+            var camera = new GameObject("MainMenuCamera", typeof(Camera), typeof(AudioListener), typeof(Cinemachine.CinemachineBrain)) { tag = "MainCamera" };
+            var eventSystem = new GameObject("EventSystem", typeof(EventSystem), typeof(CaldaNex.Util.StandaloneInputModuleCustom));
 
             GameObject staticCanvas = Canvas("StaticCanvas");
             var header = Child(staticCanvas, "Header");
@@ -190,12 +192,14 @@ namespace Player
 
             var fusion = context.AddComponent<FusionInstaller>();
             fusion.LocalDB = Placeholders.FillAsset(Asset<LocalDBScriptableObject>("LocalDB"));
+            GuardModels(fusion.LocalDB);
             fusion.PrefabsCollection = Prefabs(Asset<PrefabsCollectionScriptableObject>("PrefabsCollection"));
             fusion.RuntimeKeysCollection = Asset<RuntimeKeysCollectionScriptableObject>("RuntimeKeysCollection");
             fusion.TutorialOrder = Asset<TutorialOrder>("TutorialOrder");
             fusion.gameSparksUnity = Prefab("GameSparksUnity", typeof(FusionGameSparksUnity));
             var popupInstaller = Prefabs(context.AddComponent<PopupInstaller>());
             popupInstaller.Parent = (RectTransform)popups.transform;
+            popupInstaller.ToasterPrefab.GetComponent<CaldaNex.UI.Toaster.Toaster>().DisplayTime = 2f;
             var mainInstaller = context.AddComponent<MainSceneInstaller>();
             mainInstaller.staticCanvas = (RectTransform)staticCanvas.transform;
             mainInstaller.guiCanvas = gui.transform;

@@ -13,7 +13,7 @@ namespace Player
     /// <summary>
     /// Stands in for the touch screen: taps, typing and a view's button wiring, and the screen as text.
     /// </summary>
-    public class Touchscreen
+    public partial class Touchscreen
     {
         private const int SettleFrames = 300;
         private const int MaxFrames = 3600;
@@ -37,6 +37,10 @@ namespace Player
                         break;
                     case "tap":
                         Tap(Find(Rest(words, 1)));
+                        break;
+                    case "drag":
+                        string[] ends = Rest(words, 1).Split(' ');
+                        Drag(Find(ends[0]), Find(ends[1]));
                         break;
                     case "type":
                         Type(Find(words[1]), words.Length > 2 ? words[2] : "");

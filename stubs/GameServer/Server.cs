@@ -352,10 +352,27 @@ namespace GameServer
             JObject squad = JObject.Parse((string)request["UPDATED_SQUAD"]);
             int index = (int?)squad["index"] ?? 0;
             squad["instanceID"] = _player.ActiveInstance;
+            GiveEquipmentIds(squad);
             data["response"]["isNewSquad"] = !character.TemplateSquads.ContainsKey(index);
             character.TemplateSquads[index] = squad;
             data["currentSquad"] = squad;
             return data;
+        }
+
+        /// <summary>
+        /// The client sends a template squad without equipment ids; the squad kept and answered back names
+        /// each equipped item by one: ITEM_LEVEL_uUNIT, the same for the same item on the same unit.
+        /// </summary>
+        private static void GiveEquipmentIds(JObject squad)
+        {
+            foreach (JObject unit in (squad["units"] as JArray ?? new JArray()).OfType<JObject>())
+            {
+                foreach (JObject item in unit.Properties().Select(p => p.Value).OfType<JObject>().Where(i => i["itemID"] != null))
+                {
+                    if (!string.IsNullOrEmpty((string)item["equipmentID"])) continue;
+                    item["equipmentID"] = $"{item["itemID"]}_{(int?)item["level"] ?? 1}_u{unit["unitIndex"]}";
+                }
+            }
         }
 
         private JObject GetTemplateSquads(JObject request, JObject data)

@@ -1,0 +1,146 @@
+using System.Collections.Generic;
+using Cinemachine;
+using CaldaNex.Battle.Unit;
+using CaldaNex.Data.AssetBundles;
+using CaldaNex.Data.Battle.Character;
+using CaldaNex.Data.DataBase;
+using CaldaNex.ScriptableObjects.LocalDB;
+using CaldaNex.View.Formation;
+using UnityConstants;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Zenject;
+
+namespace Player
+{
+    /// <summary>The scenes and references of the formation, equipment and collection views.</summary>
+    public static partial class SceneTable
+    {
+        private const int GridSide = 3;
+
+        /// <summary>The guards the game items name by modelID (GET_ALL_ITEMS): item 2, its upgrade 8, and item 11.</summary>
+        private static readonly int[] GuardModelIds = { 2, 8, 11 };
+
+        /// <summary>The texts of the terms these views name in code.</summary>
+        private static readonly Dictionary<string, string> FormationTerms = new Dictionary<string, string>
+        {
+            { "Notices/saveConfirm", "Your squad has unsaved changes. Save them?" },
+            { "Notices/retreateConfirm", "Retreat from this battle?" },
+            { "Notices/defensiveSquadSaved", "Squad {[AMOUNT]} now defends you in the arena." },
+            { "Notices/equipFromOtherUnitWarning", "This item is on unit {[AMOUNT]}. Move it here?" },
+            { "Notices/stripUnitTitle", "Strip unit" },
+            { "Notices/stripUnitSubline", "Every item comes off" },
+            { "Notices/stripUnitMessage", "Take every item off unit {[AMOUNT]}?" },
+            { "Errors/invalidTileForUnit", "{[ITEM_NAME]} cannot stand on that tile." },
+            { "Errors/formationSaveFailed", "The formation could not be saved." },
+            { "Errors/invalidUnitBattleSquad", "Unit {[AMOUNT]} lacks its {[ITEM_CATEGORY]}." },
+            { "Equipment/Name/1", "Pilot Ash" }, { "Equipment/Desc/1", "A steady pilot who stands anywhere." },
+            { "Equipment/Name/2", "Bastion" }, { "Equipment/Desc/2", "A heavy guard." },
+            { "Equipment/Name/3", "Rail Cannon" }, { "Equipment/Desc/3", "A kinetic weapon." },
+            { "Equipment/Name/4", "Plate Armour" }, { "Equipment/Desc/4", "Armour that adds health and defense." },
+            { "Equipment/Name/5", "Fusion Core" }, { "Equipment/Desc/5", "A core that adds energy." },
+            { "Equipment/Name/6", "Scout Sensor" }, { "Equipment/Desc/6", "A sensor that adds speed." },
+            { "Equipment/Name/8", "Bastion II" }, { "Equipment/Desc/8", "The upgraded Bastion." },
+            { "Equipment/Name/9", "Pilot Wren" }, { "Equipment/Desc/9", "A pilot still to be unlocked." },
+            { "Equipment/Name/10", "Pilot Kestrel" }, { "Equipment/Desc/10", "A pilot who stands only in the first row." },
+            { "Equipment/Name/11", "Warden" }, { "Equipment/Desc/11", "A light guard." },
+            { "Equipment/Name/12", "Arc Rifle" }, { "Equipment/Desc/12", "A second weapon." },
+        };
+
+        private static void RegisterFormation()
+        {
+            SceneManager.Register(Scenes.Formation3DScene, "Formation3DScene", Formation3DScene);
+            Resources.Register("FakeBundles/guards", GuardBundle);
+        }
+
+        /// <summary>The formation view's side panel: its unit marker card is a prefab of its own.</summary>
+        private static void FormationViewSetup(FormationView view)
+        {
+            var panel = Child(view.gameObject, "CurrentSquadUnitsPanel", typeof(FormationSidePanel)).GetComponent<FormationSidePanel>();
+            Set(panel, "CardPrefab", Prefab("UnitMarkerCard", typeof(UnitMarkerCard)).GetComponent<UnitMarkerCard>());
+            view.CurrentSquadUnitsPanel = panel;
+        }
+
+        /// <summary>The local DB rows that tell where each guard's model is: the "guards" bundle, by the name guard_ID.</summary>
+        private static void GuardModels(LocalDBScriptableObject localDB)
+        {
+            localDB.ItemModelMetaCollection.Collection ??= new List<ItemModelMeta>();
+            foreach (int id in GuardModelIds)
+            {
+                localDB.ItemModelMetaCollection.Collection.Add(new ItemModelMeta { _id = id, Bundle = "guards", Identifier = "guard_" + id, Name = "guard_" + id });
+            }
+        }
+
+        /// <summary>The guard models: a GuardObject with its animation controller and a collider to be touched.</summary>
+        private static Object GuardBundle()
+        {
+            var bundle = Asset<FakeAssetBundle>("guards");
+            var models = new List<Object>();
+            foreach (int id in GuardModelIds)
+            {
+                models.Add(Prefab("guard_" + id, typeof(GuardAnimationController), typeof(GuardObject), typeof(BoxCollider)));
+            }
+            bundle.assets = models.ToArray();
+            return bundle;
+        }
+
+        /// <summary>
+        /// Scene 5: the 3D board under "_root", a FormationGrid whose attacker and defender tiles run column
+        /// by column, rows within each column, as CalculatePositions walks them. The board lies at y = 0 on a
+        /// ground the drags slide over, seen from above by the placement camera.
+        /// </summary>
+        private static void Formation3DScene()
+        {
+            var context = new GameObject("SceneContext");
+            context.AddComponent<SceneContext>().ParentContractNames = new[] { MainContract };
+            var root = new GameObject("_root");
+            GameObject grid = Object3D(root, "FormationGrid", Vector3.zero);
+            var formationGrid = grid.AddComponent<FormationGrid>();
+            formationGrid.Attacker = Tiles(grid, "Attacker", 0f);
+            formationGrid.Defender = Tiles(grid, "Defender", 10f);
+            Object3D(grid, "Ground", new Vector3(0f, -0.1f, 6f), typeof(BoxCollider)).transform.localScale = new Vector3(20f, 0.2f, 30f);
+            GameObject cameras = Object3D(grid, "VirtualCameras", Vector3.zero);
+            Set(formationGrid, "_virtualCamerasParentGO", cameras);
+            formationGrid.placementCamera = Camera3D(cameras, "PlacementCamera", new Vector3(0f, 9f, -5f), 52f);
+            formationGrid.overviewCamera = Camera3D(cameras, "OverviewCamera", new Vector3(0f, 14f, -2f), 70f);
+            formationGrid.AttackerCameraTransform = Object3D(grid, "AttackerCamera", new Vector3(0f, 9f, -5f)).transform;
+            formationGrid.DefenderCameraTransform = Object3D(grid, "DefenderCamera", new Vector3(0f, 9f, 5f)).transform;
+            formationGrid.obstaclePrefab = Prefab("Obstacle");
+            formationGrid.ChangeToOverview();
+            Placeholders.Fill(context);
+            Placeholders.Fill(root);
+        }
+
+        /// <summary>A side's 3x3 tiles, named Tile_ROW_COL, two units apart.</summary>
+        private static List<Tile> Tiles(GameObject grid, string side, float z)
+        {
+            GameObject parent = Object3D(grid, side, Vector3.zero);
+            var tiles = new List<Tile>();
+            for (int col = 0; col < GridSide; col++)
+            {
+                for (int row = 0; row < GridSide; row++)
+                {
+                    GameObject tile = Object3D(parent, $"Tile_{row}_{col}", new Vector3((col - 1) * 2f, 0f, z + row * 2f), typeof(BoxCollider));
+                    tile.transform.localScale = new Vector3(1.8f, 0.2f, 1.8f);
+                    tiles.Add(tile.AddComponent<Tile>());
+                }
+            }
+            return tiles;
+        }
+
+        private static GameObject Object3D(GameObject parent, string name, Vector3 position, params System.Type[] components)
+        {
+            var go = new GameObject(name, components);
+            go.transform.SetParent(parent.transform, false);
+            go.transform.localPosition = position;
+            return go;
+        }
+
+        private static CinemachineVirtualCamera Camera3D(GameObject parent, string name, Vector3 position, float pitch)
+        {
+            GameObject go = Object3D(parent, name, position);
+            go.transform.rotation = Quaternion.Euler(pitch, 0f, 0f);
+            return go.AddComponent<CinemachineVirtualCamera>();
+        }
+    }
+}
