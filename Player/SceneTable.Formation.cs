@@ -53,12 +53,14 @@ namespace Player
             Resources.Register("FakeBundles/guards", GuardBundle);
         }
 
-        /// <summary>The formation view's side panel: its unit marker card is a prefab of its own.</summary>
+        /// <summary>The formation view's side panel, whose unit marker card is a prefab of its own, and the defensive squad button.</summary>
         private static void FormationViewSetup(FormationView view)
         {
             var panel = Child(view.gameObject, "CurrentSquadUnitsPanel", typeof(FormationSidePanel)).GetComponent<FormationSidePanel>();
             Set(panel, "CardPrefab", Prefab("UnitMarkerCard", typeof(UnitMarkerCard)).GetComponent<UnitMarkerCard>());
             view.CurrentSquadUnitsPanel = panel;
+            view.DefButton = Child(view.gameObject, "DefButton", typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button)).GetComponent<UnityEngine.UI.Button>();
+            view.DefButton.onClick.AddListener(view.SetDefensiveSquad);
         }
 
         /// <summary>The local DB rows that tell where each guard's model is: the "guards" bundle, by the name guard_ID.</summary>

@@ -1,0 +1,137 @@
+using System.Collections.Generic;
+using System.Linq;
+using CaldaNex.Data.Battle;
+using CaldaNex.Data.Common;
+using CaldaNex.Data.Signals;
+using CaldaNex.Interfaces;
+using Player;
+using TMPro;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+namespace CaldaNex.Tests
+{
+    /// <summary>
+    /// The Formation view (job 16): two units on the board, moved by dragging their guards, the
+    /// squad saved and kept, and the moves the board refuses.
+    /// </summary>
+    public class FormationTests
+    {
+        private const string Board = "_root/FormationGrid/Attacker/";
+
+        [Fact]
+        public void DraggedUnitIsSavedAndKeptByTheServer()
+        {
+            var game = OpenFormation();
+            Assert.Equal("42.0", Label("Formation/FormationView/AttackerSpeed"));
+            Assert.True(Stands("guard_2(Clone)", "Tile_1_1"));
+
+            game.Run("drag " + Board + "Tile_1_1 " + Board + "Tile_1_2", "frames 2", "tap Formation/FormationView/SaveButton", "frames 30");
+
+            Assert.True(Stands("guard_2(Clone)", "Tile_1_2"));
+            Assert.DoesNotContain("SaveButton", game.Touch.Screen());
+            var again = new Game(game.Data);
+            Assert.True(again.WaitFor(States.Lounge, 3000));
+            Open(States.Formation);
+            Assert.True(again.WaitFor(States.Formation));
+            Engine.Frames(30);
+            Assert.True(Stands("guard_2(Clone)", "Tile_1_2"));
+        }
+
+        [Fact]
+        public void BoardRefusesATileOutsideThePilotsRowsAndLeavingAsksToSave()
+        {
+            var game = OpenFormation();
+
+            game.Run("drag " + Board + "Tile_0_0 " + Board + "Tile_2_0", "frames 1");
+            Assert.True(Stands("guard_11(Clone)", "Tile_0_0"));
+            Assert.Equal("Pilot Kestrel cannot stand on that tile.", Label("StaticCanvas/Popups/Toaster(Clone)/_messageBox"));
+            Assert.DoesNotContain("SaveButton", game.Touch.Screen());
+
+            game.Run("drag " + Board + "Tile_1_1 " + Board + "Tile_2_1", "tap StaticCanvas/Header/Back", "frames 2");
+            Assert.Equal("Your squad has unsaved changes. Save them?", Label("StaticCanvas/Popups/NoticePopup(Clone)/_mainTextLabel"));
+            game.Run("tap StaticCanvas/Popups/NoticePopup(Clone)/_rightButton/Button");
+            Assert.True(game.WaitFor(States.Lounge));
+        }
+
+        [Fact]
+        public void SpeedSumsTheUnitsOnTheBoard()
+        {
+            var game = OpenFormation();
+
+            game.Run("drag " + Board + "Tile_0_0 _root/FormationGrid/Ground", "frames 2");
+
+            Assert.DoesNotContain("guard_11(Clone)", game.Touch.Screen());
+            Assert.Equal("18.0", Label("Formation/FormationView/AttackerSpeed"));
+        }
+
+        [Fact]
+        public void DefensiveSquadIsSavedForTheArena()
+        {
+            var game = OpenFormation();
+
+            game.Run("tap Formation/FormationView/DefButton");
+
+            Assert.True(Engine.RunUntil(() => Shows("StaticCanvas/Popups/Toaster(Clone)"), 300));
+            Assert.Equal("Squad 1 now defends you in the arena.", Label("StaticCanvas/Popups/Toaster(Clone)/_messageBox"));
+        }
+
+        [Fact]
+        public void PilotsGridRestrictionsDecideTheirValidTiles()
+        {
+            var game = new Game();
+            Assert.True(game.WaitFor(States.Lounge, 3000));
+            Dictionary<string, TileInfo[]> positions = null;
+
+            Container().Resolve<IGameItemController>().GetPilotPositions(
+                new List<PilotIdGridIdData> { new PilotIdGridIdData { pilotID = 1, gridID = 0 }, new PilotIdGridIdData { pilotID = 10, gridID = 0 } },
+                result => positions = result);
+
+            Assert.Equal(9, positions["1"].Count(t => t.isValid == true));
+            Assert.Equal(new[] { 0, 0, 0 }, positions["10"].Where(t => t.isValid == true).Select(t => t.row));
+        }
+
+        private static Game OpenFormation()
+        {
+            var game = new Game();
+            Assert.True(game.WaitFor(States.Lounge, 3000));
+            Open(States.Formation);
+            Assert.True(game.WaitFor(States.Formation));
+            Engine.Frames(30);
+            return game;
+        }
+
+        internal static DiContainer Container()
+        {
+            return Object.FindObjectsOfType<SceneContext>().First(c => c.gameObject.scene.name == "Static").Container;
+        }
+
+        internal static void Open(States state, object data = null)
+        {
+            Container().Resolve<SignalBus>().Fire(new ChangeViewSignal(state, data));
+        }
+
+        internal static string Label(string path)
+        {
+            return Touchscreen.Find(path).GetComponent<TMP_Text>().text;
+        }
+
+        internal static bool Shows(string path)
+        {
+            try
+            {
+                return Touchscreen.Find(path) != null;
+            }
+            catch (System.ArgumentException)
+            {
+                return false;
+            }
+        }
+
+        private static bool Stands(string guard, string tile)
+        {
+            return Touchscreen.Find(guard).transform.position == Touchscreen.Find(Board + tile).transform.position;
+        }
+    }
+}
