@@ -64,11 +64,12 @@ namespace Player
             {
                 if (!typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) continue;
                 if (f.GetValue(owner) as UnityEngine.Object != null) continue;
-                // A game component the owner sits under is what the editor links back to (a popup's button to its popup).
-                Component above = IsGameType(f.FieldType) ? owner.transform.parent?.GetComponentInParent(f.FieldType) : null;
-                if (above != null)
+                // A reference to another kind of game component its object sits under (a popup's button to its popup)
+                // links to that one; one to its own kind (the next in a chain) does not.
+                Component enclosing = IsGameType(f.FieldType) && !f.FieldType.IsInstanceOfType(owner) ? owner.transform.parent?.GetComponentInParent(f.FieldType) : null;
+                if (enclosing != null)
                 {
-                    f.SetValue(owner, above);
+                    f.SetValue(owner, enclosing);
                     continue;
                 }
                 UnityEngine.Object blank = Make(f.FieldType, f.Name, owner.gameObject, depth);
