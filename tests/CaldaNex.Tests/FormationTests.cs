@@ -27,15 +27,15 @@ namespace CaldaNex.Tests
             Assert.Equal("42.0", Label("Formation/FormationView/AttackerSpeed"));
             Assert.True(Stands("guard_2(Clone)", "Tile_1_1"));
 
-            game.Run("drag " + Board + "Tile_1_1 " + Board + "Tile_1_2", "frames 2", "tap Formation/FormationView/SaveButton", "frames 30");
+            game.Run("drag " + Board + "Tile_1_1 " + Board + "Tile_1_2", "frames 2", "tap Formation/FormationView/SaveButton");
+            Assert.True(Engine.RunUntil(() => !Shows("Formation/FormationView/SaveButton"), 300));
 
             Assert.True(Stands("guard_2(Clone)", "Tile_1_2"));
-            Assert.DoesNotContain("SaveButton", game.Touch.Screen());
             var again = new Game(game.Data);
             Assert.True(again.WaitFor(States.Lounge, 3000));
             Open(States.Formation);
             Assert.True(again.WaitFor(States.Formation));
-            Engine.Frames(30);
+            Assert.True(Engine.RunUntil(() => again.View.IsLoadingCompleted, 900));
             Assert.True(Stands("guard_2(Clone)", "Tile_1_2"));
         }
 
@@ -98,7 +98,7 @@ namespace CaldaNex.Tests
             Assert.True(game.WaitFor(States.Lounge, 3000));
             Open(States.Formation);
             Assert.True(game.WaitFor(States.Formation));
-            Engine.Frames(30);
+            Assert.True(Engine.RunUntil(() => game.View.IsLoadingCompleted, 900));
             return game;
         }
 
