@@ -1,10 +1,14 @@
 using System.Collections.Generic;
 using Cinemachine;
+using CaldaNex;
 using CaldaNex.Battle.Unit;
+using CaldaNex.Data.Common;
 using CaldaNex.Data.AssetBundles;
 using CaldaNex.Data.Battle.Character;
 using CaldaNex.Data.DataBase;
 using CaldaNex.ScriptableObjects.LocalDB;
+using CaldaNex.View;
+using CaldaNex.View.Equipment;
 using CaldaNex.View.Formation;
 using UnityConstants;
 using UnityEngine;
@@ -32,6 +36,7 @@ namespace Player
             { "Notices/stripUnitSubline", "Every item comes off" },
             { "Notices/stripUnitMessage", "Take every item off unit {[AMOUNT]}?" },
             { "Errors/invalidTileForUnit", "{[ITEM_NAME]} cannot stand on that tile." },
+            { "Parameter/balanceFormat", "0" },
             { "Errors/formationSaveFailed", "The formation could not be saved." },
             { "Errors/invalidUnitBattleSquad", "Unit {[AMOUNT]} lacks its {[ITEM_CATEGORY]}." },
             { "Equipment/Name/1", "Pilot Ash" }, { "Equipment/Desc/1", "A steady pilot who stands anywhere." },
@@ -45,6 +50,8 @@ namespace Player
             { "Equipment/Name/10", "Pilot Kestrel" }, { "Equipment/Desc/10", "A pilot who stands only in the first row." },
             { "Equipment/Name/11", "Warden" }, { "Equipment/Desc/11", "A light guard." },
             { "Equipment/Name/12", "Arc Rifle" }, { "Equipment/Desc/12", "A second weapon." },
+            { "Equipment/Name/13", "Ash Shard" }, { "Equipment/Name/14", "Kestrel Shard" },
+            { "Equipment/Name/15", "Wren Shard" }, { "Equipment/Name/16", "Warden Shard" },
         };
 
         private static void RegisterFormation()
@@ -61,6 +68,52 @@ namespace Player
             view.CurrentSquadUnitsPanel = panel;
             view.DefButton = Child(view.gameObject, "DefButton", typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button)).GetComponent<UnityEngine.UI.Button>();
             view.DefButton.onClick.AddListener(view.SetDefensiveSquad);
+        }
+
+        /// <summary>The equipment view's stats panel: a row for each stat a unit can show.</summary>
+        private static void EquipmentViewSetup(EquipmentView view)
+        {
+            var stats = Child(view.gameObject, "_statsPanel", typeof(StatsPanel)).GetComponent<StatsPanel>();
+            Set(stats, "_statContainers", Rows(stats.gameObject, "Stat", 10));
+            Set(view, "_statsPanel", stats);
+        }
+
+        /// <summary>The collection view: a pilot tab and a guard tab, and a panel of cards for each.</summary>
+        private static void CollectionViewSetup(CollectionView view)
+        {
+            var tabs = new List<CollectionTab>();
+            foreach (ItemCategory category in new[] { ItemCategory.Pilot, ItemCategory.Guard })
+            {
+                var tab = Child(view.gameObject, category + "Tab", typeof(CollectionTab)).GetComponent<CollectionTab>();
+                tab.ItemCategory = category;
+                Set(tab, "_collectionView", view);
+                tabs.Add(tab);
+            }
+            Set(view, "_collectionTabs", tabs);
+            Set(view, "_collectionPilotPanel", CollectionPanel(view, "Pilots", ECollectionTypeOfPanel.Pilots));
+            Set(view, "_collectionGuardPanel", CollectionPanel(view, "Guards", ECollectionTypeOfPanel.Character));
+        }
+
+        private static CollectionItemPanel CollectionPanel(CollectionView view, string name, ECollectionTypeOfPanel type)
+        {
+            var panel = Child(view.gameObject, name, typeof(CollectionItemPanel)).GetComponent<CollectionItemPanel>();
+            Set(panel, "_typeOfPanel", type);
+            return panel;
+        }
+
+        private static RectTransform[] Rows(GameObject parent, string name, int count)
+        {
+            var rows = new RectTransform[count];
+            for (int i = 0; i < count; i++) rows[i] = (RectTransform)Child(parent, name + (i + 1)).transform;
+            return rows;
+        }
+
+        /// <summary>The item card's drag handler, a prefab of its own that the card instantiates, and its stat rows.</summary>
+        private static void ItemCardPrefab(GameObject card)
+        {
+            var itemCard = card.GetComponent<ItemCard>();
+            Set(itemCard, "_itemDragHandlerPrefab", Prefab("ItemDragHandler", typeof(ItemCardDragHandler)));
+            itemCard.Stats = Rows(card, "Stat", 6);
         }
 
         /// <summary>The local DB rows that tell where each guard's model is: the "guards" bundle, by the name guard_ID.</summary>

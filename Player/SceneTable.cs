@@ -100,13 +100,13 @@ namespace Player
                 setup: view => Set(view, "_outOfDatePanel", Child(view.gameObject, "OutOfDate", typeof(OutOfDateView))));
             View<UpdatePackagesView>(Scenes.UpdatePackages, States.UpdatePackages, Hidden());
             View<MainMenuView>(Scenes.Lounge, States.Lounge, Header(home: false), typeof(LoungeInstaller), setup: LoungeChatAndNews);
-            View<CollectionView>(Scenes.Collection, States.Collection, Header());
+            View<CollectionView>(Scenes.Collection, States.Collection, Header(), setup: CollectionViewSetup);
             View<Top25View>(Scenes.Top25, States.Top25, Header());
             View<ArenaView>(Scenes.Arena, States.Arena, Header());
             View<BattleView>(Scenes.Battle, States.Battle, Hidden(), typeof(BattleInstaller));
             View<BattleLoadDataView>(Scenes.BattleLoadingData, States.BattleLoadingData, Hidden());
             View<DailiesView>(Scenes.Dailies, States.Dailies, Header());
-            View<EquipmentView>(Scenes.Equipment, States.Equipment, Header());
+            View<EquipmentView>(Scenes.Equipment, States.Equipment, Header(), setup: EquipmentViewSetup);
             View<FormationView>(Scenes.Formation, States.Formation, Header(), typeof(FormationInstaller), FormationViewSetup);
             View<GeneralTasksView>(Scenes.GeneralTasks, States.GeneralTasks, Header());
             View<OutcomeView>(Scenes.Outcome, States.Outcome, Hidden());
@@ -196,6 +196,7 @@ namespace Player
             fusion.LocalDB = Placeholders.FillAsset(Asset<LocalDBScriptableObject>("LocalDB"));
             GuardModels(fusion.LocalDB);
             fusion.PrefabsCollection = Prefabs(Asset<PrefabsCollectionScriptableObject>("PrefabsCollection"));
+            ItemCardPrefab(fusion.PrefabsCollection.ItemCardPrefab);
             fusion.PrefabsCollection.NewsArticleCardPrefab = NewsArticleCardPrefab();
             fusion.RuntimeKeysCollection = Asset<RuntimeKeysCollectionScriptableObject>("RuntimeKeysCollection");
             fusion.TutorialOrder = Asset<TutorialOrder>("TutorialOrder");

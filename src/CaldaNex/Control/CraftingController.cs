@@ -91,7 +91,7 @@ namespace CaldaNex.Control
 
             OnInventoryItemsChanged?.Invoke(this, usedData.ToArray());
             OnInventoryModified?.Invoke(this, inventoryItems.ToArray());
-            _signalBus.Fire(response.UpgradeDetails);
+            _signalBus.Fire<ItemData.ChangeSignal>(response.UpgradeDetails);
             OnItemCrafted?.Invoke(this, response.UpgradeDetails);
         }
 
@@ -121,7 +121,7 @@ namespace CaldaNex.Control
             }
 
             OnInventoryModified?.Invoke(this, modifiedInventory.ToArray());
-            _signalBus.Fire(response.CraftingDetails);
+            _signalBus.Fire<ItemData.ChangeSignal>(response.CraftingDetails);
             OnItemCrafted?.Invoke(this, response.CraftingDetails);
         }
 
