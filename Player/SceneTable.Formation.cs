@@ -22,9 +22,6 @@ namespace Player
     {
         private const int GridSide = 3;
 
-        /// <summary>The guards the game items name by modelID (GET_ALL_ITEMS): item 2, its upgrade 8, and item 11.</summary>
-        private static readonly int[] GuardModelIds = { 2, 8, 11 };
-
         /// <summary>The texts of the terms these views name in code.</summary>
         private static readonly Dictionary<string, string> FormationTerms = new Dictionary<string, string>
         {
@@ -57,7 +54,6 @@ namespace Player
         private static void RegisterFormation()
         {
             SceneManager.Register(Scenes.Formation3DScene, "Formation3DScene", Formation3DScene);
-            Resources.Register("FakeBundles/guards", GuardBundle);
         }
 
         /// <summary>The formation view's side panel, whose unit marker card is a prefab of its own, and the defensive squad button.</summary>
@@ -114,29 +110,6 @@ namespace Player
             var itemCard = card.GetComponent<ItemCard>();
             Set(itemCard, "_itemDragHandlerPrefab", Prefab("ItemDragHandler", typeof(ItemCardDragHandler)));
             itemCard.Stats = Rows(card, "Stat", 6);
-        }
-
-        /// <summary>The local DB rows that tell where each guard's model is: the "guards" bundle, by the name guard_ID.</summary>
-        private static void GuardModels(LocalDBScriptableObject localDB)
-        {
-            localDB.ItemModelMetaCollection.Collection ??= new List<ItemModelMeta>();
-            foreach (int id in GuardModelIds)
-            {
-                localDB.ItemModelMetaCollection.Collection.Add(new ItemModelMeta { _id = id, Bundle = "guards", Identifier = "guard_" + id, Name = "guard_" + id });
-            }
-        }
-
-        /// <summary>The guard models: a GuardObject with its animation controller and a collider to be touched.</summary>
-        private static Object GuardBundle()
-        {
-            var bundle = Asset<FakeAssetBundle>("guards");
-            var models = new List<Object>();
-            foreach (int id in GuardModelIds)
-            {
-                models.Add(Prefab("guard_" + id, typeof(GuardAnimationController), typeof(GuardObject), typeof(BoxCollider)));
-            }
-            bundle.assets = models.ToArray();
-            return bundle;
         }
 
         /// <summary>

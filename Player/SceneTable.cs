@@ -95,21 +95,21 @@ namespace Player
             SceneManager.Register(Scenes.HangarScene, "HangarScene", () => new GameObject("Hangar"));
             View<AuthenticationView>(Scenes.Authentication, States.Authentication, Hidden());
             View<AccountLoadDataView>(Scenes.AccountLoadData, States.AccountLoadData, Hidden());
-            View<LoginView>(Scenes.Login, States.Login, Hidden());
+            View<LoginView>(Scenes.Login, States.Login, Hidden(), setup: AccountScenes.Login);
             View<UpdateClientView>(Scenes.UpdateClient, States.UpdateClient, Hidden(),
                 setup: view => Set(view, "_outOfDatePanel", Child(view.gameObject, "OutOfDate", typeof(OutOfDateView))));
             View<UpdatePackagesView>(Scenes.UpdatePackages, States.UpdatePackages, Hidden());
             View<MainMenuView>(Scenes.Lounge, States.Lounge, Header(home: false), typeof(LoungeInstaller), setup: LoungeChatAndNews);
             View<CollectionView>(Scenes.Collection, States.Collection, Header(), setup: CollectionViewSetup);
             View<Top25View>(Scenes.Top25, States.Top25, Header());
-            View<ArenaView>(Scenes.Arena, States.Arena, Header());
-            View<BattleView>(Scenes.Battle, States.Battle, Hidden(), typeof(BattleInstaller));
+            View<ArenaView>(Scenes.Arena, States.Arena, Header(), setup: BattleScenes.Arena);
+            View<BattleView>(Scenes.Battle, States.Battle, Hidden(), setup: BattleScenes.BattleView);
             View<BattleLoadDataView>(Scenes.BattleLoadingData, States.BattleLoadingData, Hidden());
             View<DailiesView>(Scenes.Dailies, States.Dailies, Header());
             View<EquipmentView>(Scenes.Equipment, States.Equipment, Header(), setup: EquipmentViewSetup);
             View<FormationView>(Scenes.Formation, States.Formation, Header(), typeof(FormationInstaller), FormationViewSetup);
             View<GeneralTasksView>(Scenes.GeneralTasks, States.GeneralTasks, Header());
-            View<OutcomeView>(Scenes.Outcome, States.Outcome, Hidden());
+            View<OutcomeView>(Scenes.Outcome, States.Outcome, Hidden(), setup: BattleScenes.Outcome);
             View<RegisterView>(Scenes.Registration, States.Registration, Header());
             View<SalaryView>(Scenes.Salary, States.Salary, Header(), typeof(SalaryInstaller));
             View<SettingsView>(Scenes.Settings, States.Settings, Header(), setup: SettingsScene);
@@ -117,14 +117,16 @@ namespace Player
             View<ShopView>(Scenes.Shop, States.Shop, Header(), typeof(ShopInstaller));
             View<SourceView>(Scenes.Source, States.Source, Header(), typeof(SourceInstaller));
             View<ChallengesView>(Scenes.Challenges, States.Challenges, Header(), typeof(ChallengesInstaller));
-            View<CharacterView>(Scenes.Character, States.Character, Header());
-            View<QuestLinesView>(Scenes.QuestLines, States.QuestLines, Header(), typeof(QuestLinesInstaller));
+            View<CharacterView>(Scenes.Character, States.Character, Header(), setup: AccountScenes.Character);
+            View<QuestLinesView>(Scenes.QuestLines, States.QuestLines, Header(), typeof(QuestLinesInstaller), MissionScenes.QuestLines);
             Resources.Register("VersionInformation", () => Asset<VersionInformation>("VersionInformation"));
-            Resources.Register("FloatingTextVariables", () => Asset<FloatingTextVariables>("FloatingTextVariables"));
+            Resources.Register("FloatingTextVariables", () => Placeholders.FillAsset(Asset<FloatingTextVariables>("FloatingTextVariables")));
             Resources.Register("UI/Common/SetNamePopup", () => Prefab("SetNamePopup", typeof(SetNamePopup)));
             Resources.Register("I2Languages", Languages);
             RegisterFormation();
+            AccountScenes.Register();
             Resources.Register(ZendeskSettings.zendeskSettingsAssetName, SupportSettings);
+            BattleScenes.Register();
         }
 
         /// <summary>The global language source: the languages the game offers, and the terms it names in code.</summary>
@@ -132,6 +134,7 @@ namespace Player
         {
             var asset = Asset<LanguageSourceAsset>("I2Languages");
             asset.mSource.mLanguages.Add(new LanguageData { Name = "English", Code = "en" });
+            AccountScenes.AddTerms(asset.mSource);
             foreach (var term in new Dictionary<string, string>
             {
                 { "timer_week", "{3}d {0}h" },
@@ -143,6 +146,8 @@ namespace Player
                 asset.mSource.mTerms.Add(new TermData { Term = term.Key, Languages = new[] { term.Value } });
             }
             foreach (var term in FormationTerms) asset.mSource.mTerms.Add(new TermData { Term = term.Key, Languages = new[] { term.Value } });
+            BattleScenes.Terms(asset.mSource);
+            MissionScenes.AddTerms(asset.mSource);
             NewsAndSettingsTerms(asset.mSource);
             return asset;
         }
@@ -193,8 +198,7 @@ namespace Player
             gui.AddComponent<UiCanvas>();
 
             var fusion = context.AddComponent<FusionInstaller>();
-            fusion.LocalDB = Placeholders.FillAsset(Asset<LocalDBScriptableObject>("LocalDB"));
-            GuardModels(fusion.LocalDB);
+            fusion.LocalDB = BattleScenes.FillLocalDB(Placeholders.FillAsset(Asset<LocalDBScriptableObject>("LocalDB")));
             fusion.PrefabsCollection = Prefabs(Asset<PrefabsCollectionScriptableObject>("PrefabsCollection"));
             ItemCardPrefab(fusion.PrefabsCollection.ItemCardPrefab);
             fusion.PrefabsCollection.NewsArticleCardPrefab = NewsArticleCardPrefab();
@@ -203,12 +207,12 @@ namespace Player
             fusion.gameSparksUnity = Prefab("GameSparksUnity", typeof(FusionGameSparksUnity));
             var popupInstaller = Prefabs(context.AddComponent<PopupInstaller>());
             popupInstaller.Parent = (RectTransform)popups.transform;
-            popupInstaller.ToasterPrefab.GetComponent<CaldaNex.UI.Toaster.Toaster>().DisplayTime = 2f;
+            popupInstaller.ToasterPrefab.GetComponent<CaldaNex.UI.Toaster.Toaster>().DisplayTime = 3;
             var mainInstaller = context.AddComponent<MainSceneInstaller>();
             mainInstaller.staticCanvas = (RectTransform)staticCanvas.transform;
             mainInstaller.guiCanvas = gui.transform;
             var presentation = Prefabs(context.AddComponent<PresentationInstaller>());
-            sceneContext.Installers = new MonoInstaller[] { fusion, popupInstaller, mainInstaller, presentation };
+            sceneContext.Installers = new MonoInstaller[] { fusion, popupInstaller, mainInstaller, presentation, BattleScenes.Particles(context) };
             foreach (GameObject root in new[] { camera, eventSystem, staticCanvas, gui }) Placeholders.Fill(root);
             DebugConsoleObject();
         }

@@ -103,6 +103,7 @@ namespace GameServer
                 { "GET_BATTLE_SUMMARY_LIST", FillOwnSummaries },
                 { "GET_QUESTLINES", GetQuestLines },
                 { "JOIN_QUESTLINE", JoinQuestLine },
+                { "UNLOCK_QUEST", UnlockQuest },
                 { "INITIATE_PURCHASE", InitiatePurchase },
                 { "PROCESS_PURCHASE", ProcessPurchase }
             };
@@ -148,16 +149,28 @@ namespace GameServer
             _receive?.Invoke(reply.ToString(Formatting.None));
         }
 
-        /// <summary>Pushes a cloud-code message (a ScriptMessage with this extCode) to the connected client.</summary>
-        public void Push(string extCode, JObject data)
+        /// <summary>
+        /// Pushes a cloud-code message (a ScriptMessage with this extCode) to the connected client; title, subTitle
+        /// and summary are the message's own texts, as a notice carries them.
+        /// </summary>
+        public void Push(string extCode, JObject data, string title = null, string subTitle = null, string summary = null)
         {
             _receive?.Invoke(new JObject
             {
                 { "@class", ".ScriptMessage" },
                 { "extCode", extCode },
                 { "messageId", Guid.NewGuid().ToString("N") },
-                { "data", data ?? new JObject() }
+                { "data", data ?? new JObject() },
+                { "title", title },
+                { "subTitle", subTitle },
+                { "summary", summary }
             }.ToString(Formatting.None));
+        }
+
+        /// <summary>Ends the connected client's session (a SessionTerminatedMessage), as when its account signs in elsewhere.</summary>
+        public void TerminateSession()
+        {
+            _receive?.Invoke(new JObject { { "@class", ".SessionTerminatedMessage" }, { "messageId", Guid.NewGuid().ToString("N") } }.ToString(Formatting.None));
         }
 
         private sealed class ServerError : Exception
@@ -578,6 +591,19 @@ namespace GameServer
             return data;
         }
 
+        /// <summary>The quest asked for, as the quest lines data file has it, now open; the data file's answer if it has no such quest.</summary>
+        private JObject UnlockQuest(JObject request, JObject data)
+        {
+            JObject quest = Data("GET_QUESTLINES")["questLines"].Children<JProperty>().SelectMany(p => p.Value.OfType<JObject>())
+                .Where(l => (int)l["questLineID"] == ((int?)request["questLineID"] ?? -1))
+                .SelectMany(l => l["quests"].Children<JProperty>().Select(q => (JObject)q.Value))
+                .FirstOrDefault(q => (int)q["questID"] == ((int?)request["questID"] ?? -1));
+            if (quest == null) return data;
+            quest["open"] = true;
+            data["newQuestDetails"] = quest;
+            return data;
+        }
+
         private static JObject Joined(JObject line)
         {
             line["state"] = "active";
@@ -607,10 +633,11 @@ namespace GameServer
             throw new ServerError("purchase-validation-failed", "the receipt could not be validated");
         }
 
+        /// <summary>A new character; it becomes the active one only for an account that has none (the player switches to others).</summary>
         private void AddCharacter(Account account, string instance, string name)
         {
             account.Characters[instance] = new Character { Name = name, Created = Now() };
-            account.ActiveInstance = instance;
+            account.ActiveInstance = account.ActiveInstance ?? instance;
         }
 
         private Character Active()
