@@ -104,14 +104,14 @@ namespace Player
                 setup: view => Set(view, "_outOfDatePanel", Child(view.gameObject, "OutOfDate", typeof(OutOfDateView))));
             View<UpdatePackagesView>(Scenes.UpdatePackages, States.UpdatePackages, Hidden());
             View<MainMenuView>(Scenes.Lounge, States.Lounge, Header(home: false), typeof(LoungeInstaller), setup: LoungeChatAndNews);
-            View<CollectionView>(Scenes.Collection, States.Collection, Header());
+            View<CollectionView>(Scenes.Collection, States.Collection, Header(), setup: CollectionViewSetup);
             View<Top25View>(Scenes.Top25, States.Top25, Header());
             View<ArenaView>(Scenes.Arena, States.Arena, Header(), setup: BattleScenes.Arena);
             View<BattleView>(Scenes.Battle, States.Battle, Hidden(), setup: BattleScenes.BattleView);
             View<BattleLoadDataView>(Scenes.BattleLoadingData, States.BattleLoadingData, Hidden());
             View<DailiesView>(Scenes.Dailies, States.Dailies, Header());
-            View<EquipmentView>(Scenes.Equipment, States.Equipment, Header());
-            View<FormationView>(Scenes.Formation, States.Formation, Header(), typeof(FormationInstaller));
+            View<EquipmentView>(Scenes.Equipment, States.Equipment, Header(), setup: EquipmentViewSetup);
+            View<FormationView>(Scenes.Formation, States.Formation, Header(), typeof(FormationInstaller), FormationViewSetup);
             View<GeneralTasksView>(Scenes.GeneralTasks, States.GeneralTasks, Header());
             View<OutcomeView>(Scenes.Outcome, States.Outcome, Hidden(), setup: BattleScenes.Outcome);
             View<RegisterView>(Scenes.Registration, States.Registration, Header());
@@ -127,6 +127,7 @@ namespace Player
             Resources.Register("FloatingTextVariables", () => Placeholders.FillAsset(Asset<FloatingTextVariables>("FloatingTextVariables")));
             Resources.Register("UI/Common/SetNamePopup", () => Prefab("SetNamePopup", typeof(SetNamePopup)));
             Resources.Register("I2Languages", Languages);
+            RegisterFormation();
             AccountScenes.Register();
             Resources.Register(ZendeskSettings.zendeskSettingsAssetName, SupportSettings);
             BattleScenes.Register();
@@ -149,6 +150,7 @@ namespace Player
             {
                 asset.mSource.mTerms.Add(new TermData { Term = term.Key, Languages = new[] { term.Value } });
             }
+            foreach (var term in FormationTerms) asset.mSource.mTerms.Add(new TermData { Term = term.Key, Languages = new[] { term.Value } });
             BattleScenes.Terms(asset.mSource);
             MissionScenes.AddTerms(asset.mSource);
             NewsAndSettingsTerms(asset.mSource);
@@ -173,8 +175,8 @@ namespace Player
             var sceneContext = context.AddComponent<SceneContext>();
             sceneContext.ContractNames = new[] { MainContract };
 
-            var camera = new GameObject("Main Camera", typeof(Camera), typeof(AudioListener)) { tag = "MainCamera" };
-            var eventSystem = new GameObject("EventSystem", typeof(EventSystem), typeof(StandaloneInputModule));
+            var camera = new GameObject("MainMenuCamera", typeof(Camera), typeof(AudioListener), typeof(Cinemachine.CinemachineBrain)) { tag = "MainCamera" };
+            var eventSystem = new GameObject("EventSystem", typeof(EventSystem), typeof(CaldaNex.Util.StandaloneInputModuleCustom));
 
             GameObject staticCanvas = Canvas("StaticCanvas");
             var header = Child(staticCanvas, "Header");
@@ -205,6 +207,7 @@ namespace Player
             var fusion = context.AddComponent<FusionInstaller>();
             fusion.LocalDB = BattleScenes.FillLocalDB(Placeholders.FillAsset(Asset<LocalDBScriptableObject>("LocalDB")));
             fusion.PrefabsCollection = Prefabs(Asset<PrefabsCollectionScriptableObject>("PrefabsCollection"));
+            ItemCardPrefab(fusion.PrefabsCollection.ItemCardPrefab);
             fusion.PrefabsCollection.NewsArticleCardPrefab = NewsArticleCardPrefab();
             fusion.RuntimeKeysCollection = Asset<RuntimeKeysCollectionScriptableObject>("RuntimeKeysCollection");
             fusion.TutorialOrder = Tutorial();
