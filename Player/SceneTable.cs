@@ -43,7 +43,7 @@ namespace Player
     /// What each scene of the build settings (src/UnityConstants/Scenes.cs) holds, built in code in
     /// place of the editor's scene files: the objects and components the game's code looks up.
     /// </summary>
-    public static class SceneTable
+    public static partial class SceneTable
     {
         private const string MainContract = "Main";
 
@@ -99,7 +99,8 @@ namespace Player
             View<UpdateClientView>(Scenes.UpdateClient, States.UpdateClient, Hidden(),
                 setup: view => Set(view, "_outOfDatePanel", Child(view.gameObject, "OutOfDate", typeof(OutOfDateView))));
             View<UpdatePackagesView>(Scenes.UpdatePackages, States.UpdatePackages, Hidden());
-            View<MainMenuView>(Scenes.Lounge, States.Lounge, Header(home: false), typeof(LoungeInstaller));
+            View<MainMenuView>(Scenes.Lounge, States.Lounge, Header(home: false), typeof(LoungeInstaller), Lounge);
+            SceneManager.Register(Scenes.HangarScene, "HangarScene", HangarScene);
             View<CollectionView>(Scenes.Collection, States.Collection, Header());
             View<Top25View>(Scenes.Top25, States.Top25, Header());
             View<ArenaView>(Scenes.Arena, States.Arena, Header());
@@ -129,6 +130,7 @@ namespace Player
         {
             var asset = Asset<LanguageSourceAsset>("I2Languages");
             asset.mSource.mLanguages.Add(new LanguageData { Name = "English", Code = "en" });
+            LoungeTerms(asset.mSource);
             return asset;
         }
 
@@ -139,7 +141,7 @@ namespace Player
 
         private static HeaderValues Header(bool home = true)
         {
-            return new HeaderValues { ShowHomeButton = home, ShowHelp = true, ShowCurrencies = true, ShowSettings = true, ShowPlayerInfo = !home };
+            return new HeaderValues { ShowHomeButton = home, ShowMenuBurger = home, ShowHelp = true, ShowCurrencies = true, ShowSettings = true, ShowPlayerInfo = !home };
         }
 
         /// <summary>The main scene, loaded by Root: the game's container and the canvases every view shares.</summary>
@@ -153,21 +155,7 @@ namespace Player
             var eventSystem = new GameObject("EventSystem", typeof(EventSystem), typeof(StandaloneInputModule));
 
             GameObject staticCanvas = Canvas("StaticCanvas");
-            var header = Child(staticCanvas, "Header");
-            var back = Button(header, "Back", States.Previous);
-            var home = Button(header, "Home", States.Lounge);
-            var settings = Button(header, "Settings", States.Settings);
-            var help = Child(header, "Help", typeof(UnityEngine.UI.Button));
-            var currencies = Child(header, "Currencies");
-            var playerInfo = Child(header, "PlayerInfo", typeof(ArenaPositionLabel));
-            var canvas = staticCanvas.AddComponent<StaticCanvas>();
-            Set(canvas, "_headerTransform", header.transform);
-            Set(canvas, "_backTransform", back.transform);
-            Set(canvas, "_homeTransform", home.transform);
-            Set(canvas, "_helpTransform", help.transform);
-            Set(canvas, "_currenciesTransform", currencies.transform);
-            Set(canvas, "_settingsTransform", settings.transform);
-            Set(canvas, "_playerInfo", playerInfo.GetComponent<ArenaPositionLabel>());
+            HeaderBar(staticCanvas);
             var popups = Child(staticCanvas, "Popups");
             Bound(Child(staticCanvas, "XPBar", typeof(XPBar)).GetComponent<XPBar>());
             Bound(Child(staticCanvas, "LoadingPanel", typeof(LoadingPanel)).GetComponent<LoadingPanel>());
