@@ -82,7 +82,9 @@ namespace Player
             Set(manager, "_scroll", scroll);
             Set(manager, "_contentParent", scroll.content);
             Set(manager, "_blockerImage", Child(tiles, "Blocker", typeof(Image)).GetComponent<Image>());
-            Set(manager, "_containerPrefab", Prefab("Row", typeof(MenuTileContainer)).GetComponent<MenuTileContainer>());
+            GameObject row = Engine.NewPrefab("Row", typeof(RectTransform), typeof(MenuTileContainer));
+            Set(row.GetComponent<MenuTileContainer>(), "_layout", row.transform);
+            Set(manager, "_containerPrefab", row.GetComponent<MenuTileContainer>());
             Set(manager, "_setup", MenuTiles());
 
             var highlights = Child(root, "DailyHighlights", typeof(CanvasGroup), typeof(DailyHighlightsControl));

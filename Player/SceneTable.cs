@@ -93,6 +93,7 @@ namespace Player
         {
             SceneManager.Register(Scenes.root, "root", () => new GameObject("Root").AddComponent<Root>());
             SceneManager.Register(Scenes.Static, "Static", MainScene);
+            SceneManager.Register(Scenes.HangarScene, "HangarScene", HangarScene);
             View<AuthenticationView>(Scenes.Authentication, States.Authentication, Hidden());
             View<AccountLoadDataView>(Scenes.AccountLoadData, States.AccountLoadData, Hidden());
             View<LoginView>(Scenes.Login, States.Login, Hidden());
@@ -100,7 +101,6 @@ namespace Player
                 setup: view => Set(view, "_outOfDatePanel", Child(view.gameObject, "OutOfDate", typeof(OutOfDateView))));
             View<UpdatePackagesView>(Scenes.UpdatePackages, States.UpdatePackages, Hidden());
             View<MainMenuView>(Scenes.Lounge, States.Lounge, Header(home: false), typeof(LoungeInstaller), Lounge);
-            SceneManager.Register(Scenes.HangarScene, "HangarScene", HangarScene);
             View<CollectionView>(Scenes.Collection, States.Collection, Header());
             View<Top25View>(Scenes.Top25, States.Top25, Header());
             View<ArenaView>(Scenes.Arena, States.Arena, Header());
@@ -130,6 +130,16 @@ namespace Player
         {
             var asset = Asset<LanguageSourceAsset>("I2Languages");
             asset.mSource.mLanguages.Add(new LanguageData { Name = "English", Code = "en" });
+            foreach (var term in new Dictionary<string, string>
+            {
+                { "timer_week", "{3}d {0}h" },
+                { "timer_day", "{3}d {0}h" },
+                { "timer_hours", "{0}h {1}m" },
+                { "timer_minutes", "{1}m {2}s" },
+            })
+            {
+                asset.mSource.mTerms.Add(new TermData { Term = term.Key, Languages = new[] { term.Value } });
+            }
             LoungeTerms(asset.mSource);
             return asset;
         }
