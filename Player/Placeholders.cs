@@ -64,7 +64,9 @@ namespace Player
             {
                 if (!typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) continue;
                 if (f.GetValue(owner) as UnityEngine.Object != null) continue;
-                UnityEngine.Object blank = Make(f.FieldType, f.Name, owner.gameObject, depth);
+                // A reference to a game component an ancestor holds is the link back to it (a popup's button to its popup).
+                Component above = IsGameType(f.FieldType) && owner.transform.parent != null ? owner.transform.parent.GetComponentInParent(f.FieldType) : null;
+                UnityEngine.Object blank = above != null ? above : Make(f.FieldType, f.Name, owner.gameObject, depth);
                 if (blank != null) f.SetValue(owner, blank);
             }
         }
