@@ -67,6 +67,17 @@ namespace Player
             Set(canvas, "_playerInfo", label);
         }
 
+        /// <summary>The XP panel the header's XP button slides in: the panel is the XPBar's own object.</summary>
+        private static void XpBar(GameObject staticCanvas)
+        {
+            var bar = Child(staticCanvas, "XPBar", typeof(XPBar)).GetComponent<XPBar>();
+            Set(bar, "_rectTransform", bar.transform);
+            Set(bar, "_progressBarSlider", Child(bar.gameObject, "Progress", typeof(Slider)).GetComponent<Slider>());
+            Set(bar, "_currentXPLabel", Child(bar.gameObject, "XP", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+            Set(bar, "_nextLevelXPLabel", Child(bar.gameObject, "NextLevelXP", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+            Bound(bar);
+        }
+
         /// <summary>The Lounge: the menu tiles in a scroll view and the daily highlights slideshow.</summary>
         private static void Lounge(MainMenuView view)
         {

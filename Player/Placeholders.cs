@@ -64,8 +64,9 @@ namespace Player
             {
                 if (!typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) continue;
                 if (f.GetValue(owner) as UnityEngine.Object != null) continue;
-                // A reference to a game component an ancestor holds is the link back to it (a popup's button to its popup).
-                Component above = IsGameType(f.FieldType) && owner.transform.parent != null ? owner.transform.parent.GetComponentInParent(f.FieldType) : null;
+                // A reference to another game type an ancestor holds is the link back to it (a popup's button to its popup).
+                bool back = IsGameType(f.FieldType) && !f.FieldType.IsInstanceOfType(owner) && owner.transform.parent != null;
+                Component above = back ? owner.transform.parent.GetComponentInParent(f.FieldType) : null;
                 UnityEngine.Object blank = above != null ? above : Make(f.FieldType, f.Name, owner.gameObject, depth);
                 if (blank != null) f.SetValue(owner, blank);
             }

@@ -167,7 +167,7 @@ namespace Player
             GameObject staticCanvas = Canvas("StaticCanvas");
             HeaderBar(staticCanvas);
             var popups = Child(staticCanvas, "Popups");
-            Bound(Child(staticCanvas, "XPBar", typeof(XPBar)).GetComponent<XPBar>());
+            XpBar(staticCanvas);
             Bound(Child(staticCanvas, "LoadingPanel", typeof(LoadingPanel)).GetComponent<LoadingPanel>());
             Bound(Child(staticCanvas, "DialoguePopup", typeof(DialoguePopup)).GetComponent<DialoguePopup>());
             Bound(Child(staticCanvas, "Presentation", typeof(Presentation)).GetComponent<Presentation>());

@@ -42,6 +42,14 @@ namespace UnityEngine
         public static event LogCallback logMessageReceivedThreaded;
         public static event LowMemoryCallback lowMemory;
 
+        /// <summary>A new run (Engine.Reset) starts with no listeners, as a new player process does.</summary>
+        internal static void ClearEvents()
+        {
+            logMessageReceived = null;
+            logMessageReceivedThreaded = null;
+            lowMemory = null;
+        }
+
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isEditor { get { return false; } }
         public static bool isMobilePlatform { get { return true; } }

@@ -402,6 +402,7 @@ namespace UnityEngine
             FrameEnded = null;
             FrameStarting = null;
             QuitRequested = false;
+            Application.ClearEvents();
             SceneManager.ResetAll();
             Resources.Clear();
             Time.Reset();
