@@ -2,6 +2,7 @@ using System.Linq;
 using CaldaNex.Data.Characters;
 using CaldaNex.Data.Common;
 using CaldaNex.Hangar;
+using I2.Loc;
 using Player;
 using TMPro;
 using UnityEngine;
@@ -58,6 +59,9 @@ namespace CaldaNex.Tests
         public void LoungeShowsItsTilesWithBadgesTheFirstRunNoticeAndTheHangar()
         {
             var game = new Game();
+            // The notice's version, as a localization update brings it.
+            LocalizationManager.InitializeIfNeeded();
+            LocalizationManager.Sources[0].mTerms.Add(new TermData { Term = "Notices/InitialPopupVersion", Languages = new[] { "1" } });
             Assert.True(Lounge(game));
             Assert.True(Engine.RunUntil(() => Badge(States.GeneralTasks) == "4" && Badge(States.Salary) == "1", 600));
 
@@ -70,6 +74,7 @@ namespace CaldaNex.Tests
             Scene hangar = SceneManager.GetSceneByBuildIndex(UnityConstants.Scenes.HangarScene);
             Assert.True(hangar.isLoaded);
             Assert.NotNull(hangar.GetRootGameObjects()[0].GetComponentInChildren<HangarController>());
+            Assert.Contains(hangar.GetRootGameObjects(), g => g.GetComponent<HangarCell>()?.Guard != null);
 
             game.Run("tap " + NoticeButton, "frames 2");
             Touchscreen.Tap(Tile(States.Top25));
@@ -113,8 +118,7 @@ namespace CaldaNex.Tests
         {
             var game = new Game();
             Assert.True(Lounge(game));
-            Assert.True(Engine.RunUntil(() => Shown(NoticeButton), 100));
-            game.Run("tap " + NoticeButton, "frames 2", "tap " + Header + "Help", "frames 2");
+            game.Run("tap " + Header + "Help", "frames 2");
             Assert.Equal("Lounge", Text("StaticCanvas/Popups/NoticePopup(Clone)/_headlineLabel"));
             game.Run("tap " + NoticeButton, "frames 2");
 
