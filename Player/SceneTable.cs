@@ -96,14 +96,18 @@ namespace Player
                 new GameObject("LogConfig", typeof(LogConfig));
             });
             SceneManager.Register(Scenes.Static, "Static", MainScene);
-            SceneManager.Register(Scenes.HangarScene, "HangarScene", () => new GameObject("Hangar"));
+            SceneManager.Register(Scenes.HangarScene, "HangarScene", HangarScene);
             View<AuthenticationView>(Scenes.Authentication, States.Authentication, Hidden());
             View<AccountLoadDataView>(Scenes.AccountLoadData, States.AccountLoadData, Hidden());
             View<LoginView>(Scenes.Login, States.Login, Hidden(), setup: AccountScenes.Login);
             View<UpdateClientView>(Scenes.UpdateClient, States.UpdateClient, Hidden(),
                 setup: view => Set(view, "_outOfDatePanel", Child(view.gameObject, "OutOfDate", typeof(OutOfDateView))));
             View<UpdatePackagesView>(Scenes.UpdatePackages, States.UpdatePackages, Hidden());
-            View<MainMenuView>(Scenes.Lounge, States.Lounge, Header(home: false), typeof(LoungeInstaller), setup: LoungeChatAndNews);
+            View<MainMenuView>(Scenes.Lounge, States.Lounge, Header(home: false), typeof(LoungeInstaller), setup: view =>
+            {
+                Lounge(view);
+                LoungeChatAndNews(view);
+            });
             View<CollectionView>(Scenes.Collection, States.Collection, Header(), setup: CollectionViewSetup);
             View<Top25View>(Scenes.Top25, States.Top25, Header());
             View<ArenaView>(Scenes.Arena, States.Arena, Header(), setup: BattleScenes.Arena);
@@ -153,8 +157,9 @@ namespace Player
             foreach (var term in FormationTerms) asset.mSource.mTerms.Add(new TermData { Term = term.Key, Languages = new[] { term.Value } });
             BattleScenes.Terms(asset.mSource);
             MissionScenes.AddTerms(asset.mSource);
-            NewsAndSettingsTerms(asset.mSource);
             TutorialTerms(asset);
+            LoungeTerms(asset.mSource);
+            NewsAndSettingsTerms(asset.mSource);
             return asset;
         }
 
@@ -165,7 +170,7 @@ namespace Player
 
         private static HeaderValues Header(bool home = true)
         {
-            return new HeaderValues { ShowHomeButton = home, ShowHelp = true, ShowCurrencies = true, ShowSettings = true, ShowPlayerInfo = !home };
+            return new HeaderValues { ShowHomeButton = home, ShowMenuBurger = home, ShowHelp = true, ShowCurrencies = true, ShowSettings = true, ShowPlayerInfo = !home };
         }
 
         /// <summary>The main scene, loaded by Root: the game's container and the canvases every view shares.</summary>
@@ -179,23 +184,9 @@ namespace Player
             var eventSystem = new GameObject("EventSystem", typeof(EventSystem), typeof(CaldaNex.Util.StandaloneInputModuleCustom));
 
             GameObject staticCanvas = Canvas("StaticCanvas");
-            var header = Child(staticCanvas, "Header");
-            var back = Button(header, "Back", States.Previous);
-            var home = Button(header, "Home", States.Lounge);
-            var settings = Button(header, "Settings", States.Settings);
-            var help = Child(header, "Help", typeof(UnityEngine.UI.Button));
-            var currencies = Child(header, "Currencies");
-            var playerInfo = Child(header, "PlayerInfo", typeof(ArenaPositionLabel));
-            var canvas = staticCanvas.AddComponent<StaticCanvas>();
-            Set(canvas, "_headerTransform", header.transform);
-            Set(canvas, "_backTransform", back.transform);
-            Set(canvas, "_homeTransform", home.transform);
-            Set(canvas, "_helpTransform", help.transform);
-            Set(canvas, "_currenciesTransform", currencies.transform);
-            Set(canvas, "_settingsTransform", settings.transform);
-            Set(canvas, "_playerInfo", playerInfo.GetComponent<ArenaPositionLabel>());
+            HeaderBar(staticCanvas);
             var popups = Child(staticCanvas, "Popups");
-            Bound(Child(staticCanvas, "XPBar", typeof(XPBar)).GetComponent<XPBar>());
+            XpBar(staticCanvas);
             Bound(Child(staticCanvas, "LoadingPanel", typeof(LoadingPanel)).GetComponent<LoadingPanel>());
             DialoguePopup(staticCanvas);
             Bound(Child(staticCanvas, "Presentation", typeof(Presentation)).GetComponent<Presentation>());
@@ -205,7 +196,7 @@ namespace Player
             gui.AddComponent<UiCanvas>();
 
             var fusion = context.AddComponent<FusionInstaller>();
-            fusion.LocalDB = BattleScenes.FillLocalDB(Placeholders.FillAsset(Asset<LocalDBScriptableObject>("LocalDB")));
+            fusion.LocalDB = HangarGuard(BattleScenes.FillLocalDB(Placeholders.FillAsset(Asset<LocalDBScriptableObject>("LocalDB"))));
             fusion.PrefabsCollection = Prefabs(Asset<PrefabsCollectionScriptableObject>("PrefabsCollection"));
             ItemCardPrefab(fusion.PrefabsCollection.ItemCardPrefab);
             fusion.PrefabsCollection.NewsArticleCardPrefab = NewsArticleCardPrefab();

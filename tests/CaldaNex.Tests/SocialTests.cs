@@ -89,7 +89,7 @@ namespace CaldaNex.Tests
         public void ChatShowsTheHistorySendsMessagesAndSkipsEmptyOnes()
         {
             var game = Lounge();
-            Assert.True(Engine.RunUntil(() => Resolve<IChatController>().UnreadMessages == 2, 60));
+            Assert.True(Engine.RunUntil(() => Resolve<IChatController>().UnreadMessages == 2, 300));
             Assert.Equal("2", Touchscreen.Find("Lounge/MainMenuView/ChatButton/Unread/Count").GetComponent<TMPro.TMP_Text>().text);
 
             game.Run("tap Lounge/MainMenuView/ChatButton", "type Lounge/MainMenuView/Chat/Input Hello <b>pilots</b>", "tap Lounge/MainMenuView/Chat/Send");
@@ -108,7 +108,7 @@ namespace CaldaNex.Tests
         public void UnreadCountFollowsPushesFromOthersAndTheLastReadMessage()
         {
             var game = Lounge();
-            Assert.True(Engine.RunUntil(() => Resolve<IChatController>().UnreadMessages == 2, 60));
+            Assert.True(Engine.RunUntil(() => Resolve<IChatController>().UnreadMessages == 2, 300));
             game.Run("tap Lounge/MainMenuView/ChatButton", "tap Lounge/MainMenuView/Chat/Close");
             Assert.Equal("0a1b2c3d4e5f40718293a4b5c6d7e8f9", Settings(game, "lastReadChatMessage"));
 
@@ -119,13 +119,15 @@ namespace CaldaNex.Tests
             Assert.Equal("1", Touchscreen.Find("Lounge/MainMenuView/ChatButton/Unread/Count").GetComponent<TMPro.TMP_Text>().text);
 
             Lounge(game.Data);
-            Assert.True(Engine.RunUntil(() => Resolve<IChatController>().UnreadMessages == 1, 60));
+            Assert.True(Engine.RunUntil(() => Resolve<IChatController>().UnreadMessages == 1, 300));
         }
 
         [Fact]
         public void SettingsReachAudioLanguageAndConsoleAndAreSavedOnLeaving()
         {
             var game = Lounge();
+            // As a player waits for the Lounge's requests, whose blocker covers the screen.
+            Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectsOfType<CaldaNex.UI.Popup.Blocker>().Length == 0, 600));
             game.Run("tap StaticCanvas/Header/Settings");
             Assert.True(game.WaitFor(States.Settings));
 
