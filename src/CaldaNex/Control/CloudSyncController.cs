@@ -154,7 +154,7 @@ namespace CaldaNex.Control
             var forceUpdate = new List<MetaCollectionVersion>();
             // Any cached collection the server no longer lists is deleted before versions are
             // compared.
-            var missing = _collectionService.CachedCollections.Where(x => !metaList.ContainsKey(x));
+            var missing = _collectionService.CachedCollections.Where(x => !metaList.ContainsKey(x)).ToList();
 
             missing?.ForEach(x => _collectionService.Delete(x));
 
