@@ -1,14 +1,8 @@
 using System;
-using System.Linq;
 using System.Reflection;
 using CaldaNex;
-using CaldaNex.Battle.Unit;
 using CaldaNex.Components.SlideShow;
-using CaldaNex.Data.AssetBundles;
-using CaldaNex.Data.Battle.Character;
-using CaldaNex.Data.DataBase;
 using CaldaNex.Hangar;
-using CaldaNex.ScriptableObjects.LocalDB;
 using CaldaNex.UI;
 using CaldaNex.View.Arena;
 using CaldaNex.View.Header;
@@ -171,25 +165,6 @@ namespace Player
             hangar.transform.SetParent(root.transform, false);
             hangar.AddComponent<HangarController>();
             Placeholders.Fill(root);
-        }
-
-        /// <summary>
-        /// The model of the guard the squad's signature unit shows in the hangar (item model 2 in the bundle "guards"),
-        /// unless the local DB and the bundle already hold it.
-        /// </summary>
-        private static LocalDBScriptableObject HangarGuard(LocalDBScriptableObject db)
-        {
-            if (!db.ItemModelMetaCollection.Collection.Any(m => m._id == 2))
-            {
-                db.ItemModelMetaCollection.Collection.Add(new ItemModelMeta { _id = 2, Bundle = "guards", Identifier = "guard_2" });
-            }
-            if (Resources.Load<FakeAssetBundle>("FakeBundles/guards") != null) return db;
-            GameObject guard = Engine.NewPrefab("guard_2", typeof(Animator), typeof(GuardAnimationController), typeof(GuardObject));
-            SetInherited(guard.GetComponent<GuardAnimationController>(), "_animator", guard.GetComponent<Animator>());
-            var bundle = Asset<FakeAssetBundle>("guards");
-            bundle.assets = new UnityEngine.Object[] { guard };
-            Resources.Register("FakeBundles/guards", bundle);
-            return db;
         }
 
         /// <summary>

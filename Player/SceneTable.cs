@@ -196,7 +196,7 @@ namespace Player
             gui.AddComponent<UiCanvas>();
 
             var fusion = context.AddComponent<FusionInstaller>();
-            fusion.LocalDB = HangarGuard(BattleScenes.FillLocalDB(Placeholders.FillAsset(Asset<LocalDBScriptableObject>("LocalDB"))));
+            fusion.LocalDB = BattleScenes.FillLocalDB(Placeholders.FillAsset(Asset<LocalDBScriptableObject>("LocalDB")));
             fusion.PrefabsCollection = Prefabs(Asset<PrefabsCollectionScriptableObject>("PrefabsCollection"));
             ItemCardPrefab(fusion.PrefabsCollection.ItemCardPrefab);
             fusion.PrefabsCollection.NewsArticleCardPrefab = NewsArticleCardPrefab();

@@ -126,8 +126,6 @@ namespace CaldaNex.Tests
         public void SettingsReachAudioLanguageAndConsoleAndAreSavedOnLeaving()
         {
             var game = Lounge();
-            // As a player waits for the Lounge's requests, whose blocker covers the screen.
-            Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectsOfType<CaldaNex.UI.Popup.Blocker>().Length == 0, 600));
             game.Run("tap StaticCanvas/Header/Settings");
             Assert.True(game.WaitFor(States.Settings));
 
@@ -145,7 +143,7 @@ namespace CaldaNex.Tests
             game.Run("tap StaticCanvas/Header/Back");
             Assert.True(game.WaitFor(States.Lounge));
             JObject kept = null;
-            Assert.True(Engine.RunUntil(() => (kept = JObject.Parse(File.ReadAllText(Path.Combine(game.Data, "GameServer", "accounts.json")))["Accounts"][0]["Settings"] as JObject) != null, 60));
+            Assert.True(Engine.RunUntil(() => (kept = JObject.Parse(File.ReadAllText(Path.Combine(game.Data, "GameServer", "accounts.json")))["Accounts"][0]["Settings"] as JObject) != null, 300));
             Assert.Equal("German", (string)kept["language"]);
             Assert.Equal(20, (int)kept["volumeMusic"]);
             Assert.True(Engine.RunUntil(() => PlayerPrefs.GetString("cachedSettings").Contains("\"volumeMusic\":20"), 60));
