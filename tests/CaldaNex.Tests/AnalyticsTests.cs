@@ -20,24 +20,27 @@ namespace CaldaNex.Tests
     {
         private readonly List<string> _log = new List<string>();
 
-        public AnalyticsTests()
+        /// <summary>The game booted, then its log listened to (a new run drops earlier listeners).</summary>
+        private Game Boot()
         {
-            Application.logMessageReceived += Record;
+            var game = new Game();
+            Application.logMessageReceivedThreaded += Record;
+            return game;
         }
 
         public void Dispose()
         {
-            Application.logMessageReceived -= Record;
+            Application.logMessageReceivedThreaded -= Record;
         }
 
         private void Record(string condition, string stackTrace, LogType type)
         {
-            _log.Add(condition);
+            lock (_log) _log.Add(condition);
         }
 
         private bool Logged(string start)
         {
-            return _log.Any(l => l.StartsWith(start, StringComparison.Ordinal));
+            lock (_log) return _log.Any(l => l.StartsWith(start, StringComparison.Ordinal));
         }
 
         private static T Resolve<T>()
@@ -63,7 +66,7 @@ namespace CaldaNex.Tests
                     o["dBalance"] = Balance(0, -20);
                 })))
             {
-                var game = new Game();
+                var game = Boot();
                 Assert.True(game.WaitFor(States.Login));
                 var login = (LoginView)game.View;
                 login.Username = "nobody@example.com";
@@ -96,7 +99,7 @@ namespace CaldaNex.Tests
         [Fact]
         public void LogConfigPassesOnlyTheLevelsAtOrAboveItsOwn()
         {
-            var game = new Game();
+            var game = Boot();
             Engine.Frames(2);
             LogConfig config = SceneManager.DontDestroyOnLoadScene.GetRootGameObjects()
                 .Select(g => g.GetComponent<LogConfig>()).First(c => c != null);
