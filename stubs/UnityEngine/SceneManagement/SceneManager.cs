@@ -112,7 +112,7 @@ namespace UnityEngine.SceneManagement
         {
             foreach (SceneData d in Scenes.Values.ToArray())
             {
-                foreach (GameObject go in d.Roots.ToArray()) go.OnDestroyedInternal();
+                foreach (GameObject go in d.Roots.ToArray()) Forget(go);
             }
             Scenes.Clear();
             Queue.Clear();
@@ -127,6 +127,14 @@ namespace UnityEngine.SceneManagement
             _active = NewScene("Untitled", -1).Handle;
             Engine.FrameStarting -= RunQueue;
             Engine.FrameStarting += RunQueue;
+        }
+
+        /// <summary>An object of a world that is reset, with its children and components: null from now on, without messages.</summary>
+        private static void Forget(GameObject go)
+        {
+            foreach (Transform child in go.transform) Forget(child.gameObject);
+            foreach (Component c in go.ComponentList) c.OnDestroyedInternal();
+            go.OnDestroyedInternal();
         }
 
         private static SceneData NewScene(string name, int buildIndex)
