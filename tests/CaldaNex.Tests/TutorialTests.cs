@@ -29,9 +29,9 @@ namespace CaldaNex.Tests
         }
 
         [Fact]
-        public void ANewGuestIsWalkedThroughItsViewsToTheTutorialBattle()
+        public void ANewGuestIsWalkedThroughItsViewsAndTheTutorialBattle()
         {
-            using (NewDeviceServer())
+            using (var server = NewDeviceServer())
             {
                 Game game = GuestInTheTutorial();
 
@@ -46,7 +46,12 @@ namespace CaldaNex.Tests
                 Assert.True(Engine.RunUntil(() => game.Touch.Screen().Contains("Time for your first battle!"), 300));
 
                 game.Run("tap " + Dialogue + "/Battle");
-                Assert.True(game.WaitFor(States.BattleLoadingData, 300));
+                Assert.True(game.WaitFor(States.Battle, 600));
+                Assert.True(game.WaitFor(States.Outcome, 3000));
+
+                Assert.Contains("SetNamePopup(Clone)", game.Touch.Screen());
+                Assert.DoesNotContain("tutorial_in_progress", File.ReadAllText(Path.Combine(game.Data, "keychain.json")));
+                Assert.True(Engine.RunUntil(() => server.Sent("OPEN_SOURCE").Count == 1, 300));
             }
         }
 

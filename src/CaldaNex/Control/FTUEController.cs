@@ -433,9 +433,9 @@ namespace CaldaNex.Control
                 MoveToNextStep();
 
                 _signalBus.Fire(new TutorialSignal(previousActivation));
-                // After the final entry, _currentTutorialOrderIndex equals Steps.Length, so this
-                // indexing throws.
-                OnChangedTutorialStep?.Invoke(this, _tutorialOrder.Steps[_currentTutorialOrderIndex].Step);
+                // The entry MoveToNextStep moved to; after the final entry the index is past the
+                // end and the last entry's state is kept.
+                OnChangedTutorialStep?.Invoke(this, _tutorialState);
             }
         }
 
