@@ -107,7 +107,8 @@ namespace Player
         }
 
         /// <summary>
-        /// The debug tools the main scene holds: the tutorial test panel and the time scale keys.
+        /// The debug tools the main scene holds: the tutorial test panel, a debug battle from Resources
+        /// "Battles" and the time scale keys.
         /// </summary>
         private static void DebugTools(GameObject staticCanvas)
         {
@@ -117,6 +118,12 @@ namespace Player
             Set(test, "_lastSignal", Child(panel, "LastSignal", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
             Child(panel, "Skip", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(test.Skip);
             Bound(test);
+
+            GameObject battle = Child(staticCanvas, "DebugBattle", typeof(DebugBattle));
+            var debugBattle = battle.GetComponent<DebugBattle>();
+            debugBattle.BattleID = "tutorial_battle";
+            Set(debugBattle, "_dropdown", Child(battle, "Battles", typeof(TMP_Dropdown)).GetComponent<TMP_Dropdown>());
+            Child(battle, "Start", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(debugBattle.StartDebugBattle);
 
             new GameObject("TimeScale", typeof(TimeScale));
         }

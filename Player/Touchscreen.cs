@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using GameSparks.Core;
 using TMPro;
@@ -46,12 +47,16 @@ namespace Player
                     case "choose":
                         Choose(Find(words[1]), words.Length > 2 ? words[2] : "");
                         break;
+                    case "key":
+                        Input.SetInputString(Rest(words, 1));
+                        break;
                     case "push":
                         Push(words[1]);
                         break;
                     case "send":
                         string[] parts = Rest(words, 1).Split(new[] { ' ' }, 3);
-                        Find(parts[0]).SendMessage(parts[1], parts.Length > 2 ? parts[2] : null, SendMessageOptions.RequireReceiver);
+                        GameObject receiver = Find(parts[0]);
+                        receiver.SendMessage(parts[1], parts.Length > 2 ? Argument(receiver, parts[1], parts[2]) : null, SendMessageOptions.RequireReceiver);
                         break;
                     case "screen":
                         _out.Write(Screen());
@@ -65,6 +70,23 @@ namespace Player
             {
                 _out.WriteLine("? " + e.Message);
             }
+        }
+
+        /// <summary>The argument as the receiving method takes it (a number, a flag, an enum value), as a button's wiring holds it.</summary>
+        private static object Argument(GameObject receiver, string method, string text)
+        {
+            foreach (MonoBehaviour mb in receiver.GetComponents<MonoBehaviour>())
+            {
+                for (Type t = mb.GetType(); t != null; t = t.BaseType)
+                {
+                    MethodInfo m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == 1);
+                    if (m == null) continue;
+                    Type p = m.GetParameters()[0].ParameterType;
+                    return p.IsEnum ? Enum.Parse(p, text) : p == typeof(string) || p == typeof(object) ? text : Convert.ChangeType(text, p, CultureInfo.InvariantCulture);
+                }
+            }
+            return text;
         }
 
         private static string Rest(string[] words, int from)

@@ -13,12 +13,12 @@ namespace CaldaNex.Tests
         private const string Dialogue = "StaticCanvas/DialoguePopup";
 
         /// <summary>A server where a new device has no game account yet, so the player creates a guest account.</summary>
-        private static RecordedServer NewDeviceServer()
+        internal static RecordedServer NewDeviceServer()
         {
             return new RecordedServer(("authentication", a => a["playerFlags"]["accountCreated"] = false));
         }
 
-        private static Game GuestInTheTutorial()
+        internal static Game GuestInTheTutorial()
         {
             var game = new Game();
             Assert.True(game.WaitFor(States.Login));
