@@ -96,22 +96,26 @@ namespace Player
                 new GameObject("LogConfig", typeof(LogConfig));
             });
             SceneManager.Register(Scenes.Static, "Static", MainScene);
-            SceneManager.Register(Scenes.HangarScene, "HangarScene", () => new GameObject("Hangar"));
+            SceneManager.Register(Scenes.HangarScene, "HangarScene", HangarScene);
             View<AuthenticationView>(Scenes.Authentication, States.Authentication, Hidden());
             View<AccountLoadDataView>(Scenes.AccountLoadData, States.AccountLoadData, Hidden());
             View<LoginView>(Scenes.Login, States.Login, Hidden(), setup: AccountScenes.Login);
             View<UpdateClientView>(Scenes.UpdateClient, States.UpdateClient, Hidden(),
                 setup: view => Set(view, "_outOfDatePanel", Child(view.gameObject, "OutOfDate", typeof(OutOfDateView))));
             View<UpdatePackagesView>(Scenes.UpdatePackages, States.UpdatePackages, Hidden());
-            View<MainMenuView>(Scenes.Lounge, States.Lounge, Header(home: false), typeof(LoungeInstaller), setup: LoungeChatAndNews);
-            View<CollectionView>(Scenes.Collection, States.Collection, Header());
+            View<MainMenuView>(Scenes.Lounge, States.Lounge, Header(home: false), typeof(LoungeInstaller), setup: view =>
+            {
+                Lounge(view);
+                LoungeChatAndNews(view);
+            });
+            View<CollectionView>(Scenes.Collection, States.Collection, Header(), setup: CollectionViewSetup);
             View<Top25View>(Scenes.Top25, States.Top25, Header());
             View<ArenaView>(Scenes.Arena, States.Arena, Header(), setup: BattleScenes.Arena);
             View<BattleView>(Scenes.Battle, States.Battle, Hidden(), setup: BattleScenes.BattleView);
             View<BattleLoadDataView>(Scenes.BattleLoadingData, States.BattleLoadingData, Hidden());
             View<DailiesView>(Scenes.Dailies, States.Dailies, Header());
-            View<EquipmentView>(Scenes.Equipment, States.Equipment, Header());
-            View<FormationView>(Scenes.Formation, States.Formation, Header(), typeof(FormationInstaller));
+            View<EquipmentView>(Scenes.Equipment, States.Equipment, Header(), setup: EquipmentViewSetup);
+            View<FormationView>(Scenes.Formation, States.Formation, Header(), typeof(FormationInstaller), FormationViewSetup);
             View<GeneralTasksView>(Scenes.GeneralTasks, States.GeneralTasks, Header());
             View<OutcomeView>(Scenes.Outcome, States.Outcome, Hidden(), setup: BattleScenes.Outcome);
             View<RegisterView>(Scenes.Registration, States.Registration, Header());
@@ -127,6 +131,7 @@ namespace Player
             Resources.Register("FloatingTextVariables", () => Placeholders.FillAsset(Asset<FloatingTextVariables>("FloatingTextVariables")));
             Resources.Register("UI/Common/SetNamePopup", () => Prefab("SetNamePopup", typeof(SetNamePopup)));
             Resources.Register("I2Languages", Languages);
+            RegisterFormation();
             AccountScenes.Register();
             Resources.Register(ZendeskSettings.zendeskSettingsAssetName, SupportSettings);
             BattleScenes.Register();
@@ -149,10 +154,12 @@ namespace Player
             {
                 asset.mSource.mTerms.Add(new TermData { Term = term.Key, Languages = new[] { term.Value } });
             }
+            foreach (var term in FormationTerms) asset.mSource.mTerms.Add(new TermData { Term = term.Key, Languages = new[] { term.Value } });
             BattleScenes.Terms(asset.mSource);
             MissionScenes.AddTerms(asset.mSource);
-            NewsAndSettingsTerms(asset.mSource);
             TutorialTerms(asset);
+            LoungeTerms(asset.mSource);
+            NewsAndSettingsTerms(asset.mSource);
             return asset;
         }
 
@@ -163,7 +170,7 @@ namespace Player
 
         private static HeaderValues Header(bool home = true)
         {
-            return new HeaderValues { ShowHomeButton = home, ShowHelp = true, ShowCurrencies = true, ShowSettings = true, ShowPlayerInfo = !home };
+            return new HeaderValues { ShowHomeButton = home, ShowMenuBurger = home, ShowHelp = true, ShowCurrencies = true, ShowSettings = true, ShowPlayerInfo = !home };
         }
 
         /// <summary>The main scene, loaded by Root: the game's container and the canvases every view shares.</summary>
@@ -173,27 +180,13 @@ namespace Player
             var sceneContext = context.AddComponent<SceneContext>();
             sceneContext.ContractNames = new[] { MainContract };
 
-            var camera = new GameObject("Main Camera", typeof(Camera), typeof(AudioListener)) { tag = "MainCamera" };
-            var eventSystem = new GameObject("EventSystem", typeof(EventSystem), typeof(StandaloneInputModule));
+            var camera = new GameObject("MainMenuCamera", typeof(Camera), typeof(AudioListener), typeof(Cinemachine.CinemachineBrain)) { tag = "MainCamera" };
+            var eventSystem = new GameObject("EventSystem", typeof(EventSystem), typeof(CaldaNex.Util.StandaloneInputModuleCustom));
 
             GameObject staticCanvas = Canvas("StaticCanvas");
-            var header = Child(staticCanvas, "Header");
-            var back = Button(header, "Back", States.Previous);
-            var home = Button(header, "Home", States.Lounge);
-            var settings = Button(header, "Settings", States.Settings);
-            var help = Child(header, "Help", typeof(UnityEngine.UI.Button));
-            var currencies = Child(header, "Currencies");
-            var playerInfo = Child(header, "PlayerInfo", typeof(ArenaPositionLabel));
-            var canvas = staticCanvas.AddComponent<StaticCanvas>();
-            Set(canvas, "_headerTransform", header.transform);
-            Set(canvas, "_backTransform", back.transform);
-            Set(canvas, "_homeTransform", home.transform);
-            Set(canvas, "_helpTransform", help.transform);
-            Set(canvas, "_currenciesTransform", currencies.transform);
-            Set(canvas, "_settingsTransform", settings.transform);
-            Set(canvas, "_playerInfo", playerInfo.GetComponent<ArenaPositionLabel>());
+            HeaderBar(staticCanvas);
             var popups = Child(staticCanvas, "Popups");
-            Bound(Child(staticCanvas, "XPBar", typeof(XPBar)).GetComponent<XPBar>());
+            XpBar(staticCanvas);
             Bound(Child(staticCanvas, "LoadingPanel", typeof(LoadingPanel)).GetComponent<LoadingPanel>());
             DialoguePopup(staticCanvas);
             Bound(Child(staticCanvas, "Presentation", typeof(Presentation)).GetComponent<Presentation>());
@@ -203,8 +196,9 @@ namespace Player
             gui.AddComponent<UiCanvas>();
 
             var fusion = context.AddComponent<FusionInstaller>();
-            fusion.LocalDB = BattleScenes.FillLocalDB(Placeholders.FillAsset(Asset<LocalDBScriptableObject>("LocalDB")));
+            fusion.LocalDB = HangarGuard(BattleScenes.FillLocalDB(Placeholders.FillAsset(Asset<LocalDBScriptableObject>("LocalDB"))));
             fusion.PrefabsCollection = Prefabs(Asset<PrefabsCollectionScriptableObject>("PrefabsCollection"));
+            ItemCardPrefab(fusion.PrefabsCollection.ItemCardPrefab);
             fusion.PrefabsCollection.NewsArticleCardPrefab = NewsArticleCardPrefab();
             fusion.RuntimeKeysCollection = Asset<RuntimeKeysCollectionScriptableObject>("RuntimeKeysCollection");
             fusion.TutorialOrder = Tutorial();

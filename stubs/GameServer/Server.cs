@@ -151,10 +151,20 @@ namespace GameServer
 
         /// <summary>
         /// Pushes a cloud-code message (a ScriptMessage with this extCode) to the connected client; title, subTitle
-        /// and summary are the message's own texts, as a notice carries them.
+        /// and summary are the message's own texts, as a notice carries them. Given none of them, the message is
+        /// the data file push/EXTCODE.json, when there is one.
         /// </summary>
         public void Push(string extCode, JObject data, string title = null, string subTitle = null, string summary = null)
         {
+            string file = Path.Combine(DataFolder, "push", extCode + ".json");
+            if (data == null && title == null && subTitle == null && summary == null && File.Exists(file))
+            {
+                JObject message = JObject.Parse(File.ReadAllText(file));
+                data = message["data"] as JObject;
+                title = (string)message["title"];
+                subTitle = (string)message["subTitle"];
+                summary = (string)message["summary"];
+            }
             _receive?.Invoke(new JObject
             {
                 { "@class", ".ScriptMessage" },
@@ -365,10 +375,27 @@ namespace GameServer
             JObject squad = JObject.Parse((string)request["UPDATED_SQUAD"]);
             int index = (int?)squad["index"] ?? 0;
             squad["instanceID"] = _player.ActiveInstance;
+            GiveEquipmentIds(squad);
             data["response"]["isNewSquad"] = !character.TemplateSquads.ContainsKey(index);
             character.TemplateSquads[index] = squad;
             data["currentSquad"] = squad;
             return data;
+        }
+
+        /// <summary>
+        /// The client sends a template squad without equipment ids; the squad kept and answered back names
+        /// each equipped item by one: ITEM_LEVEL_uUNIT, the same for the same item on the same unit.
+        /// </summary>
+        private static void GiveEquipmentIds(JObject squad)
+        {
+            foreach (JObject unit in (squad["units"] as JArray ?? new JArray()).OfType<JObject>())
+            {
+                foreach (JObject item in unit.Properties().Select(p => p.Value).OfType<JObject>().Where(i => i["itemID"] != null))
+                {
+                    if (!string.IsNullOrEmpty((string)item["equipmentID"])) continue;
+                    item["equipmentID"] = $"{item["itemID"]}_{(int?)item["level"] ?? 1}_u{unit["unitIndex"]}";
+                }
+            }
         }
 
         private JObject GetTemplateSquads(JObject request, JObject data)
