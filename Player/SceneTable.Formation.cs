@@ -1,12 +1,7 @@
 using System.Collections.Generic;
 using Cinemachine;
 using CaldaNex;
-using CaldaNex.Battle.Unit;
 using CaldaNex.Data.Common;
-using CaldaNex.Data.AssetBundles;
-using CaldaNex.Data.Battle.Character;
-using CaldaNex.Data.DataBase;
-using CaldaNex.ScriptableObjects.LocalDB;
 using CaldaNex.View;
 using CaldaNex.View.Equipment;
 using CaldaNex.View.Formation;
@@ -108,6 +103,7 @@ namespace Player
         private static void ItemCardPrefab(GameObject card)
         {
             var itemCard = card.GetComponent<ItemCard>();
+            Object.DestroyImmediate(card.transform.Find("_itemDragHandlerPrefab").gameObject);
             Set(itemCard, "_itemDragHandlerPrefab", Prefab("ItemDragHandler", typeof(ItemCardDragHandler)));
             itemCard.Stats = Rows(card, "Stat", 6);
         }
