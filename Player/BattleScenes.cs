@@ -64,7 +64,6 @@ namespace Player
                 ("Interface/Lounge/Victory", "Victory"),
                 ("Interface/Lounge/Defeat", "Defeat"),
                 ("Errors/reservation-expired", "Your battle reservation has expired."),
-                ("Notices/retreateConfirm", "Retreat from this battle?"),
             })
             {
                 source.mTerms.Add(new I2.Loc.TermData { Term = term, Languages = new[] { text } });

@@ -18,6 +18,7 @@ namespace CaldaNex.Tests
     public class BattleJobsTests
     {
         private const string Entry = "Arena/BattleSummaryPopup/_holder/BattleSummaryEntry(Clone)";
+        private const string Notice = "StaticCanvas/Popups/NoticePopup(Clone)";
 
         private static SignalBus Signals
         {
@@ -40,12 +41,122 @@ namespace CaldaNex.Tests
             return game;
         }
 
+        /// <summary>Challenges the opponent the Arena selects (the one ranked above the player), into the formation.</summary>
+        private static void Challenge(Game game)
+        {
+            game.Run("tap Arena/ArenaView/BattleButton");
+            Assert.True(game.WaitFor(States.Formation));
+            Assert.True(Engine.RunUntil(() => game.View.IsLoadingCompleted, 300));
+            // The opponent's guards take their tiles a frame or two after they load.
+            Engine.Frames(5);
+        }
+
+        private static List<string> Sent(RecordedServer server)
+        {
+            return server.Requests.Select(r => (string)r["eventKey"]).Where(k => k != null && !k.StartsWith("GET_")).ToList();
+        }
+
         /// <summary>Replays the battle of the log's first entry, at four times the speed, until its playback starts.</summary>
         private static void Replay(Game game)
         {
             game.Run("tap Arena/ArenaView/BattleLog", "send " + Entry + " Replay");
             Assert.True(game.WaitFor(States.Battle));
             game.Run("tap Battle/BattleView/1xButton", "tap Battle/BattleView/2xButton");
+        }
+
+        [Fact]
+        public void ArenaChallengeReservesTheOpponentAndShowsItsSquadInTheFormation()
+        {
+            using (var server = new RecordedServer())
+            {
+                var game = InArena();
+                Assert.Equal("Vega", Text("Arena/ArenaView/_positionsContainer/ArenaCard(Clone)/_name"));
+
+                Challenge(game);
+
+                Assert.Equal("opponent_1", (string)server.Sent("REQUEST_BATTLE").Single()["OPP_PLAYER_ID"]);
+                Assert.Single(server.Sent("GET_OPPONENT_BATTLE_SQUAD"));
+                Assert.NotNull(GameObject.Find("_root/FormationGrid/Defender/Tile_1_1/guard_2(Clone)"));
+                Assert.NotNull(GameObject.Find("_root/FormationGrid/Defender/Tile_2_1/guard_8(Clone)"));
+                Assert.Contains("BattleButton", game.Touch.Screen());
+            }
+        }
+
+        [Fact]
+        public void LeavingTheFormationRetreatsAndCancelsTheReservation()
+        {
+            using (var server = new RecordedServer())
+            {
+                var game = InArena();
+                Challenge(game);
+
+                game.Run("tap StaticCanvas/Header/Back", "frames 2");
+                Assert.Equal("Retreat from this battle?", Text(Notice + "/_mainTextLabel"));
+                game.Run("tap " + Notice + "/_leftButton/Button");
+
+                Assert.True(game.WaitFor(States.Arena));
+                Assert.True(Engine.RunUntil(() => server.Sent("CANCEL_BATTLE_RESERVATION").Count == 1, 100));
+                Assert.Equal((string)server.Sent("CONFIRM_BATTLE_START").FirstOrDefault()?["BATTLE_RESERVATION_ID"], null);
+            }
+        }
+
+        [Fact]
+        public void ExpiredReservationShowsItsNoticeAndReturnsToTheArena()
+        {
+            using (var server = new RecordedServer(("REQUEST_BATTLE", d => d["reservationSeconds"] = 2)))
+            {
+                var game = InArena();
+                Challenge(game);
+
+                Assert.True(Engine.RunUntil(() => GameObject.Find(Notice) != null, 1500));
+                Assert.Equal("Your battle reservation has expired.", Text(Notice + "/_mainTextLabel"));
+                game.Run("tap " + Notice + "/_centerButton/Button");
+
+                Assert.True(game.WaitFor(States.Arena));
+                Assert.True(Engine.RunUntil(() => game.View.IsLoadingCompleted, 300));
+                Assert.Equal(new[] { "REQUEST_BATTLE" }, Sent(server));
+            }
+        }
+
+        [Fact]
+        public void BattleFromTheFormationPlaysToTheOutcomeAndItsRewards()
+        {
+            using (var server = new RecordedServer())
+            {
+                var game = InArena();
+                Challenge(game);
+
+                game.Run("tap Formation/FormationView/BattleButton");
+                Assert.True(game.WaitFor(States.BattleLoadingData));
+                Assert.True(game.WaitFor(States.Battle));
+                game.Run("tap Battle/BattleView/1xButton", "tap Battle/BattleView/2xButton");
+                Assert.True(game.WaitFor(States.Outcome, 1200));
+                Assert.Equal("Victory", Text("Outcome/OutcomeView/_resultLabel"));
+                game.Run("tap Outcome/OutcomeView/Collect", "frames 2");
+
+                Assert.Equal(new[] { "REQUEST_BATTLE", "SAVE_BATTLE_SQUAD", "CONFIRM_BATTLE_START" }, Sent(server));
+                Assert.Equal((string)server.Sent("REQUEST_BATTLE").Count.ToString(), "1");
+                Assert.Equal("150", Text("StaticCanvas/Popups/RewardPopup(Clone)/_middleRow/RewardEntry(Clone)/_amountText"));
+                Assert.Equal(24, PlayerPrefs.GetInt("dropTableUsesLeft"));
+                game.Run("tap Outcome/OutcomeView/Lounge");
+                Assert.True(game.WaitFor(States.Lounge));
+            }
+        }
+
+        /// <summary>The simulation the formation's debug button starts (the view removes that button when it opens).</summary>
+        [Fact]
+        public void QuickBattleGoesStraightToTheOutcome()
+        {
+            var game = InArena();
+            Challenge(game);
+            var views = new List<States>();
+            Signals.Subscribe<ViewChangedSignal>(s => views.Add(game.View.State));
+
+            Object.FindObjectsOfType<SceneContext>().First(c => c.ContractNames.Contains("Main")).Container.Resolve<CaldaNex.Interfaces.IBattleController>().QuickBattle();
+
+            Assert.True(game.WaitFor(States.Outcome));
+            Assert.Equal("Victory", Text("Outcome/OutcomeView/_resultLabel"));
+            Assert.DoesNotContain(States.Battle, views);
         }
 
         [Fact]
