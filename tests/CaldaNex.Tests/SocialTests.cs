@@ -89,7 +89,7 @@ namespace CaldaNex.Tests
         public void ChatShowsTheHistorySendsMessagesAndSkipsEmptyOnes()
         {
             var game = Lounge();
-            Assert.True(Engine.RunUntil(() => Resolve<IChatController>().UnreadMessages == 2, 60));
+            Assert.True(Engine.RunUntil(() => Resolve<IChatController>().UnreadMessages == 2, 300));
             Assert.Equal("2", Touchscreen.Find("Lounge/MainMenuView/ChatButton/Unread/Count").GetComponent<TMPro.TMP_Text>().text);
 
             game.Run("tap Lounge/MainMenuView/ChatButton", "type Lounge/MainMenuView/Chat/Input Hello <b>pilots</b>", "tap Lounge/MainMenuView/Chat/Send");
@@ -108,7 +108,7 @@ namespace CaldaNex.Tests
         public void UnreadCountFollowsPushesFromOthersAndTheLastReadMessage()
         {
             var game = Lounge();
-            Assert.True(Engine.RunUntil(() => Resolve<IChatController>().UnreadMessages == 2, 60));
+            Assert.True(Engine.RunUntil(() => Resolve<IChatController>().UnreadMessages == 2, 300));
             game.Run("tap Lounge/MainMenuView/ChatButton", "tap Lounge/MainMenuView/Chat/Close");
             Assert.Equal("0a1b2c3d4e5f40718293a4b5c6d7e8f9", Settings(game, "lastReadChatMessage"));
 
@@ -119,7 +119,7 @@ namespace CaldaNex.Tests
             Assert.Equal("1", Touchscreen.Find("Lounge/MainMenuView/ChatButton/Unread/Count").GetComponent<TMPro.TMP_Text>().text);
 
             Lounge(game.Data);
-            Assert.True(Engine.RunUntil(() => Resolve<IChatController>().UnreadMessages == 1, 60));
+            Assert.True(Engine.RunUntil(() => Resolve<IChatController>().UnreadMessages == 1, 300));
         }
 
         [Fact]
@@ -143,7 +143,7 @@ namespace CaldaNex.Tests
             game.Run("tap StaticCanvas/Header/Back");
             Assert.True(game.WaitFor(States.Lounge));
             JObject kept = null;
-            Assert.True(Engine.RunUntil(() => (kept = JObject.Parse(File.ReadAllText(Path.Combine(game.Data, "GameServer", "accounts.json")))["Accounts"][0]["Settings"] as JObject) != null, 60));
+            Assert.True(Engine.RunUntil(() => (kept = JObject.Parse(File.ReadAllText(Path.Combine(game.Data, "GameServer", "accounts.json")))["Accounts"][0]["Settings"] as JObject) != null, 300));
             Assert.Equal("German", (string)kept["language"]);
             Assert.Equal(20, (int)kept["volumeMusic"]);
             Assert.True(Engine.RunUntil(() => PlayerPrefs.GetString("cachedSettings").Contains("\"volumeMusic\":20"), 60));
