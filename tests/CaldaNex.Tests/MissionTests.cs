@@ -62,7 +62,7 @@ namespace CaldaNex.Tests
                 sent.Where(k => k.StartsWith("COLLECT") || k.StartsWith("AUTOCOMPLETE")));
         }
 
-        [Fact(Skip = "waits for the Formation view (issue 13): its 3D scene is not in the scene table yet")]
+        [Fact]
         public void ChallengesCollectOnceAcceptIntoTheFormationWithAReservationAndCompleteByPush()
         {
             var game = Lounge();
@@ -94,7 +94,7 @@ namespace CaldaNex.Tests
             Assert.True(Engine.RunUntil(() => missions.CollectibleDailyChallenges == 1, 30));
         }
 
-        [Fact(Skip = "waits for crafting details (issue 13): a tiled reward ItemCard needs them for the owned pilots and guards")]
+        [Fact]
         public void QuestLinesJoinWithItsDialogueCollectUnlockAndGoToTheQuestsBattle()
         {
             var game = Lounge();
@@ -196,10 +196,10 @@ namespace CaldaNex.Tests
             return game;
         }
 
-        /// <summary>Opens a view from the Lounge as its menu tile does.</summary>
+        /// <summary>Taps the view's menu tile in the Lounge.</summary>
         private static CaldaNex.View.BaseView Open(Game game, States state)
         {
-            Resolve<SignalBus>().Fire(new ChangeViewSignal(state));
+            Player.Touchscreen.Tap(Touch("Lounge/MainMenuView/Tiles").GetComponentsInChildren<SwitchState>().First(s => s.targetState == state).gameObject);
             return Wait(game, state);
         }
 
