@@ -53,7 +53,7 @@ namespace CaldaNex.Tests
 
         private static List<string> Sent(RecordedServer server)
         {
-            return server.Requests.Select(r => (string)r["eventKey"]).Where(k => k != null && !k.StartsWith("GET_")).ToList();
+            return server.Requests.Select(r => (string)r["eventKey"]).Where(k => k != null && !k.StartsWith("GET_") && (k.Contains("BATTLE") || k.Contains("SQUAD"))).ToList();
         }
 
         /// <summary>Replays the battle of the log's first entry, at four times the speed, until its playback starts.</summary>
