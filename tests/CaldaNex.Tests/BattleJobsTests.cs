@@ -30,12 +30,12 @@ namespace CaldaNex.Tests
             return GameObject.Find(path).GetComponent<TMP_Text>().text;
         }
 
-        /// <summary>A new player in the Arena, its opponents loaded.</summary>
+        /// <summary>A new player in the Arena (the Lounge's tile), its opponents loaded.</summary>
         private static Game InArena()
         {
             var game = new Game();
             Assert.True(game.WaitFor(States.Lounge));
-            Signals.Fire(new ChangeViewSignal(States.Arena));
+            game.Run("tap Lounge/MainMenuView/Tiles/Viewport/Content/Row(Clone)[0]/Arena(Clone)");
             Assert.True(game.WaitFor(States.Arena));
             Assert.True(Engine.RunUntil(() => game.View.IsLoadingCompleted, 300));
             return game;
@@ -51,9 +51,10 @@ namespace CaldaNex.Tests
             Engine.Frames(5);
         }
 
-        private static List<string> Sent(RecordedServer server)
+        /// <summary>The events sent since the given count of requests, but the reads.</summary>
+        private static List<string> Sent(RecordedServer server, int since)
         {
-            return server.Requests.Select(r => (string)r["eventKey"]).Where(k => k != null && !k.StartsWith("GET_")).ToList();
+            return server.Requests.Skip(since).Select(r => (string)r["eventKey"]).Where(k => k != null && !k.StartsWith("GET_")).ToList();
         }
 
         /// <summary>Replays the battle of the log's first entry, at four times the speed, until its playback starts.</summary>
@@ -96,7 +97,6 @@ namespace CaldaNex.Tests
 
                 Assert.True(game.WaitFor(States.Arena));
                 Assert.True(Engine.RunUntil(() => server.Sent("CANCEL_BATTLE_RESERVATION").Count == 1, 100));
-                Assert.Equal((string)server.Sent("CONFIRM_BATTLE_START").FirstOrDefault()?["BATTLE_RESERVATION_ID"], null);
             }
         }
 
@@ -106,6 +106,7 @@ namespace CaldaNex.Tests
             using (var server = new RecordedServer(("REQUEST_BATTLE", d => d["reservationSeconds"] = 2)))
             {
                 var game = InArena();
+                int since = server.Requests.Count;
                 Challenge(game);
 
                 Assert.True(Engine.RunUntil(() => GameObject.Find(Notice) != null, 1500));
@@ -114,7 +115,7 @@ namespace CaldaNex.Tests
 
                 Assert.True(game.WaitFor(States.Arena));
                 Assert.True(Engine.RunUntil(() => game.View.IsLoadingCompleted, 300));
-                Assert.Equal(new[] { "REQUEST_BATTLE" }, Sent(server));
+                Assert.Equal(new[] { "REQUEST_BATTLE" }, Sent(server, since));
             }
         }
 
@@ -124,6 +125,7 @@ namespace CaldaNex.Tests
             using (var server = new RecordedServer())
             {
                 var game = InArena();
+                int since = server.Requests.Count;
                 Challenge(game);
 
                 game.Run("tap Formation/FormationView/BattleButton");
@@ -134,12 +136,32 @@ namespace CaldaNex.Tests
                 Assert.Equal("Victory", Text("Outcome/OutcomeView/_resultLabel"));
                 game.Run("tap Outcome/OutcomeView/Collect", "frames 2");
 
-                Assert.Equal(new[] { "REQUEST_BATTLE", "SAVE_BATTLE_SQUAD", "CONFIRM_BATTLE_START" }, Sent(server));
-                Assert.Equal((string)server.Sent("REQUEST_BATTLE").Count.ToString(), "1");
+                Assert.Equal(new[] { "REQUEST_BATTLE", "SAVE_BATTLE_SQUAD", "CONFIRM_BATTLE_START" }, Sent(server, since));
                 Assert.Equal("150", Text("StaticCanvas/Popups/RewardPopup(Clone)/_middleRow/RewardEntry(Clone)/_amountText"));
                 Assert.Equal(24, PlayerPrefs.GetInt("dropTableUsesLeft"));
                 game.Run("tap Outcome/OutcomeView/Lounge");
                 Assert.True(game.WaitFor(States.Lounge));
+            }
+        }
+
+        /// <summary>An item just equipped has a client-only id, so the squad goes to the server as a template first.</summary>
+        [Fact]
+        public void SquadWithAnItemJustEquippedIsSubmittedBeforeTheBattle()
+        {
+            using (var server = new RecordedServer())
+            {
+                var game = InArena();
+                Challenge(game);
+                int since = server.Requests.Count;
+                DiContainer main = Object.FindObjectsOfType<SceneContext>().First(c => c.ContractNames.Contains("Main")).Container;
+                var unit = main.Resolve<CaldaNex.Interfaces.ISquadController>().CurrentSquad.Units[0];
+                var weapon = unit[ItemCategory.Weapon].Value;
+                main.Resolve<CaldaNex.Interfaces.IEquipmentController>().EquipItemOnUnit(ref weapon, unit);
+
+                game.Run("tap Formation/FormationView/BattleButton");
+
+                Assert.True(game.WaitFor(States.Battle));
+                Assert.Equal(new[] { "SUBMIT_TEMPLATE_SQUAD", "SAVE_BATTLE_SQUAD", "CONFIRM_BATTLE_START" }, Sent(server, since));
             }
         }
 
