@@ -1,0 +1,148 @@
+using System.IO;
+using System.Linq;
+using CaldaNex.View.Formation;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+using static CaldaNex.Tests.FormationTests;
+
+namespace CaldaNex.Tests
+{
+    /// <summary>
+    /// The Equipment view (job 17), item level-up and upgrade (18), dismantling (19) and the
+    /// Collection view (20), each driven as the player does from the view.
+    /// </summary>
+    public class EquipmentTests
+    {
+        private const string View = "Equipment/EquipmentView/";
+        private const string Unequipped = View + "_inventoryPanel/_itemContainer/_listContentUnequippedContainer/ItemCard(Clone)";
+        private const string Equipped = View + "_inventoryPanel/_itemContainer/_listContentEquippedContainer/ItemCard(Clone)";
+        private const string Popup = "StaticCanvas/Popups/ItemInfoPopup(Clone)/";
+
+        [Fact]
+        public void EquippingAWeaponChangesTheStatsAndSavesTheSquad()
+        {
+            var game = OpenEquipment();
+            Assert.Contains("70", Stats());
+
+            game.Run("tap " + View + "_weaponHolder/ItemCard(Clone)/_dragHandlerContainer/ItemDragHandler(Clone)", "frames 5");
+            game.Run("send " + Unequipped + " OnEquipButtonClicked", "frames 5");
+            Assert.Equal("Arc Rifle", Label(View + "_weaponHolder/ItemCard(Clone)/Name"));
+            Assert.Contains("80", Stats());
+            game.Run("send Equipment/EquipmentView HideInventoryPanel");
+            Assert.True(Engine.RunUntil(() => Kept(game).Contains("\"itemID\":12"), 300));
+            Assert.True(Engine.RunUntil(() => Touchscreen(View + "_weaponHolder/ItemCard(Clone)").GetComponent<ItemCard>().ItemData?.EquipmentId == "12_1_u0", 300));
+
+            game.Run("send " + View + "_weaponHolder/ItemCard(Clone) OnUnequipButtonClicked", "frames 5");
+            Assert.False(Shows(View + "_weaponHolder/ItemCard(Clone)"));
+            Assert.True(Shows(View + "_disclaimerPanelGameObject"));
+        }
+
+        [Fact]
+        public void TakingAnItemFromAnotherUnitAsksFirst()
+        {
+            var game = OpenEquipment();
+            game.Run("tap " + View + "_weaponHolder/ItemCard(Clone)/_dragHandlerContainer/ItemDragHandler(Clone)", "frames 5");
+
+            game.Run("send " + Equipped + " OnEquipButtonClicked", "frames 2");
+            Assert.Equal("This item is on unit 2. Move it here?", Label("StaticCanvas/Popups/NoticePopup(Clone)/_mainTextLabel"));
+            game.Run("tap StaticCanvas/Popups/NoticePopup(Clone)/_rightButton/Button", "frames 2");
+
+            Assert.Equal("Rail Cannon", Label(View + "_weaponHolder/ItemCard(Clone)/Name"));
+            Assert.True(Shows(Equipped));
+        }
+
+        [Fact]
+        public void LevellingUpAWeaponPaysItsCost()
+        {
+            var game = OpenEquipment();
+            game.Run("tap " + View + "_weaponHolder/ItemCard(Clone)/_dragHandlerContainer/ItemDragHandler(Clone)", "frames 5",
+                "send " + View + "_inventoryPanel/_itemButtonsPanel OnUpgradeButtonClicked", "frames 5");
+            Assert.Equal("100", Label(Popup + "_equipmentUpgrader/_levelCostTransform/SalaryReward(Clone)/_costAmountLabel"));
+
+            game.Run("send " + Popup + "_equipmentUpgrader Upgrade");
+
+            Assert.True(Engine.RunUntil(() => Label(View + "_weaponHolder/ItemCard(Clone)/Level") == "2", 300));
+            Assert.Equal("900", Label(Popup + "_equipmentUpgrader/_levelCostTransform/SalaryReward(Clone)/_currencyAmountLabel"));
+            Assert.Equal("150", Label(Popup + "_equipmentUpgrader/_levelCostTransform/SalaryReward(Clone)/_costAmountLabel"));
+        }
+
+        [Fact]
+        public void UpgradingAGuardSpendsItsShardsForTheNextStar()
+        {
+            var game = OpenEquipment();
+            game.Run("tap " + View + "_guardHolder/ItemCard(Clone)/_dragHandlerContainer/ItemDragHandler(Clone)", "frames 5",
+                "send " + View + "_inventoryPanel/_itemButtonsPanel OnUpgradeButtonClicked", "frames 5");
+            Assert.Equal("500", Label(Popup + "_equipmentUpgrader/_upgradeCostTransform/SalaryReward(Clone)/_costAmountLabel"));
+
+            game.Run("send " + Popup + "_equipmentUpgrader Upgrade");
+
+            Assert.True(Engine.RunUntil(() => Label(View + "_guardHolder/ItemCard(Clone)/Name") == "Bastion II", 300));
+            Assert.Contains("1600", Stats());
+            Assert.True(Shows(Popup + "_equipmentUpgrader/_maxUpgradeBarLabel"));
+        }
+
+        [Fact]
+        public void DismantlingRefundsAndRemovesTheItem()
+        {
+            var game = OpenEquipment();
+            game.Run("tap " + View + "_weaponHolder/ItemCard(Clone)/_dragHandlerContainer/ItemDragHandler(Clone)", "frames 5",
+                "send " + Unequipped + " OnClicked", "send " + View + "_inventoryPanel/_itemButtonsPanel OnDismantleButtonClicked", "frames 5");
+            Assert.Equal("Arc Rifle", Label(Popup + "_currentItemContent/ItemCard(Clone)/Name"));
+
+            game.Run("send " + Popup + "_itemDismantler Dismantle", "frames 30");
+            Assert.True(Shows(Popup + "_itemDismantler"));
+            game.Run("send " + Popup + "_itemDismantler AddItem", "send " + Popup + "_itemDismantler Dismantle");
+
+            Assert.True(Engine.RunUntil(() => Shows("StaticCanvas/Popups/RewardPopup(Clone)"), 300));
+            Assert.DoesNotContain(Object.FindObjectsOfType<ItemCard>(), c => c.ItemData?.Id == 12);
+        }
+
+        [Fact]
+        public void CollectionUnlocksAPilotWithItsShards()
+        {
+            var game = new Game();
+            Assert.True(game.WaitFor(States.Lounge, 3000));
+            Open(States.Collection);
+            Assert.True(game.WaitFor(States.Collection));
+            Engine.Frames(30);
+            const string pilots = "Collection/CollectionView/Pilots/_inventoryContentTiled/ItemCard(Clone)";
+            Assert.Equal("Pilot Wren", Label(pilots + "/Name"));
+            Assert.False(Touchscreen(pilots).GetComponent<ItemCard>().IsUnlocked);
+
+            game.Run("send " + pilots + " OnClicked", "frames 5", "send " + Popup + "_equipmentUpgrader Unlock");
+
+            Assert.True(Engine.RunUntil(() => Touchscreen(pilots).GetComponent<ItemCard>().IsUnlocked, 300));
+            Assert.Contains(Object.FindObjectsOfType<ItemCard>(), c => c.ItemData?.Id == 9 && c.ItemData?.Unlocked == true);
+        }
+
+        private static Game OpenEquipment()
+        {
+            var game = new Game();
+            Assert.True(game.WaitFor(States.Lounge, 3000));
+            Open(States.Equipment);
+            Assert.True(game.WaitFor(States.Equipment));
+            Assert.True(Engine.RunUntil(() => Shows(View + "_weaponHolder/ItemCard(Clone)"), 600));
+            return game;
+        }
+
+        private static GameObject Touchscreen(string path)
+        {
+            return Player.Touchscreen.Find(path);
+        }
+
+        /// <summary>The values the stats panel shows, row by row.</summary>
+        private static string[] Stats()
+        {
+            Transform panel = Touchscreen(View + "_statsPanel").transform;
+            return panel.GetComponentsInChildren<TMPro.TMP_Text>().Select(t => t.text).ToArray();
+        }
+
+        /// <summary>The squads the game server keeps for the player.</summary>
+        private static string Kept(Game game)
+        {
+            string file = Path.Combine(game.Data, "GameServer", "accounts.json");
+            return JObject.Parse(File.ReadAllText(file)).SelectToken("Accounts[0].Characters").ToString(Newtonsoft.Json.Formatting.None);
+        }
+    }
+}
