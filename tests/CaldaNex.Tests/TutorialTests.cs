@@ -28,7 +28,7 @@ namespace CaldaNex.Tests
             return game;
         }
 
-        [Fact(Skip = "Open (#21): since the battle jobs merged, the tutorial battle file fails BattlePlaybackController.LoadBattle")]
+        [Fact]
         public void ANewGuestIsWalkedThroughItsViewsAndTheTutorialBattle()
         {
             using (var server = NewDeviceServer())
