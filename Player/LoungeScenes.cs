@@ -164,6 +164,7 @@ namespace Player
             var hangar = new GameObject("Hangar");
             hangar.transform.SetParent(root.transform, false);
             hangar.AddComponent<HangarController>();
+            HangarCameras(root);
             Placeholders.Fill(root);
         }
 

@@ -128,6 +128,18 @@ namespace Player
             new GameObject("TimeScale", typeof(TimeScale));
         }
 
+        /// <summary>The hangar's equipment camera, on while the Equipment view is open.</summary>
+        internal static void HangarCameras(GameObject hangarScene)
+        {
+            GameObject go = new GameObject("GuardHangar_VirtualCameraController");
+            go.transform.SetParent(hangarScene.transform, false);
+            go.SetActive(false);
+            var cameras = go.AddComponent<GuardHangar_VirtualCameraController>();
+            cameras.equipmentCameraObject = new GameObject("EquipmentCamera");
+            cameras.equipmentCameraObject.transform.SetParent(go.transform, false);
+            go.SetActive(true);
+        }
+
         /// <summary>Registers every battle file beside the program under Resources "Battles/name".</summary>
         private static void Battles()
         {
