@@ -29,7 +29,7 @@ namespace CaldaNex.Tests
             return request["meta"].FirstOrDefault(m => (string)m["collectionName"] == collection);
         }
 
-        [Fact(Skip = "Open (#21): with the cache clean-up mended, the second launch still sends SYNC_METAS")]
+        [Fact]
         public void FirstLaunchFetchesTheCollectionsAndTheNextReadsThemFromTheCache()
         {
             using (var server = new RecordedServer())
