@@ -69,7 +69,10 @@ namespace Player
             Set(view, "_statsPanel", stats);
         }
 
-        /// <summary>The collection view: a pilot tab and a guard tab, and a panel of cards for each.</summary>
+        /// <summary>
+        /// The collection view: a pilot tab and a guard tab, and a panel of cards for each. The panels sit beside
+        /// the view, active while it loads, since a panel fills itself only when active.
+        /// </summary>
         private static void CollectionViewSetup(CollectionView view)
         {
             var tabs = new List<CollectionTab>();
@@ -87,7 +90,7 @@ namespace Player
 
         private static CollectionItemPanel CollectionPanel(CollectionView view, string name, ECollectionTypeOfPanel type)
         {
-            var panel = Child(view.gameObject, name, typeof(CollectionItemPanel)).GetComponent<CollectionItemPanel>();
+            var panel = Child(view.transform.parent.gameObject, name, typeof(CollectionItemPanel)).GetComponent<CollectionItemPanel>();
             Set(panel, "_typeOfPanel", type);
             return panel;
         }

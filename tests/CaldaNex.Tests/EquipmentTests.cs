@@ -103,10 +103,10 @@ namespace CaldaNex.Tests
         {
             var game = new Game();
             Assert.True(game.WaitFor(States.Lounge, 3000));
-            Open(States.Collection);
+            game.Run("tap " + Tile(4, "Collection"));
             Assert.True(game.WaitFor(States.Collection));
             Engine.Frames(30);
-            const string pilots = "Collection/CollectionView/Pilots/_inventoryContentTiled/ItemCard(Clone)";
+            const string pilots = "Collection/Pilots/_inventoryContentTiled/ItemCard(Clone)";
             Assert.Equal("Pilot Wren", Label(pilots + "/Name"));
             Assert.False(Touchscreen(pilots).GetComponent<ItemCard>().IsUnlocked);
 
@@ -120,7 +120,7 @@ namespace CaldaNex.Tests
         {
             var game = new Game();
             Assert.True(game.WaitFor(States.Lounge, 3000));
-            Open(States.Equipment);
+            game.Run("tap " + Tile(3, "Equipment"));
             Assert.True(game.WaitFor(States.Equipment));
             Assert.True(Engine.RunUntil(() => Shows(View + "_weaponHolder/ItemCard(Clone)"), 600));
             return game;

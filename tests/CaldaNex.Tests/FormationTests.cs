@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CaldaNex.Data.Battle;
 using CaldaNex.Data.Common;
-using CaldaNex.Data.Signals;
 using CaldaNex.Interfaces;
 using Player;
 using TMPro;
@@ -33,7 +32,7 @@ namespace CaldaNex.Tests
             Assert.True(Stands("guard_2(Clone)", "Tile_1_2"));
             var again = new Game(game.Data);
             Assert.True(again.WaitFor(States.Lounge, 3000));
-            Open(States.Formation);
+            again.Run("tap " + Tile(0, "Formation"));
             Assert.True(again.WaitFor(States.Formation));
             Assert.True(Engine.RunUntil(() => again.View.IsLoadingCompleted, 900));
             Assert.True(Stands("guard_2(Clone)", "Tile_1_2"));
@@ -96,7 +95,7 @@ namespace CaldaNex.Tests
         {
             var game = new Game();
             Assert.True(game.WaitFor(States.Lounge, 3000));
-            Open(States.Formation);
+            game.Run("tap " + Tile(0, "Formation"));
             Assert.True(game.WaitFor(States.Formation));
             Assert.True(Engine.RunUntil(() => game.View.IsLoadingCompleted, 900));
             return game;
@@ -107,9 +106,10 @@ namespace CaldaNex.Tests
             return Object.FindObjectsOfType<SceneContext>().First(c => c.gameObject.scene.name == "Static").Container;
         }
 
-        internal static void Open(States state, object data = null)
+        /// <summary>The Lounge's menu tile that opens a view, in the given row of tiles.</summary>
+        internal static string Tile(int row, string view)
         {
-            Container().Resolve<SignalBus>().Fire(new ChangeViewSignal(state, data));
+            return "Lounge/MainMenuView/Tiles/Viewport/Content/Row(Clone)[" + row + "]/" + view + "(Clone)";
         }
 
         internal static string Label(string path)
