@@ -64,7 +64,10 @@ namespace Player
             {
                 if (!typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) continue;
                 if (f.GetValue(owner) as UnityEngine.Object != null) continue;
-                UnityEngine.Object blank = Make(f.FieldType, f.Name, owner.gameObject, depth);
+                // A reference to a game component an ancestor carries (a popup's button to its popup) is that ancestor's.
+                bool linksUp = IsGameType(f.FieldType) && !f.FieldType.IsInstanceOfType(owner) && owner.transform.parent != null;
+                Component ancestor = linksUp ? owner.transform.parent.GetComponentInParent(f.FieldType) : null;
+                UnityEngine.Object blank = ancestor != null ? ancestor : Make(f.FieldType, f.Name, owner.gameObject, depth);
                 if (blank != null) f.SetValue(owner, blank);
             }
         }

@@ -28,6 +28,7 @@ using CaldaNex.View.OutOfDate;
 using CaldaNex.View.Outcome;
 using CaldaNex.View.QuestLine;
 using CaldaNex.View.Rewards;
+using CaldaNex.View.Salary;
 using CaldaNex.View.Shop;
 using CaldaNex.View.Source;
 using I2.Loc;
@@ -43,7 +44,7 @@ namespace Player
     /// What each scene of the build settings (src/UnityConstants/Scenes.cs) holds, built in code in
     /// place of the editor's scene files: the objects and components the game's code looks up.
     /// </summary>
-    public static class SceneTable
+    public static partial class SceneTable
     {
         private const string MainContract = "Main";
 
@@ -84,9 +85,21 @@ namespace Player
             { "SalaryRankPrefab", typeof(SalaryRank) },
             { "SalaryPopupPrefab", typeof(FreezeSalaryPopup) },
             { "FreezeSalaryTimeItemPrefab", typeof(FreezeSalaryItem) },
+            { "OwnedPrefab", typeof(SalarySegment) },
+            { "PurchasablePrefab", typeof(SalarySegment) },
+            { "LockedPrefab", typeof(SalarySegment) },
             { "ShopProductPrefab", typeof(ShopProduct) },
             { "SourceEntryPrefab", typeof(SourceEntry) },
             { "SourceShardPrefab", typeof(SourceShard) },
+        };
+
+        /// <summary>What a prefab holds beyond its blank references, by the field that names it.</summary>
+        private static readonly Dictionary<string, Action<GameObject>> PrefabSetups = new Dictionary<string, Action<GameObject>>
+        {
+            { "ShopProductPrefab", ShopProductPrefab },
+            { "SalaryRankPrefab", SalaryRankPrefab },
+            { "SourceEntryPrefab", SourceEntryPrefab },
+            { "RewardEntryPrefab", RewardEntryPrefab },
         };
 
         public static void Register()
@@ -112,10 +125,10 @@ namespace Player
             View<GeneralTasksView>(Scenes.GeneralTasks, States.GeneralTasks, Header());
             View<OutcomeView>(Scenes.Outcome, States.Outcome, Hidden());
             View<RegisterView>(Scenes.Registration, States.Registration, Header());
-            View<SalaryView>(Scenes.Salary, States.Salary, Header(), typeof(SalaryInstaller));
+            View<SalaryView>(Scenes.Salary, States.Salary, Header(), typeof(SalaryInstaller), SalaryScene);
             View<SettingsView>(Scenes.Settings, States.Settings, Header());
-            View<ShopView>(Scenes.Shop, States.Shop, Header(), typeof(ShopInstaller));
-            View<SourceView>(Scenes.Source, States.Source, Header(), typeof(SourceInstaller));
+            View<ShopView>(Scenes.Shop, States.Shop, Header(), typeof(ShopInstaller), ShopScene);
+            View<SourceView>(Scenes.Source, States.Source, Header(), typeof(SourceInstaller), SourceScene);
             View<ChallengesView>(Scenes.Challenges, States.Challenges, Header(), typeof(ChallengesInstaller));
             View<CharacterView>(Scenes.Character, States.Character, Header());
             View<QuestLinesView>(Scenes.QuestLines, States.QuestLines, Header(), typeof(QuestLinesInstaller));
@@ -140,6 +153,7 @@ namespace Player
             {
                 asset.mSource.mTerms.Add(new TermData { Term = term.Key, Languages = new[] { term.Value } });
             }
+            ShopTerms(asset.mSource);
             return asset;
         }
 
@@ -281,8 +295,17 @@ namespace Player
         {
             foreach (FieldInfo f in holder.GetType().GetFields())
             {
+                // A [Serializable] class of the game's that groups prefabs (SalarySegment.SegmentPrefabsCollection).
+                if (f.FieldType.IsClass && f.FieldType.IsSerializable && f.FieldType.Assembly == typeof(BaseView).Assembly && f.GetValue(holder) != null)
+                {
+                    Prefabs(f.GetValue(holder));
+                    continue;
+                }
                 if (f.FieldType != typeof(GameObject) || f.GetValue(holder) as GameObject != null) continue;
-                if (PrefabComponents.TryGetValue(f.Name, out Type component)) f.SetValue(holder, Prefab(f.Name.Replace("Prefab", ""), component));
+                if (!PrefabComponents.TryGetValue(f.Name, out Type component)) continue;
+                GameObject prefab = Prefab(f.Name.Replace("Prefab", ""), component);
+                if (PrefabSetups.TryGetValue(f.Name, out Action<GameObject> setup)) setup(prefab);
+                f.SetValue(holder, prefab);
             }
             return holder;
         }

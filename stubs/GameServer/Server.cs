@@ -39,6 +39,7 @@ namespace GameServer
             public Dictionary<string, JObject> SavedSquads = new Dictionary<string, JObject>();
             public Reservation Reservation;
             public List<int> JoinedQuestLines = new List<int>();
+            public Dictionary<int, long> SourcesClaimed = new Dictionary<int, long>();
         }
 
         /// <summary>A battle the player asked for (an arena opponent or an accepted challenge), held until confirmed, cancelled or expired.</summary>
@@ -104,7 +105,9 @@ namespace GameServer
                 { "GET_QUESTLINES", GetQuestLines },
                 { "JOIN_QUESTLINE", JoinQuestLine },
                 { "INITIATE_PURCHASE", InitiatePurchase },
-                { "PROCESS_PURCHASE", ProcessPurchase }
+                { "PROCESS_PURCHASE", ProcessPurchase },
+                { "OPEN_SOURCE", OpenSource },
+                { "GET_SOURCE_DETAILS", GetSourceDetails }
             };
         }
 
@@ -575,6 +578,23 @@ namespace GameServer
         private JObject ProcessPurchase(JObject request, JObject data)
         {
             throw new ServerError("purchase-validation-failed", "the receipt could not be validated");
+        }
+
+        /// <summary>A source opened with its free timer is claimed now; the details answer back when each source was last claimed.</summary>
+        private JObject OpenSource(JObject request, JObject data)
+        {
+            if ((string)request["currencyType"] == "TIMER") ActiveOrFail().SourcesClaimed[(int)request["sourceID"]] = Now();
+            return data;
+        }
+
+        private JObject GetSourceDetails(JObject request, JObject data)
+        {
+            Character character = ActiveOrFail();
+            foreach (JObject source in data["sourceList"].OfType<JObject>())
+            {
+                if (character.SourcesClaimed.TryGetValue((int)source["sourceID"], out long claimed)) source["lastClaimed"] = claimed;
+            }
+            return data;
         }
 
         private void AddCharacter(Account account, string instance, string name)

@@ -1,0 +1,143 @@
+using System.Collections.Generic;
+using System.Linq;
+using CaldaNex.Interfaces;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+namespace CaldaNex.Tests
+{
+    public class ShopTests
+    {
+        private const string CellsTile = "Shop/ShopView/_cellsContentRectTransform/ShopProduct(Clone)";
+        private const string CreditsTile = "Shop/ShopView/_creditsContentRectTransform/ShopProduct(Clone)";
+        private const string Notice = "StaticCanvas/Popups/NoticePopup(Clone)";
+
+        [Fact]
+        public void AccountLoadingLoadsTheProductsAndTheStoreReportsTheRealMoneyOne()
+        {
+            using var backend = new Backend();
+            var game = new Game();
+
+            Assert.True(game.WaitFor(States.Lounge));
+
+            Assert.Single(backend.Sent("GET_PRODUCT_LIST"));
+            var shop = Backend.Main.Resolve<IShopController>();
+            Assert.True(shop.IsInitialized);
+            Assert.Equal(new[] { "sparks_small", "credits_pack" }, shop.Products.Select(p => p.ProductId));
+            // The store product's price is the store's (the data has none); the soft-currency one keeps its own.
+            Assert.NotNull(shop.Products.Single(p => p.IsStoreProduct).Cost);
+            Assert.Equal(50, shop.Products.Single(p => !p.IsStoreProduct).Cost.Value.Sparks);
+        }
+
+        [Fact]
+        public void SoftCurrencyProductIsBoughtAfterTheConfirmation()
+        {
+            using var backend = new Backend();
+            Game game = ShopOpen();
+            int before = Count(7);
+
+            game.Run("send " + CreditsTile + " OnButtonClicked");
+            Engine.Frames(2);
+            Assert.Empty(backend.Sent("INITIATE_PURCHASE"));
+            int balanceRequests = backend.Sent("GET_BALANCE").Count;
+            game.Run("tap Shop/ShopView/ConfirmationPanel/Confirm");
+            Assert.True(Engine.RunUntil(() => Backend.Find<RewardPopup>() != null, 300));
+            Assert.True(Engine.RunUntil(() => backend.Sent("GET_BALANCE").Count > balanceRequests, 100));
+
+            Assert.Equal("credits_pack", (string)backend.Sent("INITIATE_PURCHASE").Single()["productId"]);
+            Assert.Equal(before + 5, Count(7));
+            string screen = game.Touch.Screen();
+            Assert.Contains("_amountText \"1000\"", screen);
+            Assert.Contains("_amountText \"5\"", screen);
+            Assert.DoesNotContain("ConfirmationPanel", screen);
+        }
+
+        [Fact]
+        public void RealMoneyProductWithoutAVerifiedEmailOpensRegister()
+        {
+            using var backend = new Backend();
+            Game game = ShopOpen();
+
+            game.Run("send " + CellsTile + " OnButtonClicked");
+            Engine.Frames(2);
+            Assert.Contains("Register your account", game.Touch.Screen());
+            game.Run("tap " + Notice + "/_centerButton/Button");
+            Engine.Frames(2);
+
+            Assert.Contains("RegisterPopup(Clone)", game.Touch.Screen());
+            Assert.Empty(backend.Sent("INITIATE_PURCHASE"));
+        }
+
+        [Fact]
+        public void UnpaidRealMoneyPurchaseFailsAndDeliversNothing()
+        {
+            using var backend = new Backend();
+            Game game = RegisteredShopOpen();
+            int balanceRequests = backend.Sent("GET_BALANCE").Count;
+
+            game.Run("send " + CellsTile + " OnButtonClicked");
+            Assert.True(Engine.RunUntil(() => game.Touch.Screen().Contains("PaymentDeclined"), 300));
+            Engine.Frames(30);
+
+            Assert.Equal("sparks_small", (string)backend.Sent("INITIATE_PURCHASE").Single()["productId"]);
+            Assert.Empty(backend.Sent("PROCESS_PURCHASE"));
+            Assert.Equal(balanceRequests, backend.Sent("GET_BALANCE").Count);
+            Assert.Null(Backend.Find<RewardPopup>());
+        }
+
+        [Fact]
+        public void PaidPurchaseRefusedWithAListedCodeStaysPending()
+        {
+            using var backend = new Backend();
+            Game game = RegisteredShopOpen();
+            var log = new List<string>();
+            Application.LogCallback keep = (message, trace, type) => log.Add(message);
+            Application.logMessageReceived += keep;
+
+            UnityPurchasing.PayNextPurchase();
+            game.Run("send " + CellsTile + " OnButtonClicked");
+            Assert.True(Engine.RunUntil(() => game.Touch.Screen().Contains("purchase-validation-failed"), 300));
+            Engine.Frames(30);
+            Application.logMessageReceived -= keep;
+
+            Assert.Single(backend.Sent("PROCESS_PURCHASE"));
+            Assert.Contains(log, m => m.Contains("sparks_small paid"));
+            Assert.DoesNotContain(log, m => m.Contains("confirmed"));
+            Assert.Null(Backend.Find<RewardPopup>());
+        }
+
+        private static Game ShopOpen()
+        {
+            var game = new Game();
+            Assert.True(game.WaitFor(States.Lounge));
+            // The tutorial source the launch opens has delivered its loot.
+            Assert.True(Engine.RunUntil(() => PlayerPrefs.HasKey("TutorialSourceCollected"), 300));
+            Engine.Frames(30);
+            Backend.Open(States.Shop);
+            Assert.True(game.WaitFor(States.Shop, 300));
+            Engine.Frames(30);
+            return game;
+        }
+
+        /// <summary>The Shop, for a player who registered an email (which the server takes as verified).</summary>
+        private static Game RegisteredShopOpen()
+        {
+            var game = new Game();
+            Assert.True(game.WaitFor(States.Lounge));
+            Backend.Main.Resolve<IAccountManagementController>().RegisterPlayer("Pilot", "pilot@example.com", "Secret123");
+            Assert.True(game.WaitFor(States.AccountLoadData, 300));
+            Assert.True(game.WaitFor(States.Lounge));
+            Engine.Frames(30);
+            Backend.Open(States.Shop);
+            Assert.True(game.WaitFor(States.Shop, 300));
+            Engine.Frames(30);
+            return game;
+        }
+
+        private static int Count(int itemId)
+        {
+            return Backend.Main.Resolve<IInventoryController>().Inventory.Items.Where(i => i.Id == itemId).Sum(i => i.Count ?? 0);
+        }
+    }
+}
