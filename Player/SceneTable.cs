@@ -296,7 +296,7 @@ namespace Player
             foreach (FieldInfo f in holder.GetType().GetFields())
             {
                 // A [Serializable] class of the game's that groups prefabs (SalarySegment.SegmentPrefabsCollection).
-                if (f.FieldType.IsClass && f.FieldType.IsSerializable && f.FieldType.Assembly == typeof(BaseView).Assembly && f.GetValue(holder) != null)
+                if (f.FieldType.IsClass && f.FieldType.IsDefined(typeof(SerializableAttribute), false) && f.FieldType.Assembly == typeof(BaseView).Assembly && f.GetValue(holder) != null)
                 {
                     Prefabs(f.GetValue(holder));
                     continue;

@@ -3,6 +3,7 @@ using System.Linq;
 using CaldaNex.Interfaces;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace CaldaNex.Tests
@@ -70,41 +71,40 @@ namespace CaldaNex.Tests
         }
 
         [Fact]
-        public void UnpaidRealMoneyPurchaseFailsAndDeliversNothing()
+        public void UnpaidRealMoneyPurchaseDeliversNothingAndAPaidOneRefusedWithAListedCodeStaysPending()
         {
             using var backend = new Backend();
             Game game = RegisteredShopOpen();
             int balanceRequests = backend.Sent("GET_BALANCE").Count;
-
-            game.Run("send " + CellsTile + " OnButtonClicked");
-            Assert.True(Engine.RunUntil(() => game.Touch.Screen().Contains("PaymentDeclined"), 300));
-            Engine.Frames(30);
-
-            Assert.Equal("sparks_small", (string)backend.Sent("INITIATE_PURCHASE").Single()["productId"]);
-            Assert.Empty(backend.Sent("PROCESS_PURCHASE"));
-            Assert.Equal(balanceRequests, backend.Sent("GET_BALANCE").Count);
-            Assert.Null(Backend.Find<RewardPopup>());
-        }
-
-        [Fact]
-        public void PaidPurchaseRefusedWithAListedCodeStaysPending()
-        {
-            using var backend = new Backend();
-            Game game = RegisteredShopOpen();
             var log = new List<string>();
             Application.LogCallback keep = (message, trace, type) => log.Add(message);
             Application.logMessageReceived += keep;
+            try
+            {
+                game.Run("send " + CellsTile + " OnButtonClicked");
+                Assert.True(Engine.RunUntil(() => game.Touch.Screen().Contains("PaymentDeclined"), 300));
+                Engine.Frames(30);
 
-            UnityPurchasing.PayNextPurchase();
-            game.Run("send " + CellsTile + " OnButtonClicked");
-            Assert.True(Engine.RunUntil(() => game.Touch.Screen().Contains("purchase-validation-failed"), 300));
-            Engine.Frames(30);
-            Application.logMessageReceived -= keep;
+                Assert.Equal("sparks_small", (string)backend.Sent("INITIATE_PURCHASE").Single()["productId"]);
+                Assert.Empty(backend.Sent("PROCESS_PURCHASE"));
+                Assert.Equal(balanceRequests, backend.Sent("GET_BALANCE").Count);
+                Assert.Null(Backend.Find<RewardPopup>());
 
-            Assert.Single(backend.Sent("PROCESS_PURCHASE"));
-            Assert.Contains(log, m => m.Contains("sparks_small paid"));
-            Assert.DoesNotContain(log, m => m.Contains("confirmed"));
-            Assert.Null(Backend.Find<RewardPopup>());
+                game.Run("tap " + Notice + "/_centerButton/Button");
+                UnityPurchasing.PayNextPurchase();
+                game.Run("send " + CellsTile + " OnButtonClicked");
+                Assert.True(Engine.RunUntil(() => game.Touch.Screen().Contains("purchase-validation-failed"), 300));
+                Engine.Frames(30);
+
+                Assert.Single(backend.Sent("PROCESS_PURCHASE"));
+                Assert.Contains(log, m => m.Contains("sparks_small paid"));
+                Assert.DoesNotContain(log, m => m.Contains("confirmed"));
+                Assert.Null(Backend.Find<RewardPopup>());
+            }
+            finally
+            {
+                Application.logMessageReceived -= keep;
+            }
         }
 
         private static Game ShopOpen()
@@ -127,7 +127,8 @@ namespace CaldaNex.Tests
             Assert.True(game.WaitFor(States.Lounge));
             Backend.Main.Resolve<IAccountManagementController>().RegisterPlayer("Pilot", "pilot@example.com", "Secret123");
             Assert.True(game.WaitFor(States.AccountLoadData, 300));
-            Assert.True(game.WaitFor(States.Lounge));
+            // The account loads again; the Lounge is back once the loading view's scene is gone.
+            Assert.True(Engine.RunUntil(() => game.View?.State == States.Lounge && !SceneManager.GetSceneByName("AccountLoadData").isLoaded, 1500));
             Engine.Frames(30);
             Backend.Open(States.Shop);
             Assert.True(game.WaitFor(States.Shop, 300));
