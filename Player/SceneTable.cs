@@ -57,7 +57,6 @@ namespace Player
             { "RewardSlotPrefab", typeof(RewardSlot) },
             { "EventCardPrefab", typeof(EventCard) },
             { "FloatingXPPrefab", typeof(FloatingXP) },
-            { "NewsArticleCardPrefab", typeof(NewsArticleCard) },
             { "RegisterPopupPrefab", typeof(Register) },
             { "ArenaCardPrefab", typeof(ArenaPositionLabel) },
             { "CardStatPrefab", typeof(CardStat) },
@@ -104,38 +103,52 @@ namespace Player
 
         public static void Register()
         {
-            SceneManager.Register(Scenes.root, "root", () => new GameObject("Root").AddComponent<Root>());
+            SceneManager.Register(Scenes.root, "root", () =>
+            {
+                new GameObject("Root", typeof(Root));
+                new GameObject("LogConfig", typeof(LogConfig));
+            });
             SceneManager.Register(Scenes.Static, "Static", MainScene);
-            SceneManager.Register(Scenes.HangarScene, "HangarScene", () => new GameObject("Hangar"));
+            SceneManager.Register(Scenes.HangarScene, "HangarScene", HangarScene);
             View<AuthenticationView>(Scenes.Authentication, States.Authentication, Hidden());
             View<AccountLoadDataView>(Scenes.AccountLoadData, States.AccountLoadData, Hidden());
-            View<LoginView>(Scenes.Login, States.Login, Hidden());
+            View<LoginView>(Scenes.Login, States.Login, Hidden(), setup: AccountScenes.Login);
             View<UpdateClientView>(Scenes.UpdateClient, States.UpdateClient, Hidden(),
                 setup: view => Set(view, "_outOfDatePanel", Child(view.gameObject, "OutOfDate", typeof(OutOfDateView))));
             View<UpdatePackagesView>(Scenes.UpdatePackages, States.UpdatePackages, Hidden());
-            View<MainMenuView>(Scenes.Lounge, States.Lounge, Header(home: false), typeof(LoungeInstaller));
-            View<CollectionView>(Scenes.Collection, States.Collection, Header());
+            View<MainMenuView>(Scenes.Lounge, States.Lounge, Header(home: false), typeof(LoungeInstaller), setup: view =>
+            {
+                Lounge(view);
+                LoungeChatAndNews(view);
+            });
+            View<CollectionView>(Scenes.Collection, States.Collection, Header(), setup: CollectionViewSetup);
             View<Top25View>(Scenes.Top25, States.Top25, Header());
-            View<ArenaView>(Scenes.Arena, States.Arena, Header());
-            View<BattleView>(Scenes.Battle, States.Battle, Hidden(), typeof(BattleInstaller));
+            View<ArenaView>(Scenes.Arena, States.Arena, Header(), setup: BattleScenes.Arena);
+            View<BattleView>(Scenes.Battle, States.Battle, Hidden(), setup: BattleScenes.BattleView);
             View<BattleLoadDataView>(Scenes.BattleLoadingData, States.BattleLoadingData, Hidden());
             View<DailiesView>(Scenes.Dailies, States.Dailies, Header());
-            View<EquipmentView>(Scenes.Equipment, States.Equipment, Header());
-            View<FormationView>(Scenes.Formation, States.Formation, Header(), typeof(FormationInstaller));
+            View<EquipmentView>(Scenes.Equipment, States.Equipment, Header(), setup: EquipmentViewSetup);
+            View<FormationView>(Scenes.Formation, States.Formation, Header(), typeof(FormationInstaller), FormationViewSetup);
             View<GeneralTasksView>(Scenes.GeneralTasks, States.GeneralTasks, Header());
-            View<OutcomeView>(Scenes.Outcome, States.Outcome, Hidden());
+            View<OutcomeView>(Scenes.Outcome, States.Outcome, Hidden(), setup: BattleScenes.Outcome);
             View<RegisterView>(Scenes.Registration, States.Registration, Header());
             View<SalaryView>(Scenes.Salary, States.Salary, Header(), typeof(SalaryInstaller), SalaryScene);
-            View<SettingsView>(Scenes.Settings, States.Settings, Header());
+            View<SettingsView>(Scenes.Settings, States.Settings, Header(), setup: SettingsScene);
+            View<NewsView>(Scenes.News, States.News, Header(), setup: view => Set(view, "_articleContainer", Child(view.gameObject, "Articles").transform));
             View<ShopView>(Scenes.Shop, States.Shop, Header(), typeof(ShopInstaller), ShopScene);
             View<SourceView>(Scenes.Source, States.Source, Header(), typeof(SourceInstaller), SourceScene);
             View<ChallengesView>(Scenes.Challenges, States.Challenges, Header(), typeof(ChallengesInstaller));
-            View<CharacterView>(Scenes.Character, States.Character, Header());
-            View<QuestLinesView>(Scenes.QuestLines, States.QuestLines, Header(), typeof(QuestLinesInstaller));
+            View<CharacterView>(Scenes.Character, States.Character, Header(), setup: AccountScenes.Character);
+            View<QuestLinesView>(Scenes.QuestLines, States.QuestLines, Header(), typeof(QuestLinesInstaller), MissionScenes.QuestLines);
             Resources.Register("VersionInformation", () => Asset<VersionInformation>("VersionInformation"));
-            Resources.Register("FloatingTextVariables", () => Asset<FloatingTextVariables>("FloatingTextVariables"));
+            Resources.Register("FloatingTextVariables", () => Placeholders.FillAsset(Asset<FloatingTextVariables>("FloatingTextVariables")));
             Resources.Register("UI/Common/SetNamePopup", () => Prefab("SetNamePopup", typeof(SetNamePopup)));
             Resources.Register("I2Languages", Languages);
+            RegisterFormation();
+            AccountScenes.Register();
+            Resources.Register(ZendeskSettings.zendeskSettingsAssetName, SupportSettings);
+            BattleScenes.Register();
+            Battles();
         }
 
         /// <summary>The global language source: the languages the game offers, and the terms it names in code.</summary>
@@ -143,6 +156,7 @@ namespace Player
         {
             var asset = Asset<LanguageSourceAsset>("I2Languages");
             asset.mSource.mLanguages.Add(new LanguageData { Name = "English", Code = "en" });
+            AccountScenes.AddTerms(asset.mSource);
             foreach (var term in new Dictionary<string, string>
             {
                 { "timer_week", "{3}d {0}h" },
@@ -154,6 +168,12 @@ namespace Player
                 asset.mSource.mTerms.Add(new TermData { Term = term.Key, Languages = new[] { term.Value } });
             }
             ShopTerms(asset.mSource);
+            foreach (var term in FormationTerms) asset.mSource.mTerms.Add(new TermData { Term = term.Key, Languages = new[] { term.Value } });
+            BattleScenes.Terms(asset.mSource);
+            MissionScenes.AddTerms(asset.mSource);
+            TutorialTerms(asset);
+            LoungeTerms(asset.mSource);
+            NewsAndSettingsTerms(asset.mSource);
             return asset;
         }
 
@@ -164,7 +184,7 @@ namespace Player
 
         private static HeaderValues Header(bool home = true)
         {
-            return new HeaderValues { ShowHomeButton = home, ShowHelp = true, ShowCurrencies = true, ShowSettings = true, ShowPlayerInfo = !home };
+            return new HeaderValues { ShowHomeButton = home, ShowMenuBurger = home, ShowHelp = true, ShowCurrencies = true, ShowSettings = true, ShowPlayerInfo = !home };
         }
 
         /// <summary>The main scene, loaded by Root: the game's container and the canvases every view shares.</summary>
@@ -174,48 +194,39 @@ namespace Player
             var sceneContext = context.AddComponent<SceneContext>();
             sceneContext.ContractNames = new[] { MainContract };
 
-            var camera = new GameObject("Main Camera", typeof(Camera), typeof(AudioListener)) { tag = "MainCamera" };
-            var eventSystem = new GameObject("EventSystem", typeof(EventSystem), typeof(StandaloneInputModule));
+            var camera = new GameObject("MainMenuCamera", typeof(Camera), typeof(AudioListener), typeof(Cinemachine.CinemachineBrain)) { tag = "MainCamera" };
+            var eventSystem = new GameObject("EventSystem", typeof(EventSystem), typeof(CaldaNex.Util.StandaloneInputModuleCustom));
 
             GameObject staticCanvas = Canvas("StaticCanvas");
-            var header = Child(staticCanvas, "Header");
-            var back = Button(header, "Back", States.Previous);
-            var home = Button(header, "Home", States.Lounge);
-            var settings = Button(header, "Settings", States.Settings);
-            var help = Child(header, "Help", typeof(UnityEngine.UI.Button));
-            var currencies = Child(header, "Currencies");
-            var playerInfo = Child(header, "PlayerInfo", typeof(ArenaPositionLabel));
-            var canvas = staticCanvas.AddComponent<StaticCanvas>();
-            Set(canvas, "_headerTransform", header.transform);
-            Set(canvas, "_backTransform", back.transform);
-            Set(canvas, "_homeTransform", home.transform);
-            Set(canvas, "_helpTransform", help.transform);
-            Set(canvas, "_currenciesTransform", currencies.transform);
-            Set(canvas, "_settingsTransform", settings.transform);
-            Set(canvas, "_playerInfo", playerInfo.GetComponent<ArenaPositionLabel>());
+            HeaderBar(staticCanvas);
             var popups = Child(staticCanvas, "Popups");
-            Bound(Child(staticCanvas, "XPBar", typeof(XPBar)).GetComponent<XPBar>());
+            XpBar(staticCanvas);
             Bound(Child(staticCanvas, "LoadingPanel", typeof(LoadingPanel)).GetComponent<LoadingPanel>());
-            Bound(Child(staticCanvas, "DialoguePopup", typeof(DialoguePopup)).GetComponent<DialoguePopup>());
+            DialoguePopup(staticCanvas);
             Bound(Child(staticCanvas, "Presentation", typeof(Presentation)).GetComponent<Presentation>());
+            DebugTools(staticCanvas);
 
             GameObject gui = Canvas("GUI");
             gui.AddComponent<UiCanvas>();
 
             var fusion = context.AddComponent<FusionInstaller>();
-            fusion.LocalDB = Placeholders.FillAsset(Asset<LocalDBScriptableObject>("LocalDB"));
+            fusion.LocalDB = BattleScenes.FillLocalDB(Placeholders.FillAsset(Asset<LocalDBScriptableObject>("LocalDB")));
             fusion.PrefabsCollection = Prefabs(Asset<PrefabsCollectionScriptableObject>("PrefabsCollection"));
+            ItemCardPrefab(fusion.PrefabsCollection.ItemCardPrefab);
+            fusion.PrefabsCollection.NewsArticleCardPrefab = NewsArticleCardPrefab();
             fusion.RuntimeKeysCollection = Asset<RuntimeKeysCollectionScriptableObject>("RuntimeKeysCollection");
-            fusion.TutorialOrder = Asset<TutorialOrder>("TutorialOrder");
+            fusion.TutorialOrder = Tutorial();
             fusion.gameSparksUnity = Prefab("GameSparksUnity", typeof(FusionGameSparksUnity));
             var popupInstaller = Prefabs(context.AddComponent<PopupInstaller>());
             popupInstaller.Parent = (RectTransform)popups.transform;
+            popupInstaller.ToasterPrefab.GetComponent<CaldaNex.UI.Toaster.Toaster>().DisplayTime = 3;
             var mainInstaller = context.AddComponent<MainSceneInstaller>();
             mainInstaller.staticCanvas = (RectTransform)staticCanvas.transform;
             mainInstaller.guiCanvas = gui.transform;
             var presentation = Prefabs(context.AddComponent<PresentationInstaller>());
-            sceneContext.Installers = new MonoInstaller[] { fusion, popupInstaller, mainInstaller, presentation };
+            sceneContext.Installers = new MonoInstaller[] { fusion, popupInstaller, mainInstaller, presentation, BattleScenes.Particles(context) };
             foreach (GameObject root in new[] { camera, eventSystem, staticCanvas, gui }) Placeholders.Fill(root);
+            DebugConsoleObject();
         }
 
         /// <summary>A view scene: its context under the main one, its installer, and the view, inactive until shown.</summary>

@@ -1,7 +1,10 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
+using GameSparks.Core;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -13,7 +16,7 @@ namespace Player
     /// <summary>
     /// Stands in for the touch screen: taps, typing and a view's button wiring, and the screen as text.
     /// </summary>
-    public class Touchscreen
+    public partial class Touchscreen
     {
         private const int SettleFrames = 300;
         private const int MaxFrames = 3600;
@@ -38,12 +41,26 @@ namespace Player
                     case "tap":
                         Tap(Find(Rest(words, 1)));
                         break;
+                    case "drag":
+                        string[] ends = Rest(words, 1).Split(' ');
+                        Drag(Find(ends[0]), Find(ends[1]));
+                        break;
                     case "type":
                         Type(Find(words[1]), words.Length > 2 ? words[2] : "");
                         break;
+                    case "choose":
+                        Choose(Find(words[1]), words.Length > 2 ? words[2] : "");
+                        break;
+                    case "key":
+                        Input.SetInputString(Rest(words, 1));
+                        break;
+                    case "push":
+                        Push(words[1]);
+                        break;
                     case "send":
                         string[] parts = Rest(words, 1).Split(new[] { ' ' }, 3);
-                        Find(parts[0]).SendMessage(parts[1], parts.Length > 2 ? parts[2] : null, SendMessageOptions.RequireReceiver);
+                        GameObject receiver = Find(parts[0]);
+                        receiver.SendMessage(parts[1], parts.Length > 2 ? Argument(receiver, parts[1], parts[2]) : null, SendMessageOptions.RequireReceiver);
                         break;
                     case "screen":
                         _out.Write(Screen());
@@ -57,6 +74,23 @@ namespace Player
             {
                 _out.WriteLine("? " + e.Message);
             }
+        }
+
+        /// <summary>The argument as the receiving method takes it (a number, a flag, an enum value), as a button's wiring holds it.</summary>
+        private static object Argument(GameObject receiver, string method, string text)
+        {
+            foreach (MonoBehaviour mb in receiver.GetComponents<MonoBehaviour>())
+            {
+                for (Type t = mb.GetType(); t != null; t = t.BaseType)
+                {
+                    MethodInfo m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == 1);
+                    if (m == null) continue;
+                    Type p = m.GetParameters()[0].ParameterType;
+                    return p.IsEnum ? Enum.Parse(p, text) : p == typeof(string) || p == typeof(object) ? text : Convert.ChangeType(text, p, CultureInfo.InvariantCulture);
+                }
+            }
+            return text;
         }
 
         private static string Rest(string[] words, int from)
@@ -88,11 +122,43 @@ namespace Player
                 foreach (GameObject root in scene.GetRootGameObjects())
                 {
                     if (root.name != parts[0] || !root.activeInHierarchy) continue;
-                    Transform t = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
+                    Transform t = parts.Length == 1 ? root.transform : Child(root.transform, parts[1]);
                     if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
                 }
             }
             throw new ArgumentException("no active object at " + path);
+        }
+
+        /// <summary>Transform.Find, where "Name[n]" is the n-th (from 0) active child of that name, as the eye picks one of a list.</summary>
+        private static Transform Child(Transform from, string path)
+        {
+            foreach (string part in path.Split('/'))
+            {
+                int open = part.EndsWith("]") ? part.LastIndexOf('[') : -1;
+                string name = open > 0 ? part.Substring(0, open) : part;
+                int index = open > 0 ? int.Parse(part.Substring(open + 1, part.Length - open - 2)) : 0;
+                from = from.Cast<Transform>().Where(c => c.name == name && (open < 0 || c.gameObject.activeInHierarchy)).Skip(index).FirstOrDefault();
+                if (from == null) return null;
+            }
+            return from;
+        }
+
+        /// <summary>Opens a dropdown and taps the option with that text.</summary>
+        public static void Choose(GameObject target, string option)
+        {
+            var dropdown = target.GetComponent<TMP_Dropdown>();
+            if (dropdown == null) throw new ArgumentException(target.name + " has no dropdown");
+            int index = dropdown.options.FindIndex(o => o.text == option);
+            if (index < 0) throw new ArgumentException("no option " + option);
+            dropdown.value = index;
+        }
+
+        /// <summary>The game server's own doing: a cloud-code message with that extCode, or SessionTerminatedMessage.</summary>
+        public static void Push(string message)
+        {
+            var server = (GameServer.Server)GS.Transport;
+            if (message == "SessionTerminatedMessage") server.TerminateSession();
+            else server.Push(message, null);
         }
 
         public static void Tap(GameObject target)
@@ -105,8 +171,23 @@ namespace Player
             foreach (IPointerClickHandler h in target.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);
         }
 
+        /// <summary>Enters text in an input field, moves a slider to a number or picks a dropdown's option by its text.</summary>
         public static void Type(GameObject target, string text)
         {
+            var slider = target.GetComponent<Slider>();
+            if (slider != null)
+            {
+                slider.value = float.Parse(text, CultureInfo.InvariantCulture);
+                return;
+            }
+            var dropdown = target.GetComponent<TMP_Dropdown>();
+            if (dropdown != null)
+            {
+                int option = dropdown.options.FindIndex(o => o.text == text);
+                if (option < 0) throw new ArgumentException(target.name + " has no option " + text);
+                dropdown.value = option;
+                return;
+            }
             var input = target.GetComponent<InputField>();
             if (input != null)
             {
@@ -151,6 +232,9 @@ namespace Player
                         break;
                     case Image image when image.enabled && image.sprite != null:
                         sb.Append(" <").Append(image.sprite.name).Append('>');
+                        break;
+                    case Slider slider:
+                        sb.Append(" [slider ").Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture)).Append(']');
                         break;
                     case Toggle toggle:
                         sb.Append(toggle.isOn ? " [x]" : " [ ]");

@@ -104,6 +104,7 @@ namespace GameServer
                 { "GET_BATTLE_SUMMARY_LIST", FillOwnSummaries },
                 { "GET_QUESTLINES", GetQuestLines },
                 { "JOIN_QUESTLINE", JoinQuestLine },
+                { "UNLOCK_QUEST", UnlockQuest },
                 { "INITIATE_PURCHASE", InitiatePurchase },
                 { "PROCESS_PURCHASE", ProcessPurchase },
                 { "OPEN_SOURCE", OpenSource },
@@ -151,16 +152,38 @@ namespace GameServer
             _receive?.Invoke(reply.ToString(Formatting.None));
         }
 
-        /// <summary>Pushes a cloud-code message (a ScriptMessage with this extCode) to the connected client.</summary>
-        public void Push(string extCode, JObject data)
+        /// <summary>
+        /// Pushes a cloud-code message (a ScriptMessage with this extCode) to the connected client; title, subTitle
+        /// and summary are the message's own texts, as a notice carries them. Given none of them, the message is
+        /// the data file push/EXTCODE.json, when there is one.
+        /// </summary>
+        public void Push(string extCode, JObject data, string title = null, string subTitle = null, string summary = null)
         {
+            string file = Path.Combine(DataFolder, "push", extCode + ".json");
+            if (data == null && title == null && subTitle == null && summary == null && File.Exists(file))
+            {
+                JObject message = JObject.Parse(File.ReadAllText(file));
+                data = message["data"] as JObject;
+                title = (string)message["title"];
+                subTitle = (string)message["subTitle"];
+                summary = (string)message["summary"];
+            }
             _receive?.Invoke(new JObject
             {
                 { "@class", ".ScriptMessage" },
                 { "extCode", extCode },
                 { "messageId", Guid.NewGuid().ToString("N") },
-                { "data", data ?? new JObject() }
+                { "data", data ?? new JObject() },
+                { "title", title },
+                { "subTitle", subTitle },
+                { "summary", summary }
             }.ToString(Formatting.None));
+        }
+
+        /// <summary>Ends the connected client's session (a SessionTerminatedMessage), as when its account signs in elsewhere.</summary>
+        public void TerminateSession()
+        {
+            _receive?.Invoke(new JObject { { "@class", ".SessionTerminatedMessage" }, { "messageId", Guid.NewGuid().ToString("N") } }.ToString(Formatting.None));
         }
 
         private sealed class ServerError : Exception
@@ -355,10 +378,27 @@ namespace GameServer
             JObject squad = JObject.Parse((string)request["UPDATED_SQUAD"]);
             int index = (int?)squad["index"] ?? 0;
             squad["instanceID"] = _player.ActiveInstance;
+            GiveEquipmentIds(squad);
             data["response"]["isNewSquad"] = !character.TemplateSquads.ContainsKey(index);
             character.TemplateSquads[index] = squad;
             data["currentSquad"] = squad;
             return data;
+        }
+
+        /// <summary>
+        /// The client sends a template squad without equipment ids; the squad kept and answered back names
+        /// each equipped item by one: ITEM_LEVEL_uUNIT, the same for the same item on the same unit.
+        /// </summary>
+        private static void GiveEquipmentIds(JObject squad)
+        {
+            foreach (JObject unit in (squad["units"] as JArray ?? new JArray()).OfType<JObject>())
+            {
+                foreach (JObject item in unit.Properties().Select(p => p.Value).OfType<JObject>().Where(i => i["itemID"] != null))
+                {
+                    if (!string.IsNullOrEmpty((string)item["equipmentID"])) continue;
+                    item["equipmentID"] = $"{item["itemID"]}_{(int?)item["level"] ?? 1}_u{unit["unitIndex"]}";
+                }
+            }
         }
 
         private JObject GetTemplateSquads(JObject request, JObject data)
@@ -406,20 +446,30 @@ namespace GameServer
             return data;
         }
 
-        /// <summary>Keeps the message in the instance's chat and pushes it to the client as a TeamChatMessage.</summary>
         private JObject SendChatMessage(JObject request, JObject data)
         {
             Character character = ActiveOrFail();
+            Chat(_player.Id, character.Name ?? _player.DisplayName, (string)request["message"]);
+            return data;
+        }
+
+        /// <summary>
+        /// A chat message in the active instance, from the player or from another player there: kept in the instance's
+        /// chat and pushed to the client as a TeamChatMessage.
+        /// </summary>
+        public void Chat(string fromId, string who, string text)
+        {
             var message = new JObject
             {
                 { "id", Guid.NewGuid().ToString("N") },
-                { "fromId", _player.Id },
-                { "who", character.Name ?? _player.DisplayName },
-                { "message", request["message"] },
+                { "fromId", fromId },
+                { "who", who },
+                { "message", text },
                 { "when", Now() }
             };
             if (!_store.Chat.TryGetValue(_player.ActiveInstance, out List<JObject> chat)) _store.Chat[_player.ActiveInstance] = chat = new List<JObject>();
             chat.Add(message);
+            Save();
             _receive?.Invoke(new JObject
             {
                 { "@class", ".TeamChatMessage" },
@@ -428,13 +478,16 @@ namespace GameServer
                 { "who", message["who"] },
                 { "message", message["message"] }
             }.ToString(Formatting.None));
-            return data;
         }
 
+        /// <summary>The data file's messages (the other players' earlier ones), then those kept since.</summary>
         private JObject GetChatHistory(JObject request, JObject data)
         {
             ActiveOrFail();
-            if (_store.Chat.TryGetValue(_player.ActiveInstance, out List<JObject> chat)) data["messageList"] = new JArray(chat);
+            if (_store.Chat.TryGetValue(_player.ActiveInstance, out List<JObject> chat))
+            {
+                foreach (JObject message in chat) ((JArray)data["messageList"]).Add(message);
+            }
             return data;
         }
 
@@ -551,6 +604,19 @@ namespace GameServer
             return data;
         }
 
+        /// <summary>The quest asked for, as the quest lines data file has it, now open; the data file's answer if it has no such quest.</summary>
+        private JObject UnlockQuest(JObject request, JObject data)
+        {
+            JObject quest = Data("GET_QUESTLINES")["questLines"].Children<JProperty>().SelectMany(p => p.Value.OfType<JObject>())
+                .Where(l => (int)l["questLineID"] == ((int?)request["questLineID"] ?? -1))
+                .SelectMany(l => l["quests"].Children<JProperty>().Select(q => (JObject)q.Value))
+                .FirstOrDefault(q => (int)q["questID"] == ((int?)request["questID"] ?? -1));
+            if (quest == null) return data;
+            quest["open"] = true;
+            data["newQuestDetails"] = quest;
+            return data;
+        }
+
         private static JObject Joined(JObject line)
         {
             line["state"] = "active";
@@ -597,10 +663,11 @@ namespace GameServer
             return data;
         }
 
+        /// <summary>A new character; it becomes the active one only for an account that has none (the player switches to others).</summary>
         private void AddCharacter(Account account, string instance, string name)
         {
             account.Characters[instance] = new Character { Name = name, Created = Now() };
-            account.ActiveInstance = instance;
+            account.ActiveInstance = account.ActiveInstance ?? instance;
         }
 
         private Character Active()

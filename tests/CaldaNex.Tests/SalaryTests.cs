@@ -75,7 +75,9 @@ namespace CaldaNex.Tests
             Assert.True(game.WaitFor(States.Lounge));
             Backend.Open(States.Salary);
             Assert.True(game.WaitFor(States.Salary, 300));
-            Assert.True(Engine.RunUntil(() => game.Touch.Screen().Contains("Owned(Clone)"), 300));
+            Assert.True(Engine.RunUntil(() => game.Touch.Screen().Contains("Owned(Clone)") && game.Touch.Screen().Contains("_lockNowButton"), 600));
+            // The view asks for the details again once the table is shown.
+            Engine.Frames(90);
             return game;
         }
 

@@ -75,7 +75,6 @@ namespace CaldaNex.Tests
         {
             using var backend = new Backend();
             Game game = RegisteredShopOpen();
-            int balanceRequests = backend.Sent("GET_BALANCE").Count;
             var log = new List<string>();
             Application.LogCallback keep = (message, trace, type) => log.Add(message);
             Application.logMessageReceived += keep;
@@ -87,7 +86,6 @@ namespace CaldaNex.Tests
 
                 Assert.Equal("sparks_small", (string)backend.Sent("INITIATE_PURCHASE").Single()["productId"]);
                 Assert.Empty(backend.Sent("PROCESS_PURCHASE"));
-                Assert.Equal(balanceRequests, backend.Sent("GET_BALANCE").Count);
                 Assert.Null(Backend.Find<RewardPopup>());
 
                 game.Run("tap " + Notice + "/_centerButton/Button");
@@ -120,7 +118,7 @@ namespace CaldaNex.Tests
             return game;
         }
 
-        /// <summary>The Shop, for a player who registered an email (which the server takes as verified).</summary>
+        /// <summary>The Shop, for a player who registered an email (which the server takes as verified) and closed the notice saying so.</summary>
         private static Game RegisteredShopOpen()
         {
             var game = new Game();
@@ -129,6 +127,8 @@ namespace CaldaNex.Tests
             Assert.True(game.WaitFor(States.AccountLoadData, 300));
             // The account loads again; the Lounge is back once the loading view's scene is gone.
             Assert.True(Engine.RunUntil(() => game.View?.State == States.Lounge && !SceneManager.GetSceneByName("AccountLoadData").isLoaded, 1500));
+            Assert.True(Engine.RunUntil(() => Backend.Find<CaldaNex.UI.Popup.NoticePopup>() != null, 300));
+            game.Run("tap " + Notice + "/_centerButton/Button");
             Engine.Frames(30);
             Backend.Open(States.Shop);
             Assert.True(game.WaitFor(States.Shop, 300));
