@@ -16,6 +16,8 @@ namespace Player
             for (int i = 0; i < args.Length - 1; i++)
             {
                 if (args[i] == "--data") data = args[i + 1];
+                // The game server's answers from another data folder (a copy of stubs/GameServer/data with changes).
+                if (args[i] == "--server-data") GameSparks.Core.GS.Transport = new GameServer.Server(Path.GetFullPath(args[i + 1]));
             }
             Boot.Start(data ?? Path.Combine(Path.GetTempPath(), "caldanex-player"));
             var touch = new Touchscreen(Console.Out);

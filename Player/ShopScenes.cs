@@ -16,7 +16,7 @@ namespace Player
     /// <summary>What the Shop, Salary and Source scenes and their prefabs hold beyond blank references.</summary>
     public static partial class SceneTable
     {
-        /// <summary>The texts of the notices these views show; a notice with no text closes at once.</summary>
+        /// <summary>The texts these views show (a notice with no text closes at once): notices, product titles, source names.</summary>
         private static void ShopTerms(LanguageSourceData source)
         {
             string[] terms =
@@ -24,6 +24,10 @@ namespace Player
                 "Notices/RegisterHeadlineText", "Register",
                 "Notices/registerWarning", "Register your account with a verified email to buy this.",
                 "Notices/salary-locked-successful", "Salary frozen.",
+                "Shop/Product/sparks_small_first", "500", "Shop/Product/sparks_small_second", "Sparks",
+                "Shop/Product/credits_pack_first", "1000", "Shop/Product/credits_pack_second", "Credits and shards",
+                "Packages/SourceEvent/Desc/1", "Daily source", "Packages/SourceEvent/Info/1", "Free every four hours, or for sparks.",
+                "Packages/SourceEvent/Desc/2", "Credit source", "Packages/SourceEvent/Info/2", "Opens for credits.",
             };
             for (int i = 0; i < terms.Length; i += 2) source.mTerms.Add(new TermData { Term = terms[i], Languages = new[] { terms[i + 1] } });
         }

@@ -55,7 +55,7 @@ namespace Player
                         Input.SetInputString(Rest(words, 1));
                         break;
                     case "push":
-                        Push(words[1]);
+                        Push(words[1], words.Length > 2 ? words[2] : null);
                         break;
                     case "send":
                         string[] parts = Rest(words, 1).Split(new[] { ' ' }, 3);
@@ -153,12 +153,12 @@ namespace Player
             dropdown.value = index;
         }
 
-        /// <summary>The game server's own doing: a cloud-code message with that extCode, or SessionTerminatedMessage.</summary>
-        public static void Push(string message)
+        /// <summary>The game server's own doing: a cloud-code message with that extCode (and its data as JSON), or SessionTerminatedMessage.</summary>
+        public static void Push(string message, string data = null)
         {
             var server = (GameServer.Server)GS.Transport;
             if (message == "SessionTerminatedMessage") server.TerminateSession();
-            else server.Push(message, null);
+            else server.Push(message, data == null ? null : Newtonsoft.Json.Linq.JObject.Parse(data));
         }
 
         public static void Tap(GameObject target)
