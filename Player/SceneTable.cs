@@ -28,6 +28,7 @@ using CaldaNex.View.OutOfDate;
 using CaldaNex.View.Outcome;
 using CaldaNex.View.QuestLine;
 using CaldaNex.View.Rewards;
+using CaldaNex.View.Salary;
 using CaldaNex.View.Shop;
 using CaldaNex.View.Source;
 using I2.Loc;
@@ -83,9 +84,21 @@ namespace Player
             { "SalaryRankPrefab", typeof(SalaryRank) },
             { "SalaryPopupPrefab", typeof(FreezeSalaryPopup) },
             { "FreezeSalaryTimeItemPrefab", typeof(FreezeSalaryItem) },
+            { "OwnedPrefab", typeof(SalarySegment) },
+            { "PurchasablePrefab", typeof(SalarySegment) },
+            { "LockedPrefab", typeof(SalarySegment) },
             { "ShopProductPrefab", typeof(ShopProduct) },
             { "SourceEntryPrefab", typeof(SourceEntry) },
             { "SourceShardPrefab", typeof(SourceShard) },
+        };
+
+        /// <summary>What a prefab holds beyond its blank references, by the field that names it.</summary>
+        private static readonly Dictionary<string, Action<GameObject>> PrefabSetups = new Dictionary<string, Action<GameObject>>
+        {
+            { "ShopProductPrefab", ShopProductPrefab },
+            { "SalaryRankPrefab", SalaryRankPrefab },
+            { "SourceEntryPrefab", SourceEntryPrefab },
+            { "RewardEntryPrefab", RewardEntryPrefab },
         };
 
         public static void Register()
@@ -119,11 +132,11 @@ namespace Player
             View<GeneralTasksView>(Scenes.GeneralTasks, States.GeneralTasks, Header());
             View<OutcomeView>(Scenes.Outcome, States.Outcome, Hidden(), setup: BattleScenes.Outcome);
             View<RegisterView>(Scenes.Registration, States.Registration, Header());
-            View<SalaryView>(Scenes.Salary, States.Salary, Header(), typeof(SalaryInstaller));
+            View<SalaryView>(Scenes.Salary, States.Salary, Header(), typeof(SalaryInstaller), SalaryScene);
             View<SettingsView>(Scenes.Settings, States.Settings, Header(), setup: SettingsScene);
             View<NewsView>(Scenes.News, States.News, Header(), setup: view => Set(view, "_articleContainer", Child(view.gameObject, "Articles").transform));
-            View<ShopView>(Scenes.Shop, States.Shop, Header(), typeof(ShopInstaller));
-            View<SourceView>(Scenes.Source, States.Source, Header(), typeof(SourceInstaller));
+            View<ShopView>(Scenes.Shop, States.Shop, Header(), typeof(ShopInstaller), ShopScene);
+            View<SourceView>(Scenes.Source, States.Source, Header(), typeof(SourceInstaller), SourceScene);
             View<ChallengesView>(Scenes.Challenges, States.Challenges, Header(), typeof(ChallengesInstaller));
             View<CharacterView>(Scenes.Character, States.Character, Header(), setup: AccountScenes.Character);
             View<QuestLinesView>(Scenes.QuestLines, States.QuestLines, Header(), typeof(QuestLinesInstaller), MissionScenes.QuestLines);
@@ -154,6 +167,7 @@ namespace Player
             {
                 asset.mSource.mTerms.Add(new TermData { Term = term.Key, Languages = new[] { term.Value } });
             }
+            ShopTerms(asset.mSource);
             foreach (var term in FormationTerms) asset.mSource.mTerms.Add(new TermData { Term = term.Key, Languages = new[] { term.Value } });
             BattleScenes.Terms(asset.mSource);
             MissionScenes.AddTerms(asset.mSource);
@@ -292,8 +306,17 @@ namespace Player
         {
             foreach (FieldInfo f in holder.GetType().GetFields())
             {
+                // A [Serializable] class of the game's that groups prefabs (SalarySegment.SegmentPrefabsCollection).
+                if (f.FieldType.IsClass && f.FieldType.IsDefined(typeof(SerializableAttribute), false) && f.FieldType.Assembly == typeof(BaseView).Assembly && f.GetValue(holder) != null)
+                {
+                    Prefabs(f.GetValue(holder));
+                    continue;
+                }
                 if (f.FieldType != typeof(GameObject) || f.GetValue(holder) as GameObject != null) continue;
-                if (PrefabComponents.TryGetValue(f.Name, out Type component)) f.SetValue(holder, Prefab(f.Name.Replace("Prefab", ""), component));
+                if (!PrefabComponents.TryGetValue(f.Name, out Type component)) continue;
+                GameObject prefab = Prefab(f.Name.Replace("Prefab", ""), component);
+                if (PrefabSetups.TryGetValue(f.Name, out Action<GameObject> setup)) setup(prefab);
+                f.SetValue(holder, prefab);
             }
             return holder;
         }
