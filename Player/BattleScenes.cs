@@ -51,6 +51,7 @@ namespace Player
             Resources.Register("FakeBundles/guards", Guards);
             Resources.Register("FakeBundles/AllFakeBundles", Effects);
             Resources.Register("FakeBundles/Materials", Materials);
+            Resources.Register("FakeBundles/Interface", Interface);
         }
 
         /// <summary>The terms the battle's texts and notices read.</summary>
@@ -273,6 +274,26 @@ namespace Player
             GameObject go = Engine.NewPrefab(name);
             go.transform.SetParent(parent.transform, false);
             return go;
+        }
+
+        /// <summary>The "Interface" bundle: its sheet of blank icons, one for each currency, ticket table, quality and rank the asset controller names.</summary>
+        private static Object Interface()
+        {
+            var atlas = new UnityEngine.U2D.SpriteAtlas { name = CaldaNex.Assets.Scripts.Control.PerformanceSelectorController.Atlas };
+            var names = new List<string> { "icon_premium_currency", "icon_normal_currency", "icon_spareparts_currency", "icon_btn_clock", "icon_btn_xp" };
+            names.AddRange(Enumerable.Range(1, 3).Select(i => "icon_Ticket0" + i));
+            names.AddRange(Enumerable.Range(1, 6).Select(i => $"icon_quality_m_{i:00}"));
+            names.AddRange(Enumerable.Range(0, 21).Select(i => $"icon_rank_{i:00}"));
+            foreach (string name in names)
+            {
+                Sprite icon = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+                icon.name = name;
+                atlas.Add(icon);
+            }
+            var bundle = ScriptableObject.CreateInstance<FakeAssetBundle>();
+            bundle.name = "Interface";
+            bundle.assets = new Object[] { atlas };
+            return bundle;
         }
 
         /// <summary>The "Materials" bundle: the border material of each item quality.</summary>

@@ -99,6 +99,7 @@ namespace Player
             { "SalaryRankPrefab", SalaryRankPrefab },
             { "SourceEntryPrefab", SourceEntryPrefab },
             { "RewardEntryPrefab", RewardEntryPrefab },
+            { "RewardPopupPrefab", RewardPopupPrefab },
         };
 
         public static void Register()
@@ -142,7 +143,7 @@ namespace Player
             View<QuestLinesView>(Scenes.QuestLines, States.QuestLines, Header(), typeof(QuestLinesInstaller), MissionScenes.QuestLines);
             Resources.Register("VersionInformation", () => Asset<VersionInformation>("VersionInformation"));
             Resources.Register("FloatingTextVariables", () => Placeholders.FillAsset(Asset<FloatingTextVariables>("FloatingTextVariables")));
-            Resources.Register("UI/Common/SetNamePopup", () => Prefab("SetNamePopup", typeof(SetNamePopup)));
+            Resources.Register("UI/Common/SetNamePopup", SetNamePopupPrefab);
             Resources.Register("I2Languages", Languages);
             RegisterFormation();
             AccountScenes.Register();
@@ -298,6 +299,16 @@ namespace Player
             GameObject go = Engine.NewPrefab(name, typeof(RectTransform));
             foreach (Type t in components) go.AddComponent(t);
             Placeholders.Fill(go);
+            return go;
+        }
+
+        /// <summary>The name popup, its field and button wired to the popup as the prefab's inspector did.</summary>
+        private static GameObject SetNamePopupPrefab()
+        {
+            GameObject go = Prefab("SetNamePopup", typeof(SetNamePopup));
+            var popup = go.GetComponent<SetNamePopup>();
+            go.transform.Find("_inputField").GetComponent<TMPro.TMP_InputField>().onValueChanged.AddListener(popup.CheckValue);
+            go.transform.Find("_button").GetComponent<UnityEngine.UI.Button>().onClick.AddListener(popup.Submit);
             return go;
         }
 

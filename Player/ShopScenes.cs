@@ -47,10 +47,11 @@ namespace Player
             Set(view, "_cellsDisclaimerPanelGO", disclaimer);
         }
 
-        /// <summary>The amount labels size to their text.</summary>
+        /// <summary>The button buys; the amount labels size to their text.</summary>
         private static void ShopProductPrefab(GameObject prefab)
         {
             var product = prefab.GetComponent<ShopProduct>();
+            ((Button)Get(product, "_button")).onClick.AddListener(product.OnButtonClicked);
             foreach (string label in new[] { "_contentCellsAmountLabel", "_contentCreditsAmountLabel", "_costCellsAmountLabel", "_costCreditsAmountLabel" })
             {
                 ((Component)Get(product, label)).gameObject.AddComponent<ContentSizeFitter>();
@@ -149,7 +150,7 @@ namespace Player
         {
         }
 
-        /// <summary>The entry's 3D card: a card prefab whose model comes from Resources, as the assets collection names it.</summary>
+        /// <summary>The entry's buttons (the card, free and purchase); its 3D card: a card prefab whose model comes from Resources, as the assets collection names it.</summary>
         private static void SourceEntryPrefab(GameObject prefab)
         {
             var assets = ScriptableObject.CreateInstance<SourceAssetsCollectionScriptableObject>();
@@ -162,6 +163,9 @@ namespace Player
                 return card;
             });
             var entry = prefab.GetComponent<SourceEntry>();
+            prefab.AddComponent<Button>().onClick.AddListener(entry.OnCardButtonClicked);
+            entry.FreeButtonGameObject.AddComponent<Button>().onClick.AddListener(entry.OnPurchaseButtonClicked);
+            entry.PurchaseButtonGameObject.AddComponent<Button>().onClick.AddListener(entry.OnPurchaseButtonClicked);
             entry.SourceAssetsCollection = assets;
             // The card is made at run time from the card prefab: no card in the entry itself.
             Object.DestroyImmediate(entry.card3D.gameObject);
@@ -170,6 +174,13 @@ namespace Player
             GameObject card3D = Prefab("Card3D", typeof(Card3D), typeof(Animator));
             card3D.GetComponent<Card3D>().SourceAssetsCollection = assets;
             Set(entry, "_card3DPrefab", card3D);
+        }
+
+        /// <summary>The OK button closes the popup.</summary>
+        private static void RewardPopupPrefab(GameObject prefab)
+        {
+            var popup = prefab.GetComponent<RewardPopup>();
+            ((GameObject)Get(popup, "_okButton")).AddComponent<Button>().onClick.AddListener(popup.OnOkButtonClicked);
         }
 
         /// <summary>A reward entry's trail, star and text materials, one per rarity (0 to 4).</summary>

@@ -55,7 +55,7 @@ namespace Player
                         Input.SetInputString(Rest(words, 1));
                         break;
                     case "push":
-                        Push(words[1], words.Length > 2 ? words[2] : null);
+                        Push(words[1], words.Length > 2 ? Rest(words, 2) : null);
                         break;
                     case "send":
                         string[] parts = Rest(words, 1).Split(new[] { ' ' }, 3);

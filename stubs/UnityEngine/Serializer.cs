@@ -180,6 +180,14 @@ namespace UnityEngine
             if (depth > MaxDepth || t.IsValueType || !IsPlainSerializableClass(t)) return value;
             object instance = Activator.CreateInstance(t, true);
             CopyFields(value, instance, map);
+            if (value is Events.UnityEventBase from)
+            {
+                // Listeners on the prefab's own objects are its inspector wiring: the copy calls the copied objects.
+                foreach (Delegate d in from.Listeners)
+                {
+                    if (d.Target is Object target && map.TryGetValue(target, out Object mapped)) ((Events.UnityEventBase)instance).Listeners.Add(Delegate.CreateDelegate(d.GetType(), mapped, d.Method));
+                }
+            }
             return instance;
         }
     }

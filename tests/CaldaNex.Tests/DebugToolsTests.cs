@@ -9,7 +9,7 @@ namespace CaldaNex.Tests
 {
     /// <summary>
     /// The debug tools the main scene holds (issue 22): the tutorial test panel, a debug battle from
-    /// Resources "Battles" with the Battle view's debug controls, and the time scale keys.
+    /// Resources "Battles" with the Battle view's debug controls, the time scale keys, and the Source view's currency buttons.
     /// </summary>
     public class DebugToolsTests
     {
@@ -17,6 +17,22 @@ namespace CaldaNex.Tests
         {
             return SceneManager.GetSceneByName("Static").GetRootGameObjects()
                 .Select(g => g.GetComponent<SceneContext>()).First(c => c != null).Container.Resolve<T>();
+        }
+
+        [Fact]
+        public void SourceViewsDebugButtonsCreditEachCurrencyThenAskTheBalance()
+        {
+            using var backend = new Backend();
+            var game = new Game();
+            Assert.True(game.WaitFor(States.Lounge));
+            Backend.Open(States.Source);
+            Assert.True(game.WaitFor(States.Source, 300));
+            int balances = backend.Sent("GET_BALANCE").Count;
+
+            game.Run("send Source/SourceView AddSparks 100", "send Source/SourceView AddCredits 50");
+
+            Assert.True(Engine.RunUntil(() => backend.Sent("GET_BALANCE").Count >= balances + 2, 900));
+            Assert.Equal(new[] { "SPARKS 100", "CREDITS 50" }, backend.Sent("CREDIT_CURRENCY").Select(r => r["currency_type"] + " " + r["amount"]));
         }
 
         [Fact]

@@ -114,6 +114,20 @@ namespace CaldaNex.Tests
         }
 
         [Fact]
+        public void HeaderBalanceRefreshesFromTheServersBalance()
+        {
+            using var backend = new Backend(("GET_BALANCE", b => b["balance"]["credits"] = 2500));
+            var game = new Game();
+            Assert.True(Lounge(game));
+            Assert.Equal("1,000", Text(Header + "Currencies/Credits"));
+
+            Touchscreen.Tap(Tile(States.Salary));
+            Assert.True(game.WaitFor(States.Salary, 300));
+            Assert.True(Engine.RunUntil(() => Text(Header + "Currencies/Credits") == "2,500", 300));
+            Assert.NotEmpty(backend.Sent("GET_BALANCE"));
+        }
+
+        [Fact]
         public void HeaderHelpXpBarAndLevelingPopup()
         {
             var game = new Game();
