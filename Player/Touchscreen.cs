@@ -166,6 +166,8 @@ namespace Player
             var data = new PointerEventData(EventSystem.current);
             var selectable = target.GetComponent<Selectable>();
             if (selectable != null && !selectable.IsInteractable()) throw new InvalidOperationException(target.name + " is not interactable");
+            // The loading blocker stretches over the screen and takes the touch while it is shown.
+            if (UnityEngine.Object.FindObjectOfType<CaldaNex.UI.Popup.Blocker>() != null) throw new InvalidOperationException("the loading blocker covers " + target.name);
             foreach (IPointerDownHandler h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
             foreach (IPointerUpHandler h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
             foreach (IPointerClickHandler h in target.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);

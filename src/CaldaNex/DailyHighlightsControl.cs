@@ -78,8 +78,6 @@ namespace CaldaNex
                     expireTime = dated.Min((x) => x.endDate.date.Value);
                 }
             }
-            // The answer may come after the Lounge was left; its slides are gone with it.
-            if (this == null) return;
             ProcessResponseData();
         }
 

@@ -129,7 +129,7 @@ namespace CaldaNex.Tests
                 Challenge(game);
 
                 game.Run("tap Formation/FormationView/BattleButton");
-                Assert.True(game.WaitFor(States.BattleLoadingData));
+                Assert.True(game.WaitFor(States.BattleLoadingData, blocked: true));
                 Assert.True(game.WaitFor(States.Battle));
                 game.Run("tap Battle/BattleView/1xButton", "tap Battle/BattleView/2xButton");
                 Assert.True(game.WaitFor(States.Outcome, 1200));

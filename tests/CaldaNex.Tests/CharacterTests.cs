@@ -33,7 +33,7 @@ namespace CaldaNex.Tests
                 Assert.Contains("_serverName \"Borealis\"", game.Touch.Screen());
                 game.Run("tap Character/CharacterView/SwitchPopup/Close", "send Character/CharacterView/Servers/ServerCard(Clone)[1] Select",
                     "type Character/CharacterView/CharacterName Orion", "tap Character/CharacterView/Create");
-                Assert.True(game.WaitFor(States.AccountLoadData));
+                Assert.True(game.WaitFor(States.AccountLoadData, blocked: true));
                 Assert.True(game.WaitFor(States.Lounge));
                 Assert.Equal(new[] { "instance_1", "instance_2" }, Characters(server));
 
@@ -42,7 +42,7 @@ namespace CaldaNex.Tests
                 Assert.True(Engine.RunUntil(() => game.Touch.Screen().Contains("_name \"Orion\""), 300));
                 game.Run("send Character/CharacterView/SwitchPopup/Characters/CharacterCard(Clone)[1] ShowInfo",
                     "tap StaticCanvas/Popups/NoticePopup(Clone)/_rightButton/Button");
-                Assert.True(game.WaitFor(States.AccountLoadData));
+                Assert.True(game.WaitFor(States.AccountLoadData, blocked: true));
                 Assert.True(game.WaitFor(States.Lounge));
                 Assert.Equal("instance_2", (string)server.Accounts[0]["ActiveInstance"]);
                 Assert.True(Engine.RunUntil(() => AccountServer.Resolve<ICharacterController>().Name == "Orion", 100));

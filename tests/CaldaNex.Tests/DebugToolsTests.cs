@@ -43,7 +43,7 @@ namespace CaldaNex.Tests
                 Game game = TutorialTests.GuestInTheTutorial();
                 string screen = game.Touch.Screen();
                 Assert.Contains("InProgress \"Tutorial in progress: True\"", screen);
-                Assert.Contains("LastSignal \"Lounge_Loaded\"", screen);
+                Assert.Contains("LastSignal \"Salary_Loaded\"", screen);
 
                 game.Run("tap StaticCanvas/TutorialTestPanel/Skip");
 
@@ -78,7 +78,7 @@ namespace CaldaNex.Tests
         public void TheTimeScaleKeysSetTheGameSpeed()
         {
             var game = new Game();
-            Assert.True(game.WaitFor(States.Authentication, 30));
+            Assert.True(game.WaitFor(States.Authentication, 30, blocked: true));
 
             game.Run("key 3", "frames 1");
             Assert.Equal(0.3f, Time.timeScale);

@@ -37,10 +37,16 @@ namespace CaldaNex.Tests
             }
         }
 
-        /// <summary>Runs frames until the view of that state is shown; false if it isn't within the frames given.</summary>
-        public bool WaitFor(States state, int frames = 1500)
+        /// <summary>Runs frames until the view of that state is shown and (unless a loading view may pass behind it) the loading blocker is gone; false if not within the frames given.</summary>
+        public bool WaitFor(States state, int frames = 1500, bool blocked = false)
         {
-            return Engine.RunUntil(() => View != null && View.State == state, frames);
+            return Engine.RunUntil(() => View != null && View.State == state && (blocked || Idle()), frames);
+        }
+
+        /// <summary>Whether the loading blocker, which takes every touch while requests are out, is gone.</summary>
+        public static bool Idle()
+        {
+            return UnityEngine.Object.FindObjectOfType<UI.Popup.Blocker>() == null;
         }
 
         public void Run(params string[] commands)

@@ -13,7 +13,7 @@ namespace CaldaNex.Tests
         {
             var game = new Game();
 
-            Assert.True(game.WaitFor(States.Authentication, 30));
+            Assert.True(game.WaitFor(States.Authentication, 30, blocked: true));
         }
 
         [Fact]
@@ -54,7 +54,7 @@ namespace CaldaNex.Tests
             {
                 var game = new Game(data);
 
-                Assert.True(game.WaitFor(States.UpdateClient));
+                Assert.True(game.WaitFor(States.UpdateClient, blocked: true));
                 Engine.Frames(100);
 
                 Assert.Equal(States.UpdateClient, game.View.State);

@@ -89,7 +89,7 @@ namespace CaldaNex.Tests
         public void HeaderFollowsEachViewAndBackWalksTheHistory()
         {
             var game = new Game();
-            Assert.True(game.WaitFor(States.AccountLoadData));
+            Assert.True(game.WaitFor(States.AccountLoadData, blocked: true));
             Assert.False(Shown("StaticCanvas/Header"));
             Assert.True(Lounge(game));
 

@@ -49,6 +49,7 @@ namespace CaldaNex.Tests
             Assert.Equal("1/1", Field<TextMeshProUGUI>(detail, "_progressLabel").text);
             Assert.True(Field<UnityEngine.UI.Button>(detail, "_collectButton").gameObject.activeSelf);
 
+            Assert.True(Engine.RunUntil(Game.Idle, 300));
             game.Run("push COMPENSATION_WARNING_MESSAGE", "frames 5");
             Assert.Contains("\"A task with your compensation waits in the general tasks.\"", game.Touch.Screen());
             game.Run("tap StaticCanvas/Popups/NoticePopup(Clone)/_centerButton/Button");

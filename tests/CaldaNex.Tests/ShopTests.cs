@@ -124,10 +124,10 @@ namespace CaldaNex.Tests
             var game = new Game();
             Assert.True(game.WaitFor(States.Lounge));
             Backend.Main.Resolve<IAccountManagementController>().RegisterPlayer("Pilot", "pilot@example.com", "Secret123");
-            Assert.True(game.WaitFor(States.AccountLoadData, 300));
+            Assert.True(game.WaitFor(States.AccountLoadData, 300, blocked: true));
             // The account loads again; the Lounge is back once the loading view's scene is gone.
             Assert.True(Engine.RunUntil(() => game.View?.State == States.Lounge && !SceneManager.GetSceneByName("AccountLoadData").isLoaded, 1500));
-            Assert.True(Engine.RunUntil(() => Backend.Find<CaldaNex.UI.Popup.NoticePopup>() != null, 300));
+            Assert.True(Engine.RunUntil(() => Backend.Find<CaldaNex.UI.Popup.NoticePopup>() != null && Game.Idle(), 300));
             game.Run("tap " + Notice + "/_centerButton/Button");
             Engine.Frames(30);
             Backend.Open(States.Shop);
