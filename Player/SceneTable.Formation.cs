@@ -92,6 +92,7 @@ namespace Player
         {
             var panel = Child(view.transform.parent.gameObject, name, typeof(CollectionItemPanel)).GetComponent<CollectionItemPanel>();
             Set(panel, "_typeOfPanel", type);
+            CollectionContents(panel);
             return panel;
         }
 
@@ -124,6 +125,7 @@ namespace Player
             GameObject grid = Object3D(root, "FormationGrid", Vector3.zero);
             var formationGrid = grid.AddComponent<FormationGrid>();
             formationGrid.Attacker = Tiles(grid, "Attacker", 0f);
+            TileEffects(formationGrid.Attacker);
             formationGrid.Defender = Tiles(grid, "Defender", 10f);
             Object3D(grid, "Ground", new Vector3(0f, -0.1f, 6f), typeof(BoxCollider)).transform.localScale = new Vector3(20f, 0.2f, 30f);
             GameObject cameras = Object3D(grid, "VirtualCameras", Vector3.zero);

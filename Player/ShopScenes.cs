@@ -110,6 +110,7 @@ namespace Player
             trail.VFXHelper = null;
             Set(view, "_rewardTrail3DPrefab", trail.gameObject);
             Set(view, "_vfxHelper", SourceTable(view.gameObject));
+            SourceCrane(view.gameObject);
         }
 
         /// <summary>The table's effects: one colour, light, ring gradient and opening effect per source look, one colour, trail and shake per rarity.</summary>

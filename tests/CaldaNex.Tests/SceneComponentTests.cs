@@ -493,5 +493,23 @@ namespace CaldaNex.Tests
             controller.AddTarget(enemy);
             Assert.Contains(controller.GetCurrentTargets(), t => t.target == enemy.transform && t.radius == 1 && t.weight == 1);
         }
+
+        [Fact]
+        public void FormationBoardShowsAnObstacleThroughItsTileEffect()
+        {
+            using (new Backend(("SYNC_METAS", data => data["syncLogs"]["Grids"]["docs"]["docsAdded"][0]["tiles"][8]["obstacleID"] = 1)))
+            {
+                var game = new Game();
+                Application.logMessageReceived += Record;
+                Assert.True(game.WaitFor(States.Lounge, 3000));
+                game.Run("tap " + FormationTests.Tile(0, "Formation"));
+                Assert.True(game.WaitFor(States.Formation));
+                Assert.True(Engine.RunUntil(() => game.View.IsLoadingCompleted, 900));
+
+                var effect = GameObject.Find("_root/FormationGrid/Attacker/Tile_2_2/TileEffects").GetComponent<FormationScreen_TileEffects_Helper>();
+                Assert.Equal(ParticleSystemGradientMode.TwoColors, effect.effectParticleSystem.main.startColor.mode);
+                Assert.Empty(_exceptions);
+            }
+        }
     }
 }
