@@ -14,14 +14,16 @@ namespace Player
     /// </summary>
     public static class Boot
     {
-        public static void Start(string dataFolder)
+        /// <summary>Scene 0 starts the game; a scene named instead is played alone, as the editor plays an open scene.</summary>
+        public static void Start(string dataFolder, string scene = null)
         {
             Engine.Reset();
             ForgetMessageListeners();
             Directory.CreateDirectory(dataFolder);
             Application.persistentDataPath = Path.GetFullPath(dataFolder);
             SceneTable.Register();
-            SceneManager.LoadScene(0);
+            if (scene == null) SceneManager.LoadScene(0);
+            else SceneManager.LoadScene(scene);
             Engine.Step();
         }
 

@@ -146,6 +146,7 @@ namespace Player
             Resources.Register("UI/Common/SetNamePopup", SetNamePopupPrefab);
             Resources.Register("I2Languages", Languages);
             RegisterFormation();
+            RegisterTestScenes();
             AccountScenes.Register();
             Resources.Register(ZendeskSettings.zendeskSettingsAssetName, SupportSettings);
             BattleScenes.Register();

@@ -172,7 +172,7 @@ namespace UnityEngine
             Component component;
             try
             {
-                component = (Component)Activator.CreateInstance(type, true);
+                component = NewComponent(type);
             }
             catch (TargetInvocationException e)
             {
