@@ -105,6 +105,7 @@ namespace CaldaNex.Tests
         /// <summary>A tap on the card readies it, a second opens it; the opening plays to its end, the rewards showing.</summary>
         private static void Open(Game game, SourceEntry entry)
         {
+            Assert.True(Engine.RunUntil(Game.Idle, 300));
             entry.OnCardButtonClicked();
             Engine.Frames(30);
             entry.OnCardButtonClicked();
