@@ -52,6 +52,7 @@ namespace Player
             Resources.Register("FakeBundles/AllFakeBundles", Effects);
             Resources.Register("FakeBundles/Materials", Materials);
             Resources.Register("FakeBundles/Interface", Interface);
+            Resources.Register("FakeBundles/audio", Audio);
         }
 
         /// <summary>The terms the battle's texts and notices read.</summary>
@@ -71,9 +72,16 @@ namespace Player
             }
         }
 
-        /// <summary>The local DB rows the battle looks up: the guards' models and the basic shot's effect.</summary>
+        /// <summary>The background music the views play by number: the menus, the battle, the formation.</summary>
+        private static readonly string[] Music = { "music_menu", "music_battle", "music_formation" };
+
+        /// <summary>The local DB rows the game looks up: the background music, the guards' models and the basic shot's effect.</summary>
         public static LocalDBScriptableObject FillLocalDB(LocalDBScriptableObject db)
         {
+            for (int i = 0; i < Music.Length; i++)
+            {
+                db.AudioMetaCollection.Collection.Add(new AudioMeta { _id = i, Bundle = "audio", Identifier = Music[i] });
+            }
             foreach (int model in GuardModels)
             {
                 db.ItemModelMetaCollection.Collection.Add(new ItemModelMeta { _id = model, Bundle = "guards", Identifier = "guard_" + model });
@@ -293,6 +301,15 @@ namespace Player
             var bundle = ScriptableObject.CreateInstance<FakeAssetBundle>();
             bundle.name = "Interface";
             bundle.assets = new Object[] { atlas };
+            return bundle;
+        }
+
+        /// <summary>The "audio" bundle: a blank (silent) clip for each piece of music.</summary>
+        private static Object Audio()
+        {
+            var bundle = ScriptableObject.CreateInstance<FakeAssetBundle>();
+            bundle.name = "audio";
+            bundle.assets = Music.Select(name => (Object)AudioClip.Create(name, 44100, 2, 44100, false)).ToArray();
             return bundle;
         }
 

@@ -28,14 +28,21 @@ namespace Player
         }
 
         /// <summary>
-        /// A run starts as a new process does: the pushed messages' static listeners hold none of an
-        /// earlier run's controllers.
+        /// A run starts as a new process does: the static events (the pushed messages' listeners, the
+        /// source opening's hub) hold none of an earlier run's controllers and views.
         /// </summary>
         private static void ForgetMessageListeners()
         {
-            foreach (Type t in new[] { typeof(GSMessage).Assembly, typeof(CaldaNex.Root).Assembly }.SelectMany(a => a.GetTypes()))
+            foreach (Type t in typeof(GSMessage).Assembly.GetTypes())
             {
                 if (t.IsSubclassOf(typeof(GSMessage))) t.GetField("Listener", BindingFlags.Public | BindingFlags.Static)?.SetValue(null, null);
+            }
+            foreach (Type t in typeof(CaldaNex.Root).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.DeclaredOnly))
+                {
+                    if (typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsInitOnly) f.SetValue(null, null);
+                }
             }
         }
     }

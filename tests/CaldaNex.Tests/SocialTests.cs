@@ -135,6 +135,8 @@ namespace CaldaNex.Tests
 
             IAudioController audio = Resolve<IAudioController>();
             Assert.Equal(0.04f, audio.MusicVolume, 3);
+            // The menus' music, playing since the launch, follows the setting.
+            Assert.Equal(0.04f, UnityEngine.Object.FindObjectOfType<CaldaNex.Components.AudioBackgroundMusicObject>().GetComponent<AudioSource>().volume, 3);
             Assert.True(audio.Mute);
             Assert.Equal("German", LocalizationManager.CurrentLanguage);
             Assert.Contains("DebugConsole", game.Touch.Screen().Split("# DontDestroyOnLoad")[1]);
