@@ -1,5 +1,3 @@
-using System;
-using System.Reflection;
 using CaldaNex.Assets.Scripts.Components;
 using CaldaNex.View.Character;
 using I2.Loc;
@@ -8,6 +6,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.U2D;
 using UnityEngine.UI;
+using static Player.SceneTable;
 
 namespace Player
 {
@@ -31,17 +30,20 @@ namespace Player
         /// <summary>The flag atlas: a blank flag for each country the game server's servers name.</summary>
         public static void Register()
         {
-            Resources.Register("Sheets/Flags", () =>
+            Resources.Register("Sheets/Flags", () => BlankAtlas("Flags", new[] { "EU", "US" }));
+        }
+
+        /// <summary>A sprite atlas of that name holding a blank sprite for each name given.</summary>
+        internal static SpriteAtlas BlankAtlas(string name, System.Collections.Generic.IEnumerable<string> sprites)
+        {
+            var atlas = new SpriteAtlas { name = name };
+            foreach (string sprite in sprites)
             {
-                var atlas = new SpriteAtlas { name = "Flags" };
-                foreach (string country in new[] { "EU", "US" })
-                {
-                    Sprite flag = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
-                    flag.name = country;
-                    atlas.Add(flag);
-                }
-                return atlas;
-            });
+                Sprite blank = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+                blank.name = sprite;
+                atlas.Add(blank);
+            }
+            return atlas;
         }
 
         public static void AddTerms(LanguageSourceData source)
@@ -57,14 +59,14 @@ namespace Player
         {
             GameObject create = Child(view.gameObject, "CreatePanel");
             GameObject login = Child(view.gameObject, "LoginPanel");
-            Button(create, "CreateAccount", view.CreateAccount);
-            Button(create, "HaveAccount", () => Swap(create, login));
+            Wire(create, "CreateAccount", view.CreateAccount);
+            Wire(create, "HaveAccount", () => Swap(create, login));
             Input(login, "Email", text => view.Username = text);
             Input(login, "Password", text => view.Password = text);
-            Button(login, "Login", view.Login);
-            Button(login, "NewAccount", () => Swap(login, create));
+            Wire(login, "Login", view.Login);
+            Wire(login, "NewAccount", () => Swap(login, create));
             Input(login, "ResetEmail", text => view.ForgotPasswordEmail = text);
-            Button(login, "SendReset", view.SubmitPasswordReset);
+            Wire(login, "SendReset", view.SubmitPasswordReset);
             Set(view, "_createAccountGameObject", create);
             Set(view, "_loginAccountGameObject", login);
         }
@@ -75,10 +77,10 @@ namespace Player
             GameObject root = view.gameObject;
             view._serverContent = (RectTransform)Child(root, "Servers").transform;
             Set(view, "_characterName", Input(root, "CharacterName", null));
-            Button(root, "Create", view.CreateCharacter);
-            Button(root, "Register", view.RegisterUser);
-            Button(root, "Logout", view.Logout);
-            Button(root, "Switch", view.ShowSwitchCharacter);
+            Wire(root, "Create", view.CreateCharacter);
+            Wire(root, "Register", view.RegisterUser);
+            Wire(root, "Logout", view.Logout);
+            Wire(root, "Switch", view.ShowSwitchCharacter);
 
             GameObject accounts = Child(root, "Accounts", typeof(TMP_Dropdown));
             var dropdown = accounts.GetComponent<TMP_Dropdown>();
@@ -89,20 +91,20 @@ namespace Player
             Set(view, "_addAccount", add.transform);
             Set(view, "_addUser", Input(add, "User", null));
             Set(view, "_addPass", Input(add, "Password", null));
-            Button(add, "Add", view.AddUser);
-            Button(add, "Close", () => add.SetActive(false));
+            Wire(add, "Add", view.AddUser);
+            Wire(add, "Close", () => add.SetActive(false));
 
             GameObject switchPopup = Child(root, "SwitchPopup");
             view._switchTransform = (RectTransform)switchPopup.transform;
             view._activeCharacterCardSwitch = (RectTransform)Child(switchPopup, "Active").transform;
             view._characterSelectContent = (RectTransform)Child(switchPopup, "Characters").transform;
-            Button(switchPopup, "Close", () => switchPopup.SetActive(false));
+            Wire(switchPopup, "Close", () => switchPopup.SetActive(false));
 
             GameObject deleteList = Child(root, "DeleteList");
             view._activeCharacterCardDelete = (RectTransform)Child(deleteList, "Active").transform;
             view._characterDeleteContent = (RectTransform)Child(deleteList, "Characters").transform;
-            Button(deleteList, "Close", () => deleteList.SetActive(false));
-            Button(root, "Delete", () => deleteList.SetActive(true));
+            Wire(deleteList, "Close", () => deleteList.SetActive(false));
+            Wire(root, "Delete", () => deleteList.SetActive(true));
 
             GameObject deletePopup = Child(root, "DeletePopup");
             Set(view, "_deletePopup", deletePopup.transform);
@@ -110,12 +112,12 @@ namespace Player
             Set(view, "_deletePopupRankLabel", Child(deletePopup, "RankLabel", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
             Set(view, "_deletePopupName", Child(deletePopup, "Name", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
             Set(view, "_deletePopupTeam", Child(deletePopup, "Team", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
-            Button(deletePopup, "Confirm", () =>
+            Wire(deletePopup, "Confirm", () =>
             {
                 view.ConfirmDelete();
                 deletePopup.SetActive(false);
             });
-            Button(deletePopup, "Cancel", () => deletePopup.SetActive(false));
+            Wire(deletePopup, "Cancel", () => deletePopup.SetActive(false));
 
             foreach (GameObject hidden in new[] { add, switchPopup, deleteList, deletePopup }) hidden.SetActive(false);
         }
@@ -126,29 +128,11 @@ namespace Player
             show.SetActive(true);
         }
 
-        private static GameObject Child(GameObject parent, string name, params Type[] components)
-        {
-            var go = new GameObject(name, typeof(RectTransform));
-            go.transform.SetParent(parent.transform, false);
-            foreach (Type t in components) go.AddComponent(t);
-            return go;
-        }
-
-        private static void Button(GameObject parent, string name, UnityAction onClick)
-        {
-            Child(parent, name, typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(onClick);
-        }
-
         private static TMP_InputField Input(GameObject parent, string name, UnityAction<string> onEndEdit)
         {
             var input = Child(parent, name, typeof(TMP_InputField)).GetComponent<TMP_InputField>();
             if (onEndEdit != null) input.onEndEdit.AddListener(onEndEdit);
             return input;
-        }
-
-        private static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
         }
     }
 }

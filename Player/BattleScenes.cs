@@ -259,10 +259,7 @@ namespace Player
         /// <summary>The "guards" bundle: a model for each guard, with its animator, collider and muzzle.</summary>
         private static Object Guards()
         {
-            var bundle = ScriptableObject.CreateInstance<FakeAssetBundle>();
-            bundle.name = "guards";
-            bundle.assets = GuardModels.Select(model => (Object)Guard("guard_" + model)).ToArray();
-            return bundle;
+            return Bundle("guards", GuardModels.Select(model => (Object)Guard("guard_" + model)));
         }
 
         private static GameObject Guard(string name)
@@ -287,40 +284,24 @@ namespace Player
         /// <summary>The "Interface" bundle: its sheet of blank icons, one for each currency, ticket table, quality and rank the asset controller names.</summary>
         private static Object Interface()
         {
-            var atlas = new UnityEngine.U2D.SpriteAtlas { name = CaldaNex.Assets.Scripts.Control.PerformanceSelectorController.Atlas };
             var names = new List<string> { "icon_premium_currency", "icon_normal_currency", "icon_spareparts_currency", "icon_btn_clock", "icon_btn_xp" };
             names.AddRange(Enumerable.Range(1, 3).Select(i => "icon_Ticket0" + i));
             names.AddRange(Enumerable.Range(1, 6).Select(i => $"icon_quality_m_{i:00}"));
             names.AddRange(Enumerable.Range(0, 21).Select(i => $"icon_rank_{i:00}"));
-            foreach (string name in names)
-            {
-                Sprite icon = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
-                icon.name = name;
-                atlas.Add(icon);
-            }
-            var bundle = ScriptableObject.CreateInstance<FakeAssetBundle>();
-            bundle.name = "Interface";
-            bundle.assets = new Object[] { atlas };
-            return bundle;
+            return Bundle("Interface", new Object[] { AccountScenes.BlankAtlas(CaldaNex.Assets.Scripts.Control.PerformanceSelectorController.Atlas, names) });
         }
 
         /// <summary>The "audio" bundle: a blank (silent) clip for each piece of music.</summary>
         private static Object Audio()
         {
-            var bundle = ScriptableObject.CreateInstance<FakeAssetBundle>();
-            bundle.name = "audio";
-            bundle.assets = Music.Select(name => (Object)AudioClip.Create(name, 44100, 2, 44100, false)).ToArray();
-            return bundle;
+            return Bundle("audio", Music.Select(name => (Object)AudioClip.Create(name, 44100, 2, 44100, false)));
         }
 
         /// <summary>The "Materials" bundle: the border material of each item quality.</summary>
         private static Object Materials()
         {
-            var bundle = ScriptableObject.CreateInstance<FakeAssetBundle>();
-            bundle.name = "Materials";
-            bundle.assets = new[] { "None", "Basic", "Common", "Unusual", "Rare", "Epic", "Legendary" }
-                .Select((quality, i) => (Object)new Material(Shader.Find("UI/Default")) { name = $"00 - Fusion Item {i} {quality}" }).ToArray();
-            return bundle;
+            return Bundle("Materials", new[] { "None", "Basic", "Common", "Unusual", "Rare", "Epic", "Legendary" }
+                .Select((quality, i) => (Object)new Material(Shader.Find("UI/Default")) { name = $"00 - Fusion Item {i} {quality}" }));
         }
 
         /// <summary>
@@ -352,13 +333,15 @@ namespace Player
                 director.SetReferenceValue(method, call.Trigger);
             }
 
-            var effects = ScriptableObject.CreateInstance<FakeAssetBundle>();
-            effects.name = "effects";
-            effects.assets = new Object[] { effect };
-            var all = ScriptableObject.CreateInstance<FakeAssetBundle>();
-            all.name = "AllFakeBundles";
-            all.assets = new Object[] { effects };
-            return all;
+            return Bundle("AllFakeBundles", new Object[] { Bundle("effects", new Object[] { effect }) });
+        }
+
+        private static FakeAssetBundle Bundle(string name, IEnumerable<Object> assets)
+        {
+            var bundle = ScriptableObject.CreateInstance<FakeAssetBundle>();
+            bundle.name = name;
+            bundle.assets = assets.ToArray();
+            return bundle;
         }
     }
 

@@ -18,7 +18,7 @@ namespace Player
         public static void Start(string dataFolder, string scene = null)
         {
             Engine.Reset();
-            ForgetMessageListeners();
+            ForgetStaticEvents();
             Directory.CreateDirectory(dataFolder);
             Application.persistentDataPath = Path.GetFullPath(dataFolder);
             SceneTable.Register();
@@ -31,7 +31,7 @@ namespace Player
         /// A run starts as a new process does: the static events (the pushed messages' listeners, the
         /// source opening's hub) hold none of an earlier run's controllers and views.
         /// </summary>
-        private static void ForgetMessageListeners()
+        private static void ForgetStaticEvents()
         {
             foreach (Type t in typeof(GSMessage).Assembly.GetTypes())
             {

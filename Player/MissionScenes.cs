@@ -1,11 +1,10 @@
-using System;
 using System.Collections.Generic;
-using System.Reflection;
 using CaldaNex.UI;
 using CaldaNex.View.QuestLine;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;
+using static Player.SceneTable;
 
 namespace Player
 {
@@ -75,19 +74,6 @@ namespace Player
             Set(view, tab + "TileManager", manager);
             Set(view, tab + "ContainerGameObject", container);
             container.SetActive(name != "Quests");
-        }
-
-        private static GameObject Child(GameObject parent, string name, params Type[] components)
-        {
-            var go = new GameObject(name, typeof(RectTransform));
-            go.transform.SetParent(parent.transform, false);
-            foreach (Type t in components) go.AddComponent(t);
-            return go;
-        }
-
-        private static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
         }
     }
 }

@@ -186,7 +186,7 @@ namespace Player
             typeof(NotificationCounter).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(counter, value);
         }
 
-        private static GameObject Wire(GameObject parent, string name, UnityAction click)
+        internal static GameObject Wire(GameObject parent, string name, UnityAction click)
         {
             GameObject go = Child(parent, name, typeof(Image), typeof(UnityEngine.UI.Button));
             go.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(click);
