@@ -1,6 +1,5 @@
 using CaldaNex.Assets.Scripts.Components;
 using CaldaNex.View.Character;
-using I2.Loc;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
@@ -16,17 +15,6 @@ namespace Player
     /// </summary>
     public static class AccountScenes
     {
-        /// <summary>The texts the account views show; each term reads as its own name (and the values it binds).</summary>
-        private static readonly string[] Terms =
-        {
-            "Errors/regex_invalid_email", "Errors/empty_password", "Errors/email-empty", "Errors/password-rules",
-            "Errors/passwords-not-matching", "Errors/userName-empty", "Errors/userName-short", "Errors/userName-long",
-            "Errors/createCharacter-noInstance", "Errors/createCharacter", "Errors/session-terminated", "Errors/DETAILS",
-            "Errors/email", "Errors/instanceID", "Notices/email-sent", "Notices/registerAccountSuccess",
-            "Notices/createdCharacter", "Notices/deletedCharacter", "Notices/LogoutConfirm",
-            "Notices/characterSwapConfirm {[NAME]} {[SEGMENT]}", "Interface/Settings/addAccount"
-        };
-
         /// <summary>The flag atlas: a blank flag for each country the game server's servers name.</summary>
         public static void Register()
         {
@@ -44,14 +32,6 @@ namespace Player
                 atlas.Add(blank);
             }
             return atlas;
-        }
-
-        public static void AddTerms(LanguageSourceData source)
-        {
-            foreach (string text in Terms)
-            {
-                source.mTerms.Add(new TermData { Term = text.Split(' ')[0], Languages = new[] { text } });
-            }
         }
 
         /// <summary>The create-account panel (shown first) and the login panel with the password reset.</summary>

@@ -55,23 +55,6 @@ namespace Player
             Resources.Register("FakeBundles/audio", Audio);
         }
 
-        /// <summary>The terms the battle's texts and notices read.</summary>
-        public static void Terms(I2.Loc.LanguageSourceData source)
-        {
-            foreach (var (term, text) in new[]
-            {
-                ("Battle/Damage/standardHit", "{[AMOUNT]}"),
-                ("Battle/Damage/miss", "Miss"),
-                ("Battle/Damage/dodge", "Dodge"),
-                ("Interface/Lounge/Victory", "Victory"),
-                ("Interface/Lounge/Defeat", "Defeat"),
-                ("Errors/reservation-expired", "Your battle reservation has expired."),
-            })
-            {
-                source.mTerms.Add(new I2.Loc.TermData { Term = term, Languages = new[] { text } });
-            }
-        }
-
         /// <summary>The background music the views play by number: the menus, the battle, the formation.</summary>
         private static readonly string[] Music = { "music_menu", "music_battle", "music_formation" };
 

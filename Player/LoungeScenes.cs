@@ -11,7 +11,6 @@ using CaldaNex.View.Missions;
 using CaldaNex.View.Notices;
 using CaldaNex.View.Salary;
 using CaldaNex.View.Source;
-using I2.Loc;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -166,28 +165,6 @@ namespace Player
             hangar.AddComponent<HangarController>();
             HangarCameras(root);
             Placeholders.Fill(root);
-        }
-
-        /// <summary>
-        /// The terms the Lounge and the header read: the first-run notice, the highlights, help and the player's name.
-        /// The notice's version (Notices/InitialPopupVersion) is left out: none shows until a localization update brings one.
-        /// </summary>
-        private static void LoungeTerms(LanguageSourceData source)
-        {
-            Term(source, "Notices/InitialPopupHeadline", "Welcome");
-            Term(source, "Notices/InitialPopupMessage", "Welcome to the Lounge.");
-            Term(source, "Notices/Highlights/1_title", "Daily challenge");
-            Term(source, "Notices/Highlights/1_desc", "Win today's challenge.");
-            Term(source, "Notices/Highlights/2_title", "Daily tasks");
-            Term(source, "Notices/Highlights/2_desc", "Finish today's tasks.");
-            Term(source, "Help/Headline/Lounge", "Lounge");
-            Term(source, "Help/Message/Lounge", "Pick a tile to open its screen.");
-            Term(source, "Parameter/combinedTeamPlayerNames", "{[PLAYER_NAME]}");
-        }
-
-        private static void Term(LanguageSourceData source, string term, string english)
-        {
-            source.mTerms.Add(new TermData { Term = term, Languages = new[] { english } });
         }
 
         private static void SetInherited(object target, string field, object value)

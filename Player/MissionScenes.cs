@@ -1,7 +1,5 @@
-using System.Collections.Generic;
 using CaldaNex.UI;
 using CaldaNex.View.QuestLine;
-using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;
 using static Player.SceneTable;
@@ -14,32 +12,6 @@ namespace Player
     /// </summary>
     internal static class MissionScenes
     {
-        /// <summary>
-        /// The mission screens' terms: task progress and stage counts, the names of the data's quest lines, and
-        /// their dialogues (line#quest#line of talk#speaker).
-        /// </summary>
-        private static readonly Dictionary<string, string> Terms = new Dictionary<string, string>
-        {
-            { "Parameter/Fraction", "{[AMOUNT_NOMINATOR]}/{[AMOUNT_DENOMINATOR]}" },
-            { "Interface/QuestLines/Stages", "{[PROGRESS]}/{[TOTAL]}" },
-            { "Quests/QuestLine/1/Title", "Scrap Run" },
-            { "Quests/QuestLine/2/Title", "Iron Road" },
-            { "Dialogue/QuestLine/1#0#0#1", "The scrapyard is ours if we move fast." },
-            { "Dialogue/QuestLine/1#0#1#2", "Then let's move." },
-            { "Dialogue/QuestLine/2#1#0#1", "The road ahead is guarded. Get ready." },
-            { "Notices/Compensation/Title", "Compensation" },
-            { "Notices/Compensation/Subtitle", "Sorry for the outage" },
-            { "Notices/Compensation/Summary", "A task with your compensation waits in the general tasks." },
-        };
-
-        public static void AddTerms(LanguageSourceData source)
-        {
-            foreach (KeyValuePair<string, string> term in Terms)
-            {
-                source.mTerms.Add(new TermData { Term = term.Key, Languages = new[] { term.Value } });
-            }
-        }
-
         public static void QuestLines(QuestLinesView view)
         {
             GameObject questNode = SceneTable.Prefab("QuestNode", typeof(MenuTile), typeof(QuestNode));

@@ -17,35 +17,6 @@ namespace Player
     {
         private const int GridSide = 3;
 
-        /// <summary>The texts of the terms these views name in code.</summary>
-        private static readonly Dictionary<string, string> FormationTerms = new Dictionary<string, string>
-        {
-            { "Notices/saveConfirm", "Your squad has unsaved changes. Save them?" },
-            { "Notices/retreateConfirm", "Retreat from this battle?" },
-            { "Notices/defensiveSquadSaved", "Squad {[AMOUNT]} now defends you in the arena." },
-            { "Notices/equipFromOtherUnitWarning", "This item is on unit {[AMOUNT]}. Move it here?" },
-            { "Notices/stripUnitTitle", "Strip unit" },
-            { "Notices/stripUnitSubline", "Every item comes off" },
-            { "Notices/stripUnitMessage", "Take every item off unit {[AMOUNT]}?" },
-            { "Errors/invalidTileForUnit", "{[ITEM_NAME]} cannot stand on that tile." },
-            { "Parameter/balanceFormat", "0" },
-            { "Errors/formationSaveFailed", "The formation could not be saved." },
-            { "Errors/invalidUnitBattleSquad", "Unit {[AMOUNT]} lacks its {[ITEM_CATEGORY]}." },
-            { "Equipment/Name/1", "Pilot Ash" }, { "Equipment/Desc/1", "A steady pilot who stands anywhere." },
-            { "Equipment/Name/2", "Bastion" }, { "Equipment/Desc/2", "A heavy guard." },
-            { "Equipment/Name/3", "Rail Cannon" }, { "Equipment/Desc/3", "A kinetic weapon." },
-            { "Equipment/Name/4", "Plate Armour" }, { "Equipment/Desc/4", "Armour that adds health and defense." },
-            { "Equipment/Name/5", "Fusion Core" }, { "Equipment/Desc/5", "A core that adds energy." },
-            { "Equipment/Name/6", "Scout Sensor" }, { "Equipment/Desc/6", "A sensor that adds speed." },
-            { "Equipment/Name/8", "Bastion II" }, { "Equipment/Desc/8", "The upgraded Bastion." },
-            { "Equipment/Name/9", "Pilot Wren" }, { "Equipment/Desc/9", "A pilot still to be unlocked." },
-            { "Equipment/Name/10", "Pilot Kestrel" }, { "Equipment/Desc/10", "A pilot who stands only in the first row." },
-            { "Equipment/Name/11", "Warden" }, { "Equipment/Desc/11", "A light guard." },
-            { "Equipment/Name/12", "Arc Rifle" }, { "Equipment/Desc/12", "A second weapon." },
-            { "Equipment/Name/13", "Ash Shard" }, { "Equipment/Name/14", "Kestrel Shard" },
-            { "Equipment/Name/15", "Wren Shard" }, { "Equipment/Name/16", "Warden Shard" },
-        };
-
         private static void RegisterFormation()
         {
             SceneManager.Register(Scenes.Formation3DScene, "Formation3DScene", Formation3DScene);

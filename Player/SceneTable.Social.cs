@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 using CaldaNex;
 using CaldaNex.Chat;
@@ -24,51 +23,6 @@ namespace Player
 
         /// <summary>The ticket service the ZendeskSettings asset points at: one on this machine for the whole run.</summary>
         public static Zendesk.SupportServer SupportServer { get; private set; }
-
-        /// <summary>
-        /// A second language, German, and the News articles (terms News/&lt;id&gt;_&lt;field&gt;), the external links and the
-        /// texts of settings and support. Terms with no German text keep the English one there, as an untranslated sheet
-        /// column does.
-        /// </summary>
-        private static void NewsAndSettingsTerms(LanguageSourceData source)
-        {
-            source.mLanguages.Add(new LanguageData { Name = "German", Code = "de" });
-            Term(source, "News/season_title", "Season one is live", "Saison eins hat begonnen");
-            Term(source, "News/season_sub", "New arena rewards", "Neue Arena-Belohnungen");
-            Term(source, "News/season_descShort", "Climb the arena for the new rewards.", "Steig in der Arena auf und hol dir die neuen Belohnungen.");
-            Term(source, "News/season_desc", "The first season has begun: every rank in the arena pays a salary, and the top 25 win new units.",
-                "Die erste Saison hat begonnen: Jeder Rang in der Arena bringt Sold, und die besten 25 gewinnen neue Einheiten.");
-            Term(source, "News/season_link", "https://www.example.com/news/season-one", "https://www.example.com/news/season-one");
-            Term(source, "News/offers_title", "New offers in the shop", "Neue Angebote im Shop");
-            Term(source, "News/offers_sub", "This week only", "Nur diese Woche");
-            Term(source, "News/offers_descShort", "Sparks packs at a lower price.", "Sparks-Pakete zum kleineren Preis.");
-            Term(source, "News/offers_desc", "All Sparks packs cost less this week. Open the shop to see them.",
-                "Alle Sparks-Pakete kosten diese Woche weniger. Sieh sie dir im Shop an.");
-            Term(source, "News/offers_inAppLink", "Shop", "Shop");
-            foreach (string link in new[] { "ToS", "Valriren", "Facebook", "Discord", "Instagram", "Youtube" })
-            {
-                string url = "https://www.example.com/" + link.ToLowerInvariant();
-                Term(source, "Common/Links/" + link, url, url);
-            }
-            Term(source, "Interface/Settings/resetDataPopup", "Delete the game data on this device? The game closes afterwards.",
-                "Spieldaten auf diesem Gerät löschen? Das Spiel wird danach beendet.");
-            Term(source, "Errors/zendeskNameEmpty", "Please enter your name.", "Bitte gib deinen Namen ein.");
-            Term(source, "Errors/zendeskEmailEmpty", "Please enter your email address.", "Bitte gib deine E-Mail-Adresse ein.");
-            Term(source, "Errors/zendeskSubjectEmpty", "Please enter a subject.", "Bitte gib einen Betreff ein.");
-            Term(source, "Errors/zendeskDescriptionEmpty", "Please describe your request.", "Bitte beschreibe dein Anliegen.");
-            Term(source, "Errors/zendeskSubmitFailed", "The ticket could not be submitted.", "Das Ticket konnte nicht gesendet werden.");
-            Term(source, "Errors/zendeskCreateFailed", "The ticket could not be created.", "Das Ticket konnte nicht erstellt werden.");
-            Term(source, "Notices/zendeskCreateSuccess", "Thank you! Your ticket was sent.", "Danke! Dein Ticket wurde gesendet.");
-            foreach (TermData untranslated in source.mTerms.Where(t => t.Languages.Length < source.mLanguages.Count))
-            {
-                untranslated.Languages = untranslated.Languages.Concat(Enumerable.Repeat(untranslated.Languages[0], source.mLanguages.Count - untranslated.Languages.Length)).ToArray();
-            }
-        }
-
-        private static void Term(LanguageSourceData source, string term, params string[] translations)
-        {
-            source.mTerms.Add(new TermData { Term = term, Languages = translations });
-        }
 
         /// <summary>A news card: title, subline and descriptions are localized texts; the card itself is the button that selects it.</summary>
         private static GameObject NewsArticleCardPrefab()

@@ -56,23 +56,6 @@ namespace Player
             return step;
         }
 
-        private static readonly Dictionary<string, string> TutorialTexts = new Dictionary<string, string>
-        {
-            { "FTUE/Welcome", "Welcome, pilot. Let me show you around." },
-            { "FTUE/Lounge", "The Lounge leads to everything: battles, sources, quests." },
-            { "FTUE/Dailies", "Daily tasks bring rewards every day." },
-            { "FTUE/Battle", "Time for your first battle!" },
-            { "Notices/questionTutorialSkip", "Skip the tutorial?" },
-        };
-
-        private static void TutorialTerms(LanguageSourceAsset asset)
-        {
-            foreach (KeyValuePair<string, string> term in TutorialTexts)
-            {
-                asset.mSource.mTerms.Add(new TermData { Term = term.Key, Languages = new[] { term.Value } });
-            }
-        }
-
         /// <summary>
         /// The dialogue popup: a tap on it shows the next line; its Skip button skips the tutorial,
         /// its Battle button starts the tutorial battle. Each button reports its clicks.

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Reflection;
 using CaldaNex;
 using CaldaNex.Components.SlideShow;
@@ -32,6 +34,7 @@ using CaldaNex.View.Salary;
 using CaldaNex.View.Shop;
 using CaldaNex.View.Source;
 using I2.Loc;
+using Microsoft.VisualBasic.FileIO;
 using UnityConstants;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -153,29 +156,27 @@ namespace Player
             Battles();
         }
 
-        /// <summary>The global language source: the languages the game offers, and the terms it names in code.</summary>
+        /// <summary>
+        /// The global language source, read from I2Languages.csv as the game's sheet exports it: a Key column,
+        /// then a column a language headed "Name [code]". An empty cell falls back to the first language's text.
+        /// </summary>
         private static UnityEngine.Object Languages()
         {
             var asset = Asset<LanguageSourceAsset>("I2Languages");
-            asset.mSource.mLanguages.Add(new LanguageData { Name = "English", Code = "en" });
-            AccountScenes.AddTerms(asset.mSource);
-            foreach (var term in new Dictionary<string, string>
+            using (var sheet = new TextFieldParser(Path.Combine(AppContext.BaseDirectory, "I2Languages.csv")) { Delimiters = new[] { "," }, TrimWhiteSpace = false })
             {
-                { "timer_week", "{3}d {0}h" },
-                { "timer_day", "{3}d {0}h" },
-                { "timer_hours", "{0}h {1}m" },
-                { "timer_minutes", "{1}m {2}s" },
-            })
-            {
-                asset.mSource.mTerms.Add(new TermData { Term = term.Key, Languages = new[] { term.Value } });
+                foreach (string column in sheet.ReadFields().Skip(1))
+                {
+                    string[] language = column.TrimEnd(']').Split(" [");
+                    asset.mSource.mLanguages.Add(new LanguageData { Name = language[0], Code = language[1] });
+                }
+                while (!sheet.EndOfData)
+                {
+                    string[] row = sheet.ReadFields();
+                    string[] texts = row.Skip(1).Select(text => text.Length > 0 ? text : row[1]).ToArray();
+                    asset.mSource.mTerms.Add(new TermData { Term = row[0], Languages = texts });
+                }
             }
-            ShopTerms(asset.mSource);
-            foreach (var term in FormationTerms) asset.mSource.mTerms.Add(new TermData { Term = term.Key, Languages = new[] { term.Value } });
-            BattleScenes.Terms(asset.mSource);
-            MissionScenes.AddTerms(asset.mSource);
-            TutorialTerms(asset);
-            LoungeTerms(asset.mSource);
-            NewsAndSettingsTerms(asset.mSource);
             return asset;
         }
 

@@ -4,7 +4,6 @@ using Cinemachine;
 using CaldaNex.View.Shop;
 using CaldaNex.View.Source;
 using CaldaNex.View.Source.Timeline;
-using I2.Loc;
 using UnityEngine;
 using UnityEngine.Playables;
 using UnityEngine.Timeline;
@@ -16,22 +15,6 @@ namespace Player
     /// <summary>What the Shop, Salary and Source scenes and their prefabs hold beyond blank references.</summary>
     public static partial class SceneTable
     {
-        /// <summary>The texts these views show (a notice with no text closes at once): notices, product titles, source names.</summary>
-        private static void ShopTerms(LanguageSourceData source)
-        {
-            string[] terms =
-            {
-                "Notices/RegisterHeadlineText", "Register",
-                "Notices/registerWarning", "Register your account with a verified email to buy this.",
-                "Notices/salary-locked-successful", "Salary frozen.",
-                "Shop/Product/sparks_small_first", "500", "Shop/Product/sparks_small_second", "Sparks",
-                "Shop/Product/credits_pack_first", "1000", "Shop/Product/credits_pack_second", "Credits and shards",
-                "Packages/SourceEvent/Desc/1", "Daily source", "Packages/SourceEvent/Info/1", "Free every four hours, or for sparks.",
-                "Packages/SourceEvent/Desc/2", "Credit source", "Packages/SourceEvent/Info/2", "Opens for credits.",
-            };
-            for (int i = 0; i < terms.Length; i += 2) source.mTerms.Add(new TermData { Term = terms[i], Languages = new[] { terms[i + 1] } });
-        }
-
         /// <summary>The confirmation panel (hidden until a soft-currency product is tried) with its buttons, and the disclaimer, hidden.</summary>
         private static void ShopScene(ShopView view)
         {

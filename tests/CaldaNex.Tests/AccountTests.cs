@@ -47,7 +47,7 @@ namespace CaldaNex.Tests
                 game.Run("tap Login/LoginView/CreatePanel/HaveAccount", "type Login/LoginView/LoginPanel/Email nova.example.com",
                     "type Login/LoginView/LoginPanel/Password Secret123", "tap Login/LoginView/LoginPanel/Login");
                 Engine.Frames(5);
-                Assert.Contains("\"Errors/regex_invalid_email\"", Screen(game));
+                Assert.Contains("\"Please enter a valid email address.\"", Screen(game));
                 game.Run("type Login/LoginView/LoginPanel/Email nova@example.com", "type Login/LoginView/LoginPanel/Password",
                     "tap Login/LoginView/LoginPanel/Login");
 
@@ -92,7 +92,7 @@ namespace CaldaNex.Tests
                 Assert.True(game.WaitFor(States.Lounge));
                 game.Run("send StaticCanvas ShowCharacterSelection");
                 Assert.True(game.WaitFor(States.Character));
-                game.Run("choose Character/CharacterView/Accounts Interface/Settings/addAccount",
+                game.Run("choose Character/CharacterView/Accounts Add account",
                     "type Character/CharacterView/AddAccount/User vega@example.com", "type Character/CharacterView/AddAccount/Password Vega1234",
                     "tap Character/CharacterView/AddAccount/Add");
                 Assert.True(game.WaitFor(States.Lounge));
@@ -120,7 +120,7 @@ namespace CaldaNex.Tests
 
                 game.Run("type Login/LoginView/LoginPanel/ResetEmail nova@example.com", "tap Login/LoginView/LoginPanel/SendReset");
 
-                Assert.True(Engine.RunUntil(() => Screen(game).Contains("\"Notices/email-sent\""), 300));
+                Assert.True(Engine.RunUntil(() => Screen(game).Contains("\"We sent you an email.\""), 300));
                 Assert.Equal(1, server.Count("RESET_PASSWORD"));
             }
         }
@@ -138,7 +138,7 @@ namespace CaldaNex.Tests
                     "type StaticCanvas/RegisterPopup(Clone)/_passwordField secret", "type StaticCanvas/RegisterPopup(Clone)/_verifyField secret",
                     "send StaticCanvas/RegisterPopup(Clone) RegisterUser");
                 Engine.Frames(5);
-                Assert.Contains("\"Errors/password-rules\"", Screen(game));
+                Assert.Contains("\"The password needs at least 8 characters, with a letter and a number.\"", Screen(game));
                 game.Run("tap StaticCanvas/Popups/NoticePopup(Clone)/_centerButton/Button",
                     "type StaticCanvas/RegisterPopup(Clone)/_passwordField Secret123", "type StaticCanvas/RegisterPopup(Clone)/_verifyField Secret124",
                     "send StaticCanvas/RegisterPopup(Clone) RegisterUser");
@@ -149,7 +149,7 @@ namespace CaldaNex.Tests
                 Assert.Equal("nova@example.com", (string)server.Accounts[0]["Email"]);
                 Assert.Equal(1, PlayerPrefs.GetInt("registered"));
                 Assert.Equal(1, server.Count("REGISTER_PLAYER"));
-                Assert.Contains("\"Notices/registerAccountSuccess\"", Screen(game));
+                Assert.Contains("\"Your account is registered.\"", Screen(game));
             }
         }
 
@@ -202,7 +202,7 @@ namespace CaldaNex.Tests
                 Assert.True(game.WaitFor(States.Lounge));
 
                 server.Server.TerminateSession();
-                Assert.True(Engine.RunUntil(() => Screen(game).Contains("\"Errors/session-terminated\""), 100));
+                Assert.True(Engine.RunUntil(() => Screen(game).Contains("\"You were logged in on another device.\""), 100));
                 game.Run("tap StaticCanvas/Popups/NoticePopup(Clone)/_centerButton/Button");
 
                 Assert.True(game.WaitFor(States.Login));

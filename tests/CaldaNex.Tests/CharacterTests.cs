@@ -53,7 +53,7 @@ namespace CaldaNex.Tests
                 game.Run("tap Character/CharacterView/Delete", "send Character/CharacterView/DeleteList/Characters/CharacterCard(Clone)[0] ShowInfo",
                     "tap Character/CharacterView/DeletePopup/Confirm");
 
-                Assert.True(Engine.RunUntil(() => game.Touch.Screen().Contains("\"Notices/deletedCharacter\""), 300));
+                Assert.True(Engine.RunUntil(() => game.Touch.Screen().Contains("\"Character deleted.\""), 300));
                 Assert.Equal(new[] { "instance_2" }, Characters(server));
             }
         }
@@ -66,7 +66,7 @@ namespace CaldaNex.Tests
                 Game game = OpenCharacterView(server);
                 game.Run("tap Character/CharacterView/SwitchPopup/Close", "type Character/CharacterView/CharacterName Orion",
                     "tap Character/CharacterView/Create");
-                Assert.Contains("\"Errors/createCharacter-noInstance\"", game.Touch.Screen());
+                Assert.Contains("\"Pick a server for the new character.\"", game.Touch.Screen());
                 game.Run("send Character/CharacterView/Servers/ServerCard(Clone)[1] Select", "type Character/CharacterView/CharacterName Or",
                     "tap Character/CharacterView/Create");
                 Engine.Frames(60);

@@ -14,10 +14,12 @@ namespace CaldaNex.Tests
     {
         public readonly Touchscreen Touch = new Touchscreen(new StringWriter());
 
-        public Game(string data = null)
+        /// <summary>Unless told otherwise, the player has already seen the Lounge's first-run notice (version 1 of the language sheet).</summary>
+        public Game(string data = null, bool noticeSeen = true)
         {
             Data = data ?? Path.Combine(Path.GetTempPath(), "caldanex-test-" + Guid.NewGuid().ToString("N"));
             Boot.Start(Data);
+            if (noticeSeen) PlayerPrefs.SetInt(MainMenuView.PopupTriggerPersistentKey, 1);
         }
 
         public string Data { get; }

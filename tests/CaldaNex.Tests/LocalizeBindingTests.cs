@@ -19,7 +19,7 @@ namespace CaldaNex.Tests
             source.mLanguages.Add(new LanguageData { Name = "English", Code = "en" });
             source.mTerms.Add(new TermData { Term = "Tests/Upgrade", Languages = new[] { "{[ITEM_NAME]}: {[AMOUNT_NOMINATOR]}/{[AMOUNT_DENOMINATOR]}" } });
             source.mTerms.Add(new TermData { Term = "Tests/Level", Languages = new[] { "Level {[AMOUNT]}" } });
-            source.mTerms.Add(new TermData { Term = "Equipment/Name/7", Languages = new[] { "Aegis" } });
+            source.mTerms.Add(new TermData { Term = "Equipment/Name/77", Languages = new[] { "Aegis" } });
             LocalizationManager.AddSource(source);
             var previous = LocalizationExtension._localizationController;
             LocalizationExtension._localizationController = null;
@@ -29,7 +29,7 @@ namespace CaldaNex.Tests
                 var localize = label.gameObject.AddComponent<Localize>();
 
                 localize.Term = "Tests/Upgrade";
-                localize.BindGSItem(new GSItem { NameID = 7, CategoryID = 1 }).BindFraction(2, 5);
+                localize.BindGSItem(new GSItem { NameID = 77, CategoryID = 1 }).BindFraction(2, 5);
                 Assert.Equal("Aegis: 2/5", label.text);
 
                 localize.BindFraction(3, 5);

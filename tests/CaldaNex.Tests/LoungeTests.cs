@@ -2,7 +2,6 @@ using System.Linq;
 using CaldaNex.Data.Characters;
 using CaldaNex.Data.Common;
 using CaldaNex.Hangar;
-using I2.Loc;
 using Player;
 using TMPro;
 using UnityEngine;
@@ -58,10 +57,7 @@ namespace CaldaNex.Tests
         [Fact]
         public void LoungeShowsItsTilesWithBadgesTheFirstRunNoticeAndTheHangar()
         {
-            var game = new Game();
-            // The notice's version, as a localization update brings it.
-            LocalizationManager.InitializeIfNeeded();
-            LocalizationManager.Sources[0].mTerms.Add(new TermData { Term = "Notices/InitialPopupVersion", Languages = new[] { "1" } });
+            var game = new Game(noticeSeen: false);
             Assert.True(Lounge(game));
             Assert.True(Engine.RunUntil(() => Badge(States.GeneralTasks) == "4" && Badge(States.Salary) == "1", 600));
 

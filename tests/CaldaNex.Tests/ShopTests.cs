@@ -81,7 +81,7 @@ namespace CaldaNex.Tests
             try
             {
                 game.Run("send " + CellsTile + " OnButtonClicked");
-                Assert.True(Engine.RunUntil(() => game.Touch.Screen().Contains("PaymentDeclined"), 300));
+                Assert.True(Engine.RunUntil(() => game.Touch.Screen().Contains("The payment was declined."), 300));
                 Engine.Frames(30);
 
                 Assert.Equal("sparks_small", (string)backend.Sent("INITIATE_PURCHASE").Single()["productId"]);
@@ -91,7 +91,7 @@ namespace CaldaNex.Tests
                 game.Run("tap " + Notice + "/_centerButton/Button");
                 UnityPurchasing.PayNextPurchase();
                 game.Run("send " + CellsTile + " OnButtonClicked");
-                Assert.True(Engine.RunUntil(() => game.Touch.Screen().Contains("purchase-validation-failed"), 300));
+                Assert.True(Engine.RunUntil(() => game.Touch.Screen().Contains("The purchase could not be validated."), 300));
                 Engine.Frames(30);
 
                 Assert.Single(backend.Sent("PROCESS_PURCHASE"));
