@@ -1,4 +1,6 @@
 using CaldaNex.Assets.Scripts.Components;
+using CaldaNex.UI.GamesparksUIUpdates.Player;
+using CaldaNex.UI.Popup;
 using CaldaNex.View.Character;
 using I2.Loc;
 using TMPro;
@@ -120,6 +122,32 @@ namespace Player
             Wire(deletePopup, "Cancel", () => deletePopup.SetActive(false));
 
             foreach (GameObject hidden in new[] { add, switchPopup, deleteList, deletePopup }) hidden.SetActive(false);
+        }
+
+        /// <summary>The register popup's buttons: send the form, read the terms of service, close.</summary>
+        public static void RegisterPopupPrefab(GameObject prefab)
+        {
+            var register = prefab.GetComponent<Register>();
+            Wire(prefab, "Register", register.RegisterUser);
+            Wire(prefab, "TermsOfService", register.OpenTermsOfService);
+            Wire(prefab, "Close", register.Close);
+        }
+
+        /// <summary>A server card is a button that picks its server.</summary>
+        public static void ServerCardPrefab(GameObject prefab)
+        {
+            prefab.AddComponent<Button>().onClick.AddListener(prefab.GetComponent<ServerCard>().Select);
+        }
+
+        /// <summary>A character card is a button that picks its character, to switch to or to delete.</summary>
+        public static void CharacterCardPrefab(GameObject prefab)
+        {
+            prefab.AddComponent<Button>().onClick.AddListener(prefab.GetComponent<Character_Card>().ShowInfo);
+        }
+
+        public static void LevelingPopupPrefab(GameObject prefab)
+        {
+            Wire(prefab, "Close", prefab.GetComponent<LevelingPopup>().Close);
         }
 
         private static void Swap(GameObject hide, GameObject show)

@@ -100,6 +100,10 @@ namespace Player
             { "SourceEntryPrefab", SourceEntryPrefab },
             { "RewardEntryPrefab", RewardEntryPrefab },
             { "RewardPopupPrefab", RewardPopupPrefab },
+            { "RegisterPopupPrefab", AccountScenes.RegisterPopupPrefab },
+            { "ServerCardPrefab", AccountScenes.ServerCardPrefab },
+            { "CharacterCardPrefab", AccountScenes.CharacterCardPrefab },
+            { "LevelingPopupPrefab", AccountScenes.LevelingPopupPrefab },
         };
 
         public static void Register()

@@ -90,13 +90,13 @@ namespace CaldaNex.Tests
                 game.Run("tap Login/LoginView/CreatePanel/HaveAccount", "type Login/LoginView/LoginPanel/Email nova@example.com",
                     "type Login/LoginView/LoginPanel/Password Secret123", "tap Login/LoginView/LoginPanel/Login");
                 Assert.True(game.WaitFor(States.Lounge));
-                game.Run("send StaticCanvas ShowCharacterSelection");
+                game.Run("tap StaticCanvas/Header/PlayerInfo");
                 Assert.True(game.WaitFor(States.Character));
                 game.Run("choose Character/CharacterView/Accounts Interface/Settings/addAccount",
                     "type Character/CharacterView/AddAccount/User vega@example.com", "type Character/CharacterView/AddAccount/Password Vega1234",
                     "tap Character/CharacterView/AddAccount/Add");
                 Assert.True(game.WaitFor(States.Lounge));
-                game.Run("send StaticCanvas ShowCharacterSelection");
+                game.Run("tap StaticCanvas/Header/PlayerInfo");
                 Assert.True(game.WaitFor(States.Character));
                 Assert.Contains("Label \"vega@example.com\"", Screen(game));
 
@@ -132,18 +132,18 @@ namespace CaldaNex.Tests
             {
                 var game = new Game(server.Folder);
                 Assert.True(game.WaitFor(States.Lounge));
-                game.Run("send StaticCanvas ShowCharacterSelection");
+                game.Run("tap StaticCanvas/Header/PlayerInfo");
                 Assert.True(game.WaitFor(States.Character));
                 game.Run("tap Character/CharacterView/Register", "type StaticCanvas/RegisterPopup(Clone)/_emailField nova@example.com",
                     "type StaticCanvas/RegisterPopup(Clone)/_passwordField secret", "type StaticCanvas/RegisterPopup(Clone)/_verifyField secret",
-                    "send StaticCanvas/RegisterPopup(Clone) RegisterUser");
+                    "tap StaticCanvas/RegisterPopup(Clone)/Register");
                 Engine.Frames(5);
                 Assert.Contains("\"Errors/password-rules\"", Screen(game));
                 game.Run("tap StaticCanvas/Popups/NoticePopup(Clone)/_centerButton/Button",
                     "type StaticCanvas/RegisterPopup(Clone)/_passwordField Secret123", "type StaticCanvas/RegisterPopup(Clone)/_verifyField Secret124",
-                    "send StaticCanvas/RegisterPopup(Clone) RegisterUser");
+                    "tap StaticCanvas/RegisterPopup(Clone)/Register");
 
-                game.Run("type StaticCanvas/RegisterPopup(Clone)/_verifyField Secret123", "send StaticCanvas/RegisterPopup(Clone) RegisterUser");
+                game.Run("type StaticCanvas/RegisterPopup(Clone)/_verifyField Secret123", "tap StaticCanvas/RegisterPopup(Clone)/Register");
 
                 Assert.True(game.WaitFor(States.Lounge));
                 Assert.Equal("nova@example.com", (string)server.Accounts[0]["Email"]);
@@ -163,10 +163,10 @@ namespace CaldaNex.Tests
                 Assert.True(Engine.RunUntil(() => Screen(game).Contains("SetNamePopup(Clone)"), 300));
                 foreach (string name in new[] { "Al", "Fourteen_chars" })
                 {
-                    game.Run("type StaticCanvas/SetNamePopup(Clone)/_inputField " + name, "send StaticCanvas/SetNamePopup(Clone) Submit");
+                    game.Run("type StaticCanvas/SetNamePopup(Clone)/_inputField " + name, "tap StaticCanvas/SetNamePopup(Clone)/_button", "frames 10");
                 }
 
-                game.Run("type StaticCanvas/SetNamePopup(Clone)/_inputField Nova", "send StaticCanvas/SetNamePopup(Clone) Submit");
+                game.Run("type StaticCanvas/SetNamePopup(Clone)/_inputField Nova", "tap StaticCanvas/SetNamePopup(Clone)/_button", "frames 10");
 
                 Assert.True(Engine.RunUntil(() => !Screen(game).Contains("SetNamePopup(Clone)"), 300));
                 Assert.Equal("Nova", (string)server.Accounts[0]["DisplayName"]);
@@ -182,7 +182,7 @@ namespace CaldaNex.Tests
             {
                 var game = new Game(server.Folder);
                 Assert.True(game.WaitFor(States.Lounge));
-                game.Run("send StaticCanvas ShowCharacterSelection");
+                game.Run("tap StaticCanvas/Header/PlayerInfo");
                 Assert.True(game.WaitFor(States.Character));
 
                 game.Run("tap Character/CharacterView/Logout", "tap StaticCanvas/Popups/NoticePopup(Clone)/_centerButton/Button");

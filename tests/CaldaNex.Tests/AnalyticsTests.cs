@@ -74,7 +74,7 @@ namespace CaldaNex.Tests
                 login.Login();
                 Assert.True(Engine.RunUntil(() => Logged("Firebase: GSError {Code=DETAILS, Message=UNRECOGNISED}"), 300));
 
-                game.Run("send Login/LoginView CreateAccount");
+                game.Run("tap Login/LoginView/CreatePanel/CreateAccount");
                 Assert.True(game.WaitFor(States.Lounge));
                 Assert.True(Logged("Analytics: ViewChanged {FromView=AccountLoadData, ToView=Lounge"));
                 Assert.True(Logged("Firebase: ViewChanged {FromView=AccountLoadData, ToView=Lounge"));

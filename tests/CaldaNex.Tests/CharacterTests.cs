@@ -13,7 +13,7 @@ namespace CaldaNex.Tests
         {
             var game = new Game(server.Folder);
             Assert.True(game.WaitFor(States.Lounge));
-            game.Run("send StaticCanvas ShowCharacterSelection");
+            game.Run("tap StaticCanvas/Header/PlayerInfo");
             Assert.True(game.WaitFor(States.Character));
             Assert.True(Engine.RunUntil(() => game.Touch.Screen().Contains("CharacterCard(Clone)"), 300));
             return game;
@@ -31,26 +31,26 @@ namespace CaldaNex.Tests
             {
                 Game game = OpenCharacterView(server);
                 Assert.Contains("_serverName \"Borealis\"", game.Touch.Screen());
-                game.Run("tap Character/CharacterView/SwitchPopup/Close", "send Character/CharacterView/Servers/ServerCard(Clone)[1] Select",
+                game.Run("tap Character/CharacterView/SwitchPopup/Close", "tap Character/CharacterView/Servers/ServerCard(Clone)[1]",
                     "type Character/CharacterView/CharacterName Orion", "tap Character/CharacterView/Create");
                 Assert.True(game.WaitFor(States.AccountLoadData, blocked: true));
                 Assert.True(game.WaitFor(States.Lounge));
                 Assert.Equal(new[] { "instance_1", "instance_2" }, Characters(server));
 
-                game.Run("send StaticCanvas ShowCharacterSelection");
+                game.Run("tap StaticCanvas/Header/PlayerInfo");
                 Assert.True(game.WaitFor(States.Character));
                 Assert.True(Engine.RunUntil(() => game.Touch.Screen().Contains("_name \"Orion\""), 300));
-                game.Run("send Character/CharacterView/SwitchPopup/Characters/CharacterCard(Clone)[1] ShowInfo",
+                game.Run("tap Character/CharacterView/SwitchPopup/Characters/CharacterCard(Clone)[1]",
                     "tap StaticCanvas/Popups/NoticePopup(Clone)/_rightButton/Button");
                 Assert.True(game.WaitFor(States.AccountLoadData, blocked: true));
                 Assert.True(game.WaitFor(States.Lounge));
                 Assert.Equal("instance_2", (string)server.Accounts[0]["ActiveInstance"]);
                 Assert.True(Engine.RunUntil(() => AccountServer.Resolve<ICharacterController>().Name == "Orion", 100));
 
-                game.Run("send StaticCanvas ShowCharacterSelection");
+                game.Run("tap StaticCanvas/Header/PlayerInfo");
                 Assert.True(game.WaitFor(States.Character));
                 Assert.True(Engine.RunUntil(() => game.Touch.Screen().Contains("_name \"Orion\""), 300));
-                game.Run("tap Character/CharacterView/Delete", "send Character/CharacterView/DeleteList/Characters/CharacterCard(Clone)[0] ShowInfo",
+                game.Run("tap Character/CharacterView/Delete", "tap Character/CharacterView/DeleteList/Characters/CharacterCard(Clone)[0]",
                     "tap Character/CharacterView/DeletePopup/Confirm");
 
                 Assert.True(Engine.RunUntil(() => game.Touch.Screen().Contains("\"Notices/deletedCharacter\""), 300));
@@ -67,7 +67,7 @@ namespace CaldaNex.Tests
                 game.Run("tap Character/CharacterView/SwitchPopup/Close", "type Character/CharacterView/CharacterName Orion",
                     "tap Character/CharacterView/Create");
                 Assert.Contains("\"Errors/createCharacter-noInstance\"", game.Touch.Screen());
-                game.Run("send Character/CharacterView/Servers/ServerCard(Clone)[1] Select", "type Character/CharacterView/CharacterName Or",
+                game.Run("tap Character/CharacterView/Servers/ServerCard(Clone)[1]", "type Character/CharacterView/CharacterName Or",
                     "tap Character/CharacterView/Create");
                 Engine.Frames(60);
 

@@ -148,6 +148,8 @@ namespace CaldaNex.Tests
             Engine.Frames(2);
             Assert.True(Shown("StaticCanvas/Popups/LevelingPopup(Clone)"));
             Assert.Equal("6", Text(Header + "PlayerInfo/Level"));
+            game.Run("tap StaticCanvas/Popups/LevelingPopup(Clone)/Close", "frames 2");
+            Assert.False(Shown("StaticCanvas/Popups/LevelingPopup(Clone)"));
         }
 
         [Fact]

@@ -22,7 +22,7 @@ namespace CaldaNex.Tests
         {
             var game = new Game();
             Assert.True(game.WaitFor(States.Login));
-            game.Run("send Login/LoginView CreateAccount");
+            game.Run("tap Login/LoginView/CreatePanel/CreateAccount");
             Assert.True(game.WaitFor(States.Lounge));
             Assert.True(Engine.RunUntil(() => game.Touch.Screen().Contains("Welcome, pilot."), 300));
             return game;
