@@ -63,6 +63,7 @@ namespace Player
             GameObject login = Child(view.gameObject, "LoginPanel");
             Wire(create, "CreateAccount", view.CreateAccount);
             Wire(create, "HaveAccount", () => Swap(create, login));
+            Wire(create, "TermsOfService", view.OpenTermsOfService);
             Input(login, "Email", text => view.Username = text);
             Input(login, "Password", text => view.Password = text);
             Wire(login, "Login", view.Login);
@@ -83,6 +84,7 @@ namespace Player
             Wire(root, "Register", view.RegisterUser);
             Wire(root, "Logout", view.Logout);
             Wire(root, "Switch", view.ShowSwitchCharacter);
+            Wire(root, "Help", view.OpenHelpExternal);
 
             GameObject accounts = Child(root, "Accounts", typeof(TMP_Dropdown));
             var dropdown = accounts.GetComponent<TMP_Dropdown>();
