@@ -14,7 +14,8 @@ namespace Player
 {
     /// <summary>
     /// What the Login and Character scenes hold besides their view: the panels, input fields and
-    /// buttons the editor wired to the view's properties and public methods.
+    /// buttons the editor wired to the view's properties and public methods; the buttons of the
+    /// register popup, the server and character cards and the leveling popup.
     /// </summary>
     public static class AccountScenes
     {
