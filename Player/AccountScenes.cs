@@ -1,4 +1,6 @@
 using CaldaNex.Assets.Scripts.Components;
+using CaldaNex.UI.GamesparksUIUpdates.Player;
+using CaldaNex.UI.Popup;
 using CaldaNex.View.Character;
 using TMPro;
 using UnityEngine;
@@ -11,7 +13,8 @@ namespace Player
 {
     /// <summary>
     /// What the Login and Character scenes hold besides their view: the panels, input fields and
-    /// buttons the editor wired to the view's properties and public methods.
+    /// buttons the editor wired to the view's properties and public methods; the buttons of the
+    /// register popup, the server and character cards and the leveling popup.
     /// </summary>
     public static class AccountScenes
     {
@@ -41,6 +44,7 @@ namespace Player
             GameObject login = Child(view.gameObject, "LoginPanel");
             Wire(create, "CreateAccount", view.CreateAccount);
             Wire(create, "HaveAccount", () => Swap(create, login));
+            Wire(create, "TermsOfService", view.OpenTermsOfService);
             Input(login, "Email", text => view.Username = text);
             Input(login, "Password", text => view.Password = text);
             Wire(login, "Login", view.Login);
@@ -61,6 +65,7 @@ namespace Player
             Wire(root, "Register", view.RegisterUser);
             Wire(root, "Logout", view.Logout);
             Wire(root, "Switch", view.ShowSwitchCharacter);
+            Wire(root, "Help", view.OpenHelpExternal);
 
             GameObject accounts = Child(root, "Accounts", typeof(TMP_Dropdown));
             var dropdown = accounts.GetComponent<TMP_Dropdown>();
@@ -100,6 +105,32 @@ namespace Player
             Wire(deletePopup, "Cancel", () => deletePopup.SetActive(false));
 
             foreach (GameObject hidden in new[] { add, switchPopup, deleteList, deletePopup }) hidden.SetActive(false);
+        }
+
+        /// <summary>The register popup's buttons: send the form, read the terms of service, close.</summary>
+        public static void RegisterPopupPrefab(GameObject prefab)
+        {
+            var register = prefab.GetComponent<Register>();
+            Wire(prefab, "Register", register.RegisterUser);
+            Wire(prefab, "TermsOfService", register.OpenTermsOfService);
+            Wire(prefab, "Close", register.Close);
+        }
+
+        /// <summary>A server card is a button that picks its server.</summary>
+        public static void ServerCardPrefab(GameObject prefab)
+        {
+            prefab.AddComponent<Button>().onClick.AddListener(prefab.GetComponent<ServerCard>().Select);
+        }
+
+        /// <summary>A character card is a button that picks its character, to switch to or to delete.</summary>
+        public static void CharacterCardPrefab(GameObject prefab)
+        {
+            prefab.AddComponent<Button>().onClick.AddListener(prefab.GetComponent<Character_Card>().ShowInfo);
+        }
+
+        public static void LevelingPopupPrefab(GameObject prefab)
+        {
+            Wire(prefab, "Close", prefab.GetComponent<LevelingPopup>().Close);
         }
 
         private static void Swap(GameObject hide, GameObject show)
