@@ -127,7 +127,7 @@ namespace Player
             View<ArenaView>(Scenes.Arena, States.Arena, Header(), setup: BattleScenes.Arena);
             View<BattleView>(Scenes.Battle, States.Battle, Hidden(), setup: BattleScenes.BattleView);
             View<BattleLoadDataView>(Scenes.BattleLoadingData, States.BattleLoadingData, Hidden());
-            View<DailiesView>(Scenes.Dailies, States.Dailies, Header());
+            View<DailiesView>(Scenes.Dailies, States.Dailies, Header(), setup: MissionScenes.Dailies);
             View<EquipmentView>(Scenes.Equipment, States.Equipment, Header(), setup: EquipmentViewSetup);
             View<FormationView>(Scenes.Formation, States.Formation, Header(), typeof(FormationInstaller), FormationViewSetup);
             View<GeneralTasksView>(Scenes.GeneralTasks, States.GeneralTasks, Header());
@@ -138,7 +138,7 @@ namespace Player
             View<NewsView>(Scenes.News, States.News, Header(), setup: view => Set(view, "_articleContainer", Child(view.gameObject, "Articles").transform));
             View<ShopView>(Scenes.Shop, States.Shop, Header(), typeof(ShopInstaller), ShopScene);
             View<SourceView>(Scenes.Source, States.Source, Header(), typeof(SourceInstaller), SourceScene);
-            View<ChallengesView>(Scenes.Challenges, States.Challenges, Header(), typeof(ChallengesInstaller));
+            View<ChallengesView>(Scenes.Challenges, States.Challenges, Header(), typeof(ChallengesInstaller), MissionScenes.Challenges);
             View<CharacterView>(Scenes.Character, States.Character, Header(), setup: AccountScenes.Character);
             View<QuestLinesView>(Scenes.QuestLines, States.QuestLines, Header(), typeof(QuestLinesInstaller), MissionScenes.QuestLines);
             Resources.Register("VersionInformation", () => Asset<VersionInformation>("VersionInformation"));

@@ -38,13 +38,13 @@ namespace CaldaNex.Tests
             Assert.True(Engine.RunUntil(() => detail.Task.TaskId == 102, 300));
             Assert.True(Cards<EventCard>(dailies, "_taskContainer").Single(c => c.Task.TaskId == 101).Task.Collected);
 
-            game.Run("send Dailies/DailiesView CollectDailiesReward");
+            game.Run("tap Dailies/DailiesView/_collectRewardButton");
             Assert.True(Engine.RunUntil(() => Field<Localize>(dailies, "_collectRewardLabel").Term == "Common/Button/Collected", 300));
 
-            game.Run("send Dailies/DailiesView ShowAutoCompletePopup");
+            game.Run("tap Dailies/DailiesView/_autoCompleteButtonRectTransform");
             Assert.True(Field<RectTransform>(dailies, "_autoCompleteRectTransform").gameObject.activeSelf);
             Assert.Equal("10", Field<TextMeshProUGUI>(dailies, "_autoCompleteCostLabel").text);
-            game.Run("send Dailies/DailiesView AutoCompleteCurrent");
+            game.Run("tap Dailies/DailiesView/_autoCompleteRectTransform/Confirm");
             Assert.True(Engine.RunUntil(() => detail.Task.Complete, 300));
             Assert.Equal("1/1", Field<TextMeshProUGUI>(detail, "_progressLabel").text);
             Assert.True(Field<UnityEngine.UI.Button>(detail, "_collectButton").gameObject.activeSelf);
@@ -82,7 +82,7 @@ namespace CaldaNex.Tests
 
             game.Run("tap Challenges/ChallengesView/_cardHolder/ChallengeCard(Clone)/_button");
             Assert.Equal(1, detail.Challenge.challengeId);
-            game.Run("send Challenges/ChallengesView AcceptChallenge");
+            game.Run("tap Challenges/ChallengesView/_detailedCard/_acceptChallengeButton");
             Wait(game, States.Formation);
             var reservation = Resolve<IBattleController>().BattleReservationData;
             Assert.Equal(1, reservation.ChallengeId);
@@ -103,28 +103,28 @@ namespace CaldaNex.Tests
             var view = (QuestLinesView)Open(game, States.QuestLines);
             Assert.True(Engine.RunUntil(() => Nodes<QuestLineNode>(Lines).Count == 2, 300));
 
-            Nodes<QuestLineNode>(Lines)[0].SendMessage("OnJoinButtonClicked");
+            game.Run($"tap {Lines}/MenuTileContainer(Clone)[0]/QuestLineNode(Clone)/_joinButtonGameObject");
             Assert.True(Engine.RunUntil(() => Field<TextMeshProUGUI>(view, "_questsHeadlineName").text == "Scrap Run", 300));
             var dialogue = Touch("StaticCanvas/DialoguePopup").GetComponent<DialoguePopup>();
             Assert.Equal("Dialogue/QuestLine/1#0#0#1", Field<Localize>(Field<DialogueComponent>(dialogue, "_fullComponent"), "_chatText").Term);
-            game.Run("send StaticCanvas/DialoguePopup TryShowNextDialogue", "send StaticCanvas/DialoguePopup TryShowNextDialogue");
+            game.Run("tap StaticCanvas/DialoguePopup", "tap StaticCanvas/DialoguePopup");
             Assert.False(dialogue.gameObject.activeSelf);
             Assert.True(Field<GameObject>(Nodes<QuestNode>(Quests).Single(), "_unlockButtonGameObject").activeSelf);
 
-            game.Run("send QuestLines/QuestLinesView OnQuestPanelBackButtonClicked");
+            game.Run("tap QuestLines/QuestLinesView/QuestsContainer/Back");
             Assert.True(Engine.RunUntil(() => Nodes<QuestLineNode>(Lines).Count == 2, 300));
-            Nodes<QuestLineNode>(Lines)[1].SendMessage("OnViewButtonClicked");
+            game.Run($"tap {Lines}/MenuTileContainer(Clone)[1]/QuestLineNode(Clone)/_viewButtonGameObject");
             Assert.True(Engine.RunUntil(() => Nodes<QuestNode>(Quests).Count == 2, 300));
-            Nodes<QuestNode>(Quests)[0].SendMessage("OnCollectButtonClicked");
+            game.Run($"tap {Quests}/MenuTileContainer(Clone)[0]/QuestNode(Clone)/_collectButtonGameObject");
             Assert.True(Engine.RunUntil(() => Field<GameObject>(Nodes<QuestNode>(Quests)[0], "_collectedButtonGameObject").activeSelf, 300));
             Assert.True(Field<GameObject>(Nodes<QuestNode>(Quests)[1], "_unlockButtonGameObject").activeSelf);
 
-            Nodes<QuestNode>(Quests)[1].SendMessage("OnUnlockButtonClicked");
+            game.Run($"tap {Quests}/MenuTileContainer(Clone)[1]/QuestNode(Clone)/_unlockButtonGameObject");
             Assert.True(Engine.RunUntil(() => Field<GameObject>(Nodes<QuestNode>(Quests)[1], "_goButtonGameObject").activeSelf, 300));
             Assert.Equal("Dialogue/QuestLine/2#1#0#1", Field<Localize>(Field<DialogueComponent>(dialogue, "_fullComponent"), "_chatText").Term);
-            game.Run("send StaticCanvas/DialoguePopup TryShowNextDialogue");
+            game.Run("tap StaticCanvas/DialoguePopup");
 
-            Nodes<QuestNode>(Quests)[1].SendMessage("OnGoButtonClicked");
+            game.Run($"tap {Quests}/MenuTileContainer(Clone)[1]/QuestNode(Clone)/_goButtonGameObject");
             Wait(game, States.Formation);
             var reservation = Resolve<IBattleController>().BattleReservationData;
             Assert.True(reservation.IsQuestChallenge);
