@@ -97,6 +97,7 @@ namespace Player
         {
             { "ShopProductPrefab", ShopProductPrefab },
             { "SalaryRankPrefab", SalaryRankPrefab },
+            { "FreezeSalaryTimeItemPrefab", FreezeSalaryTimeItemPrefab },
             { "SourceEntryPrefab", SourceEntryPrefab },
             { "RewardEntryPrefab", RewardEntryPrefab },
             { "RewardPopupPrefab", RewardPopupPrefab },

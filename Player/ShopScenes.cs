@@ -68,19 +68,31 @@ namespace Player
             Set(view, "_freezePanel", freeze.transform);
         }
 
-        /// <summary>The row's status materials; the player's own tier shows its range in green.</summary>
+        /// <summary>
+        /// The row's status materials; the player's own tier shows its range in green. The collect
+        /// button starts hidden: only a claimable frozen tier shows it (the other states leave it as it is).
+        /// </summary>
         private static void SalaryRankPrefab(GameObject prefab)
         {
             var rank = prefab.GetComponent<SalaryRank>();
+            ((Button)Get(rank, "_collectButton")).gameObject.SetActive(false);
             Set(rank, "_defaultColor", new Material((Shader)null) { name = "Default", color = Color.white });
             Set(rank, "_lockedColor", new Material((Shader)null) { name = "Locked", color = Color.gray });
             Set(rank, "_currentColor", new Material((Shader)null) { name = "Current", color = Color.yellow });
             Set(rank, "_greenColor", new Material((Shader)null) { name = "Green", color = Color.green });
         }
     
+        /// <summary>A freeze option's button buys it.</summary>
+        private static void FreezeSalaryTimeItemPrefab(GameObject prefab)
+        {
+            var item = prefab.GetComponent<FreezeSalaryItem>();
+            ((Button)Get(item, "_button")).onClick.AddListener(item.Buy);
+        }
+
         /// <summary>
         /// The card strip (a snapping scroll rect whose content holds the entries), the opening timeline
-        /// (its markers: started, container exploded, finished) and the reward trail prefab.
+        /// (its markers: started, container exploded, finished), the reward trail prefab and the debug
+        /// currency buttons.
         /// </summary>
         private static void SourceScene(SourceView view)
         {
@@ -111,6 +123,9 @@ namespace Player
             Set(view, "_rewardTrail3DPrefab", trail.gameObject);
             Set(view, "_vfxHelper", SourceTable(view.gameObject));
             SourceCrane(view.gameObject);
+            // The debug buttons, each crediting a set amount.
+            Wire(view.gameObject, "AddSparks", () => view.AddSparks(100));
+            Wire(view.gameObject, "AddCredits", () => view.AddCredits(1000));
         }
 
         /// <summary>The table's effects: one colour, light, ring gradient and opening effect per source look, one colour, trail and shake per rarity.</summary>

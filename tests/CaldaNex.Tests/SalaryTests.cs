@@ -12,11 +12,14 @@ namespace CaldaNex.Tests
         [Fact]
         public void SalaryShowsTheRanksThenClaimsAndFreezes()
         {
-            using var backend = new Backend();
+            using var backend = new Backend(("GET_SALARY_REWARD_TABLE", SecondTier));
             Game game = SalaryOpen();
 
             string screen = game.Touch.Screen();
             Assert.Contains("_rankRange \"<color=#00FF00>1-10</color>\"", screen);
+            // A tier the player is not in offers no collect.
+            Assert.Contains("_rankRange \"11-20\"", screen);
+            Assert.DoesNotContain("_collectButton", screen);
             Assert.Contains("Owned(Clone)", screen);
             Assert.Contains("Locked(Clone)", screen);
 
@@ -30,7 +33,7 @@ namespace CaldaNex.Tests
             Engine.Frames(2);
             Assert.Equal(4, Object.FindObjectsOfType<FreezeSalaryItem>().Length);
             Assert.Contains("_priceLabel \"60\"", game.Touch.Screen());
-            game.Run("send Salary/SalaryView/SalaryPopup(Clone)/_container/FreezeSalaryTimeItem(Clone) Buy");
+            game.Run("tap Salary/SalaryView/SalaryPopup(Clone)/_container/FreezeSalaryTimeItem(Clone)/_button");
             Assert.True(Engine.RunUntil(() => Backend.Find<FreezeSalaryPopup>() == null, 300));
 
             Assert.Equal(6, (int)backend.Sent("FREEZE_SALARY").Single()["freezeDuration"]);
@@ -79,6 +82,17 @@ namespace CaldaNex.Tests
             // The view asks for the details again once the table is shown.
             Engine.Frames(90);
             return game;
+        }
+
+        /// <summary>A second tier, ranks 11 to 20, below the player's (rank 4).</summary>
+        private static void SecondTier(JObject data)
+        {
+            var segments = (JArray)data["rewards"]["clipSegments"];
+            var tier = (JObject)segments[0].DeepClone();
+            tier["index"] = 1;
+            tier["from"] = 11;
+            tier["to"] = 20;
+            segments.Add(tier);
         }
 
         /// <summary>A battle in which a player ranked 9 attacked the player (ranked 4); the winner named.</summary>
