@@ -118,6 +118,18 @@ namespace Player
             Button(view.gameObject, "BattleLog", popup.Show);
         }
 
+        /// <summary>An arena or top 25 row: a tap on it picks that opponent.</summary>
+        public static void ArenaCardPrefab(GameObject prefab)
+        {
+            prefab.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(prefab.GetComponent<ArenaPositionLabel>().OnClicked);
+        }
+
+        /// <summary>A battle log entry's button that replays its battle.</summary>
+        public static void BattleSummaryEntryPrefab(GameObject prefab)
+        {
+            Button(prefab, "Replay", prefab.GetComponent<BattleSummaryEntry>().Replay);
+        }
+
         /// <summary>The Outcome view's buttons: collect the rewards, back to the Arena, or home to the Lounge.</summary>
         public static void Outcome(OutcomeView view)
         {

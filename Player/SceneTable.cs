@@ -98,6 +98,8 @@ namespace Player
             { "ShopProductPrefab", ShopProductPrefab },
             { "SalaryRankPrefab", SalaryRankPrefab },
             { "FreezeSalaryTimeItemPrefab", FreezeSalaryTimeItemPrefab },
+            { "ArenaCardPrefab", BattleScenes.ArenaCardPrefab },
+            { "BattleSummaryEntryPrefab", BattleScenes.BattleSummaryEntryPrefab },
             { "SourceEntryPrefab", SourceEntryPrefab },
             { "RewardEntryPrefab", RewardEntryPrefab },
             { "RewardPopupPrefab", RewardPopupPrefab },

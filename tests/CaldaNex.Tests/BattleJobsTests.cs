@@ -60,7 +60,7 @@ namespace CaldaNex.Tests
         /// <summary>Replays the battle of the log's first entry, at four times the speed, until its playback starts.</summary>
         private static void Replay(Game game)
         {
-            game.Run("tap Arena/ArenaView/BattleLog", "send " + Entry + " Replay");
+            game.Run("tap Arena/ArenaView/BattleLog", "tap " + Entry + "/Replay");
             Assert.True(game.WaitFor(States.Battle));
             game.Run("tap Battle/BattleView/1xButton", "tap Battle/BattleView/2xButton");
         }
@@ -72,6 +72,10 @@ namespace CaldaNex.Tests
             {
                 var game = InArena();
                 Assert.Equal("Vega", Text("Arena/ArenaView/_positionsContainer/ArenaCard(Clone)/_name"));
+                // The player's own row offers no battle; the opponent's row, picked again, does.
+                game.Run("tap Arena/ArenaView/_positionsContainer/ArenaCard(Clone)[1]");
+                Assert.DoesNotContain("BattleButton", game.Touch.Screen());
+                game.Run("tap Arena/ArenaView/_positionsContainer/ArenaCard(Clone)[0]");
 
                 Challenge(game);
 

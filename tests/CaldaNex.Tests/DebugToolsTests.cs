@@ -29,10 +29,10 @@ namespace CaldaNex.Tests
             Assert.True(game.WaitFor(States.Source, 300));
             int balances = backend.Sent("GET_BALANCE").Count;
 
-            game.Run("send Source/SourceView AddSparks 100", "send Source/SourceView AddCredits 50");
+            game.Run("tap Source/SourceView/AddSparks", "tap Source/SourceView/AddCredits");
 
             Assert.True(Engine.RunUntil(() => backend.Sent("GET_BALANCE").Count >= balances + 2, 900));
-            Assert.Equal(new[] { "SPARKS 100", "CREDITS 50" }, backend.Sent("CREDIT_CURRENCY").Select(r => r["currency_type"] + " " + r["amount"]));
+            Assert.Equal(new[] { "SPARKS 100", "CREDITS 1000" }, backend.Sent("CREDIT_CURRENCY").Select(r => r["currency_type"] + " " + r["amount"]));
         }
 
         [Fact]
@@ -61,16 +61,16 @@ namespace CaldaNex.Tests
             var playback = Resolve<IBattlePlaybackController>();
             Assert.True(Engine.RunUntil(() => playback.AutoPlay, 300));
 
-            game.Run("send Battle/BattleView Pause");
+            game.Run("tap Battle/BattleView/pauseButton");
             Assert.False(playback.AutoPlay);
             game.Run("send Battle/BattleView NextTurn");
             Assert.Equal(1, playback.CurrentTurn);
             game.Run("send Battle/BattleView NextRound");
             Assert.Equal((1, 0), (playback.CurrentRound, playback.CurrentTurn));
-            game.Run("send Battle/BattleView DoubleSpeed");
+            game.Run("tap Battle/BattleView/1xButton");
             Assert.Equal(2f, Time.timeScale);
 
-            game.Run("send Battle/BattleView Skip");
+            game.Run("tap Battle/BattleView/Skip");
             Assert.True(game.WaitFor(States.Outcome, 600));
         }
 

@@ -38,7 +38,7 @@ namespace CaldaNex.Tests
             Game game = ShopOpen();
             int before = Count(7);
 
-            game.Run("send " + CreditsTile + " OnButtonClicked");
+            game.Run("tap " + CreditsTile + "/_button");
             Engine.Frames(2);
             Assert.Empty(backend.Sent("INITIATE_PURCHASE"));
             int balanceRequests = backend.Sent("GET_BALANCE").Count;
@@ -60,7 +60,7 @@ namespace CaldaNex.Tests
             using var backend = new Backend();
             Game game = ShopOpen();
 
-            game.Run("send " + CellsTile + " OnButtonClicked");
+            game.Run("tap " + CellsTile + "/_button");
             Engine.Frames(2);
             Assert.Contains("Register your account", game.Touch.Screen());
             game.Run("tap " + Notice + "/_centerButton/Button");
@@ -80,7 +80,7 @@ namespace CaldaNex.Tests
             Application.logMessageReceived += keep;
             try
             {
-                game.Run("send " + CellsTile + " OnButtonClicked");
+                game.Run("tap " + CellsTile + "/_button");
                 Assert.True(Engine.RunUntil(() => game.Touch.Screen().Contains("PaymentDeclined"), 300));
                 Engine.Frames(30);
 
@@ -90,7 +90,7 @@ namespace CaldaNex.Tests
 
                 game.Run("tap " + Notice + "/_centerButton/Button");
                 UnityPurchasing.PayNextPurchase();
-                game.Run("send " + CellsTile + " OnButtonClicked");
+                game.Run("tap " + CellsTile + "/_button");
                 Assert.True(Engine.RunUntil(() => game.Touch.Screen().Contains("purchase-validation-failed"), 300));
                 Engine.Frames(30);
 

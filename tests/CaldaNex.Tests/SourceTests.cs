@@ -77,9 +77,9 @@ namespace CaldaNex.Tests
             int opened = backend.Sent("OPEN_SOURCE").Count;
 
             Backend.Main.Resolve<SignalBus>().Fire(new FeatureSettings { { "source", new FeatureSetting { IsActive = false } } });
-            game.Run("send " + FirstEntry + " OnCardButtonClicked");
+            game.Run("tap " + FirstEntry);
             Engine.Frames(30);
-            game.Run("send " + FirstEntry + " OnCardButtonClicked");
+            game.Run("tap " + FirstEntry);
             Engine.Frames(30);
 
             Assert.Equal(opened, backend.Sent("OPEN_SOURCE").Count);
@@ -116,7 +116,7 @@ namespace CaldaNex.Tests
 
         private static void Close(Game game)
         {
-            game.Run("send StaticCanvas/Popups/RewardPopup(Clone) OnOkButtonClicked");
+            game.Run("tap StaticCanvas/Popups/RewardPopup(Clone)/_okButton");
             Assert.True(Engine.RunUntil(() => Backend.Find<RewardPopup>() == null, 300));
             Engine.Frames(30);
         }
