@@ -29,7 +29,10 @@ namespace CaldaNex.Tests
             Assert.True(game.WaitFor(States.Source, 300));
             int balances = backend.Sent("GET_BALANCE").Count;
 
-            game.Run("tap Source/SourceView/AddSparks", "tap Source/SourceView/AddCredits");
+            game.Run("tap Source/SourceView/AddSparks");
+            // The credit request shows the loading blocker until it is answered.
+            Assert.True(Engine.RunUntil(Game.Idle, 300));
+            game.Run("tap Source/SourceView/AddCredits");
 
             Assert.True(Engine.RunUntil(() => backend.Sent("GET_BALANCE").Count >= balances + 2, 900));
             Assert.Equal(new[] { "SPARKS 100", "CREDITS 1000" }, backend.Sent("CREDIT_CURRENCY").Select(r => r["currency_type"] + " " + r["amount"]));
