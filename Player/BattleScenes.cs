@@ -118,7 +118,7 @@ namespace Player
             Button(view.gameObject, "BattleLog", popup.Show);
         }
 
-        /// <summary>An arena or top 25 row: a tap on it picks that opponent.</summary>
+        /// <summary>A leaderboard row (Arena, Top 25): a tap calls its click action, with which the Arena picks that opponent.</summary>
         public static void ArenaCardPrefab(GameObject prefab)
         {
             prefab.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(prefab.GetComponent<ArenaPositionLabel>().OnClicked);
