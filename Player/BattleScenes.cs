@@ -101,6 +101,18 @@ namespace Player
             Button(view.gameObject, "BattleLog", popup.Show);
         }
 
+        /// <summary>A leaderboard row (Arena, Top 25): a tap calls its click action, with which the Arena picks that opponent.</summary>
+        public static void ArenaCardPrefab(GameObject prefab)
+        {
+            prefab.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(prefab.GetComponent<ArenaPositionLabel>().OnClicked);
+        }
+
+        /// <summary>A battle log entry's button that replays its battle.</summary>
+        public static void BattleSummaryEntryPrefab(GameObject prefab)
+        {
+            Button(prefab, "Replay", prefab.GetComponent<BattleSummaryEntry>().Replay);
+        }
+
         /// <summary>The Outcome view's buttons: collect the rewards, back to the Arena, or home to the Lounge.</summary>
         public static void Outcome(OutcomeView view)
         {
