@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Cinemachine;
 using CaldaNex;
 using CaldaNex.Data.Common;
+using CaldaNex.UI.Button;
 using CaldaNex.View;
 using CaldaNex.View.Equipment;
 using CaldaNex.View.Formation;
@@ -61,12 +62,97 @@ namespace Player
             view.DefButton.onClick.AddListener(view.SetDefensiveSquad);
         }
 
-        /// <summary>The equipment view's stats panel: a row for each stat a unit can show.</summary>
+        /// <summary>
+        /// The equipment view's stats panel, a row for each stat a unit can show; the inventory, hidden until a
+        /// category opens it, with its Close and the selected item's Upgrade and Dismantle; and on each unit slot
+        /// the button that opens the inventory at the slot's category.
+        /// </summary>
         private static void EquipmentViewSetup(EquipmentView view)
         {
             var stats = Child(view.gameObject, "_statsPanel", typeof(StatsPanel)).GetComponent<StatsPanel>();
             Set(stats, "_statContainers", Rows(stats.gameObject, "Stat", 10));
             Set(view, "_statsPanel", stats);
+            var inventory = Child(view.gameObject, "_inventoryPanel", typeof(InventoryPanel)).GetComponent<InventoryPanel>();
+            Set(view, "_inventoryPanel", inventory);
+            Wire(inventory.gameObject, "Close", view.HideInventoryPanel);
+            var buttons = Child(inventory.gameObject, "_itemButtonsPanel", typeof(ItemButtonsPanel)).GetComponent<ItemButtonsPanel>();
+            Set(inventory, "_itemButtonsPanel", buttons);
+            foreach (string name in new[] { "Upgrade", "Dismantle" })
+            {
+                ButtonMeta meta = MetaButton(Child(buttons.gameObject, name), name == "Upgrade" ? buttons.OnUpgradeButtonClicked : buttons.OnDismantleButtonClicked);
+                Set(buttons, "_" + name.ToLower() + "ButtonMeta", meta);
+                Set(buttons, "_" + name.ToLower() + "ButtonGameObject", meta.gameObject);
+            }
+            inventory.gameObject.SetActive(false);
+            foreach (var slot in new Dictionary<string, ItemCategory>
+            {
+                { "_pilotHolder", ItemCategory.Pilot }, { "_guardHolder", ItemCategory.Guard }, { "_weaponHolder", ItemCategory.Weapon },
+                { "_armorHolder", ItemCategory.Armour }, { "_coreHolder", ItemCategory.Core }, { "_sensorHolder", ItemCategory.Sensor },
+            })
+            {
+                GameObject holder = Child(view.gameObject, slot.Key);
+                Set(view, slot.Key, holder.transform);
+                var equip = Child(holder, "Equip", typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button), typeof(EquipItem)).GetComponent<EquipItem>();
+                Set(equip, "_category", slot.Value);
+                equip.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(equip.OnButtonClicked);
+            }
+        }
+
+        /// <summary>
+        /// The item popup: a tab container over its tabs (enhance and upgrade show the upgrader's content, dismantle
+        /// the dismantler's, hidden until then), the upgrader's Level with its plus and minus, Upgrade and Unlock on the panels the upgrader
+        /// shows for each, the dismantler's Dismantle with its plus and minus, the dismantle warning's Close, and Close.
+        /// </summary>
+        private static void ItemInfoPopupPrefab(GameObject prefab)
+        {
+            var popup = prefab.GetComponent<ItemInfoPopup>();
+            var upgrader = (EquipmentUpgrader)Get(popup, "_equipmentUpgrader");
+            var dismantler = (ItemDismantler)Get(popup, "_itemDismantler");
+            GameObject upgrade = Child(prefab, "UpgradeContent"), dismantle = Child(prefab, "DismantleContent");
+            upgrader.transform.SetParent(upgrade.transform, false);
+            dismantler.transform.SetParent(dismantle.transform, false);
+            dismantle.SetActive(false);
+            var tabs = prefab.AddComponent<CaldaNex.UI.Tab.TabContainer>();
+            tabs.Tabs = new List<CaldaNex.UI.Tab.Tab>();
+            foreach (string field in new[] { "_enhanceTab", "_upgradeTab", "_dismantleTab" })
+            {
+                var tab = (CaldaNex.UI.Tab.Tab)Get(popup, field);
+                tabs.Tabs.Add(tab);
+                Object.DestroyImmediate(tab.ContentGameObject);
+                tab.ContentGameObject = field == "_dismantleTab" ? dismantle : upgrade;
+                var button = tab.gameObject.AddComponent<UnityEngine.UI.Button>();
+                button.onClick.AddListener(tab.OnClicked);
+                button.onClick.AddListener(field == "_dismantleTab" ? popup.OnDismantleTabSelected : popup.OnUpgradeTabSelected);
+            }
+            var level = (RectTransform)Get(upgrader, "_levelTransform");
+            MetaButton(((ButtonMeta)Get(upgrader, "_levelButton")).gameObject, upgrader.Upgrade).transform.SetParent(level, false);
+            MetaButton(((ButtonMeta)Get(upgrader, "_enhanceButton")).gameObject, upgrader.Upgrade).transform.SetParent((RectTransform)Get(upgrader, "_upgradeTransform"), false);
+            MetaButton(((ButtonMeta)Get(upgrader, "_unlockButton")).gameObject, upgrader.Unlock).transform.SetParent((RectTransform)Get(upgrader, "_unlockTransform"), false);
+            foreach (string field in new[] { "_addButton", "_subButton" })
+            {
+                var button = (UnityEngine.UI.Button)Get(upgrader, field);
+                button.transform.SetParent(level, false);
+                button.onClick.AddListener(field == "_addButton" ? upgrader.AddLevel : upgrader.SubtractLevel);
+            }
+            Wire(dismantler.gameObject, "Dismantle", dismantler.Dismantle);
+            Wire(dismantler.gameObject, "Plus", dismantler.AddItem);
+            Wire(dismantler.gameObject, "Minus", dismantler.SubtractItem);
+            var warning = (GameObject)Get(popup, "_warningPanelGameObject");
+            Wire(warning, "Close", popup.OnCloseWarningButtonClicked);
+            warning.SetActive(false);
+            Wire(prefab, "Close", popup.Close);
+        }
+
+        /// <summary>A styled button as the prefabs hold one: its ButtonMeta on the object with the Button, which calls click.</summary>
+        private static ButtonMeta MetaButton(GameObject go, UnityEngine.Events.UnityAction click)
+        {
+            ButtonMeta meta = go.GetComponent<ButtonMeta>() != null ? go.GetComponent<ButtonMeta>() : go.AddComponent<ButtonMeta>();
+            if (Get(meta, "_button") is Component blank) Object.DestroyImmediate(blank.gameObject);
+            go.AddComponent<UnityEngine.UI.Image>();
+            var button = go.AddComponent<UnityEngine.UI.Button>();
+            button.onClick.AddListener(click);
+            Set(meta, "_button", button);
+            return meta;
         }
 
         /// <summary>
@@ -103,13 +189,23 @@ namespace Player
             return rows;
         }
 
-        /// <summary>The item card's drag handler, a prefab of its own that the card instantiates, and its stat rows.</summary>
+        /// <summary>
+        /// The item card's drag handler, a prefab of its own that the card instantiates, its stat rows, and its
+        /// buttons: the card itself (its click), Equip, Unequip and the information button.
+        /// </summary>
         private static void ItemCardPrefab(GameObject card)
         {
             var itemCard = card.GetComponent<ItemCard>();
             Object.DestroyImmediate(card.transform.Find("_itemDragHandlerPrefab").gameObject);
             Set(itemCard, "_itemDragHandlerPrefab", Prefab("ItemDragHandler", typeof(ItemCardDragHandler)));
             itemCard.Stats = Rows(card, "Stat", 6);
+            card.AddComponent<UnityEngine.UI.Image>();
+            card.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(itemCard.OnClicked);
+            Wire(card, "Equip", itemCard.OnEquipButtonClicked);
+            Wire(card, "Unequip", itemCard.OnUnequipButtonClicked);
+            var information = (GameObject)Get(itemCard, "InformationButtonGameObject");
+            information.AddComponent<UnityEngine.UI.Image>();
+            information.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(itemCard.OnInformationButtonClicked);
         }
 
         /// <summary>

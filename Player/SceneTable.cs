@@ -100,6 +100,7 @@ namespace Player
             { "SourceEntryPrefab", SourceEntryPrefab },
             { "RewardEntryPrefab", RewardEntryPrefab },
             { "RewardPopupPrefab", RewardPopupPrefab },
+            { "ItemInfoPopupPrefab", ItemInfoPopupPrefab },
         };
 
         public static void Register()

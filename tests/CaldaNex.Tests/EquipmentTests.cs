@@ -18,6 +18,8 @@ namespace CaldaNex.Tests
         private const string Unequipped = View + "_inventoryPanel/_itemContainer/_listContentUnequippedContainer/ItemCard(Clone)";
         private const string Equipped = View + "_inventoryPanel/_itemContainer/_listContentEquippedContainer/ItemCard(Clone)";
         private const string Popup = "StaticCanvas/Popups/ItemInfoPopup(Clone)/";
+        private const string Upgrader = Popup + "UpgradeContent/_equipmentUpgrader";
+        private const string Dismantler = Popup + "DismantleContent/_itemDismantler";
 
         [Fact]
         public void EquippingAWeaponChangesTheStatsAndSavesTheSquad()
@@ -26,14 +28,14 @@ namespace CaldaNex.Tests
             Assert.Contains("70", Stats());
 
             game.Run("tap " + View + "_weaponHolder/ItemCard(Clone)/_dragHandlerContainer/ItemDragHandler(Clone)", "frames 5");
-            game.Run("send " + Unequipped + " OnEquipButtonClicked", "frames 5");
+            game.Run("tap " + Unequipped + "/Equip", "frames 5");
             Assert.Equal("Arc Rifle", Label(View + "_weaponHolder/ItemCard(Clone)/Name"));
             Assert.Contains("80", Stats());
-            game.Run("send Equipment/EquipmentView HideInventoryPanel");
+            game.Run("tap " + View + "_inventoryPanel/Close");
             Assert.True(Engine.RunUntil(() => Kept(game).Contains("\"itemID\":12"), 300));
             Assert.True(Engine.RunUntil(() => Touchscreen(View + "_weaponHolder/ItemCard(Clone)").GetComponent<ItemCard>().ItemData?.EquipmentId == "12_1_u0", 300));
 
-            game.Run("send " + View + "_weaponHolder/ItemCard(Clone) OnUnequipButtonClicked", "frames 5");
+            game.Run("tap " + View + "_weaponHolder/ItemCard(Clone)/Unequip", "frames 5");
             Assert.False(Shows(View + "_weaponHolder/ItemCard(Clone)"));
             Assert.True(Shows(View + "_disclaimerPanelGameObject"));
         }
@@ -44,7 +46,7 @@ namespace CaldaNex.Tests
             var game = OpenEquipment();
             game.Run("tap " + View + "_weaponHolder/ItemCard(Clone)/_dragHandlerContainer/ItemDragHandler(Clone)", "frames 5");
 
-            game.Run("send " + Equipped + " OnEquipButtonClicked", "frames 2");
+            game.Run("tap " + Equipped + "/Equip", "frames 2");
             Assert.Equal("This item is on unit 2. Move it here?", Label("StaticCanvas/Popups/NoticePopup(Clone)/_mainTextLabel"));
             game.Run("tap StaticCanvas/Popups/NoticePopup(Clone)/_rightButton/Button", "frames 2");
 
@@ -57,14 +59,14 @@ namespace CaldaNex.Tests
         {
             var game = OpenEquipment();
             game.Run("tap " + View + "_weaponHolder/ItemCard(Clone)/_dragHandlerContainer/ItemDragHandler(Clone)", "frames 5",
-                "send " + View + "_inventoryPanel/_itemButtonsPanel OnUpgradeButtonClicked", "frames 5");
-            Assert.Equal("100", Label(Popup + "_equipmentUpgrader/_levelCostTransform/SalaryReward(Clone)/_costAmountLabel"));
+                "tap " + View + "_inventoryPanel/_itemButtonsPanel/Upgrade", "frames 5");
+            Assert.Equal("100", Label(Upgrader + "/_levelCostTransform/SalaryReward(Clone)/_costAmountLabel"));
 
-            game.Run("send " + Popup + "_equipmentUpgrader Upgrade");
+            game.Run("tap " + Upgrader + "/_levelTransform/_levelButton");
 
             Assert.True(Engine.RunUntil(() => Label(View + "_weaponHolder/ItemCard(Clone)/Level") == "2", 300));
-            Assert.Equal("900", Label(Popup + "_equipmentUpgrader/_levelCostTransform/SalaryReward(Clone)/_currencyAmountLabel"));
-            Assert.Equal("150", Label(Popup + "_equipmentUpgrader/_levelCostTransform/SalaryReward(Clone)/_costAmountLabel"));
+            Assert.Equal("900", Label(Upgrader + "/_levelCostTransform/SalaryReward(Clone)/_currencyAmountLabel"));
+            Assert.Equal("150", Label(Upgrader + "/_levelCostTransform/SalaryReward(Clone)/_costAmountLabel"));
         }
 
         [Fact]
@@ -72,14 +74,14 @@ namespace CaldaNex.Tests
         {
             var game = OpenEquipment();
             game.Run("tap " + View + "_guardHolder/ItemCard(Clone)/_dragHandlerContainer/ItemDragHandler(Clone)", "frames 5",
-                "send " + View + "_inventoryPanel/_itemButtonsPanel OnUpgradeButtonClicked", "frames 5");
-            Assert.Equal("500", Label(Popup + "_equipmentUpgrader/_upgradeCostTransform/SalaryReward(Clone)/_costAmountLabel"));
+                "tap " + View + "_inventoryPanel/_itemButtonsPanel/Upgrade", "frames 5");
+            Assert.Equal("500", Label(Upgrader + "/_upgradeCostTransform/SalaryReward(Clone)/_costAmountLabel"));
 
-            game.Run("send " + Popup + "_equipmentUpgrader Upgrade");
+            game.Run("tap " + Upgrader + "/_upgradeTransform/_enhanceButton");
 
             Assert.True(Engine.RunUntil(() => Label(View + "_guardHolder/ItemCard(Clone)/Name") == "Bastion II", 300));
             Assert.Contains("1600", Stats());
-            Assert.True(Shows(Popup + "_equipmentUpgrader/_maxUpgradeBarLabel"));
+            Assert.True(Shows(Upgrader + "/_maxUpgradeBarLabel"));
         }
 
         [Fact]
@@ -87,12 +89,12 @@ namespace CaldaNex.Tests
         {
             var game = OpenEquipment();
             game.Run("tap " + View + "_weaponHolder/ItemCard(Clone)/_dragHandlerContainer/ItemDragHandler(Clone)", "frames 5",
-                "send " + Unequipped + " OnClicked", "send " + View + "_inventoryPanel/_itemButtonsPanel OnDismantleButtonClicked", "frames 5");
+                "tap " + Unequipped, "tap " + View + "_inventoryPanel/_itemButtonsPanel/Dismantle", "frames 5");
             Assert.Equal("Arc Rifle", Label(Popup + "_currentItemContent/ItemCard(Clone)/Name"));
 
-            game.Run("send " + Popup + "_itemDismantler Dismantle", "frames 30");
-            Assert.True(Shows(Popup + "_itemDismantler"));
-            game.Run("send " + Popup + "_itemDismantler AddItem", "send " + Popup + "_itemDismantler Dismantle");
+            game.Run("tap " + Dismantler + "/Dismantle", "frames 30");
+            Assert.True(Shows(Dismantler));
+            game.Run("tap " + Dismantler + "/Plus", "tap " + Dismantler + "/Dismantle");
 
             Assert.True(Engine.RunUntil(() => Shows("StaticCanvas/Popups/RewardPopup(Clone)"), 300));
             Assert.DoesNotContain(Object.FindObjectsOfType<ItemCard>(), c => c.ItemData?.Id == 12);
@@ -110,7 +112,7 @@ namespace CaldaNex.Tests
             Assert.Equal("Pilot Wren", Label(pilots + "/Name"));
             Assert.False(Touchscreen(pilots).GetComponent<ItemCard>().IsUnlocked);
 
-            game.Run("send " + pilots + " OnClicked", "frames 5", "send " + Popup + "_equipmentUpgrader Unlock");
+            game.Run("tap " + pilots, "frames 5", "tap " + Upgrader + "/_unlockTransform/_unlockButton");
 
             Assert.True(Engine.RunUntil(() => Touchscreen(pilots).GetComponent<ItemCard>().IsUnlocked, 300));
             Assert.Contains(Object.FindObjectsOfType<ItemCard>(), c => c.ItemData?.Id == 9 && c.ItemData?.Unlocked == true);
