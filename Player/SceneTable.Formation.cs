@@ -79,7 +79,8 @@ namespace Player
             Set(inventory, "_itemButtonsPanel", buttons);
             foreach (string name in new[] { "Upgrade", "Dismantle" })
             {
-                ButtonMeta meta = MetaButton(Child(buttons.gameObject, name), name == "Upgrade" ? buttons.OnUpgradeButtonClicked : buttons.OnDismantleButtonClicked);
+                var meta = Child(buttons.gameObject, name, typeof(ButtonMeta)).GetComponent<ButtonMeta>();
+                MetaButton(meta, name == "Upgrade" ? buttons.OnUpgradeButtonClicked : buttons.OnDismantleButtonClicked);
                 Set(buttons, "_" + name.ToLower() + "ButtonMeta", meta);
                 Set(buttons, "_" + name.ToLower() + "ButtonGameObject", meta.gameObject);
             }
@@ -99,9 +100,10 @@ namespace Player
         }
 
         /// <summary>
-        /// The item popup: a tab container over its tabs (enhance and upgrade show the upgrader's content, dismantle
-        /// the dismantler's, hidden until then), the upgrader's Level with its plus and minus, Upgrade and Unlock on the panels the upgrader
-        /// shows for each, the dismantler's Dismantle with its plus and minus, the dismantle warning's Close, and Close.
+        /// The item popup: its tabs in a tab container (enhance and upgrade show the upgrader, dismantle the
+        /// dismantler, hidden until then); the upgrader's level button with its plus and minus, its upgrade and its
+        /// unlock button, each on the panel the upgrader shows it with; the dismantler's Dismantle, Plus and Minus;
+        /// the dismantle warning's Close; and Close.
         /// </summary>
         private static void ItemInfoPopupPrefab(GameObject prefab)
         {
@@ -125,9 +127,9 @@ namespace Player
                 button.onClick.AddListener(field == "_dismantleTab" ? popup.OnDismantleTabSelected : popup.OnUpgradeTabSelected);
             }
             var level = (RectTransform)Get(upgrader, "_levelTransform");
-            MetaButton(((ButtonMeta)Get(upgrader, "_levelButton")).gameObject, upgrader.Upgrade).transform.SetParent(level, false);
-            MetaButton(((ButtonMeta)Get(upgrader, "_enhanceButton")).gameObject, upgrader.Upgrade).transform.SetParent((RectTransform)Get(upgrader, "_upgradeTransform"), false);
-            MetaButton(((ButtonMeta)Get(upgrader, "_unlockButton")).gameObject, upgrader.Unlock).transform.SetParent((RectTransform)Get(upgrader, "_unlockTransform"), false);
+            MetaButton((ButtonMeta)Get(upgrader, "_levelButton"), upgrader.Upgrade).transform.SetParent(level, false);
+            MetaButton((ButtonMeta)Get(upgrader, "_enhanceButton"), upgrader.Upgrade).transform.SetParent((RectTransform)Get(upgrader, "_upgradeTransform"), false);
+            MetaButton((ButtonMeta)Get(upgrader, "_unlockButton"), upgrader.Unlock).transform.SetParent((RectTransform)Get(upgrader, "_unlockTransform"), false);
             foreach (string field in new[] { "_addButton", "_subButton" })
             {
                 var button = (UnityEngine.UI.Button)Get(upgrader, field);
@@ -143,13 +145,12 @@ namespace Player
             Wire(prefab, "Close", popup.Close);
         }
 
-        /// <summary>A styled button as the prefabs hold one: its ButtonMeta on the object with the Button, which calls click.</summary>
-        private static ButtonMeta MetaButton(GameObject go, UnityEngine.Events.UnityAction click)
+        /// <summary>A styled button as the prefabs hold one: the Button its ButtonMeta sets is on the same object, and calls click.</summary>
+        private static ButtonMeta MetaButton(ButtonMeta meta, UnityEngine.Events.UnityAction click)
         {
-            ButtonMeta meta = go.GetComponent<ButtonMeta>() != null ? go.GetComponent<ButtonMeta>() : go.AddComponent<ButtonMeta>();
             if (Get(meta, "_button") is Component blank) Object.DestroyImmediate(blank.gameObject);
-            go.AddComponent<UnityEngine.UI.Image>();
-            var button = go.AddComponent<UnityEngine.UI.Button>();
+            meta.gameObject.AddComponent<UnityEngine.UI.Image>();
+            var button = meta.gameObject.AddComponent<UnityEngine.UI.Button>();
             button.onClick.AddListener(click);
             Set(meta, "_button", button);
             return meta;
