@@ -110,6 +110,7 @@ namespace Player
             { "ServerCardPrefab", AccountScenes.ServerCardPrefab },
             { "CharacterCardPrefab", AccountScenes.CharacterCardPrefab },
             { "LevelingPopupPrefab", AccountScenes.LevelingPopupPrefab },
+            { "ItemInfoPopupPrefab", ItemInfoPopupPrefab },
         };
 
         public static void Register()
