@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using CaldaNex;
+using CaldaNex.Components;
 using CaldaNex.Components.SlideShow;
 using CaldaNex.Hangar;
 using CaldaNex.UI;
@@ -120,13 +121,13 @@ namespace Player
             setup.Tiles = new[]
             {
                 Tile(States.Formation, MenuTile.ESize.Fill_50),
-                Tile(States.Arena, MenuTile.ESize.Fill_50),
+                Tile(States.Arena, MenuTile.ESize.Fill_50, feature: "arena"),
                 Tile(States.GeneralTasks, MenuTile.ESize.Fill_33, typeof(CombinedTasksChallengesCounter)),
                 Tile(States.Dailies, MenuTile.ESize.Fill_33, typeof(UncollectedMissionCounter), UncollectedMissionCounter.Watching.Dailies),
                 Tile(States.Challenges, MenuTile.ESize.Fill_33, typeof(UncollectedMissionCounter), UncollectedMissionCounter.Watching.Challenges),
                 Tile(States.QuestLines, MenuTile.ESize.Fill_50, typeof(UncollectedMissionCounter), UncollectedMissionCounter.Watching.AllQuests),
-                Tile(States.Source, MenuTile.ESize.Fill_50, typeof(SourceAvailableClipsCounter)),
-                Tile(States.Salary, MenuTile.ESize.Fill_33, typeof(SalaryAvailableClipsCounter)),
+                Tile(States.Source, MenuTile.ESize.Fill_50, typeof(SourceAvailableClipsCounter), feature: "source"),
+                Tile(States.Salary, MenuTile.ESize.Fill_33, typeof(SalaryAvailableClipsCounter), feature: "salary"),
                 Tile(States.Equipment, MenuTile.ESize.Fill_33),
                 Tile(States.Shop, MenuTile.ESize.Fill_33),
                 Tile(States.Collection, MenuTile.ESize.Fill_50),
@@ -135,12 +136,17 @@ namespace Player
             return setup;
         }
 
-        /// <summary>A tile prefab switching to its state, with an optional badge that asks for its count.</summary>
-        private static GameObject Tile(States target, MenuTile.ESize size, Type counter = null, UncollectedMissionCounter.Watching watching = default)
+        /// <summary>
+        /// A tile prefab switching to its state, with an optional badge that asks for its count; the tile of a
+        /// feature FeatureController gates has that feature's FeatureTile over a FusionButton.
+        /// </summary>
+        private static GameObject Tile(States target, MenuTile.ESize size, Type counter = null, UncollectedMissionCounter.Watching watching = default, string feature = null)
         {
-            GameObject tile = Prefab(target.ToString(), typeof(Image), typeof(UnityEngine.UI.Button), typeof(MenuTile), typeof(SwitchState));
+            Type button = feature == null ? typeof(UnityEngine.UI.Button) : typeof(FusionButton);
+            GameObject tile = Prefab(target.ToString(), typeof(Image), button, typeof(MenuTile), typeof(SwitchState));
             tile.GetComponent<SwitchState>().targetState = target;
             Set(tile.GetComponent<MenuTile>(), "_size", size);
+            if (feature != null) FeatureTile(tile, feature);
             if (counter == null) return tile;
             GameObject badge = Engine.NewPrefab("Badge", typeof(RectTransform));
             badge.transform.SetParent(tile.transform, false);
@@ -154,6 +160,24 @@ namespace Player
             SetInherited(component, "_rTGreater", count.transform);
             if (component is UncollectedMissionCounter) Set(component, "_watching", watching);
             return tile;
+        }
+
+        /// <summary>The locked look (hidden until FeatureTile shows it, with the level the feature opens at) and the feature's name.</summary>
+        private static void FeatureTile(GameObject tile, string feature)
+        {
+            var featureTile = tile.AddComponent<FeatureTile>();
+            GameObject locked = Engine.NewPrefab("Locked", typeof(RectTransform), typeof(Image));
+            locked.transform.SetParent(tile.transform, false);
+            locked.SetActive(false);
+            GameObject level = Engine.NewPrefab("Level", typeof(RectTransform), typeof(TextMeshProUGUI), typeof(Localize));
+            level.transform.SetParent(locked.transform, false);
+            level.GetComponent<Localize>().mTerm = "Interface/Lounge/FeatureLocked";
+            Set(featureTile, "_feature", feature);
+            Set(featureTile, "_localize", level.GetComponent<Localize>());
+            Set(featureTile, "_maskedContentForInactiveFeature", locked.transform);
+            Set(featureTile, "_tileBackground", tile.GetComponent<Image>());
+            Set(featureTile, "_tileBackgroundForInactiveFeature", locked.GetComponent<Image>());
+            Set(featureTile, "_button", tile.GetComponent<FusionButton>());
         }
 
         /// <summary>Scene 4: the hangar with its controller under the first root, as MainMenuView looks it up.</summary>

@@ -231,6 +231,15 @@ namespace Player
             DebugConsoleObject();
         }
 
+        /// <summary>
+        /// The views SceneViewController shows the loading panel for, which only its swap of a view that
+        /// reports loading through requests hides again: the swap waits for IsLoadingCompleted (at most a second).
+        /// </summary>
+        private static readonly HashSet<Type> LoadingByRequests = new HashSet<Type>
+        {
+            typeof(ArenaView), typeof(DailiesView), typeof(GeneralTasksView), typeof(SalaryView), typeof(SourceView), typeof(EquipmentView),
+        };
+
         /// <summary>A view scene: its context under the main one, its installer, and the view, inactive until shown.</summary>
         private static void View<T>(int buildIndex, States state, HeaderValues header, Type installer = null, Action<T> setup = null) where T : BaseView
         {
@@ -243,6 +252,7 @@ namespace Player
                 var view = Child(root, typeof(T).Name, typeof(T)).GetComponent<T>();
                 view.State = state;
                 view.HeaderValue = header;
+                view.LoadingUsesRequests = LoadingByRequests.Contains(typeof(T));
                 view.gameObject.SetActive(false);
                 setup?.Invoke(view);
                 if (installer != null)
