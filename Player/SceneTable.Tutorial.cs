@@ -22,6 +22,9 @@ namespace Player
         private static TutorialOrder Tutorial()
         {
             var order = Asset<TutorialOrder>("TutorialOrder");
+            TutorialStepData battle = Step("Battle_Start", States.Lounge, TutorialHooks.Lounge_Loaded, TutorialHooks.Start_Battle, "FTUE/Battle");
+            // Shows the dialogue's Battle button (its TutorialPopupTrigger) for this step.
+            battle.OnActivationTrigger = TutorialHooks.Activate_Battle_Button;
             order.Steps = new[]
             {
                 Feature("Welcome", ETutorialState.Type,
@@ -29,7 +32,7 @@ namespace Player
                 Feature("Dailies", ETutorialState.Type,
                     Step("Dailies_Explain", States.Dailies, TutorialHooks.Dailies_Loaded, TutorialHooks.Continue, "FTUE/Dailies")),
                 Feature("Battle", ETutorialState.FormationQuest,
-                    Step("Battle_Start", States.Lounge, TutorialHooks.Lounge_Loaded, TutorialHooks.Start_Battle, "FTUE/Battle"),
+                    battle,
                     Step("Battle_Play", States.Battle, TutorialHooks.Battle_Loaded, TutorialHooks.Battle_Completed)),
             };
             return order;
@@ -75,7 +78,8 @@ namespace Player
 
         /// <summary>
         /// The dialogue popup: a tap on it shows the next line; its Skip button skips the tutorial,
-        /// its Battle button starts the tutorial battle. Each button reports its clicks.
+        /// its Battle button, shown from the hook that activates it to the battle's start, starts the
+        /// tutorial battle. Each button reports its clicks.
         /// </summary>
         private static void DialoguePopup(GameObject parent)
         {
@@ -86,9 +90,20 @@ namespace Player
             Set(popup, "_partialComponent", DialogueComponent<CompactDialogueComponent>(go, "Compact"));
             Set(popup, "_fullComponent", DialogueComponent<FullDialogueComponent>(go, "Full"));
             Reported(Child(go, "Skip", typeof(Image), typeof(FusionButton), typeof(SkipTutorialButton)), "SkipTutorial");
-            GameObject battle = Child(go, "Battle", typeof(Image), typeof(Button), typeof(TutorialStartBattle));
+            GameObject battle = Child(go, "Battle", typeof(Image), typeof(Button), typeof(TutorialStartBattle), typeof(Canvas));
             battle.GetComponent<Button>().onClick.AddListener(battle.GetComponent<TutorialStartBattle>().OnClick);
             Reported(battle, "TutorialBattle");
+            battle.SetActive(false);
+            var shown = battle.AddComponent<TutorialPopupTrigger>();
+            var onActivation = new TutorialPopupTrigger.PopupTriggerAction();
+            onActivation.AddListener(battle.SetActive);
+            Set(shown, "OnActivation", onActivation);
+            Set(shown, "canvas", battle.GetComponent<Canvas>());
+            Set(shown, "ActivationString", TutorialHooks.Activate_Battle_Button);
+            Set(shown, "CompletonString", TutorialHooks.Start_Battle);
+            Set(shown, "HoleInBackground", battle.transform);
+            Set(shown, "_boarderPrefab", Prefab("TutorialBorder"));
+            Bound(shown);
             Bound(popup);
         }
 

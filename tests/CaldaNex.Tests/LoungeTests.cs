@@ -86,6 +86,21 @@ namespace CaldaNex.Tests
         }
 
         [Fact]
+        public void ALockedFeaturesTileIsDisabledAndAnOpenedViewLosesTheLoadingPanel()
+        {
+            using var backend = new Backend(("GET_CHARACTER_DATA", data => data["characterData"]["level"] = 4));
+            var game = new Game();
+            Assert.True(Lounge(game));
+            // Salary opens at level 5.
+            Assert.True(Engine.RunUntil(() => !Tile(States.Salary).GetComponent<UnityEngine.UI.Selectable>().interactable, 30));
+            Assert.Throws<System.InvalidOperationException>(() => Touchscreen.Tap(Tile(States.Salary)));
+
+            Touchscreen.Tap(Tile(States.Arena));
+            Assert.True(game.WaitFor(States.Arena, 300));
+            Assert.True(Engine.RunUntil(() => !Shown("StaticCanvas/LoadingPanel"), 60));
+        }
+
+        [Fact]
         public void HeaderFollowsEachViewAndBackWalksTheHistory()
         {
             var game = new Game();

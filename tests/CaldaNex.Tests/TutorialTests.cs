@@ -34,6 +34,8 @@ namespace CaldaNex.Tests
             using (var server = NewDeviceServer())
             {
                 Game game = GuestInTheTutorial();
+                // The Battle button shows at the battle step only.
+                Assert.Throws<System.ArgumentException>(() => Player.Touchscreen.Find(Dialogue + "/Battle"));
 
                 game.Run("tap " + Dialogue);
                 Assert.Contains("The Lounge leads to everything", game.Touch.Screen());
