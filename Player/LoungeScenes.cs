@@ -12,6 +12,7 @@ using CaldaNex.View.Missions;
 using CaldaNex.View.Notices;
 using CaldaNex.View.Salary;
 using CaldaNex.View.Source;
+using I2.Loc;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -170,7 +171,6 @@ namespace Player
             locked.SetActive(false);
             GameObject level = Engine.NewPrefab("Level", typeof(RectTransform), typeof(TextMeshProUGUI), typeof(Localize));
             level.transform.SetParent(locked.transform, false);
-            level.GetComponent<Localize>().mTerm = "Interface/Lounge/FeatureLocked";
             Set(featureTile, "_feature", feature);
             Set(featureTile, "_localize", level.GetComponent<Localize>());
             Set(featureTile, "_maskedContentForInactiveFeature", locked.transform);
