@@ -113,8 +113,7 @@ public class SettingsView : BaseView
 
 	public void MuteEffects(bool mute)
 	{
-		// Goes to MuteSound, just like MuteSound itself.
-		_settingsController.MuteSound(mute);
+		_settingsController.MuteEffects(mute);
 	}
 
 	public void SetEffectVolume(float percent)

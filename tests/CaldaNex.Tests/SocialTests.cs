@@ -123,6 +123,20 @@ namespace CaldaNex.Tests
         }
 
         [Fact]
+        public void TheEffectsSwitchMutesTheEffectsAlone()
+        {
+            var game = Lounge();
+            game.Run("tap StaticCanvas/Header/Settings");
+            Assert.True(game.WaitFor(States.Settings));
+
+            game.Run("tap Settings/SettingsView/MuteEffects", "frames 15");
+            IAudioController audio = Resolve<IAudioController>();
+            Assert.Equal(0f, audio.EffectVolume);
+            Assert.False(audio.Mute);
+            Assert.True(audio.MusicVolume > 0);
+        }
+
+        [Fact]
         public void SettingsReachAudioLanguageAndConsoleAndAreSavedOnLeaving()
         {
             var game = Lounge();

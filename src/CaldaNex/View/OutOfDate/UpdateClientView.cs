@@ -32,6 +32,11 @@ namespace CaldaNex.View.OutOfDate
         {
             _authData = (CustomAuthenticationResponse)parameters[0];
             _outOfDatePanel.SetActive(false);
+        }
+
+        /// <summary>The check, and the change of view it leads to, run once the view has been shown.</summary>
+        private void Start()
+        {
             _updateClientController.CheckClientVersion(OnVersionChecked, _authData);
         }
 
