@@ -20,6 +20,17 @@ namespace Opencoding.Console
         /// <summary>Lines of game information put at the head of an e-mailed log.</summary>
         public static event Func<IEnumerable<KeyValuePair<string, string>>> GameInfoProvider;
 
+        static DebugConsole()
+        {
+            // A new run drops the last run's console and listeners.
+            Engine.Resetting += () =>
+            {
+                _instance = null;
+                ConsoleAboutToOpen = null;
+                GameInfoProvider = null;
+            };
+        }
+
         /// <summary>The console in the scene; one is made when the scene has none.</summary>
         public static DebugConsole Instance
         {
@@ -49,6 +60,12 @@ namespace Opencoding.Console
         {
             if (_instance == null) _instance = this;
             Application.logMessageReceived += Record;
+        }
+
+        /// <summary>Stands in for the opening gesture: the ` key, typed while the console is switched on (its object active), opens it or closes it again.</summary>
+        private void Update()
+        {
+            if (Input.inputString.Contains("`")) IsVisible = !IsVisible;
         }
 
         private void OnDestroy()

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using CaldaNex.Interfaces;
 using Newtonsoft.Json.Linq;
-using Opencoding.Console;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -87,12 +85,6 @@ namespace CaldaNex.Tests
                 Resolve<ISourceController>().OpenSource(1, Currencies.Sparks, error => { });
                 Assert.True(Engine.RunUntil(() => Logged("Analytics: SourceOpened {Items=7_1_7, "), 300));
                 Assert.True(Logged("Analytics: BalanceChanged {Reason=T, Soft=1000, Premium=80, DeltaSoft=0, DeltaPremium=-20"));
-
-                DebugConsole.IsVisible = true;
-                string sent = File.ReadAllText(Path.Combine(game.Data, "console_log.txt"));
-                Assert.Contains("Player Id: ", sent);
-                Assert.Contains("Sparks: ", sent);
-                DebugConsole.IsVisible = false;
             }
         }
 

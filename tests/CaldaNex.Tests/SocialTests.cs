@@ -128,10 +128,15 @@ namespace CaldaNex.Tests
             var game = Lounge();
             game.Run("tap StaticCanvas/Header/Settings");
             Assert.True(game.WaitFor(States.Settings));
+            // The console key opens nothing until the console is switched on; opened, it e-mails the log.
+            string mail = Path.Combine(game.Data, "console_log.txt");
+            game.Run("key `", "frames 2");
+            Assert.False(File.Exists(mail));
 
             game.Run("type Settings/SettingsView/Music 0.2", "tap Settings/SettingsView/Mute", "tap Settings/SettingsView/MuteEffects",
                 "type Settings/SettingsView/Language German", "tap Settings/SettingsView/DebugConsole", "tap Settings/SettingsView/Discord");
             Engine.Frames(15);
+            game.Run("key `", "frames 2");
 
             IAudioController audio = Resolve<IAudioController>();
             Assert.Equal(0.04f, audio.MusicVolume, 3);
@@ -140,6 +145,8 @@ namespace CaldaNex.Tests
             Assert.True(audio.Mute);
             Assert.Equal("German", LocalizationManager.CurrentLanguage);
             Assert.Contains("DebugConsole", game.Touch.Screen().Split("# DontDestroyOnLoad")[1]);
+            Assert.Contains("Sparks: 100", File.ReadAllText(mail));
+            Assert.Contains(LocalizationManager.GetTranslation("Notices/email-sent"), game.Touch.Screen());
             Assert.Equal("https://www.example.com/discord", Application.OpenedUrls.Last());
 
             game.Run("tap StaticCanvas/Header/Back");
