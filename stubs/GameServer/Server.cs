@@ -94,6 +94,9 @@ namespace GameServer
                 { "COLLECT_DAILY_REWARD", Echo("rewardIndex") },
                 { "COLLECT_DAILY_CHALLENGE_REWARD", Echo("challengeID") },
                 { "UNLOCK_UNIQUE_ITEM", Echo("itemID") },
+                { "LEVEL_ITEM", LevelItem },
+                { "UPGRADE_ITEM", UpgradeItem },
+                { "DISMANTLE_ITEM", DismantleItem },
                 { "GET_OPPONENTS", FillOwnPosition },
                 { "GET_TOPX", FillOwnPosition },
                 { "REQUEST_BATTLE", (request, data) => Reserve(data, false) },
@@ -155,7 +158,8 @@ namespace GameServer
         /// <summary>
         /// Pushes a cloud-code message (a ScriptMessage with this extCode) to the connected client; title, subTitle
         /// and summary are the message's own texts, as a notice carries them. Given none of them, the message is
-        /// the data file push/EXTCODE.json, when there is one.
+        /// the data file push/EXTCODE.json, when there is one. playerRegistered stands for the player following
+        /// the registration email's link: the player's email is verified from then on.
         /// </summary>
         public void Push(string extCode, JObject data, string title = null, string subTitle = null, string summary = null)
         {
@@ -167,6 +171,12 @@ namespace GameServer
                 title = (string)message["title"];
                 subTitle = (string)message["subTitle"];
                 summary = (string)message["summary"];
+            }
+            if (extCode == "playerRegistered" && _player?.Email != null)
+            {
+                _player.EmailStatus = "verified";
+                Save();
+                data = data ?? new JObject { { "email", _player.Email } };
             }
             _receive?.Invoke(new JObject
             {
@@ -274,7 +284,7 @@ namespace GameServer
             return data;
         }
 
-        /// <summary>Gives the account an email and password; there is no mail here, so the address counts as verified at once.</summary>
+        /// <summary>Gives the account an email and password; the address stays unverified until the push playerRegistered.</summary>
         private JObject RegisterPlayer(JObject request, JObject data)
         {
             string email = (string)request["email"];
@@ -285,9 +295,8 @@ namespace GameServer
             }
             _player.Email = email;
             _player.Password = (string)request["newPassword"];
-            _player.EmailStatus = "verified";
+            _player.EmailStatus = "unverified";
             _player.Flags["isPlayerRegistered"] = true;
-            Push("playerRegistered", new JObject { { "email", email } });
             return data;
         }
 
@@ -499,6 +508,52 @@ namespace GameServer
                 if (request[attribute] != null) data[attribute] = request[attribute];
                 return data;
             };
+        }
+
+        /// <summary>The item the request names: its itemData, its itemID and level, or its equipmentID in the player's squads (those kept, then the data file's).</summary>
+        private JObject RequestedItem(JObject request)
+        {
+            if (request["itemData"] is JObject item) return item;
+            string equipmentId = (string)request["equipmentID"];
+            if (equipmentId == null) return new JObject { { "itemID", request["itemID"] }, { "level", request["level"] } };
+            IEnumerable<JObject> squads = (Active()?.TemplateSquads.Values ?? Enumerable.Empty<JObject>()).Append(Data("GET_CHARACTER_DATA"));
+            return squads.SelectMany(s => s.DescendantsAndSelf()).OfType<JObject>().FirstOrDefault(i => (string)i["equipmentID"] == equipmentId && i["itemID"] != null)
+                ?? throw new ServerError("equipmentID", "UNRECOGNISED");
+        }
+
+        /// <summary>The item sent goes from its level to the newLevel sent; the cost and the new stats are the data file's.</summary>
+        private JObject LevelItem(JObject request, JObject data)
+        {
+            JObject item = RequestedItem(request);
+            JToken details = data["upgradeDetails"];
+            details["oldItemData"]["itemID"] = details["newItemData"]["itemID"] = item["itemID"];
+            details["oldItemData"]["level"] = (int?)item["level"] ?? 1;
+            if (request["newLevel"] != null) details["newItemData"]["level"] = request["newLevel"];
+            return data;
+        }
+
+        /// <summary>The item sent becomes its next star, as the crafting details (SYNC_METAS) name it; the cost is the data file's.</summary>
+        private JObject UpgradeItem(JObject request, JObject data)
+        {
+            int id = (int?)RequestedItem(request)["itemID"] ?? -1;
+            JObject crafting = Data("SYNC_METAS")["syncLogs"]["CraftingDetails"]["docs"]["docsAdded"].OfType<JObject>().FirstOrDefault(c => (int)c["itemID"] == id);
+            int next = (int?)crafting?["nextStarRatingID"] ?? 0;
+            if (next <= 0) throw new ServerError("itemID", "cannot-upgrade");
+            data["craftingDetails"]["newItem"]["itemID"] = next;
+            return data;
+        }
+
+        /// <summary>The itemID and level sent lose the itemCount sent from their count in the inventory data file (at least that many); the refund and rewards are the data file's.</summary>
+        private JObject DismantleItem(JObject request, JObject data)
+        {
+            int id = (int?)request["itemID"] ?? -1;
+            int level = (int?)request["level"] ?? 1;
+            int count = (int?)request["itemCount"] ?? 0;
+            JObject held = Data("GET_INVENTORY").Properties().SelectMany(p => p.Value.OfType<JObject>())
+                .FirstOrDefault(i => (int)i["itemID"] == id && ((int?)i["level"] ?? 1) == level);
+            int old = Math.Max((int?)held?["itemCount"] ?? 0, count);
+            data["remainingItemCount"] = new JObject { { "itemID", id }, { "level", level }, { "oldItemCount", old }, { "newItemCount", old - count } };
+            return data;
         }
 
         /// <summary>The player's own place in a leaderboard answer is the entry with no userId; it gets the player's names.</summary>

@@ -101,6 +101,21 @@ namespace CaldaNex.Tests
         }
 
         [Fact]
+        public void DismantlingOneRailCannonLeavesTheArcRifle()
+        {
+            var game = OpenEquipment();
+            game.Run("tap " + View + "_weaponHolder/ItemCard(Clone)/_dragHandlerContainer/ItemDragHandler(Clone)", "frames 5",
+                "tap " + Unequipped + "[1]", "tap " + View + "_inventoryPanel/_itemButtonsPanel/Dismantle", "frames 5");
+            int before = int.Parse(Label(Unequipped + "[1]/AmountLabel"));
+
+            game.Run("tap " + Dismantler + "/Plus", "tap " + Dismantler + "/Dismantle");
+
+            Assert.True(Engine.RunUntil(() => Label(Unequipped + "[1]/AmountLabel") == (before - 1).ToString(), 300));
+            Assert.Equal("Rail Cannon", Label(Unequipped + "[1]/Name"));
+            Assert.Equal("Arc Rifle", Label(Unequipped + "[0]/Name"));
+        }
+
+        [Fact]
         public void CollectionUnlocksAPilotWithItsShards()
         {
             var game = new Game();

@@ -74,7 +74,7 @@ namespace CaldaNex.Tests
         public void UnpaidRealMoneyPurchaseDeliversNothingAndAPaidOneRefusedWithAListedCodeStaysPending()
         {
             using var backend = new Backend();
-            Game game = RegisteredShopOpen();
+            Game game = RegisteredShopOpen(backend, true);
             var log = new List<string>();
             Application.LogCallback keep = (message, trace, type) => log.Add(message);
             Application.logMessageReceived += keep;
@@ -105,6 +105,23 @@ namespace CaldaNex.Tests
             }
         }
 
+        [Fact]
+        public void RealMoneyProductWaitsForTheRegisteredEmailToBeVerified()
+        {
+            using var backend = new Backend();
+            Game game = RegisteredShopOpen(backend, false);
+
+            game.Run("tap " + CellsTile + "/_button");
+            Engine.Frames(2);
+            Assert.Contains("Register your account", game.Touch.Screen());
+            game.Run("tap " + Notice + "/_closeButton");
+            backend.Push("playerRegistered", null);
+            Engine.Frames(2);
+            game.Run("tap " + CellsTile + "/_button");
+
+            Assert.True(Engine.RunUntil(() => backend.Sent("INITIATE_PURCHASE").Count == 1, 300));
+        }
+
         private static Game ShopOpen()
         {
             var game = new Game();
@@ -118,12 +135,20 @@ namespace CaldaNex.Tests
             return game;
         }
 
-        /// <summary>The Shop, for a player who registered an email (which the server takes as verified) and closed the notice saying so.</summary>
-        private static Game RegisteredShopOpen()
+        /// <summary>
+        /// The Shop, for a player who registered an email and closed the notice saying so. When verified, the email is
+        /// verified (the push playerRegistered) before the account loads again, so the account data reports it.
+        /// </summary>
+        private static Game RegisteredShopOpen(Backend backend, bool verified)
         {
             var game = new Game();
             Assert.True(game.WaitFor(States.Lounge));
             Backend.Main.Resolve<IAccountManagementController>().RegisterPlayer("Pilot", "pilot@example.com", "Secret123");
+            if (verified)
+            {
+                Assert.True(Engine.RunUntil(() => backend.Sent("REGISTER_PLAYER").Count == 1, 100));
+                backend.Push("playerRegistered", null);
+            }
             Assert.True(game.WaitFor(States.AccountLoadData, 300, blocked: true));
             // The account loads again; the Lounge is back once the loading view's scene is gone.
             Assert.True(Engine.RunUntil(() => game.View?.State == States.Lounge && !SceneManager.GetSceneByName("AccountLoadData").isLoaded, 1500));
