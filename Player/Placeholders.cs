@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using I2.Loc;
+using TMPro;
 using UnityEngine;
 
 namespace Player
@@ -87,6 +89,8 @@ namespace Player
                 GameObject child = parent.scene.IsValid() ? new GameObject(name) : Engine.NewPrefab(name);
                 child.transform.SetParent(parent.transform, false);
                 if (type == typeof(GameObject)) return child;
+                // A Localize writes its term's text to a text component on its own object.
+                if (type == typeof(Localize)) child.AddComponent<TextMeshProUGUI>();
                 Component c = type == typeof(Transform) ? child.transform : child.AddComponent(type);
                 if (IsGameType(type)) Fill(child, depth + 1);
                 return c;

@@ -6,6 +6,7 @@ using CaldaNex.UI.Button;
 using CaldaNex.View;
 using CaldaNex.View.Equipment;
 using CaldaNex.View.Formation;
+using I2.Loc;
 using UnityConstants;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -36,7 +37,7 @@ namespace Player
         /// <summary>
         /// The equipment view's stats panel, a row for each stat a unit can show; the inventory, hidden until a
         /// category opens it, with its Close and the selected item's Upgrade and Dismantle; and on each unit slot
-        /// the button that opens the inventory at the slot's category.
+        /// the button that opens the inventory at the slot's category; the star rating's term.
         /// </summary>
         private static void EquipmentViewSetup(EquipmentView view)
         {
@@ -56,6 +57,10 @@ namespace Player
                 Set(buttons, "_" + name.ToLower() + "ButtonGameObject", meta.gameObject);
             }
             inventory.gameObject.SetActive(false);
+            var star = Child(view.gameObject, "_starPanel", typeof(StarPanel)).GetComponent<StarPanel>();
+            Set(view, "_starPanel", star);
+            Set(star, "_unitStarRatingLocalize", Child(star.gameObject, "_unitStarRatingLocalize", typeof(TMPro.TextMeshProUGUI), typeof(Localize)).GetComponent<Localize>());
+            Term(star, ScriptTerms.Parameter.PlayerStarRating, "_unitStarRatingLocalize");
             foreach (var slot in new Dictionary<string, ItemCategory>
             {
                 { "_pilotHolder", ItemCategory.Pilot }, { "_guardHolder", ItemCategory.Guard }, { "_weaponHolder", ItemCategory.Weapon },
@@ -74,7 +79,9 @@ namespace Player
         /// The item popup: its tabs in a tab container (enhance and upgrade show the upgrader, dismantle the
         /// dismantler, hidden until then); the upgrader's level button with its plus and minus, its upgrade and its
         /// unlock button, each on the panel the upgrader shows it with; the dismantler's Dismantle, Plus and Minus;
-        /// the dismantle warning's Close; and Close.
+        /// the fraction term on the labels that show a count of a total, the level's and each bar's labels on their panel;
+        /// the dismantle warning's Close and its "don't show again" checkmark, unticked, and the dismantle tab's button
+        /// that opens the warning again; and Close.
         /// </summary>
         private static void ItemInfoPopupPrefab(GameObject prefab)
         {
@@ -110,8 +117,20 @@ namespace Player
             Wire(dismantler.gameObject, "Dismantle", dismantler.Dismantle);
             Wire(dismantler.gameObject, "Plus", dismantler.AddItem);
             Wire(dismantler.gameObject, "Minus", dismantler.SubtractItem);
+            Term(dismantler, ScriptTerms.Parameter.Fraction, "_amountLabel");
+            Term(upgrader, ScriptTerms.Parameter.Fraction, "_levelLabel", "_upgradeBarLabel", "_unlockBarLabel");
+            foreach (string field in new[] { "_levelLabel", "_maxLevelLabel", "_upgradeBarLabel", "_maxUpgradeBarLabel", "_unlockBarLabel", "_unlockadeBarLabel" })
+            {
+                string panel = field.Contains("evel") ? "_levelTransform" : field.Contains("nlock") ? "_unlockTransform" : "_upgradeTransform";
+                ((Localize)Get(upgrader, field)).transform.SetParent((RectTransform)Get(upgrader, panel), false);
+            }
             var warning = (GameObject)Get(popup, "_warningPanelGameObject");
             Wire(warning, "Close", popup.OnCloseWarningButtonClicked);
+            GameObject checkmark = Wire(warning, "Checkmark", popup.OnWarningPopupCheckmarkButtonClicked);
+            var tick = (GameObject)Get(popup, "_warningPanelCheckmarkTickGameObject");
+            tick.transform.SetParent(checkmark.transform, false);
+            tick.SetActive(false);
+            Wire(dismantle, "Warning", popup.OnWarningButtonClicked);
             warning.SetActive(false);
             Wire(prefab, "Close", popup.Close);
         }
@@ -163,7 +182,7 @@ namespace Player
 
         /// <summary>
         /// The item card's drag handler, a prefab of its own that the card instantiates, its stat rows, and its
-        /// buttons: the card itself (its click), Equip, Unequip and the information button.
+        /// buttons: the card itself (its click), Equip, Unequip and the information button; each shard count on its panel.
         /// </summary>
         private static void ItemCardPrefab(GameObject card)
         {
@@ -178,6 +197,19 @@ namespace Player
             var information = (GameObject)Get(itemCard, "InformationButtonGameObject");
             information.AddComponent<UnityEngine.UI.Image>();
             information.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(itemCard.OnInformationButtonClicked);
+            foreach (string shards in new[] { "UpgradeAvailableTiled", "ProgressTiled", "UpgradeAvailableList", "ProgressList" })
+            {
+                string layout = shards.EndsWith("List") ? "List" : "Tiled";
+                var panel = (GameObject)Get(itemCard, "_shard" + shards.Replace(layout, "Panel" + layout) + "GameObject");
+                ((Localize)Get(itemCard, "_shard" + shards + "Localize")).transform.SetParent(panel.transform, false);
+                Term(itemCard, ScriptTerms.Parameter.Fraction, "_shard" + shards + "Localize");
+            }
+        }
+
+        /// <summary>Gives the owner's Localize fields the term the editor sets on them.</summary>
+        private static void Term(Component owner, string term, params string[] fields)
+        {
+            foreach (string field in fields) ((Localize)Get(owner, field)).mTerm = term;
         }
 
         /// <summary>

@@ -135,10 +135,10 @@ namespace CaldaNex.Tests
                 game.Run("tap StaticCanvas/Header/PlayerInfo");
                 Assert.True(game.WaitFor(States.Character));
                 game.Run("tap Character/CharacterView/Register", "type StaticCanvas/RegisterPopup(Clone)/_emailField nova@example.com",
-                    "type StaticCanvas/RegisterPopup(Clone)/_passwordField secret", "type StaticCanvas/RegisterPopup(Clone)/_verifyField secret",
+                    "type StaticCanvas/RegisterPopup(Clone)/_passwordField starlight7", "type StaticCanvas/RegisterPopup(Clone)/_verifyField starlight7",
                     "tap StaticCanvas/RegisterPopup(Clone)/Register");
                 Engine.Frames(5);
-                Assert.Contains("\"The password needs at least 8 characters, with a letter and a number.\"", Screen(game));
+                Assert.Contains("\"The password needs at least 8 characters, with an upper-case letter, a lower-case letter and a number.\"", Screen(game));
                 game.Run("tap StaticCanvas/Popups/NoticePopup(Clone)/_centerButton/Button",
                     "type StaticCanvas/RegisterPopup(Clone)/_passwordField Secret123", "type StaticCanvas/RegisterPopup(Clone)/_verifyField Secret124",
                     "tap StaticCanvas/RegisterPopup(Clone)/Register");

@@ -81,7 +81,7 @@ namespace CaldaNex.Tests
 
             Assert.True(Engine.RunUntil(() => Label(View + "_guardHolder/ItemCard(Clone)/Name") == "Bastion II", 300));
             Assert.Contains("1600", Stats());
-            Assert.True(Shows(Upgrader + "/_maxUpgradeBarLabel"));
+            Assert.True(Shows(Upgrader + "/_upgradeTransform/_maxUpgradeBarLabel"));
         }
 
         [Fact]
@@ -98,6 +98,22 @@ namespace CaldaNex.Tests
 
             Assert.True(Engine.RunUntil(() => Shows("StaticCanvas/Popups/RewardPopup(Clone)"), 300));
             Assert.DoesNotContain(Object.FindObjectsOfType<ItemCard>(), c => c.ItemData?.Id == 12);
+        }
+
+        [Fact]
+        public void TheTickedDismantleWarningOpensOnlyFromItsButton()
+        {
+            var game = OpenEquipment();
+            game.Run("tap " + View + "_weaponHolder/ItemCard(Clone)/_dragHandlerContainer/ItemDragHandler(Clone)", "frames 5",
+                "tap " + Unequipped, "tap " + View + "_inventoryPanel/_itemButtonsPanel/Upgrade", "frames 5", "tap " + Popup + "_dismantleTab");
+            Assert.True(Shows(Popup + "_warningPanelGameObject"));
+            Assert.Equal("0/1", Label(Dismantler + "/_amountLabel"));
+
+            game.Run("tap " + Popup + "_warningPanelGameObject/Checkmark", "tap " + Popup + "_warningPanelGameObject/Close",
+                "tap " + Popup + "_enhanceTab", "tap " + Popup + "_dismantleTab");
+            Assert.False(Shows(Popup + "_warningPanelGameObject"));
+            game.Run("tap " + Popup + "DismantleContent/Warning");
+            Assert.True(Shows(Popup + "_warningPanelGameObject"));
         }
 
         [Fact]

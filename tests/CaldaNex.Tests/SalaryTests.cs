@@ -33,6 +33,7 @@ namespace CaldaNex.Tests
             Engine.Frames(2);
             Assert.Equal(4, Object.FindObjectsOfType<FreezeSalaryItem>().Length);
             Assert.Contains("_priceLabel \"60\"", game.Touch.Screen());
+            Assert.Contains("_timeLengthLabel \"6 hours\"", game.Touch.Screen());
             game.Run("tap Salary/SalaryView/SalaryPopup(Clone)/_container/FreezeSalaryTimeItem(Clone)/_button");
             Assert.True(Engine.RunUntil(() => Backend.Find<FreezeSalaryPopup>() == null, 300));
 
