@@ -119,10 +119,14 @@ namespace Player
             Wire(dismantler.gameObject, "Minus", dismantler.SubtractItem);
             Term(dismantler, ScriptTerms.Parameter.Fraction, "_amountLabel");
             Term(upgrader, ScriptTerms.Parameter.Fraction, "_levelLabel", "_upgradeBarLabel", "_unlockBarLabel");
-            foreach (string field in new[] { "_levelLabel", "_maxLevelLabel", "_upgradeBarLabel", "_maxUpgradeBarLabel", "_unlockBarLabel", "_unlockadeBarLabel" })
+            foreach (var label in new Dictionary<string, string>
             {
-                string panel = field.Contains("evel") ? "_levelTransform" : field.Contains("nlock") ? "_unlockTransform" : "_upgradeTransform";
-                ((Localize)Get(upgrader, field)).transform.SetParent((RectTransform)Get(upgrader, panel), false);
+                { "_levelLabel", "_levelTransform" }, { "_maxLevelLabel", "_levelTransform" },
+                { "_upgradeBarLabel", "_upgradeTransform" }, { "_maxUpgradeBarLabel", "_upgradeTransform" },
+                { "_unlockBarLabel", "_unlockTransform" }, { "_unlockadeBarLabel", "_unlockTransform" },
+            })
+            {
+                ((Localize)Get(upgrader, label.Key)).transform.SetParent((RectTransform)Get(upgrader, label.Value), false);
             }
             var warning = (GameObject)Get(popup, "_warningPanelGameObject");
             Wire(warning, "Close", popup.OnCloseWarningButtonClicked);
@@ -197,12 +201,14 @@ namespace Player
             var information = (GameObject)Get(itemCard, "InformationButtonGameObject");
             information.AddComponent<UnityEngine.UI.Image>();
             information.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(itemCard.OnInformationButtonClicked);
-            foreach (string shards in new[] { "UpgradeAvailableTiled", "ProgressTiled", "UpgradeAvailableList", "ProgressList" })
+            foreach (string layout in new[] { "Tiled", "List" })
             {
-                string layout = shards.EndsWith("List") ? "List" : "Tiled";
-                var panel = (GameObject)Get(itemCard, "_shard" + shards.Replace(layout, "Panel" + layout) + "GameObject");
-                ((Localize)Get(itemCard, "_shard" + shards + "Localize")).transform.SetParent(panel.transform, false);
-                Term(itemCard, ScriptTerms.Parameter.Fraction, "_shard" + shards + "Localize");
+                foreach (string shards in new[] { "UpgradeAvailable", "Progress" })
+                {
+                    var label = (Localize)Get(itemCard, $"_shard{shards}{layout}Localize");
+                    label.transform.SetParent(((GameObject)Get(itemCard, $"_shard{shards}Panel{layout}GameObject")).transform, false);
+                    label.mTerm = ScriptTerms.Parameter.Fraction;
+                }
             }
         }
 
