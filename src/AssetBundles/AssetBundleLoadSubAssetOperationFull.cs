@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 
 namespace AssetBundles 
@@ -33,7 +34,7 @@ namespace AssetBundles
 		public override T [ ] GetAssets < T > ( )
 		{
 			if ( m_Request != null && m_Request . isDone )
-				return m_Request . allAssets as T [ ] ;
+				return m_Request . allAssets . OfType < T > ( ) . ToArray ( ) ;
 			else
 				return null ;
 		}
