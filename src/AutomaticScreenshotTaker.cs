@@ -27,18 +27,18 @@ public class AutomaticScreenshotTaker : MonoBehaviour
     }
 
     /// <summary>
-    /// The same text feeds the float render multiplier and the int capture multiplier. Text that is
-    /// not a whole number makes int.Parse throw.
+    /// The same text feeds the float render multiplier and the int capture multiplier. The capture
+    /// multiplier takes the whole-number part of the parsed value.
     /// </summary>
     public void ScreenshotResolutionUpdate()
     {
         scScript.renderSizeMultiplier = float.Parse(resMulti.text);
-        scScript.captureSizeMultiplier = int.Parse(resMulti.text);
-        if (int.Parse(resMulti.text) > 10)
+        scScript.captureSizeMultiplier = (int)float.Parse(resMulti.text);
+        if (float.Parse(resMulti.text) > 10)
         {
             resMulti.text = "10";
         }
-        else if (int.Parse(resMulti.text) < 0)
+        else if (float.Parse(resMulti.text) < 0)
         {
             resMulti.text = "1";
         }
