@@ -197,13 +197,14 @@ public class BattleGroundCameraController : MonoBehaviour
 
     public void RemoveTarget(GameObject target)
     {
-        // The current array already holds the reference targets, and the rebuild appends them
-        // again, so each remove or add also duplicates them.
+        // The current array already holds the reference targets; they are skipped here because
+        // the rebuild appends them again.
         CinemachineTargetGroup.Target[] _currentTargets =  GetCurrentTargets();
         List<GameObject> _targets = new List<GameObject>();
         for (int i = 0; i < _currentTargets.Length; i++)
         {
-            _targets.Add(_currentTargets[i].target.gameObject); 
+            if (!IsReferenceTarget(_currentTargets[i].target))
+                _targets.Add(_currentTargets[i].target.gameObject); 
         }
         //check if target is part of group
         if (_targets.Contains(target))
@@ -230,7 +231,8 @@ public class BattleGroundCameraController : MonoBehaviour
         List<GameObject> _targets = new List<GameObject>();
         for (int i = 0; i < _currentTargets.Length; i++)
         {
-            _targets.Add(_currentTargets[i].target.gameObject); 
+            if (!IsReferenceTarget(_currentTargets[i].target))
+                _targets.Add(_currentTargets[i].target.gameObject); 
         }
         //check if target is not yet part of group
         if (!_targets.Contains(target))
@@ -245,6 +247,15 @@ public class BattleGroundCameraController : MonoBehaviour
     }
 
   
+    private bool IsReferenceTarget(Transform t)
+    {
+        for (int i = 0; i < cameraReferenceTargets.Length; i++)
+        {
+            if (cameraReferenceTargets[i].target == t) return true;
+        }
+        return false;
+    }
+
     void Update()
     {
     }
