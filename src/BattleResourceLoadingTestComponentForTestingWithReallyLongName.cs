@@ -11,8 +11,8 @@ public class BattleResourceLoadingTestComponentForTestingWithReallyLongName : Mo
   
   void OnEnable()
   {
-    // Adds the listener on every enable without removing it, so later clicks load the scene more
-    // than once.
+    // Registers the listener on enable, keeping a single registration across re-enables.
+    GetComponent<Button>().onClick.RemoveListener(LoadScene);
     GetComponent<Button>().onClick.AddListener(LoadScene);
     TestImage = GetComponent<Image>();
     TestImage.fillMethod = Image.FillMethod.Radial360;    
