@@ -294,9 +294,8 @@ namespace CaldaNex.Assets.Scripts.Control
 				if (item.GameItemData.BaseStatsID != null && item.GameItemData.BaseStatsID >= 0)
 				{
 					var upgrades = _cloudSyncController.QueryCache<UpgradeDetailsCache,UpgradeDetails>(x => x.itemID == item.Id); 
-					// item.Level.Value throws if Level is null, unlike GetItemStats, which treats
-					// a missing level as 1.
-					sModifier = _calculator.CalculateStats(item.GameItemData.BaseStats, upgrades, item.Level.Value, item.Level.Value);
+					// A missing level is treated as 1, as in GetItemStats.
+					sModifier = _calculator.CalculateStats(item.GameItemData.BaseStats, upgrades, item.Level.GetValueOrDefault(1), item.Level.GetValueOrDefault(1));
 				}
 
 				if (sModifier == null)
@@ -656,13 +655,12 @@ namespace CaldaNex.Assets.Scripts.Control
 		
 		/// <summary>
 		/// With isPibs, empty slots are left out of the average. Otherwise they count as 0 stars,
-		/// which lowers it. LINQ's Average throws on an empty sequence, so a unit with no filled
-		/// slots throws on the isPibs path.
+		/// which lowers it. A unit with no filled slots gives 0 on the isPibs path.
 		/// </summary>
 		public float CalculateUnitStarRating(Unit unit, bool isPibs)
 		{
 			if (unit == null) return 0f;
-			if (isPibs) return (float) unit.GetItemDataEnumerator().Where(x => x.HasValue).Select(y => _gameItemController.GetItem(y).StarRating.GetValueOrDefault(0)).Average();
+			if (isPibs) return (float) unit.GetItemDataEnumerator().Where(x => x.HasValue).Select(y => _gameItemController.GetItem(y).StarRating.GetValueOrDefault(0)).DefaultIfEmpty().Average();
 			return (float) unit.GetItemDataEnumerator().Select(x => x.HasValue ? _gameItemController.GetItem(x).StarRating.GetValueOrDefault(0) : 0).Average();
 		}
 
