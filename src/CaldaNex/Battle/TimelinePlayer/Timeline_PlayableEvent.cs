@@ -183,21 +183,20 @@ namespace CaldaNex.Battle.TimelinePlayer
 			var healthAction = TimelineController.ActionSequence.Actions.FirstOrDefault(x => x.Data.Id == (int)ActionR.HealndShieldDamage);
 			if (healthAction != null)
 			{
-				// Health damage applies to the defending squad. Shield and pierce actions index
-				// into the attacking squad.
+				// Health, shield and pierce damage apply to the defending squad.
 				DefendingSquad[healthAction.UnitIndex].UpdateStats(healthAction);
 			}
 
 			var shieldAction = TimelineController.ActionSequence.Actions.FirstOrDefault(x => x.Data.Id == (int)ActionR.ShieldDamage);
 			if (shieldAction != null)
 			{
-				AttackingSquad[shieldAction.UnitIndex].UpdateStats(shieldAction);
+				DefendingSquad[shieldAction.UnitIndex].UpdateStats(shieldAction);
 			}
 
 			var pierceAction = TimelineController.ActionSequence.Actions.FirstOrDefault(x => x.Data.Id == (int)ActionR.PierceShieldDamage);
 			if (pierceAction != null)
 			{
-				AttackingSquad[pierceAction.UnitIndex].UpdateStats(pierceAction);
+				DefendingSquad[pierceAction.UnitIndex].UpdateStats(pierceAction);
 			}
 		}
 
