@@ -77,8 +77,9 @@ namespace CaldaNex.Chat
 
         private void ChatControllerOnOnChatHistoryLoaded(object sender, Message[] e)
         {
-            // A loaded history replaces the text, but messageCount is not reset.
+            // A loaded history replaces the text and resets messageCount.
             _builder.Clear();
+            messageCount = 0;
             foreach (var message in e)
             {
                 var self = message.fromId == _characterController.Id;
