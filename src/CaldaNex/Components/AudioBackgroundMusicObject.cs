@@ -36,12 +36,13 @@ namespace CaldaNex.Components
         }
 
         /// <summary>
-        /// Reapplies enabled state and volume; mute is set only in Construct.
+        /// Reapplies enabled state, volume and mute.
         /// </summary>
         private void ChangeVolume(object sender, EventArgs args)
         {
             _audioSource.enabled = !_audioController.Mute && _audioController.MusicVolume > 0;
             _audioSource.volume = _audioController.MusicVolume;
+            _audioSource.mute = _audioController.Mute;
         }
 
         /// <summary>
