@@ -420,9 +420,10 @@ namespace CaldaNex.Components
             // width past the ends.
             if (Index == 0 || Index == _elementsCount - 1)
             {
-                HorizontalPosition = Mathf.Clamp(HorizontalPosition, -ElementWidth * _clampCoefficient,
+                HorizontalPosition = Mathf.Clamp(HorizontalPosition * HorizontalIndexCoefficient,
+                                                 -ElementWidth * _clampCoefficient,
                                                  ElementWidth * (_elementsCount - 1) +
-                                                 ElementWidth * _clampCoefficient);
+                                                 ElementWidth * _clampCoefficient) * HorizontalIndexCoefficient;
             }
 
             if (_immediateIndexChange)
