@@ -39,6 +39,20 @@ namespace CaldaNex.Components
             }
         }
 
+        private void OnEnable()
+        {
+            if (!Mathf.Approximately(_actualEnergy, _energy))
+            {
+                StartCoroutine(UpdateEnergy());
+            }
+        }
+
+        private void OnDisable()
+        {
+            StopAllCoroutines();
+            _updating = false;
+        }
+
         public void SetEnergy(int energy)
         {
             // The argument is a change, not an absolute value. The result is clamped to 0 to 100.
