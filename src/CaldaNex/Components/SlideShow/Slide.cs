@@ -131,9 +131,10 @@ namespace CaldaNex.Components.SlideShow
             }
 
             // note: if we are allowed to immediately skip to the next section
-            if (DateTime.Now < refresh)
+            if (DateTime.Now >= refresh)
             {
                 _timer.gameObject.SetActive(false);
+                return;
             }
 
             // note: set the timer of the current slide
