@@ -249,7 +249,7 @@ namespace CaldaNex.Control
             if (SegmentInformation != null)
             {
                 if (data.instanceSegments != null)
-                    SegmentInformation.Segments = data.playerAccount.PlayerInstances.Select(x => x.Value.InstanceInfo).ToArray();
+                    SegmentInformation.Segments = data.instanceSegments.ToArray();
             }
             else
                 SegmentInformation = new SegmentInfo
