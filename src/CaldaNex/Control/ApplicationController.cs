@@ -47,6 +47,11 @@ namespace CaldaNex.Control
             }
             else
             {
+                if (sController.CurrentState == States.Authentication)
+                {
+                    return;
+                }
+
                 vController.ChangeView(new ChangeViewSignal(States.Authentication, null, true));
             }
         }
