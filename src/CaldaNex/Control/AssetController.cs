@@ -319,6 +319,8 @@ namespace CaldaNex.Control
                 return sprite;
             }
             AssetBundle loadedBundle = GetAssetBundle(bundleName, false);
+            if (loadedBundle == null)
+                return null;
 
             // Every sprite in the sheet is copied into the cache on the first miss, so later
             // lookups for other sprites in the sheet hit the cache.
@@ -376,12 +378,15 @@ namespace CaldaNex.Control
             }
 
             AssetBundle loadedBundle = GetAssetBundle(aBundleName, aAsync);
+            if (loadedBundle == null)
+                return null;
             // Returns the prefab itself from the bundle, not an instance.
             GameObject returnedGameObject = loadedBundle.LoadAsset<GameObject>(aAssetName);
             if (returnedGameObject == null)
             {
                 Debug.LogError("Could not unload asset " + aAssetName + "! Are you sure this asset exists in bundle " + aBundleName + "?");
                 loadedBundle.Unload(false);
+                _bundles.Remove(aBundleName);
             }
 
             return returnedGameObject;
@@ -393,11 +398,14 @@ namespace CaldaNex.Control
         public AudioClip GetAudioClip(string aAssetName, string aBundleName, bool aAsync)
         {
             AssetBundle loadedBundle = GetAssetBundle(aBundleName, aAsync);
+            if (loadedBundle == null)
+                return null;
             AudioClip returnedAudioClip = loadedBundle.LoadAsset<AudioClip>(aAssetName);
             if (returnedAudioClip == null)
             {
                 Debug.LogError("Could not unload asset " + aAssetName + "! Are you sure this asset exists in bundle " + aBundleName + "?");
                 loadedBundle.Unload(false);
+                _bundles.Remove(aBundleName);
             }
 
             return returnedAudioClip;
