@@ -123,21 +123,25 @@ namespace CaldaNex.Control
 		{
 			// Entries that Unity has already destroyed compare equal to null and are removed
 			// before Dispose is called on the rest.
-			_audioDisposables.RemoveAll(item => item == null);
+			_audioDisposables.RemoveAll(IsDestroyed);
 
 			foreach (var item in _audioDisposables.Where(item => item is T))
 			{
 				item.Dispose();
 			}
 
-			// Only entries that now compare equal to null are removed, so disposed items that do
-			// not yet test as null stay in the list.
-			_audioDisposables.RemoveAll(item => item == null);
+			// Disposed entries of type T are removed, along with any that Unity has destroyed.
+			_audioDisposables.RemoveAll(item => item is T || IsDestroyed(item));
+		}
+
+		private static bool IsDestroyed(IAudioEffect item)
+		{
+			return item == null || (item is UnityEngine.Object unityObject && unityObject == null);
 		}
 
 		public void ClearAllAudio()
 		{
-			_audioDisposables.RemoveAll(item => item == null);
+			_audioDisposables.RemoveAll(IsDestroyed);
 
 			foreach (var disposable in _audioDisposables)
 			{
