@@ -210,8 +210,8 @@ namespace CaldaNex.Control
         private void OnReceivedOpponentBattleSquad(GetOpponentBattleSquadResponse response, FormationGrid grid,
             List<GameObject> guardsList, Action<Squad.Battle> onComplete)
         {
-            // onComplete fires when the counted units reach this total. Units without locations
-            // are counted without spawning, so they do not block completion.
+            // onComplete fires when the counted units reach this total. Units without locations or
+            // a guard id are counted without spawning, so they do not block completion.
             int total = response.DefensiveSquad.units.Count;
             int guardsLoaded = 0;
 
@@ -262,26 +262,29 @@ namespace CaldaNex.Control
 
             foreach (Unit unit in response.DefensiveSquad.units)
             {
-                if (unit.Locations == null)
+                if (unit.Locations == null || unit.Guard?.Id == null)
                 {
-                    guardsLoaded++;
+                    if (++guardsLoaded == total)
+                    {
+                        onComplete?.Invoke(response.DefensiveSquad);
+                    }
                     continue;
                 }
                 Location anyGuardLocation = unit.Locations?.First().Value;
                 if (anyGuardLocation == null)
                 {
-                    guardsLoaded++;
+                    if (++guardsLoaded == total)
+                    {
+                        onComplete?.Invoke(response.DefensiveSquad);
+                    }
                     continue;
                 }
                 Transform guardOn;
 
                 Tile t = grid.Defender.FirstOrDefault(x => x.Info.row == unit.Locations.First().Value.Row && x.Info.col == unit.Locations.First().Value.Column);
                 guardOn = t?.transform;
-                // The count is captured per unit before the asynchronous load. Completion is keyed
-                // to the unit whose pre-increment count reaches the total, which is usually the
-                // last one, not to whichever load callback arrives last. Example: with 3 units the
-                // third one captures 3 and fires onComplete.
-                int totalGuardsLoaded = ++guardsLoaded;
+                // The count is raised in each load callback, so onComplete fires once every
+                // spawned guard is in guardsList.
 
                 // If no tile matches the location, guardOn is null and the guard is requested with
                 // no parent transform.
@@ -289,7 +292,7 @@ namespace CaldaNex.Control
                         guardObject =>
                         {
                             guardsList.Add(guardObject.gameObject);
-                            if (totalGuardsLoaded >= total)
+                            if (++guardsLoaded == total)
                             {
                                 onComplete?.Invoke(response.DefensiveSquad);
                             }
