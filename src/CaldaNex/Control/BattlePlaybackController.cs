@@ -24,6 +24,7 @@ namespace CaldaNex.Control
         private readonly IAudioController _audioController;
         private readonly SignalBus _signalBus;
         private bool _hasStarted;
+        private int _advanceSequence;
 
         [UsedImplicitly]
         public int WinningTeam { get; set; }
@@ -138,7 +139,14 @@ namespace CaldaNex.Control
 
             // Chains to the next turn after the timeline's length, so playback advances by itself
             // without waiting on any input.
-            LeanTween.delayedCall(playTimelineTime, ReadNextTurn);
+            var sequence = ++_advanceSequence;
+            LeanTween.delayedCall(playTimelineTime, () =>
+            {
+                if (sequence == _advanceSequence)
+                {
+                    ReadNextTurn();
+                }
+            });
         }
 
         private void ReadTurn(Turn aTurn)
@@ -241,10 +249,15 @@ namespace CaldaNex.Control
 
         public void ReadPreviousRound()
         {
+            if (CurrentRound <= 0)
+            {
+                return;
+            }
+
             CurrentRound--;
             CurrentTurn = 0;
 
-            // CurrentRound is left out of range here, and later calls do not correct it.
+            // Out-of-range rounds are not read.
             if (CurrentRound < 0)
             {
                 return;
@@ -271,6 +284,7 @@ namespace CaldaNex.Control
             }
 
             CurrentTurn++;
+            CurrentAction = 0;
             // Wrapping to the next round resets the turn to 0. The speeds are refreshed, but the
             // per-round guard stats are not reapplied.
             if (CurrentTurn >= RoundsToParse[CurrentRound].Turns.Count)
@@ -314,6 +328,8 @@ namespace CaldaNex.Control
             {
                 CurrentTurn--;
             }
+
+            CurrentAction = 0;
 
             ReadTurn(RoundsToParse[CurrentRound].Turns[CurrentTurn]);
         }
