@@ -106,6 +106,10 @@ namespace CaldaNex.Control
             newItemData.EquipmentId = oldItemDataData.EquipmentId;
             newItemData.GameItemData = _gameItemController.GetItem(((long) newItemData.Id.Value));
             newItemData.Count = 1;
+            if (newItemData.Category == ItemCategory.Guard || newItemData.Category == ItemCategory.Pilot)
+            {
+                newItemData.Unlocked = true;
+            }
             // Squads must be updated before listeners hear of the change so they see the new guard
             // or pilot.
             UpdateSquadsWithNewData(oldItemDataData, newItemData);
