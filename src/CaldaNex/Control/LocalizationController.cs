@@ -89,7 +89,7 @@ namespace CaldaNex.Control
             _flags = Resources.Load<UnityEngine.U2D.SpriteAtlas>("Sheets/Flags");
 
             // Every source that is not global is removed, leaving only global sources.
-            foreach (LanguageSourceData source in LocalizationManager.Sources)
+            foreach (LanguageSourceData source in LocalizationManager.Sources.ToList())
             {
                 if (!source.IsGlobalSource())
                     LocalizationManager.RemoveSource(source);
