@@ -83,6 +83,8 @@ namespace CaldaNex.Control
             get
             {
                 int collectible = 0;
+                if (QuestLines == null)
+                    return 0;
                 foreach (QuestLineData questLine in QuestLines)
                 {
                     if (questLine.QuestCollection == null)
@@ -508,6 +510,9 @@ namespace CaldaNex.Control
         {
             // Completes every open general task that has a registration objective. The whole task
             // is completed at once, whatever its other objectives.
+            if (_generalTaskDetails == null)
+                return;
+            
             for (int i = 0; i < _generalTaskDetails.Count; i++)
             {
                 Task task = _generalTaskDetails.Values.ElementAt(i);
