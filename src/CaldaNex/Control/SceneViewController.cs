@@ -297,7 +297,7 @@ namespace CaldaNex.Control
 				ChangeState(changeViewParams);
 				return;
 			}
-			if (_currentView != null && _currentView.State == changeViewParams.State) { return; }
+			if (_currentView != null && _currentView.State == changeViewParams.State) { _previousTrigger = false; return; }
 
 			if (_currentView != null && !changeViewParams.Force)
 			{
@@ -307,6 +307,7 @@ namespace CaldaNex.Control
 				{
 					if (!continueToNextState)
 					{
+						_previousTrigger = false;
 						_sceneChanging = false;
 						return;
 					}
@@ -384,7 +385,7 @@ namespace CaldaNex.Control
 			// currently loaded.
 			Scene scene = SceneManager.GetSceneByBuildIndex(4);
 			if (!scene.isLoaded) return;
-			if (state != States.Lounge || state != States.Equipment)
+			if (state != States.Lounge && state != States.Equipment)
 			{
 				foreach (var item in scene.GetRootGameObjects())
 				{
