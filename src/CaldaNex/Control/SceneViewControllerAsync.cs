@@ -248,6 +248,7 @@ namespace CaldaNex.Control
 
             if (_currentView != null && _currentView.State == changeViewParams.State)
             {
+                _previousTrigger = false;
                 return;
             }
 
@@ -264,6 +265,7 @@ namespace CaldaNex.Control
                     return;
                 }
 
+                _previousTrigger = false;
                 _sceneChanging = false;
             }))
             {
