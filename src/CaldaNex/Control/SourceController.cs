@@ -113,6 +113,7 @@ namespace CaldaNex.Control
 
             for (var i = 0; i < _sourceDetails.Count; i++)
             {
+                if (_sourceDetails[i] == null) continue;
                 // Replaces entries in place to keep index order. An id no longer in the cache
                 // becomes null and is not removed.
                 _sourceDetails[i] = rv.FirstOrDefault(x => x.SourceId == _sourceDetails[i].SourceId);
@@ -151,6 +152,7 @@ namespace CaldaNex.Control
         {
             _sourceDetails.Clear();
             _playerSourceData.Clear();
+            IsInitializing = false;
             OnSourceDetailsChanged?.Invoke(this, EventArgs.Empty);
         }
 
@@ -161,7 +163,7 @@ namespace CaldaNex.Control
 
         public void GetSourceDetails()
         {
-            _gamesparksController.GetSourceDetails(OnSourceDetailsReceived, null);
+            _gamesparksController.GetSourceDetails(OnSourceDetailsReceived, error => { IsInitializing = false; });
         }
 
         SourceDetails GetSourceDatasSourceDetail(SourceData sourceData)
@@ -256,7 +258,7 @@ namespace CaldaNex.Control
                 tutorialSource.Costs = new SourceCostData();
                 tutorialSource.Costs.Timer = 10;
                 tutorialSource.LastClaimed = 0;
-                details.Insert(1, tutorialSource);
+                details.Insert(Math.Min(1, details.Count), tutorialSource);
             }
             
             _sourceDetails.Clear();
@@ -271,6 +273,7 @@ namespace CaldaNex.Control
             
             _playerSourceData.AddRange(details);
             
+            IsInitializing = false;
             SetTimer();
             OnSourceDetailsChanged?.Invoke(this, EventArgs.Empty);
         }
@@ -409,7 +412,7 @@ namespace CaldaNex.Control
             if(IsInitializing) return;
 
             // IsInitializing is never reset here, so after the first call the plain Initialize
-            // does nothing until the details load.
+            // does nothing until the fetch answers or fails, or the lists are cleared.
             IsInitializing = true;
 
             _cloudSyncController.AddWatcher<SourceDetailsCache, SourceDetails>(OnCloudSyncSourceDetailsUpdated);

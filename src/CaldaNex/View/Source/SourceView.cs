@@ -261,7 +261,7 @@ namespace CaldaNex.View.Source
     private void SourceController_OnSourceDetailsChanged(object sender, EventArgs e)
     {
 
-      foreach (int table in _sourceController.SourceDetails.Select(x => x.SourceId).Union(_sourceEntries.Select(y => y.SourceData.SourceId)).ToList())
+      foreach (int table in _sourceController.SourceDetails.Where(x => x != null).Select(x => x.SourceId).Union(_sourceEntries.Select(y => y.SourceData.SourceId)).ToList())
       {
         SourceData source = _sourceController.PlayerSourceData.FirstOrDefault(x => x.SourceId == table);
         SourceEntry entry = _sourceEntries.FirstOrDefault(x => x.SourceData.SourceId == table);
