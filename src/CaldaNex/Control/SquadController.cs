@@ -149,16 +149,18 @@ namespace CaldaNex.Control
         /// <summary>
         /// When the squad still has temporary equipment ids, the template squad is saved first and
         /// this method recurses on the squad the backend returns. If that returned squad still has
-        /// temporary ids, it loops again; if the template save fails, callback is never invoked.
+        /// temporary ids, it loops again; if the template save fails or returns no current squad,
+        /// callback reports false.
         /// </summary>
         public void SubmitBattleSquad(Squad squad, Action<bool> callback)
         {
             // If the battle squad still has temporary equipment ids, the template squad is submitted first and the battle squad is submitted once that is done
             if (squad.HasTempEquipmentIds)
             {
-                // The first callback is ignored, and newSquadCallback only fires when the response
-                // carries a CurrentSquad.
-                SubmitTemplateSquad(squad, (result) => { }, newSquad => { SubmitBattleSquad(newSquad, callback); });
+                // newSquadCallback only fires when the response carries a CurrentSquad; otherwise
+                // the first callback reports false.
+                bool newSquadReceived = false;
+                SubmitTemplateSquad(squad, (result) => { if (!result || !newSquadReceived) callback?.Invoke(false); }, newSquad => { newSquadReceived = true; SubmitBattleSquad(newSquad, callback); });
             }
             else
             {
@@ -410,9 +412,9 @@ namespace CaldaNex.Control
                 {
                     Squads[index].Units[unit.Index] = unit;
 
-                    // The ?[] operator guards against a null list but not against an index past
-                    // its end.
-                    if (battleSquads?[index]?.Units != null && 
+                    // Guards against a null list and against an index past its end.
+                    if (battleSquads != null && battleSquads.Count > index &&
+                        battleSquads[index]?.Units != null && 
                         battleSquads[index].Units.Count > unit.Index)
                     {
                         Squads[index].Units[unit.Index].Locations = battleSquads[index].Units[unit.Index].Locations;
