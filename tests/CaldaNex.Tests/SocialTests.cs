@@ -231,7 +231,8 @@ namespace CaldaNex.Tests
             int before = SceneTable.SupportServer?.Tickets.Count ?? 0;
 
             game.Run("tap Settings/SettingsView/Support", "tap Settings/SettingsView/SupportTicket/Submit", "frames 30");
-            Assert.DoesNotContain("NoticePopup", game.Touch.Screen());
+            Assert.Contains("_mainTextLabel \"Please enter a subject.\"", game.Touch.Screen());
+            game.Run("tap StaticCanvas/Popups/NoticePopup(Clone)/_centerButton/Button");
 
             Ticket(game, "Feature", "   ", "A dark mode, please.");
             Assert.True(WaitOutside(() => game.Touch.Screen().Contains("The ticket could not be submitted.")));

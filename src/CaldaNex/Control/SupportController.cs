@@ -73,10 +73,11 @@ namespace CaldaNex.Control
 
         private IEnumerator<float> OnTicketSubmitCoroutine(string aName, string aEmail, string aSubject, string aComment, int aType, Action<bool> onComplete)
         {
-            // Stops here when subject or comment is an empty string. No error is shown and
-            // onComplete is never invoked. A null value does pass this check.
-            if (!VerifyTicket(aSubject, aComment))
+            // Stops here when subject or comment is an empty string, showing an error and
+            // reporting failure. A null value does pass this check.
+            if (!VerifyTicket(aSubject, aComment, true))
             {
+                onComplete?.Invoke(false);
                 ResetTicketSubmitStatus();
                 yield break;
             }
