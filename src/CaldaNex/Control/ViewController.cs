@@ -192,15 +192,19 @@ namespace CaldaNex.Control {
 				return;
 			}
 
-			if (_currentView != null && _currentView.State == changeViewParams.State)
+			if (_currentView != null && _currentView.State == changeViewParams.State) {
+				_previousTrigger = false;
 				return;
+			}
 
 			// Unless Force is set, the current view can hold the change, for example to ask for
 			// confirmation. The switch then goes ahead only if the callback passes true.
 			if (_currentView != null && !changeViewParams.Force &&
 				_currentView.CheckForVerification((continueToNextState) => {
-					if (!continueToNextState)
+					if (!continueToNextState) {
+						_previousTrigger = false;
 						return;
+					}
 
 					ChangeState(changeViewParams);
 					CreateView(changeViewParams);
@@ -237,7 +241,7 @@ namespace CaldaNex.Control {
 			if (!anHangarSceneHandle.isLoaded)
 				return;
 
-			if (state != States.Lounge || state != States.Equipment) {
+			if (state != States.Lounge && state != States.Equipment) {
 				//find objects to unload
 				var anObjects = anHangarSceneHandle.GetRootGameObjects();
 
