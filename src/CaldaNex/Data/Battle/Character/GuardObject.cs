@@ -98,6 +98,8 @@ namespace CaldaNex.Data.Battle.Character
 		{
 			Health        = (float) health;
 			Fusion        = (float) fusion;
+			if (MaxFusion < 0f)
+				MaxFusion = 300f;
 
 			_signalBus.Fire(new GuardFusionChangedSignal(this, Fusion));
 			ShowIndicator();
@@ -313,9 +315,6 @@ namespace CaldaNex.Data.Battle.Character
 			foreach (var effect in _battleStates.ToList())
 			{
 				RemoveBattleState(effect);
-				// RemoveBattleState has already disposed this effect, so it is passed to Dispose a
-				// second time.
-				_battleResourceHandler.Dispose(effect.Value);
 			}
 
 			_signalBus.Fire(new GuardDestroyedSignal(this));
