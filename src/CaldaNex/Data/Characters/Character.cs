@@ -70,9 +70,12 @@ namespace CaldaNex.Data.Characters
             if (data.LeaderboardHistory != null)
             {
                 LeaderboardHistory = data.LeaderboardHistory;
-                // Rank comes from the newest history entry; an empty RankChanges makes Last()
-                // throw, and a null rank in that entry sets Rank to 0.
-                Rank = data.LeaderboardHistory.ArenaLeaderboard.RankChanges.Last().Rank ?? 0;
+                // Rank comes from the newest history entry; an empty RankChanges keeps the current
+                // Rank, and a null rank in that entry sets Rank to 0.
+                if (data.LeaderboardHistory.ArenaLeaderboard.RankChanges.Any())
+                {
+                    Rank = data.LeaderboardHistory.ArenaLeaderboard.RankChanges.Last().Rank ?? 0;
+                }
             }
 
             if (!string.IsNullOrEmpty(data.Name))
