@@ -81,11 +81,9 @@ namespace CaldaNex.Data.Cloudsync {
 
 		public void Delete(string collection) {
 			var syncCollection = _collections.FirstOrDefault(x => x.name.Equals(collection));
-			if (syncCollection == null) {
-				return;
+			if (syncCollection != null) {
+				_collections.Remove(syncCollection);
 			}
-
-			_collections.Remove(syncCollection);
 			if (_savedCollectionsNames.Remove(collection)) { SaveSavedCollectionsNames(); }
 			if (!PersistentStorage.HasFile(PersistentStorage.eFileType.Persistent, String.Format(filename, collection), true)) {
 				return;
