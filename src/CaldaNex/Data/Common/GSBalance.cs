@@ -63,11 +63,11 @@ namespace CaldaNex.Data.Common
             left.ForEach(x => { final.Add(x.Key.ToLower(), x.Value); });
             foreach (KeyValuePair<string, long> r in right)
             {
-                // Looks up the lower-cased key in left, so a mixed-case key in left is missed and
-                // its value is replaced rather than added to.
-                if (left.ContainsKey(r.Key.ToLower()))
+                // Looks up the lower-cased key in final, where left's keys are already
+                // lower-cased, so the value is added to.
+                if (final.ContainsKey(r.Key.ToLower()))
                 {
-                    CollectionHelper.Set(final, r.Key.ToLower(), left[r.Key.ToLower()] + r.Value);
+                    CollectionHelper.Set(final, r.Key.ToLower(), final[r.Key.ToLower()] + r.Value);
                 }
                 else
                 {
