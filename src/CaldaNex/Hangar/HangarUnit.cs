@@ -47,9 +47,10 @@ namespace CaldaNex.Hangar
 
     public IEnumerator<float> Activate()
     {
-      // This loop has no yield, so it finishes in one call and does not wait for time to pass.
+      // This loop yields once per frame, so it waits for one second of scaled time to pass.
       for (float t = 0f; t < 1; t += Time.deltaTime)
       {
+        yield return MovementEffects.Timing.WaitForOneFrame;
       }
       yield return MovementEffects.Timing.WaitForOneFrame;
     }
