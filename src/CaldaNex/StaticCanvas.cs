@@ -54,8 +54,11 @@ namespace CaldaNex
             if (obj.Reload)
             {
                 // A reload re-applies the stored values. If no values have been received yet,
-                // _headerValues is null here.
-                OnHeaderChanged(_headerValues);
+                // there is nothing to re-apply.
+                if (_headerValues != null)
+                {
+                    OnHeaderChanged(_headerValues);
+                }
                 return;
             }
 
