@@ -77,8 +77,9 @@ namespace CaldaNex.UI.Animation
         protected void RunInternalTween(float initialValue,
             float finalValue,Action<float> updateCallback, Action completeCallback = null)
         {
-            // A second call overwrites _coroutine without stopping the earlier tween, so both keep
-            // running and StopAnimation only stops the newer one.
+            // A second call stops the earlier tween before starting the new one.
+            if (_coroutine != null)
+                StopCoroutine(_coroutine);
             _coroutine = StartCoroutine(InternalFloatTweenCoroutine(initialValue, finalValue,
                 updateCallback, completeCallback));
         }
@@ -93,6 +94,8 @@ namespace CaldaNex.UI.Animation
         protected void RunInternalTween(Vector2 initialValue,
             Vector2 finalValue,Action<Vector2> updateCallback, Action completeCallback = null)
         {
+            if (_coroutine != null)
+                StopCoroutine(_coroutine);
             _coroutine = StartCoroutine(InternalVector2TweenCoroutine(initialValue, finalValue,
                 updateCallback, completeCallback));
         }
@@ -107,6 +110,8 @@ namespace CaldaNex.UI.Animation
         protected void RunInternalTween(Vector3 initialValue,
             Vector3 finalValue,Action<Vector3> updateCallback, Action completeCallback = null)
         {
+            if (_coroutine != null)
+                StopCoroutine(_coroutine);
             _coroutine = StartCoroutine(InternalVector3TweenCoroutine(initialValue, finalValue,
                 updateCallback, completeCallback));
         }
@@ -129,8 +134,7 @@ namespace CaldaNex.UI.Animation
             }
 
             _timer = 0f;
-            // With Duration zero the loop is skipped and the final call divides zero by zero,
-            // passing NaN to the curve.
+            // With Duration zero the loop is skipped and the final call samples the curve at 1.
             while(_timer<Duration)
             {
                 // The curve is sampled at timer divided by Duration, so a curve keyed over 0..1
@@ -142,7 +146,7 @@ namespace CaldaNex.UI.Animation
 
             // The loop exits with the timer at or past Duration, so this last call samples the
             // curve at 1 or slightly above, landing on or just beyond the final value.
-            updateCallback?.Invoke(Mathf.Lerp(initialValue, finalValue, AnimationCurve.Evaluate(_timer/Duration)));
+            updateCallback?.Invoke(Mathf.Lerp(initialValue, finalValue, AnimationCurve.Evaluate(Duration > 0f ? _timer/Duration : 1f)));
             completeCallback?.Invoke();
             
             // OnFinished fires after completeCallback; StopAnimation also fires it, so a stopped
@@ -170,7 +174,7 @@ namespace CaldaNex.UI.Animation
                 yield return null;
             }
 
-            updateCallback?.Invoke(Vector2.Lerp(initialValue, finalValue, AnimationCurve.Evaluate(_timer/Duration)));
+            updateCallback?.Invoke(Vector2.Lerp(initialValue, finalValue, AnimationCurve.Evaluate(Duration > 0f ? _timer/Duration : 1f)));
             completeCallback?.Invoke();
             
             OnFinished?.Invoke();
@@ -195,7 +199,7 @@ namespace CaldaNex.UI.Animation
                 yield return null;
             }
 
-            updateCallback?.Invoke(Vector3.Lerp(initialValue, finalValue, AnimationCurve.Evaluate(_timer/Duration)));
+            updateCallback?.Invoke(Vector3.Lerp(initialValue, finalValue, AnimationCurve.Evaluate(Duration > 0f ? _timer/Duration : 1f)));
             completeCallback?.Invoke();
             
             OnFinished?.Invoke();
