@@ -13,6 +13,11 @@ namespace CaldaNex.UI.Animation
         /// The list of animation states in this animation group. All these animations will be played at the same time
         /// </summary>
         public List<AnimationState> AnimationStates;
+
+        /// <summary>
+        /// The speed that the current Delay values of the states are scaled for
+        /// </summary>
+        private float _appliedSpeed = 1f;
         
         /// <summary>
         /// This will go through all animation states and will set them to their initial state by calling al the Intialize
@@ -46,12 +51,19 @@ namespace CaldaNex.UI.Animation
         /// <param name="speed">The new value for the speed</param>
         public void SetSpeeds(float speed)
         {
-            // Dividing Delay changes it for good; calling SetSpeeds(2) twice makes a 1 second
-            // delay 0.25 seconds, and a speed of zero gives an infinite delay.
+            // Delay is rescaled from the previously applied speed, so repeated calls do not compound;
+            // a speed of zero leaves the delays as they are.
             foreach (AnimationState animationState in AnimationStates)
             {
                 animationState.Speed = speed;
-                animationState.Delay /= speed;
+                if (speed != 0f)
+                {
+                    animationState.Delay = animationState.Delay * _appliedSpeed / speed;
+                }
+            }
+            if (speed != 0f)
+            {
+                _appliedSpeed = speed;
             }
         }
 

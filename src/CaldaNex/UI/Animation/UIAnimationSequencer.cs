@@ -167,8 +167,7 @@ namespace CaldaNex.UI.Animation
                 uiAnimationGroup.SetSpeeds(speed);
             }
 
-            // Applied along the chain, so each sequencer's group delays get divided once for every
-            // call.
+            // Applied along the chain, so every chained sequencer runs at the same speed.
             if (NextSequencer != null)
             {
                 NextSequencer.SetAllSpeed(speed);
