@@ -49,6 +49,20 @@ namespace CaldaNex.UI.Animation
                 return;
             }
 
+            if (_playAnimationDelayCoroutines != null)
+            {
+                foreach (Coroutine pendingCoroutine in _playAnimationDelayCoroutines)
+                {
+                    StopCoroutine(pendingCoroutine);
+                }
+            }
+
+            if (_nextSequenceDelayCoroutine != null)
+            {
+                StopCoroutine(_nextSequenceDelayCoroutine);
+                _nextSequenceDelayCoroutine = null;
+            }
+
             _playAnimationDelayCoroutines = new List<Coroutine>();
             // Group i starts at Delay times (i+1); with Delay 0.5 and three groups they start at
             // 0.5, 1.0 and 1.5 seconds, and the next step runs at 2.0.
