@@ -44,8 +44,18 @@ namespace CaldaNex.UI
 
             UpdateLabel(_characterController?.Balances);
 
-            // Subscribed on every enable but removed only in OnDestroy.
+            // Subscribed on every enable and removed on every disable.
             _characterController.OnCharacterChanged += OnCharacterChanged;
+        }
+
+        public void OnDisable()
+        {
+            if (_characterController == null)
+            {
+                return;
+            }
+
+            _characterController.OnCharacterChanged -= OnCharacterChanged;
         }
 
         public void OnDestroy()
