@@ -68,7 +68,7 @@ namespace CaldaNex.UI.Dialog
         /// Every activation starts a fresh chat; the isRunning guard in Chat stops a second one
         /// from overlapping.
         /// </summary>
-        public void OnEnable() => StartCoroutine(Chat());
+        public void OnEnable() => Timing.RunCoroutine(Chat());
 
         /// <summary>
         /// Fades in over fadeSpeedSeconds, holds for pauseTimeSeconds, then fades out. With the
