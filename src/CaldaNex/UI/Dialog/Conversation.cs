@@ -55,6 +55,8 @@ namespace CaldaNex.UI.Dialog
             _textSet = false;
             _showText = false;
             _time = 0;
+            speakerA = null;
+            speakerB = null;
 
             _bubbleComment.Skip(true);
             _bubbleResponse.Skip(true);
