@@ -54,14 +54,17 @@ namespace CaldaNex.UI.FTUE
 			}
 
 			// Sibling order sets the side: first sibling lays the speaker out on the left, last on
-			// the right. This runs even when _talkerImage is unassigned.
-			if (payload.speakerPositionLeft)
+			// the right. It is skipped when _talkerImage is unassigned.
+			if (_talkerImage)
 			{
-				_talkerImage.GetComponent<RectTransform>().SetAsFirstSibling();
-			}
-			else
-			{
-				_talkerImage.GetComponent<RectTransform>().SetAsLastSibling();
+				if (payload.speakerPositionLeft)
+				{
+					_talkerImage.GetComponent<RectTransform>().SetAsFirstSibling();
+				}
+				else
+				{
+					_talkerImage.GetComponent<RectTransform>().SetAsLastSibling();
+				}
 			}
 
 			// The payload callback runs before the object is activated, so it sees the component
@@ -85,7 +88,7 @@ namespace CaldaNex.UI.FTUE
 
 		public virtual void Reset()
 		{
-			_talkerImage.overrideSprite = null;
+			if (_talkerImage) _talkerImage.overrideSprite = null;
 		}
 	}
 }
