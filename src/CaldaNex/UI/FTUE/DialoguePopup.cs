@@ -175,7 +175,7 @@ namespace CaldaNex.UI.FTUE
 			// showing, not on repeat closes.
 			bool wasActive = gameObject.activeInHierarchy;
 			ActiveComponent?.Reset();
-			_payloads.Clear();
+			_payloads?.Clear();
 			_payloadIndex = 0;
 			gameObject.SetActive(false);
 
