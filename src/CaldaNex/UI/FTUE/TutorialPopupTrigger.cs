@@ -68,6 +68,15 @@ namespace CaldaNex.UI.FTUE
 		private bool canvasSortingWasOverride;
 
 		private bool isInitialized;
+
+		private void Awake()
+		{
+			if (canvas)
+			{
+				canvasSortingWasOverride = canvas.overrideSorting;
+				oldLayer = canvas.sortingOrder;
+			}
+		}
 		
 		[Inject]
 		public void Construct(SignalBus signalBus, ICoroutineController coroutineController, IFTUEController ftueController)
@@ -207,10 +216,13 @@ namespace CaldaNex.UI.FTUE
 					}
 				}
 				
-				// The original values are saved so that MoveToDefault can restore them. A second
-				// activation before completion would save the lifted values instead.
-				canvasSortingWasOverride = canvas.overrideSorting;
-				oldLayer = canvas.sortingOrder;
+				// The original values are saved so that MoveToDefault can restore them; a second
+				// activation before completion finds them lifted and keeps the saved ones.
+				if (!canvas.overrideSorting || canvas.sortingOrder != DialoguePopup.Canvas.sortingOrder + 1)
+				{
+					canvasSortingWasOverride = canvas.overrideSorting;
+					oldLayer = canvas.sortingOrder;
+				}
 				canvas.overrideSorting = true;
 				// One above the dialogue canvas; for example, if the dialogue sorts at 10 this
 				// element sorts at 11 and appears over it.
@@ -262,6 +274,14 @@ namespace CaldaNex.UI.FTUE
 
 			if (_boarderPrefab)
 			{
+				if (_boarder)
+				{
+					if (_arrowContainer && _arrowContainer.gameObject == _boarder)
+					{
+						_arrowContainer = null;
+					}
+					Destroy(_boarder);
+				}
 				GameObject instance = (GameObject) Instantiate(_boarderPrefab);
 				instance.transform.SetParent(HoleInBackground? HoleInBackground : canvas ? canvas.gameObject.transform : transform);
 
