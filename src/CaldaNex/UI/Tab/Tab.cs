@@ -29,14 +29,14 @@ namespace CaldaNex.UI.Tab
             InactiveGameObject.SetActive(false);
             ActiveGameObject.SetActive(true);
             // Content is optional; a tab can toggle only its own look.
-            ContentGameObject?.SetActive(true);
+            if (ContentGameObject != null) ContentGameObject.SetActive(true);
         }
 
         public void Deactivate()
         {
             ActiveGameObject.SetActive(false);
             InactiveGameObject.SetActive(true);
-            ContentGameObject?.SetActive(false);
+            if (ContentGameObject != null) ContentGameObject.SetActive(false);
         }
     }
 }
