@@ -155,10 +155,11 @@ namespace CaldaNex.View.Arena
             if (_team)
             {
                 _team.text = characterController.Team != null ? characterController.Team.Name : string.Empty;
+                _teamContainer?.gameObject.SetActive(true);
             }
 
             // If combined team set the player name to combined team names
-            if (_teamContainer == null || _team == null || !_teamContainer.gameObject.activeInHierarchy)
+            if (_name && (_teamContainer == null || _team == null || !_teamContainer.gameObject.activeInHierarchy))
             {
                 var combinedNames = I2.Loc.ScriptLocalization.Parameter.combinedTeamPlayerNames;
                 I2.Loc.LocalizationManager.ApplyLocalizationParams(ref combinedNames);
