@@ -224,8 +224,8 @@ namespace CaldaNex.View.Arena
             CleanupAnimation();
             _positionsContainer.DestroyChildren();
             _arenaPositionLabels = new List<ArenaPositionLabel>();
-            // Max throws on an empty list, so an empty reply breaks this method.
-            var digits = this._positions.Max(x => x.Rank).ToString().Length;
+            // Max throws on an empty list, so it is only taken when there are rows.
+            var digits = this._positions.Count > 0 ? this._positions.Max(x => x.Rank).ToString().Length : 0;
             ArenaPositionLabel firstPosition = null;
             var hasFound = false;
             foreach (var position in this._positions)
