@@ -47,14 +47,14 @@ namespace CaldaNex.View.Arena
         }
 
         /// <summary>
-        /// Called with cached and with fresh data. Max throws on an empty list, and only non-cache
+        /// Called with cached and with fresh data. An empty list yields no rows, and only non-cache
         /// replies play the entry animation.
         /// </summary>
         private void GetCream(List<Position> obj, bool isCache)
         {
             CleanupAnimation();
             _arenaPositionLabels = new List<ArenaPositionLabel>();
-            var digits = obj.Max(x => x.Rank).ToString().Length;
+            var digits = obj.Count == 0 ? 1 : obj.Max(x => x.Rank).ToString().Length;
             // Old rows are destroyed before the new ones are parented, so the list never mixes old
             // and new rows.
             _list.DestroyChildren();
