@@ -483,9 +483,9 @@ namespace CaldaNex.View.Battle
                     value =>
                     {
                         // The shield tween value is not used; each frame redraws from the current
-                        // ShieldActual and Health.
-                        SetImage(shieldImage, ShieldActual / this.MaxSum + Health / this.MaxSum,
-                            ShieldActual / this.MaxSum + Health / this.MaxSum + ShieldActual / this.MaxSum, ShieldActual > 0);
+                        // HealthActual, Health and ShieldActual.
+                        SetImage(shieldImage, HealthActual / this.MaxSum + Health / this.MaxSum,
+                            HealthActual / this.MaxSum + Health / this.MaxSum + ShieldActual / this.MaxSum, ShieldActual > 0);
                     }, shieldBefore, shieldAfter, AnimationDuration * Time.timeScale)
                 .setEase(LeanTweenType.easeOutCubic);
         }
