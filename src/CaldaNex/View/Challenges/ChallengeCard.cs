@@ -122,6 +122,7 @@ namespace CaldaNex.View.Challenges
             if (_sublineActiveLabel) _sublineActiveLabel.gameObject.SetActive(false);
             if (_timer) _timer.gameObject.SetActive(false);
             if (_descriptionLabel) _descriptionLabel.Term = "EMPTY";
+            if (_rewardsRectTransform) _rewardsRectTransform.DestroyChildren();
             
             _collectButton.gameObject.SetActive(false);
         }
@@ -219,12 +220,15 @@ namespace CaldaNex.View.Challenges
             if (_stageSublineLabel) _stageSublineLabel.Term = Dossier.StageSubline;
             if (_stageReqLabel) _stageReqLabel.Term = Dossier.StageReqs;
 
-            _collectButton.gameObject.SetActive(challenge.isComplete);
-            // Collected rewards keep the collect button visible but not interactable through
-            // ButtonMeta when that component is present.
-            if(_collectButton.GetComponent<UI.Button.ButtonMeta>() != null)
-                _collectButton.GetComponent<UI.Button.ButtonMeta>().IsInteractable = !challenge.isCollected;
-            _collectLabel.Term = Dossier.Collected;
+            if (_collectButton)
+            {
+                _collectButton.gameObject.SetActive(challenge.isComplete);
+                // Collected rewards keep the collect button visible but not interactable through
+                // ButtonMeta when that component is present.
+                if(_collectButton.GetComponent<UI.Button.ButtonMeta>() != null)
+                    _collectButton.GetComponent<UI.Button.ButtonMeta>().IsInteractable = !challenge.isCollected;
+            }
+            if (_collectLabel) _collectLabel.Term = Dossier.Collected;
         }
 
         private void PopulateRewards(Reward[] rewards)
