@@ -122,27 +122,24 @@ namespace CaldaNex.View.Character
 
 		void SetData(CharacterOverview character, ServerInfo serverInfo)
 		{
-			// Without server info the card stays blank and keeps no character, so a later click
-			// sends null data.
-			if (serverInfo == null)
+			// Without server info the population colour is left as it is; the character is still shown.
+			if (serverInfo != null)
 			{
-				return;
-			}
-
-			// A share of players: 80 of 100 is above .70 and counts as high, 50 is medium, and 33
-			// or fewer is low.
-			float population = serverInfo.CurrentPlayers / (float)serverInfo.MaxPlayers;
-			if (population > .70f)
-			{
-				_population.color = _highPop;
-			}
-			else if (population > .33f)
-			{
-				_population.color = _medPop;
-			}
-			else
-			{
-				_population.color = _lowPop;
+				// A share of players: 80 of 100 is above .70 and counts as high, 50 is medium, and 33
+				// or fewer is low.
+				float population = serverInfo.CurrentPlayers / (float)serverInfo.MaxPlayers;
+				if (population > .70f)
+				{
+					_population.color = _highPop;
+				}
+				else if (population > .33f)
+				{
+					_population.color = _medPop;
+				}
+				else
+				{
+					_population.color = _lowPop;
+				}
 			}
 
 			_serverInfo = serverInfo;
