@@ -95,7 +95,7 @@ namespace CaldaNex.View.ClientData
                 timers.Add(initializer, 0);
                 initializer.Initialize(true);
 
-                while (initializer.IsBlocking && !initializer.IsInitialized)
+                while (initializer.IsBlocking && !initializer.IsInitialized && attempts[initializer] <= RETRY_ATTEMPT_CAP)
                 {
                     // The view can be destroyed while the coroutine still runs; the Unity null
                     // check stops it from touching a dead object.
@@ -116,6 +116,8 @@ namespace CaldaNex.View.ClientData
                 }
 
                 if (this == null) yield break;
+
+                if (attempts[initializer] > RETRY_ATTEMPT_CAP) break;
 
                 if (initializer.IsInitialized)
                 {
