@@ -218,7 +218,7 @@ namespace CaldaNex.View.Equipment
                 if (_itemCollectionService.GenerateCollectionItemData(ECollectionTypeOfPanel.Both)
                     .FirstOrDefault(x => x.Item.Id == itemData.Value.Id).IsMax)
                 {
-                    _statController.PopulateStats(_itemCard.Stats, _itemCard.ItemData.Value, _itemCard.ItemData.Value);
+                    _statController.PopulateStats(_itemCard.Stats, _itemData.Value, _itemData.Value);
                 }
                 else
                 {
