@@ -415,8 +415,8 @@ namespace CaldaNex.View.Equipment
         public void OnIndexChanged(int index)
         {
             _pilotVisualController.AssignPositionedPilotVisuals(index);
-            // Assumes the hangar scene has loaded; _hangarController is null before that.
-            _hangarController.AssignPositionedHangarCells(index);
+            // Skipped until the hangar scene has loaded; its Initialize then uses the current index.
+            _hangarController?.AssignPositionedHangarCells(index);
             CurrentUnitIndex = index;
             _middleButtonsPanel.PopulateMiddlePanel();
             // While locked, the index circle signal is not fired, so callers that drive the
@@ -565,9 +565,8 @@ namespace CaldaNex.View.Equipment
                 pilotIDs.Add(pilotIDDict);
                 _gameItemController.GetPilotPositions(pilotIDs, result =>
                 {
-                    // Results are keyed by the pilot id as a string. The lambda reads CurrentUnit
-                    // when it runs, so if the unit changed meanwhile it looks up the new unit's
-                    // pilot.
+                    // Results are keyed by the pilot id as a string. With the cache the reply comes
+                    // back at once, so CurrentUnit is still the unit that asked.
                     _formationPositionsPanel.SetPilotPositions(result[CurrentUnit.Pilot.Value.Id.Value.ToString()]);
                 }, true);
                 _itemCards.Add(_itemCardPool.Spawn(new ItemCard.CreationParams(CurrentUnit.Pilot, _pilotHolder, true, ItemCard.CreationParams.ContextType.UnitDetailsPanel, null, false, false, true, false, this, 0, null)));
@@ -706,8 +705,7 @@ namespace CaldaNex.View.Equipment
             }
             PopulateItemCards();
             _middleButtonsPanel.PopulateMiddlePanel();
-            // Forced to true because UnequipItemFromUnit sets it only when the removed item is the
-            // selected one.
+            // Marked modified so the stripped unit is submitted.
             _squadController.IsSquadModified = true;
             SetUnequipAllButtonState();
         }
@@ -854,12 +852,12 @@ namespace CaldaNex.View.Equipment
         private void UnequipItemFromUnit(ItemData itemData, Unit unit)
         {
             _equipmentController.UnequipItemFromUnit(itemData, unit);
-            // Only unequipping the selected item marks the squad modified here; other paths set
-            // the flag themselves.
+            // Any unequip marks the squad modified; the selection is cleared only for the
+            // selected item.
+            _squadController.IsSquadModified = true;
             if (CurrentItemData == itemData)
             {
                 CurrentItemData = null;
-                _squadController.IsSquadModified = true;
             }
             HandleChangeEquipmentOnUnit(itemData, unit);
         }
