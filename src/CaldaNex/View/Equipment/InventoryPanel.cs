@@ -203,6 +203,11 @@ namespace CaldaNex.View.Equipment
         }
       }
 
+      if(category == ItemCategory.Pilot || category == ItemCategory.Guard)
+      {
+        PopulateCollectionItems(category, allItemsDictionary);
+      }
+
       foreach(KeyValuePair<ItemData, Unit> item in itemsList)
       {
         bool isEquipped = item.Value != null;
@@ -218,7 +223,6 @@ namespace CaldaNex.View.Equipment
         //Special case: we want to display the inventory differently when it's Pilots/Guards
         if(category == ItemCategory.Pilot || category == ItemCategory.Guard)
         {
-          PopulateCollectionItems(category, allItemsDictionary);
           break;
         }
         //Special case: we don't add equipped items in the list to chose from
