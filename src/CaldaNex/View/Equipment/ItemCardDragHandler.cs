@@ -150,6 +150,8 @@ namespace CaldaNex.View.Equipment
         {
             if (_equipmentView.IsInventoryPanelVisible == false)
                 return;
+            if (_isDragAllowed == false || _isDragRestarted == false)
+                return;
 
             // Both flags are cleared before the drop is resolved, so a failed equip callback can
             // run the return animation without racing an active drag.
