@@ -122,8 +122,6 @@ namespace CaldaNex.View.Equipment
 
             if (_costs.IsNullOrEmpty())
                 _costs = new List<SalaryReward>();
-            else
-                _costs.Clear();
             _costs.ForEach((x) => { Destroy(x.gameObject); });
             _costs.Clear();
 
