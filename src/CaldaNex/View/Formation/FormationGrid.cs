@@ -135,9 +135,8 @@ namespace CaldaNex.View.Formation
         }
 
         public int GetTilePosition(TileInfo info) {
-            // This multiplies by colCount, while CalculatePositions uses col * rowCount + row. The
-            // two agree only on a square grid.
-            return info.col * Info.colCount + info.row;
+            // This matches CalculatePositions, which uses col * rowCount + row.
+            return info.col * Info.rowCount + info.row;
         }
 
         public void ShowInvalidPositions(TileInfo[] tiles) {
