@@ -296,7 +296,7 @@ namespace CaldaNex.View.Formation
                 IsPlaced = false;
                 PositionModified = _unit.Locations != null && _unit.Locations.Count > 0;
                 _unit.Locations = new Dictionary<int, Location>();
-                _guardInteractionHandler.gameObject.SetActive(false);
+                if (_guardInteractionHandler) _guardInteractionHandler.gameObject.SetActive(false);
                 GuardIcon.material = PilotIcon.material = IsPlaced ? PlacedColor : AvailableColor;
                 return;
             }
