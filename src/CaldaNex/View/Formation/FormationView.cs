@@ -298,11 +298,11 @@ namespace CaldaNex.View.Formation
         
         protected override void OnDispose()
         {
-            // Grid is used without a null check, so disposing before the scene found the grid
-            // throws.
-            Grid.HideVirtualCameras();
+            // Grid may still be null when disposing before the scene found the grid.
+            Grid?.HideVirtualCameras();
             _squadController.OnSquadChanged -= SquadController_OnSquadChanged;
-            Destroy(Grid.gameObject);
+            if (Grid != null)
+                Destroy(Grid.gameObject);
             _battleResourceHandler.DisposeAllGuards();
             _signalBus.TryUnsubscribe<UnitDetailsPopup.StateSignal>(BlockMovement);
             // Default music is restored only when no battle is reserved, leaving the battle music
@@ -1108,7 +1108,7 @@ namespace CaldaNex.View.Formation
 
         private void PopulateAboveFiftyPercentText()
         {
-            AttackerName.text = _battleController.ChallengeData.Defender.NameWithoutNumber;
+            AttackerName.text = _battleController.ChallengeData?.Defender.NameWithoutNumber;
             AttackerTeam.text = _battleController.ChallengeData?.Defender.Team?.Tag;
             // The level panel is hidden for the defender in challenge missions and shown
             // otherwise; it is toggled only on change.
