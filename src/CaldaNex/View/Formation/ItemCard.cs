@@ -251,6 +251,7 @@ namespace CaldaNex.View.Formation
 
                 ItemNamePanel.SetActive(true);
                 NoItemCategoryPanel.SetActive(false);
+                _levelPanelGameObject.SetActive(true);
                 Name.text = _gameItemController.GetItemName(GSItem.ItemID);
                 _statController.PopulateStats(this.Stats, ItemData.Value);
                 // The amount only shows for stacks bigger than one, and a null count counts as
@@ -279,8 +280,8 @@ namespace CaldaNex.View.Formation
                 ToggleAmount(false);
                 _levelPanelGameObject.SetActive(false);
             }
-            // The order matters. SetLockedState sets the amount panel to the opposite of the
-            // equipped flag, which overrides ToggleAmount above. The tracking-item check after it
+            // The order matters. SetLockedState hides the amount panel for equipped cards and
+            // otherwise keeps what ToggleAmount above set. The tracking-item check after it
             // then hides the amount panel again for categories 1 and 2.
             SetQualityColors();
             SetLockedState(creationParams.IsEquipped);
@@ -683,12 +684,12 @@ namespace CaldaNex.View.Formation
 
         /// <summary>
         /// An equipped card shows the locked panel and hides the amount panel. A card that is not
-        /// equipped does the reverse.
+        /// equipped hides the locked panel and keeps the amount panel as it was.
         /// </summary>
         private void SetLockedState(bool isEquipped)
         {
             LockedPanelGameObject.SetActive(isEquipped);
-            AmountPanelGameObject.SetActive(!isEquipped);
+            AmountPanelGameObject.SetActive(!isEquipped && AmountPanelGameObject.activeSelf);
         }
 
         /// <summary>
