@@ -62,8 +62,8 @@ namespace CaldaNex.View.Missions
                 card.SetTask(card.Task);
             }
             
-            // The detail card's Task is null until a card is selected; that case would throw here.
-            if (_detailedCard != null && _detailedCard.Task.TaskId == e.TaskId)
+            // The detail card's Task is null until a card is selected; that case is skipped here.
+            if (_detailedCard != null && _detailedCard.Task != null && _detailedCard.Task.TaskId == e.TaskId)
             {
                 _detailedCard.SetTask(_detailedCard.Task);
             }
