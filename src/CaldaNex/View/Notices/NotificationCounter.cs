@@ -122,6 +122,12 @@ namespace CaldaNex.View.Notices
                 }
             }
 
+            // With text on, the badge shape not in use is hidden.
+            if (_useText && _rTRound && _rTGreater && _rTGreater != _rTRound)
+            {
+                (Value > 9 ? _rTRound : _rTGreater).gameObject.SetActive(false);
+            }
+
             // With _useText off, the badge shows no number; only its visibility changes.
             if (!_useText)
             {
