@@ -79,15 +79,19 @@ namespace CaldaNex.View.Shop
         }
 
         /// <summary>
-        /// Destroy is given the component, not its GameObject, so the tile objects themselves stay
-        /// in the hierarchy. The list is null if loading returned early, so the loop would throw
-        /// then.
+        /// Destroy is given each tile's GameObject, so the tile objects are removed from the
+        /// hierarchy. The list is null if loading returned early, so nothing is destroyed then.
         /// </summary>
         protected override void OnDispose()
         {
+            if (_shopProducts == null)
+            {
+                return;
+            }
+
             foreach (var shopProduct in _shopProducts)
             {
-                Destroy(shopProduct);
+                Destroy(shopProduct.gameObject);
             }
 
             _shopProducts.Clear();
