@@ -210,7 +210,7 @@ namespace CaldaNex.View.Source
         {
             SourceData = data;
             // The null check inside the lambda skips empty slots in the controller's list.
-            // UpdateDetails has no such check.
+            // UpdateDetails does the same.
             SourceDetails = data == null ? null : _sourceController.SourceDetails.FirstOrDefault(x => x != null && x.SourceId == data.SourceId);
             if (SourceDetails == null)
             {
@@ -239,7 +239,7 @@ namespace CaldaNex.View.Source
         public void UpdateDetails(SourceData data)
         {
             SourceData = data;
-            SourceDetails = data == null ? null : _sourceController.SourceDetails.FirstOrDefault(x => x.SourceId == data.SourceId);
+            SourceDetails = data == null ? null : _sourceController.SourceDetails.FirstOrDefault(x => x != null && x.SourceId == data.SourceId);
             
             if (SourceDetails == null)
             {
