@@ -197,8 +197,8 @@ namespace CaldaNex.View.Source
 			// Snap to the resting spot first, in case this is called before the appear clip has
 			// ended. For example, Position (2,0,0) plus offset (0,1,0) gives (2,1,0).
 			transform.position = _creationParams.Position + _appearAnimationFinalPosition;
-			// This sets the child's world position, not its local position, to the origin.
-			_childGameObject.transform.position = Vector3.zero;
+			// This sets the child's local position, relative to the shard, back to zero.
+			_childGameObject.transform.localPosition = Vector3.zero;
 			StartCoroutine(DelayedPlayDisappearAnimation(delay, callback));
 		}
 
@@ -223,7 +223,7 @@ namespace CaldaNex.View.Source
 		{
 			_animator.speed = 1.0f;
 			transform.position = _creationParams.Position + _appearAnimationFinalPosition;
-			_childGameObject.transform.position = Vector3.zero;
+			_childGameObject.transform.localPosition = Vector3.zero;
 			_animator.SetTrigger(Key_Idle);
 
 			shardTrailRenderer.enabled = false;
