@@ -81,13 +81,12 @@ namespace CaldaNex.View.Support
                     submitButton.GetComponent<ButtonMeta>().IsInteractable = false;
                 }
 
-                // Reached only when the subject field is missing, yet subjectField.text is still
-                // read here.
-                _supportController.SubmitTicket(subjectField.text, commentField.text, dropdownOptions.value, nameField.text, OnComplete);
+                // Reached only when the subject field is missing, so no subject is sent.
+                _supportController.SubmitTicket(null, commentField.text, dropdownOptions.value, nameField.text, OnComplete);
                 return;
             }
 
-            // Reached only when the name field is missing, yet nameField.text is still read below.
+            // Reached only when the name field is missing, so an empty name is sent below.
             if (submitButton.GetComponent<ButtonMeta>() != null)
             {
                 submitButton.GetComponent<ButtonMeta>().IsInteractable = false;
@@ -99,7 +98,7 @@ namespace CaldaNex.View.Support
                 ? emailField.text
                 : _accountManagementController.Account.PlayerDocument?.PlayerEmail.Email;
                 
-            _supportController.SubmitTicket(subjectField.text, commentField.text, dropdownOptions.value, nameField.text, email,
+            _supportController.SubmitTicket(subjectField.text, commentField.text, dropdownOptions.value, String.Empty, email,
                 OnComplete
             );
         }
