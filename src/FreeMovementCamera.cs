@@ -28,6 +28,7 @@ public class FreeMovementCamera : MonoBehaviour
     void Start()
     {
         camRB = gameObject.GetComponent<Rigidbody>();
+        currentRot = transform.rotation;
     }
 
     // Update is called once per frame
@@ -140,6 +141,7 @@ public class FreeMovementCamera : MonoBehaviour
     {
         gameObject.transform.position = initialTransform.position;
         gameObject.transform.rotation = initialTransform.rotation;
+        currentRot = initialTransform.rotation;
         camRB.velocity = new Vector3(0, 0, 0);
     }
 }
