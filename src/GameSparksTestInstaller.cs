@@ -71,9 +71,9 @@ public class GameSparksTestInstaller : MonoInstaller, IViewHolder
         // another class asking for States or List<BaseView> does not get these.
         Container.BindInstance(States.TestGamesparks).WhenInjectedInto<CaldaNex.Interfaces.IViewController>();
         Container.BindInstance(views).WhenInjectedInto<CaldaNex.Interfaces.IViewController>();
-        // ViewController is bound a second time under IStateMachineController with its own
-        // AsSingle.
-        Container.Bind<IStateMachineController>().To<ViewController>().AsSingle().NonLazy();
+        // IStateMachineController resolves to the same ViewController instance bound under
+        // IViewController.
+        Container.Bind<IStateMachineController>().FromResolveGetter<IViewController>(v => (IStateMachineController)v).NonLazy();
         
         
         // The blocker prefab is created only for HandheldActivityController, under the static

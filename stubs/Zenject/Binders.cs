@@ -246,6 +246,13 @@ namespace Zenject
             Info.Method = c => method();
             return this;
         }
+
+        public ScopeConcreteIdArgConditionCopyNonLazyBinder FromResolveGetter<TObj>(Func<TObj, TContract> method)
+        {
+            Info.Kind = ToKinds.Method;
+            Info.Method = c => method(c.Container.Resolve<TObj>());
+            return this;
+        }
     }
 
     public class ConcreteIdBinderGeneric<TContract> : FromBinderGeneric<TContract>
