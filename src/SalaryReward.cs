@@ -138,7 +138,7 @@ public class SalaryReward : MonoBehaviour
 
     /// <summary>
     /// The deficit flag compares the amount stored by the last SetCount against totalAmount, not
-    /// against cost. For example, with a stored amount of 50 and a total of 100, the label is
+    /// against cost. For example, with a stored amount of 100 and a total of 50, the label is
     /// marked deficient.
     /// </summary>
     public void SetTotalAmount(long cost, long totalAmount)
@@ -150,7 +150,7 @@ public class SalaryReward : MonoBehaviour
         _costAmountLabel.text = cost.ToString(ScriptLocalization.Parameter.balanceFormat);
 
         // This runs after the labels are set, so the material reflects the new comparison.
-        SetAsDeficit(_currentAmount < totalAmount);
+        SetAsDeficit(totalAmount < _currentAmount);
     }
 
     public void SetGainColor()
