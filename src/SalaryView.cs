@@ -220,7 +220,7 @@ public class SalaryView : BaseView
         // Cleared before the null check, so stale rewards never survive a missing response.
         _contentRewards.DestroyChildren();
         
-        if (rewardsDetails == null)
+        if (rewardsDetails == null || rewardsDetails.TotalRewards == null)
             return;
 
         AddRewardsToRewardBar(rewardsDetails.TotalRewards, _contentRewards);
@@ -253,7 +253,7 @@ public class SalaryView : BaseView
             return false;
         }
 
-        if (_salaryController.RewardsDetails.Clips.Any(x => x.percentFilled >= 100))
+        if (_salaryController.RewardsDetails.Clips != null && _salaryController.RewardsDetails.Clips.Any(x => x.percentFilled >= 100))
         {
             return true;
         }
@@ -350,16 +350,16 @@ public class SalaryView : BaseView
 
         // Uses the freeze rank while frozen, otherwise the first clip's rank. If neither exists,
         // rows get 0.
-        var frozenRank = reward.IsFrozen ? reward.FreezeRank : reward.Clips.FirstOrDefault()?.rank;
-        var currentlyFrozenClips = reward.Clips.Where(x =>
+        var frozenRank = reward.IsFrozen ? reward.FreezeRank : reward.Clips?.FirstOrDefault()?.rank;
+        var currentlyFrozenClips = reward.Clips?.Where(x =>
             x != null && x.isOwned && x.freezeDetails != null && x.freezeDetails.isFrozen);
         var freezeTime = (int)(reward.RemainingFreezeTime ?? 0);
-        var isClaimable = currentlyFrozenClips.Any(x => x.percentFilled >= 100);
+        var isClaimable = currentlyFrozenClips?.Any(x => x.percentFilled >= 100) == true;
 
         // A negative remaining time counts as 0. Each frozen owned clip then adds 1, so 120 with
         // two frozen clips gives 122.
         if (freezeTime < 0) freezeTime = 0;
-        freezeTime += currentlyFrozenClips.Count();
+        freezeTime += currentlyFrozenClips?.Count() ?? 0;
         
         foreach (var rank in _ranksOfSalaryRewards)
         {

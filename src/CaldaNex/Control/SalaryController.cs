@@ -123,7 +123,7 @@ namespace CaldaNex.Control
         
         private void SetTimer()
         {
-            if (RewardsDetails == null)
+            if (RewardsDetails?.Clips == null)
             {
                 return;
             }
