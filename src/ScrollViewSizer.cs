@@ -23,9 +23,10 @@ public class ScrollViewSizer
 
 		int childCount = aContentBox.transform.childCount;
 		
-		// Divides the total height by items per row; 10 children of 100 height with 10 spacing at
-		// 2 per row gives 550. aItemsPerRow of zero gives infinity.
-		float height = (gridLayout.cellSize.y * childCount + gridLayout.spacing.y * childCount) / aItemsPerRow;
+		// Multiplies the row count, rounded up, by cell height plus spacing; 10 children of 100
+		// height with 10 spacing at 2 per row gives 550. aItemsPerRow of zero gives infinity.
+		float rows = Mathf.Ceil((float)childCount / aItemsPerRow);
+		float height = (gridLayout.cellSize.y + gridLayout.spacing.y) * rows;
 
 		RectTransform rTrans = aContentBox.GetComponent<RectTransform>();
 		rTrans.sizeDelta = new Vector2(rTrans.sizeDelta.x, height);
