@@ -35,9 +35,10 @@ public class StatusEffect : MonoBehaviour, IBattleEffect
 
     public void Stop()
     {
-        // Stop clears only the started flag; the particle system keeps playing and IsFinished is
-        // left as it is.
+        // Stop halts the particle system, clears the started flag and marks the effect finished.
+        particleSystem.Stop();
         HasStarted = false;
+        IsFinished = true;
     }
 
     public void Reset()
