@@ -53,6 +53,7 @@ public class TiledContentRescaler : MonoBehaviour {
 
         var dic = new Dictionary<int, Vector2>();
         int columnCount = 0;
+        float lastHeight = 0;
 
         //Calculate the height we need
         for (int i = 0; i < transform.childCount; i++)
@@ -62,6 +63,7 @@ public class TiledContentRescaler : MonoBehaviour {
             if (!rect.gameObject.activeInHierarchy) continue;
 
             var height = rect.GetHeight();
+            lastHeight = height;
 
             // Keys are child indices, so the skipped inactive children leave gaps in the keys.
             dic.Add(i, new Vector2(sumWidth, sumHeight));
@@ -84,7 +86,11 @@ public class TiledContentRescaler : MonoBehaviour {
                 sumHeight = sumHeight - height - SpaceBuffer - SpaceBufferBottom;
             }
         }
-        // A partly filled last row never advanced sumHeight, so its height is not counted here.
+        // A partly filled last row advances by the height of its last item, like a closed row.
+        if (columnCount > 0)
+        {
+            sumHeight = sumHeight - lastHeight - SpaceBuffer - SpaceBufferBottom;
+        }
         sumHeight = sumHeight - BottomBuffer - SpaceBuffer - SpaceBufferBottom;
 
         // With invertOrder the active children take the slots in reverse, so the first child gets

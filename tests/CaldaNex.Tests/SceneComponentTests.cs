@@ -367,7 +367,7 @@ namespace CaldaNex.Tests
             Assert.Equal(new[] { -10f, -115f }, list.transform.Cast<RectTransform>().Select(r => r.anchoredPosition.y));
             Assert.Equal(175f, ((RectTransform)list.transform).rect.height);
             Assert.Equal(new[] { new Vector2(0, 0), new Vector2(110, 0), new Vector2(0, -110) }, grid.transform.Cast<RectTransform>().Select(r => r.anchoredPosition));
-            Assert.Equal(120f, ((RectTransform)grid.transform).rect.height);
+            Assert.Equal(230f, ((RectTransform)grid.transform).rect.height);
         }
 
         [Fact]
