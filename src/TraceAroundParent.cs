@@ -27,9 +27,11 @@ public class TraceAroundParent : MonoBehaviour
     private void SetTarget(Corner corner)
     {
         _corner = corner;
-        // Anchoring to the target corner keeps anchoredPosition unchanged, so it becomes the
-        // offset from the old place to the new corner.
+        // Anchoring to the target corner while restoring the world position makes anchoredPosition
+        // the old place's offset from the new corner.
+        Vector3 worldPosition = rectTransform.position;
         rectTransform.anchorMin = rectTransform.anchorMax = GetAnchorCorner(corner);
+        rectTransform.position = worldPosition;
     }
 
     private static Vector2 GetAnchorCorner(Corner corner)
