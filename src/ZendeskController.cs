@@ -178,7 +178,15 @@ public class ZendeskController : IZendeskController
             _signalBus.Fire(new Blocker.Signal(Blocker.Source.GameSparks, Blocker.Status.Failed, GetType().Name));
             // Error bodies are parsed only for the branch choice; both branches after 422 show the
             // same message.
-            ResponseRoot root = response != null ? JsonConvert.DeserializeObject<ResponseRoot>(response.DataAsText) : null;
+            ResponseRoot root = null;
+            try
+            {
+                root = response != null ? JsonConvert.DeserializeObject<ResponseRoot>(response.DataAsText) : null;
+            }
+            catch (JsonException)
+            {
+                root = null;
+            }
             var button = NoticeButtonData.Factory.PositiveWithTickSetup(ButtonTextId.Ok, () => { });
             if (response != null && response.StatusCode == 422) //unprocessable entity  
             {
