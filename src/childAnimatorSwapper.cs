@@ -24,9 +24,11 @@ public class childAnimatorSwapper : MonoBehaviour
                     animNames.Add(currentAnimator.runtimeAnimatorController.animationClips[i].name);
                 }
 
+                int selected = animationSwapper.value;
                 animationSwapper.ClearOptions();
                 // Add names into drop-down list.
                 animationSwapper.AddOptions(animNames);
+                animationSwapper.SetValueWithoutNotify(selected);
             }
         }
     }
