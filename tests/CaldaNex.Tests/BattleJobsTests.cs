@@ -4,6 +4,7 @@ using CaldaNex.Data.Battle.Character;
 using CaldaNex.Data.Battle.Signals;
 using CaldaNex.Data.Signals;
 using CaldaNex.Signals;
+using Newtonsoft.Json.Linq;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -198,6 +199,19 @@ namespace CaldaNex.Tests
                 .Where(t => t.name == "_rank").Select(t => t.text).ToArray();
             Assert.Equal(new[] { "1", "2", "3", "4" }, ranks);
             Assert.Equal("Orion", Text("Top25/Top25View/_list/ArenaCard(Clone)/_name"));
+        }
+
+        [Fact]
+        public void EmptyLeaderboardsStillFinishLoading()
+        {
+            using var backend = new Backend(("GET_OPPONENTS", d => d["data"] = new JArray()), ("GET_TOPX", d => d["data"] = new JArray()));
+            var game = InArena();
+
+            game.Run("send Arena/ArenaView/Parallax OnMouseUpAsButton");
+
+            Assert.True(game.WaitFor(States.Top25));
+            Assert.True(Engine.RunUntil(() => game.View.IsLoadingCompleted, 300));
+            Assert.Null(GameObject.Find("Top25/Top25View/_list/ArenaCard(Clone)"));
         }
 
         [Fact]

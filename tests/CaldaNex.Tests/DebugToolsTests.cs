@@ -66,6 +66,8 @@ namespace CaldaNex.Tests
 
             game.Run("tap Battle/BattleView/pauseButton");
             Assert.False(playback.AutoPlay);
+            game.Run("send Battle/BattleView PreviousRound");
+            Assert.Equal(0, playback.CurrentRound);
             game.Run("send Battle/BattleView NextTurn");
             Assert.Equal(1, playback.CurrentTurn);
             game.Run("send Battle/BattleView NextRound");

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using CaldaNex.Hangar;
 using CaldaNex.View.Formation;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -38,6 +39,20 @@ namespace CaldaNex.Tests
             game.Run("tap " + View + "_weaponHolder/ItemCard(Clone)/Unequip", "frames 5");
             Assert.False(Shows(View + "_weaponHolder/ItemCard(Clone)"));
             Assert.True(Shows(View + "_disclaimerPanelGameObject"));
+        }
+
+        [Fact]
+        public void TheLoungesHangarStaysLoadedIntoEquipment()
+        {
+            var game = new Game();
+            Assert.True(game.WaitFor(States.Lounge, 3000));
+            Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<HangarController>() != null, 300));
+            var hangar = Object.FindObjectOfType<HangarController>();
+
+            game.Run("tap " + Tile(3, "Equipment"));
+            Assert.True(game.WaitFor(States.Equipment));
+            Engine.Frames(30);
+            Assert.Same(hangar, Object.FindObjectOfType<HangarController>());
         }
 
         [Fact]

@@ -55,6 +55,20 @@ namespace CaldaNex.Tests
         }
 
         [Fact]
+        public void DraggingTheBoardAcrossWithoutAnOpponentThrowsNothing()
+        {
+            var game = OpenFormation();
+            var exceptions = new List<string>();
+            Application.LogCallback record = (message, stackTrace, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+            Application.logMessageReceived += record;
+
+            game.Run("drag " + Board + "Tile_2_2 " + Board + "Tile_2_0", "frames 5");
+
+            Application.logMessageReceived -= record;
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
         public void SpeedSumsTheUnitsOnTheBoard()
         {
             var game = OpenFormation();
