@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Player
 {
     /// <summary>
-    /// The scene MonoBehaviours the game's scenes hold by themselves (issue 22), placed where their
+    /// The scene MonoBehaviours the game's scenes hold by themselves, placed where their
     /// code shows their scene: the board's tile effects, the Source scene's crane and the collection
     /// panels' content rescalers.
     /// </summary>

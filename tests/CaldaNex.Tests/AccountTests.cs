@@ -5,7 +5,7 @@ using Xunit;
 
 namespace CaldaNex.Tests
 {
-    /// <summary>Jobs 4 to 9: guest account, email login and saved accounts, password reset, registration, player name, logout.</summary>
+    /// <summary>Guest account, email login and saved accounts, password reset, registration, player name, logout.</summary>
     public class AccountTests
     {
         /// <summary>A new device the server has made no game account for yet: the start stops at the Login view.</summary>

@@ -11,7 +11,7 @@ using Zenject;
 namespace CaldaNex.Tests
 {
     /// <summary>
-    /// Job 40: the analytics and log controllers fed by the game's signals, and LogConfig filtering
+    /// The analytics and log controllers fed by the game's signals, and LogConfig filtering
     /// the log.
     /// </summary>
     public class AnalyticsTests : IDisposable

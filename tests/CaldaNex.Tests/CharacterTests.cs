@@ -6,7 +6,7 @@ using Xunit;
 
 namespace CaldaNex.Tests
 {
-    /// <summary>Jobs 11 and 12: servers and characters in the Character view, the instance reset.</summary>
+    /// <summary>Servers and characters in the Character view, the instance reset.</summary>
     public class CharacterTests
     {
         private static Game OpenCharacterView(AccountServer server)

@@ -13,7 +13,7 @@ using Zenject;
 namespace CaldaNex.Tests
 {
     /// <summary>
-    /// Job 39: the static collections synced against the versions the server lists, kept in
+    /// The static collections synced against the versions the server lists, kept in
     /// encrypted cache files and read from them on the next launch.
     /// </summary>
     public class CloudSyncTests

@@ -8,7 +8,7 @@ using Zenject;
 namespace CaldaNex.Tests
 {
     /// <summary>
-    /// The debug tools the main scene holds (issue 22): the tutorial test panel, a debug battle from
+    /// The debug tools the main scene holds: the tutorial test panel, a debug battle from
     /// Resources "Battles" with the Battle view's debug controls, the time scale keys, and the Source view's currency buttons.
     /// </summary>
     public class DebugToolsTests

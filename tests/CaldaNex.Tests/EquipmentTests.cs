@@ -10,8 +10,8 @@ using static CaldaNex.Tests.FormationTests;
 namespace CaldaNex.Tests
 {
     /// <summary>
-    /// The Equipment view (job 17), item level-up and upgrade (18), dismantling (19) and the
-    /// Collection view (20), each driven as the player does from the view.
+    /// The Equipment view, item level-up and upgrade, dismantling and the Collection view, each
+    /// driven as the player does from the view.
     /// </summary>
     public class EquipmentTests
     {

@@ -12,7 +12,7 @@ using Zenject;
 namespace CaldaNex.Tests
 {
     /// <summary>
-    /// The Formation view (job 16): two units on the board, moved by dragging their guards, the
+    /// The Formation view: two units on the board, moved by dragging their guards, the
     /// squad saved and kept, and the moves the board refuses.
     /// </summary>
     public class FormationTests

@@ -7,7 +7,7 @@ using Xunit;
 namespace CaldaNex.Tests
 {
     /// <summary>
-    /// Small rules the jobs rest on: reading a reply's errors, e-mail checks, server timestamps,
+    /// Small rules the game rests on: reading a reply's errors, e-mail checks, server timestamps,
     /// name and text helpers.
     /// </summary>
     public class GameRulesTests

@@ -18,7 +18,7 @@ using Zenject;
 
 namespace CaldaNex.Tests
 {
-    /// <summary>Daily and general tasks, daily challenges and quest lines (jobs 23-25), from the Lounge.</summary>
+    /// <summary>Daily and general tasks, daily challenges and quest lines, from the Lounge.</summary>
     public class MissionTests
     {
         private const string Quests = "QuestLines/QuestLinesView/QuestsContainer/QuestsList/Viewport/Content";

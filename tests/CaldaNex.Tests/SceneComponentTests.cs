@@ -11,8 +11,8 @@ using Xunit;
 namespace CaldaNex.Tests
 {
     /// <summary>
-    /// The MonoBehaviours the game's scenes hold by themselves (cameras, art helpers, layout helpers,
-    /// issue 22): their lifecycle under the Unity stand-in and what each computes.
+    /// The MonoBehaviours the game's scenes hold by themselves (cameras, art helpers, layout
+    /// helpers): their lifecycle under the Unity stand-in and what each computes.
     /// </summary>
     public class SceneComponentTests : IDisposable
     {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace CaldaNex.Tests
 {
-    /// <summary>The scenes outside the build list, loaded by name (issue 22).</summary>
+    /// <summary>The scenes outside the build list, loaded by name.</summary>
     public class TestScenesTests
     {
         /// <summary>

@@ -6,7 +6,7 @@ using Xunit;
 namespace CaldaNex.Tests
 {
     /// <summary>
-    /// Job 38: the tutorial a new guest account gets, step by step through its views, and skipped.
+    /// The tutorial a new guest account gets, step by step through its views, and skipped.
     /// </summary>
     public class TutorialTests
     {

@@ -13,10 +13,10 @@ using Zenject;
 namespace CaldaNex.Tests
 {
     /// <summary>
-    /// The arena, top 25, battle log and battle jobs (JOBS.md 26-31), from the Arena the player
+    /// The arena, top 25, battle log and battle, from the Arena the player
     /// reaches after signing in; the battle is the game server's recorded one (GET_BATTLE).
     /// </summary>
-    public class BattleJobsTests
+    public class ArenaBattleTests
     {
         private const string Entry = "Arena/BattleSummaryPopup/_holder/BattleSummaryEntry(Clone)";
         private const string Notice = "StaticCanvas/Popups/NoticePopup(Clone)";
