@@ -1,73 +1,171 @@
-using CaldaNex.Control;
-using Sirenix.OdinInspector;
-using UnityEngine;
-using System;
-using CaldaNex.Data.Cloudsync;
-using CaldaNex.Data.Common;
-
+using JetBrains.Annotations;
 using Newtonsoft.Json;
+using UnityEngine;
 
-namespace CaldaNex.Data.Equipment {
+namespace CaldaNex.Data.Equipment
+{
     /// <summary>
-    /// Value type, so copies are independent; amount and id are write-only aliases that let JSON
-    /// using those names fill Count and Id.
+    /// Value type: copies taken from lists or properties do not write back, so edit a local and
+    /// reassign it.
     /// </summary>
-    [Serializable, JsonObject]
-    public struct CloudsyncItem {
-        [JsonProperty("itemID")] public int? Id { get; set; }
-        [JsonProperty("level")] public int? Level { get; set; }
-        [JsonProperty("itemCount")] public int? Count { get; set; }
+    [System.Serializable]
+    [JsonObject]
+    
+    public struct ItemData 
+    {
+        
+        [JsonProperty("itemID", NullValueHandling = NullValueHandling.Ignore, DefaultValueHandling = DefaultValueHandling.Ignore)]
+        public int? Id { get; set; }
 
-        public int? amount {
-            set => Count = value;
-        }
+        [JsonProperty("level", NullValueHandling = NullValueHandling.Ignore, DefaultValueHandling = DefaultValueHandling.Ignore)]
+        public int? Level { get; set; } 
 
-        public int? id {
-            set => Id = value;
-        }
+        [JsonProperty("itemCount", NullValueHandling = NullValueHandling.Ignore, DefaultValueHandling = DefaultValueHandling.Ignore)]
+        public int? Count { get; set; }
+        
+        [JsonProperty("unlocked", NullValueHandling = NullValueHandling.Ignore, DefaultValueHandling = DefaultValueHandling.Ignore)]
+        public bool? Unlocked { get; set; } 
 
-        [JsonProperty("equipmentID")] public string EquipmentId { get; set; }
+        [JsonProperty("equipmentID", NullValueHandling = NullValueHandling.Ignore, DefaultValueHandling = DefaultValueHandling.Ignore)]
+        public string EquipmentId { get; set; }
 
         /// <summary>
-        /// Newtonsoft calls this by name; returning false means EquipmentId is read but never
-        /// written out.
+        /// Never serialized; Category and Create(GSItem) rely on it, and Category reads CategoryID
+        /// from it.
         /// </summary>
-        public bool ShouldSerializeEquipmentId()
+        [JsonIgnore]
+        public GSItem GameItemData { get; set; }
+
+        /// <summary>
+        /// A missing CategoryID becomes 0 before the cast.
+        /// </summary>
+        [JsonIgnore]
+        public ItemCategory Category => (ItemCategory)GameItemData.CategoryID.GetValueOrDefault();
+
+        /// <summary>
+        /// An item with no Id converts to -1 rather than throwing.
+        /// </summary>
+        public static explicit operator int(ItemData itemData) => itemData.Id ?? -1;
+
+        public static explicit operator int?(ItemData itemData) => itemData.Id;
+
+        public static explicit operator int?(ItemData? itemData) => itemData?.Id;
+
+        /// <summary>
+        /// Count, Unlocked and GameItemData are not compared, so two stacks with different counts
+        /// are equal.
+        /// </summary>
+        public static bool operator ==(ItemData left, ItemData right) => 
+            left.Id == right.Id && left.Level == right.Level && left.EquipmentId == right.EquipmentId;
+
+        public static bool operator !=(ItemData left, ItemData right) => !(left == right);
+
+        /// <summary>
+        /// A new item built from a definition always starts with a count of 1.
+        /// </summary>
+        public static ItemData Create(GSItem item)
+        {
+            return new ItemData { GameItemData = item, amount = 1, id = item.ItemID };
+        }
+
+        /// <summary>
+        /// Casts the cost fields to int; a fractional or too-large value would be truncated or
+        /// wrap.
+        /// </summary>
+        public static ItemData Create(GSItem.UnlockDetailsCost item)
+        {
+            return new ItemData
+            {
+                amount = (int) item.itemCount,
+                id = (int) item.itemID
+            };
+        }
+
+        /// <summary>
+        /// Write-only aliases let payloads using "amount", "count" or "id" fill Count and Id on
+        /// read; they are never written out.
+        /// </summary>
+        [JsonProperty]
+        private int? amount { set => Count = value; }
+
+        [JsonProperty]
+        private int? count { set => Count = value; }
+        
+        [JsonProperty]
+        private int? id { set => Id = value; }
+
+        /// <summary>
+        /// Id is written for unequipped items and for ones whose EquipmentId starts with "temp_"; a
+        /// real EquipmentId replaces it.
+        /// </summary>
+        public bool ShouldSerializeId()
+        {
+            return string.IsNullOrWhiteSpace(EquipmentId) || EquipmentId.StartsWith("temp_");
+        }
+
+        /// <summary>
+        /// Level is only written when the item has no EquipmentId.
+        /// </summary>
+        public bool ShouldSerializeLevel()
+        {
+            return string.IsNullOrWhiteSpace(EquipmentId);
+        }
+        
+        /// <summary>
+        /// Unlocked and Count are read but never written back.
+        /// </summary>
+        public bool ShouldSerializeUnlocked()
         {
             return false;
         }
+        
+        public bool ShouldSerializeCount()
+        {
+            return false;
+        }
+        
+        /// <summary>
+        /// Only a real EquipmentId is written; empty, whitespace and "temp_" ones are left out.
+        /// </summary>
+        public bool ShouldSerializeEquipmentId()
+        {
+            if (string.IsNullOrWhiteSpace(EquipmentId))
+            {
+                return false;
+            }
+
+            return !EquipmentId.StartsWith("temp_");
+        }
+
+        public bool IsEquipped()
+        {
+            return !string.IsNullOrWhiteSpace(EquipmentId);
+        }
 
         /// <summary>
-        /// Copies only Id, Level and Count; EquipmentId is dropped in the conversion.
+        /// Holds either a levelling or an upgrade result; the implicit conversions set one field
+        /// and leave the other null.
         /// </summary>
-        public static implicit operator ItemData(CloudsyncItem details) {
-            return new ItemData {
-                Id = details.Id,
-                Level = details.Level,
-                Count = details.Count
-            };
-        }
-    }
-    
-    /// <summary>
-    /// Cost to craft an item up to the next star rating; isHighestStarRating marks items with no
-    /// further step.
-    /// </summary>
-    public class CraftingDetails : ISyncType {
-        public ID _id { get; set; }
-        
-        public int itemID { get; set; }
-        
-        public int nextStarRatingID { get; set; }
-        
-        public bool isHighestStarRating { get; set; }
-        
-        public Cost cost { get; set; }
+        public class ChangeSignal
+        {
+            public LevelItemDetails LevelItemDetails;
+            public UpgradingItemDetails UpgradeDetails;
 
-        public class Cost {
-            public GSBalance balances { get; set; }
+            public static implicit operator ChangeSignal(LevelItemDetails details)
+            {
+                return new ChangeSignal
+                {
+                    LevelItemDetails = details
+                };
+            }
             
-            public CloudsyncItem item { get; set; }
+            public static implicit operator ChangeSignal(UpgradingItemDetails details)
+            {
+                return new ChangeSignal
+                {
+                    UpgradeDetails = details
+                };
+            }
         }
     }
 }
