@@ -25,7 +25,7 @@ public class LogConfig : MonoBehaviour, ILogHandler {
     /// Relies on the numeric order of LogLevel values: a message passes when its level's value is
     /// at least the current level's value.
     /// </summary>
-    private bool IsLoggeable(LogType logType) => (int) (ConvertLogTypeToLogLevel(logType)) >= (int) CurrentLogLevel;
+    private bool IsLoggeable(LogType logType) => ConvertLogTypeToLogLevel(logType) >= CurrentLogLevel;
 
     public void LogFormat(LogType logType, Object context, string format, params object[] args) {
         if (IsLoggeable(logType))

@@ -526,10 +526,10 @@ namespace CaldaNex.Control
         {
             var attacker = new Position()
             {
-                Average = (float)battleSummary.Attacker.Average,
+                Average = battleSummary.Attacker.Average,
                 Guard = -1,
                 Instance = _characterController.InstanceInfo.InstanceId,
-                Level = (int)battleSummary.Attacker.Level,
+                Level = battleSummary.Attacker.Level,
                 Name = battleSummary.Attacker.Name,
                 Pilot = -1,
                 PlayerId = battleSummary.Attacker.PlayerID,
@@ -538,10 +538,10 @@ namespace CaldaNex.Control
             };
             var defender = new Position()
             {
-                Average = (float)battleSummary.Defender.Average,
+                Average = battleSummary.Defender.Average,
                 Guard = -1,
                 Instance = _characterController.InstanceInfo.InstanceId,
-                Level = (int)battleSummary.Defender.Level,
+                Level = battleSummary.Defender.Level,
                 Name = battleSummary.Defender.Name,
                 Pilot = -1,
                 PlayerId = battleSummary.Defender.PlayerID,

@@ -104,7 +104,7 @@ namespace CaldaNex.Control
             modifiedInventory.Add(oldItemDataData);
             var newItemData = response.CraftingDetails.NewItemDataData;
             newItemData.EquipmentId = oldItemDataData.EquipmentId;
-            newItemData.GameItemData = _gameItemController.GetItem(((long) newItemData.Id.Value));
+            newItemData.GameItemData = _gameItemController.GetItem(newItemData.Id.Value);
             newItemData.Count = 1;
             if (newItemData.Category == ItemCategory.Guard || newItemData.Category == ItemCategory.Pilot)
             {

@@ -439,11 +439,11 @@ namespace CaldaNex.Control
                 }
                 else if (i.FieldType == typeof(int))
                 {
-                    gsdata.AddNumber(i.Name, Convert.ToInt32((int) i.GetValue(obj)));
+                    gsdata.AddNumber(i.Name, (int) i.GetValue(obj));
                 }
                 else if (i.FieldType == typeof(long))
                 {
-                    gsdata.AddNumber(i.Name, Convert.ToInt64((long) i.GetValue(obj)));
+                    gsdata.AddNumber(i.Name, (long) i.GetValue(obj));
                 }
                 else if (i.FieldType == typeof(float) || i.GetValue(obj).GetType() == typeof(double))
                 {

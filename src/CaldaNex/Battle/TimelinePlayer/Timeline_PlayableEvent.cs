@@ -180,20 +180,20 @@ namespace CaldaNex.Battle.TimelinePlayer
 		/// </summary>
 		public virtual void Hit_Event()
 		{
-			var healthAction = TimelineController.ActionSequence.Actions.FirstOrDefault(x => x.Data.Id == (int)ActionR.HealndShieldDamage);
+			var healthAction = TimelineController.ActionSequence.Actions.FirstOrDefault(x => x.Data.Id == ActionR.HealndShieldDamage);
 			if (healthAction != null)
 			{
 				// Health, shield and pierce damage apply to the defending squad.
 				DefendingSquad[healthAction.UnitIndex].UpdateStats(healthAction);
 			}
 
-			var shieldAction = TimelineController.ActionSequence.Actions.FirstOrDefault(x => x.Data.Id == (int)ActionR.ShieldDamage);
+			var shieldAction = TimelineController.ActionSequence.Actions.FirstOrDefault(x => x.Data.Id == ActionR.ShieldDamage);
 			if (shieldAction != null)
 			{
 				DefendingSquad[shieldAction.UnitIndex].UpdateStats(shieldAction);
 			}
 
-			var pierceAction = TimelineController.ActionSequence.Actions.FirstOrDefault(x => x.Data.Id == (int)ActionR.PierceShieldDamage);
+			var pierceAction = TimelineController.ActionSequence.Actions.FirstOrDefault(x => x.Data.Id == ActionR.PierceShieldDamage);
 			if (pierceAction != null)
 			{
 				DefendingSquad[pierceAction.UnitIndex].UpdateStats(pierceAction);
