@@ -163,8 +163,7 @@ namespace CaldaNex.Data.Squads
             {
                 // A unit with a null or empty location map is dropped even when all six slots are
                 // filled.
-                bool partialEquip = x.Locations == null || x.Locations.Count == 0 || !x.IsFullyEquipped;
-                return partialEquip;
+                return x.Locations == null || x.Locations.Count == 0 || !x.IsFullyEquipped;
             });
 
             return new Squad                                                    // return a template squad for battle

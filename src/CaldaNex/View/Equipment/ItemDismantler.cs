@@ -247,9 +247,7 @@ namespace CaldaNex.View.Equipment
         private int GetRewards(ItemData item)
         {
             var data = _cloudsyncController.QueryCache<UpgradeDetailsCache, UpgradeDetails>(x => x.itemID == item.Id);
-            int result = (int)((data.baseCost.credits + (data.baseCost.credits *  data.baseCostIncrease * (item.Level - 1))) * item.Count);
-
-            return result;
+            return (int)((data.baseCost.credits + (data.baseCost.credits *  data.baseCostIncrease * (item.Level - 1))) * item.Count);
         }
 
         private void OnDismantle(DismantleItemResponse response)
