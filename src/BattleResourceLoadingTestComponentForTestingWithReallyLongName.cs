@@ -26,7 +26,7 @@ public class BattleResourceLoadingTestComponentForTestingWithReallyLongName : Mo
   private IEnumerator<float> LoadingSceneAsync() 
   {
     // Loads build index 1 on top of the current scene.
-    AsyncOperation test = SceneManager.LoadSceneAsync(1, LoadSceneMode.Additive);
+    AsyncOperation test = SceneManager.LoadSceneAsync(UnityConstants.Scenes.Battle0, LoadSceneMode.Additive);
     while(!test.isDone)
     { 
         // Async progress stops at 0.9 until activation, so the fill jumps to the end only when

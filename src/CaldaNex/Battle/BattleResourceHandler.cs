@@ -128,8 +128,8 @@ namespace CaldaNex.Battle {
         }
         
         public void LoadBattleLogicScene(System.Action callback = null) {
-            _assetController.LoadSceneAsync(31, true, true, () => {
-                _currentBattleLogicScene = SceneManager.GetSceneByBuildIndex(31);
+            _assetController.LoadSceneAsync(UnityConstants.Scenes.BattleLogic, true, true, () => {
+                _currentBattleLogicScene = SceneManager.GetSceneByBuildIndex(UnityConstants.Scenes.BattleLogic);
                 callback?.Invoke();
             });
         }

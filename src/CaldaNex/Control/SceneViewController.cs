@@ -383,7 +383,7 @@ namespace CaldaNex.Control
 		private void CheckUnloadHangarScene(States state) {
 			// The hangar is looked up by build index 4; nothing is done unless that scene is
 			// currently loaded.
-			Scene scene = SceneManager.GetSceneByBuildIndex(4);
+			Scene scene = SceneManager.GetSceneByBuildIndex(UnityConstants.Scenes.HangarScene);
 			if (!scene.isLoaded) return;
 			if (state != States.Lounge && state != States.Equipment)
 			{
@@ -395,7 +395,7 @@ namespace CaldaNex.Control
 					hangarController.Cleanup();
 					break;
 				}
-				SceneManager.UnloadSceneAsync(4);
+				SceneManager.UnloadSceneAsync(UnityConstants.Scenes.HangarScene);
 			}
 		}
 

@@ -326,7 +326,7 @@ namespace CaldaNex.Control
         /// </summary>
         private async Task CheckUnloadHangarSceneAsync(States state)
         {
-            var scene = SceneManager.GetSceneByBuildIndex(4);
+            var scene = SceneManager.GetSceneByBuildIndex(UnityConstants.Scenes.HangarScene);
 
             if (scene.isLoaded)
             {
@@ -346,7 +346,7 @@ namespace CaldaNex.Control
                     }
                 }
 
-                await SceneManager.UnloadSceneAsync(4);
+                await SceneManager.UnloadSceneAsync(UnityConstants.Scenes.HangarScene);
             }
         }
     }

@@ -270,7 +270,7 @@ namespace CaldaNex.View.Formation
         private void FindGridAndInitialize()
         {
             tryAmount++;
-            Scene formationScene = SceneManager.GetSceneByBuildIndex(5);
+            Scene formationScene = SceneManager.GetSceneByBuildIndex(UnityConstants.Scenes.Formation3DScene);
             if (!formationScene.isLoaded)
             {
                 _coroutineController.RunNextFrame(FindGridAndInitialize);
@@ -309,7 +309,7 @@ namespace CaldaNex.View.Formation
             // in place for the fight.
             if(_battleController.BattleReservationData == null)
                 SetMusicDefault();
-            SceneManager.UnloadSceneAsync(5);
+            SceneManager.UnloadSceneAsync(UnityConstants.Scenes.Formation3DScene);
             base.OnDispose();
         }
 
@@ -525,7 +525,7 @@ namespace CaldaNex.View.Formation
 
         private void CheckLoadFormation3DScene(System.Action callback)
         {
-            _assetController.LoadSceneAsync(5, true, true, callback);
+            _assetController.LoadSceneAsync(UnityConstants.Scenes.Formation3DScene, true, true, callback);
         }
 
         private void SubmitBattleSquad()

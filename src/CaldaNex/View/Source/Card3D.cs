@@ -82,7 +82,7 @@ namespace CaldaNex.View.Source
             direction.Normalize();
 
             // Only colliders on layer 18 are hit by the ray.
-            int layerMask = 1 << 18;
+            int layerMask = UnityConstants.Layers.Card3DPositioningWallMask;
             
             if (Physics.Raycast(_camera.transform.position, direction, out RaycastHit hit, Mathf.Infinity, layerMask))
             {
