@@ -150,7 +150,7 @@ namespace CaldaNex.Battle.TimelinePlayer
 		{
 			// Data id 1 selects the basic charge-up animation. Every other id uses the special
 			// one.
-			if (AttackAction.Data.Id == 1)
+			if (AttackAction.Data.Id == ActionR.Basic_Attack)
 			{
 				AttackingSquad[AttackAction.UnitIndex].GuardAnimationController.PlayAnimation_ChargeUpAttack();
 			}

@@ -105,7 +105,7 @@ namespace CaldaNex.Data.Battle
         /// </summary>
         public static bool IsDodge(this int actionId)
         {
-            return (actionId == 5);
+            return (actionId == ActionId.Evade);
         }
 
         /// <summary>
@@ -143,7 +143,7 @@ namespace CaldaNex.Data.Battle
         /// </summary>
         public static bool IsStandardAttack(int actionId)
         {
-            return (actionId == 1);
+            return (actionId == ActionId.Basic_Attack);
         }
     }
 }

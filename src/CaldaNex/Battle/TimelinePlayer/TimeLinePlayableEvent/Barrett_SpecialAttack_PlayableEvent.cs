@@ -83,7 +83,7 @@ namespace CaldaNex.Battle.TimelinePlayer.TimeLinePlayableEvent
                 
                 // Id 5 projectiles carry no shot data or impact callback, so they fly without
                 // dealing a hit.
-                if (DefendAction.Data.Id == 5)
+                if (DefendAction.Data.Id == ActionId.Evade)
                 {
                     ProjectilePool?.Spawn(new Timeline_ProjectileBase.Data(unit.particleSpawnPosition.transform.position + unit.particleSpawnPosition.transform.right * 1, Quaternion.LookRotation(unit.particleSpawnPosition.transform.right), targetController, null, null));
                 }
