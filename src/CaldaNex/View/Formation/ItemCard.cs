@@ -218,7 +218,7 @@ namespace CaldaNex.View.Formation
                 // Categories 1 and 2 are treated as tracking items, and their amount panel is
                 // forced off further down. Those same two categories also hide the level row on
                 // the next pass.
-                if (GSItem.CategoryID == 2 || GSItem.CategoryID == 1)
+                if (GSItem.CategoryID == (int)ItemCategory.Pilot || GSItem.CategoryID == (int)ItemCategory.Guard)
                 {
                     isTrackingItem = true;
                 }
@@ -261,7 +261,7 @@ namespace CaldaNex.View.Formation
                 AmountLabel.text = ItemData.Value.Count.ToString();
                 // A null level shows as 1.
                 Level.text = (ItemData.Value.Level ?? 1).ToString();
-                this.LevelRectTransform.gameObject.SetActive(!(GSItem.CategoryID == 1 || GSItem.CategoryID == 2));
+                this.LevelRectTransform.gameObject.SetActive(!(GSItem.CategoryID == (int)ItemCategory.Guard || GSItem.CategoryID == (int)ItemCategory.Pilot));
                 ItemImage.sprite = _assetController.GetItemIcon(GSItem.ItemID);
                 this.ItemImage.material = _equippedMaterial;
                 // This runs after the category 1/2 check above, so for Guard and Pilot the level
