@@ -95,15 +95,15 @@ namespace CaldaNex.Control
             OnItemCrafted?.Invoke(this, response.UpgradeDetails);
         }
 
-        private void OnUpgradeItem(ItemData oldItemDataData, UpgradeItemResponse response)
+        private void OnUpgradeItem(ItemData oldItemData, UpgradeItemResponse response)
         {
             // Count -1 marks the old item as a removal in the modified-inventory delta.
-            oldItemDataData.Count = -1;
+            oldItemData.Count = -1;
             _signalBus.Fire(new BalanceTransactionSignal(null, null, response.DeltaBalance, "LevelItemResponse"));
             List<ItemData> modifiedInventory = new List<ItemData>();
-            modifiedInventory.Add(oldItemDataData);
+            modifiedInventory.Add(oldItemData);
             var newItemData = response.CraftingDetails.NewItemDataData;
-            newItemData.EquipmentId = oldItemDataData.EquipmentId;
+            newItemData.EquipmentId = oldItemData.EquipmentId;
             newItemData.GameItemData = _gameItemController.GetItem(newItemData.Id.Value);
             newItemData.Count = 1;
             if (newItemData.Category == ItemCategory.Guard || newItemData.Category == ItemCategory.Pilot)
@@ -112,7 +112,7 @@ namespace CaldaNex.Control
             }
             // Squads must be updated before listeners hear of the change so they see the new guard
             // or pilot.
-            UpdateSquadsWithNewData(oldItemDataData, newItemData);
+            UpdateSquadsWithNewData(oldItemData, newItemData);
             modifiedInventory.Add(newItemData);
 
             if (response.CraftingDetails.ItemsData.HasValue)
@@ -129,7 +129,7 @@ namespace CaldaNex.Control
             OnItemCrafted?.Invoke(this, response.CraftingDetails);
         }
 
-        private void UpdateSquadsWithNewData(ItemData oldItemDataData, ItemData newItemData)
+        private void UpdateSquadsWithNewData(ItemData oldItemData, ItemData newItemData)
         {
             // Only guard and pilot items live in squad units; any other category leaves squads
             // unchanged.
@@ -143,7 +143,7 @@ namespace CaldaNex.Control
                         Unit u = _squadController.Squads[i].Units[j];
                         // Every unit holding an item with the old id gets the new one, across all
                         // squads.
-                        if (u.GetItemDataEnumerator().Any(item => item.HasValue && item.Value.Id == oldItemDataData.Id))
+                        if (u.GetItemDataEnumerator().Any(item => item.HasValue && item.Value.Id == oldItemData.Id))
                         {
                             if (newItemData.Category == ItemCategory.Pilot)
                             {

@@ -38,14 +38,14 @@ namespace CaldaNex.Control
         private const string DropTableUsesLeftKey = "dropTableUsesLeft";
         private const int DropTableUsesDefaultMax = 25;
 
-        private readonly SignalBus _signalSignalBus;
+        private readonly SignalBus _signalBus;
         private readonly IInventoryController _inventoryController;
         private readonly ICharacterController _characterController;
 
         [Inject]
         public RewardService(SignalBus signalBus, IInventoryController inventoryController, ICharacterController characterController)
         {
-            _signalSignalBus = signalBus;
+            _signalBus = signalBus;
             _inventoryController = inventoryController;
             _characterController = characterController;
 
@@ -149,7 +149,7 @@ namespace CaldaNex.Control
                 return;
             }
 
-            _signalSignalBus.Fire(new RewardPopup.Signal(rewards, xpChangePayload));
+            _signalBus.Fire(new RewardPopup.Signal(rewards, xpChangePayload));
 
             // Fires even with an empty array when only currency or XP changed.
             OnInventoryModified?.Invoke(this, itemsReceived.ToArray());
