@@ -102,7 +102,7 @@ namespace CaldaNex.Control
             _signalBus.Fire(new BalanceTransactionSignal(null, null, response.DeltaBalance, "LevelItemResponse"));
             List<ItemData> modifiedInventory = new List<ItemData>();
             modifiedInventory.Add(oldItemData);
-            var newItemData = response.CraftingDetails.NewItemDataData;
+            var newItemData = response.CraftingDetails.NewItem;
             newItemData.EquipmentId = oldItemData.EquipmentId;
             newItemData.GameItemData = _gameItemController.GetItem(newItemData.Id.Value);
             newItemData.Count = 1;
@@ -192,7 +192,7 @@ namespace CaldaNex.Control
                     craftingDetails = !targetItem.isHighestStarRating ? 
                         new UpgradingItemCostDetails()
                         {
-                            NewItemDataData = new ItemData()
+                            NewItem = new ItemData()
                             {
                                 Level = 1,
                                 Count = 1,

@@ -10,7 +10,7 @@ namespace CaldaNex.Data.Equipment
     public class UpgradingItemDetails
     {
         [JsonProperty("newItem")]
-        public ItemData NewItemDataData { get; set; }
+        public ItemData NewItem { get; set; }
 
         [JsonProperty("itemsConsumed")]
         public ItemData? ItemsData { get; set; }
@@ -23,7 +23,7 @@ namespace CaldaNex.Data.Equipment
     public class UpgradingItemCostDetails
     {
         [JsonProperty("newItem")]
-        public ItemData NewItemDataData { get; set; }
+        public ItemData NewItem { get; set; }
 
         [JsonProperty("newStats")]
         public UpgradeStats NewStats { get; set; }

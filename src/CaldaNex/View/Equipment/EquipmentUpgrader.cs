@@ -438,7 +438,7 @@ namespace CaldaNex.View.Equipment
 
         private void OnItemUpgraded(UpgradeItemResponse response)
         {
-            HandleNewItem(response.CraftingDetails.NewItemDataData);
+            HandleNewItem(response.CraftingDetails.NewItem);
         }
 
         private void OnItemLeveled(LevelItemResponse response)
@@ -569,17 +569,17 @@ namespace CaldaNex.View.Equipment
             if (_unlockTransform) _unlockTransform.gameObject.SetActive(false);
             _maxUpgradeBarLabel.gameObject.SetActive(false);
 
-            _gameItemController.GetItem(response.craftingDetails.NewItemDataData);
+            _gameItemController.GetItem(response.craftingDetails.NewItem);
 
             if (_gsItem.BaseStats != null)
                 _statController.PopulateStats(
                     _itemCard.Stats,
-                    _statController.GetItemStats(response.craftingDetails.NewItemDataData),
+                    _statController.GetItemStats(response.craftingDetails.NewItem),
                     _gsItem.BaseStats);
             else if (_gsItem.StatsModifiers.FirstOrDefault() != null)
                 _statController.PopulateStats(
                     _itemCard.Stats,
-                    _statController.GetItemStats(response.craftingDetails.NewItemDataData),
+                    _statController.GetItemStats(response.craftingDetails.NewItem),
                     _gsItem.StatsModifiers.FirstOrDefault());
 
             _costs.ForEach(x => Destroy(x.gameObject));

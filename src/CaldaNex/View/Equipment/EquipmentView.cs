@@ -831,9 +831,9 @@ namespace CaldaNex.View.Equipment
             {
                 if (!string.IsNullOrWhiteSpace(CurrentItemData?.EquipmentId))
                 {
-                    if (CurrentItemData.Value.EquipmentId.Equals(signal.UpgradeDetails.NewItemDataData.EquipmentId))
+                    if (CurrentItemData.Value.EquipmentId.Equals(signal.UpgradeDetails.NewItem.EquipmentId))
                     {
-                        HandleEquipItemOnCurrentUnit(signal.UpgradeDetails.NewItemDataData);
+                        HandleEquipItemOnCurrentUnit(signal.UpgradeDetails.NewItem);
                     }
                 }
             }

@@ -289,7 +289,7 @@ namespace CaldaNex.View.Equipment
 
             if (signal.UpgradeDetails != null)
             {
-                var newItemData = signal.UpgradeDetails.NewItemDataData;
+                var newItemData = signal.UpgradeDetails.NewItem;
                 newItemData.GameItemData = _gameItemController.GetItem(newItemData);
                 
                 Open(new Signal(newItemData));
