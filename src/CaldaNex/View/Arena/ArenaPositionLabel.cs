@@ -286,9 +286,9 @@ namespace CaldaNex.View.Arena
 
             if (!shouldShow)
             {
-                var namewhthout = this.Position?.NameWithoutNumber;
+                var nameWithoutNumber = this.Position?.NameWithoutNumber;
                 var teamname = this.Position?.Team != null ? $"[{this.Position.Team.Name}]" : string.Empty;
-                this._name.text = $"{teamname}{namewhthout}";
+                this._name.text = $"{teamname}{nameWithoutNumber}";
             }
 
             _teamContainer?.gameObject.SetActive(shouldShow);

@@ -38,7 +38,7 @@ namespace CaldaNex.View.Arena
 
         protected override void OnLoad(params object[] parameters)
         {
-            this._leaderboard.RefreshTop25(GetCream);
+            this._leaderboard.RefreshTop25(ShowTop25);
         }
 
         protected override void OnDispose()
@@ -50,15 +50,15 @@ namespace CaldaNex.View.Arena
         /// Called with cached and with fresh data. An empty list yields no rows, and only non-cache
         /// replies play the entry animation.
         /// </summary>
-        private void GetCream(List<Position> obj, bool isCache)
+        private void ShowTop25(List<Position> positions, bool isCache)
         {
             CleanupAnimation();
             _arenaPositionLabels = new List<ArenaPositionLabel>();
-            var digits = obj.Count == 0 ? 1 : obj.Max(x => x.Rank).ToString().Length;
+            var digits = positions.Count == 0 ? 1 : positions.Max(x => x.Rank).ToString().Length;
             // Old rows are destroyed before the new ones are parented, so the list never mixes old
             // and new rows.
             _list.DestroyChildren();
-            foreach (var position in obj)
+            foreach (var position in positions)
             {
                 var label = _factory.Create();
                 label.SetData(position, digits);
@@ -84,7 +84,7 @@ namespace CaldaNex.View.Arena
 
         public void Refresh()
         {
-            this._leaderboard.RefreshTop25(this.GetCream);
+            this._leaderboard.RefreshTop25(this.ShowTop25);
         }
 
         private void BuildAnimationSequencer()
