@@ -212,9 +212,9 @@ namespace CaldaNex.UI.Popup
             _costs.ForEach(x => Destroy(x.gameObject));
             _costs.Clear();
 
-            var cred = GetRewards(_transaction);
-            var salaryReward = _rewardFactory.Create(_assetController.GetCurrencyIcon(Currencies.Credits, 0), cred, null, _rewardsContainer);
-            _costs.Add(salaryReward);
+            var credits = GetRewards(_transaction);
+            var creditsEntry = _rewardFactory.Create(_assetController.GetCurrencyIcon(Currencies.Credits, 0), credits, null, _rewardsContainer);
+            _costs.Add(creditsEntry);
         }
 
         private int GetRewards(ItemData item)
@@ -251,13 +251,13 @@ namespace CaldaNex.UI.Popup
         {
             // The refund, when present, is handed out alongside the delivered rewards in a single
             // call.
-            var rWards = obj.RewardsDelivered.ToList();
+            var rewards = obj.RewardsDelivered.ToList();
             if (obj.Refund != null)
             {
-                rWards.Add((Reward)obj.Refund);
+                rewards.Add((Reward)obj.Refund);
             }
 
-            _rewardService.ProcessRewards(rWards);
+            _rewardService.ProcessRewards(rewards);
             
             Close();
         }
