@@ -98,8 +98,8 @@ namespace CaldaNex.UI.Popup
                             t = 0;
                         }
                         
-                        var salaryReward2 = _currencyFactory.Create(_assetController.GetCurrencyIcon(Currencies.Ticket, t), r.Amount, null, Container);
-                        _rewardCurrencyGameObjects.Add(salaryReward2.gameObject);
+                        var ticketEntry = _currencyFactory.Create(_assetController.GetCurrencyIcon(Currencies.Ticket, t), r.Amount, null, Container);
+                        _rewardCurrencyGameObjects.Add(ticketEntry.gameObject);
                         continue;
                     }
                     
@@ -110,8 +110,8 @@ namespace CaldaNex.UI.Popup
                         continue;
                     }
                     
-                    var salaryReward = _currencyFactory.Create(_assetController.GetCurrencyIcon(currency, 0), r.Amount, null, Container);
-                    _rewardCurrencyGameObjects.Add(salaryReward.gameObject);
+                    var currencyEntry = _currencyFactory.Create(_assetController.GetCurrencyIcon(currency, 0), r.Amount, null, Container);
+                    _rewardCurrencyGameObjects.Add(currencyEntry.gameObject);
                 }
 
                 // A reward that is neither a currency nor an item produces nothing.

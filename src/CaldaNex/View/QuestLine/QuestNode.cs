@@ -447,8 +447,8 @@ namespace CaldaNex.View.QuestLine
                     }
 
 
-                    var salaryReward = _currencyFactory.Create(_assetController.GetCurrencyIcon(currency, number), currencyReward.Amount, default, _rewardsContainer);
-                    _rewardCurrencyGameObjects.Add(salaryReward.gameObject);
+                    var currencyEntry = _currencyFactory.Create(_assetController.GetCurrencyIcon(currency, number), currencyReward.Amount, default, _rewardsContainer);
+                    _rewardCurrencyGameObjects.Add(currencyEntry.gameObject);
                 }
                 else if (reward is ItemReward)
                 {
