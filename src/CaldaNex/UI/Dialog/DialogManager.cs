@@ -43,11 +43,11 @@ namespace CaldaNex.UI.Dialog
             var terms = _localizationController.GetTermsList("Dialogue");
             foreach (var term in terms)
             {
-                var accession = term.Split('/');
-                if (accession.HasAtMost(1))
+                var termParts = term.Split('/');
+                if (termParts.HasAtMost(1))
                     continue;
 
-                var idAndText = accession[1].Split('#');
+                var idAndText = termParts[1].Split('#');
                 if (idAndText.HasAtMost(2))
                     continue;
 
@@ -61,20 +61,20 @@ namespace CaldaNex.UI.Dialog
         /// </summary>
         private void AddDialog(string text, int index, string speaker, string key)
         {
-            Dialog d;
+            Dialog dialog;
             var dialogIndex = _dialogs.FindIndex(x => x.Name.Equals(text));
 
             if (dialogIndex < 0)
             {
-                d = new Dialog(text);
-                _dialogs.Add(d);
+                dialog = new Dialog(text);
+                _dialogs.Add(dialog);
             }
             else
             {
-                d = _dialogs[dialogIndex];
+                dialog = _dialogs[dialogIndex];
             }
 
-            d.Add(index, speaker, key);
+            dialog.Add(index, speaker, key);
         }
     }
 }
