@@ -53,23 +53,23 @@ namespace CaldaNex.Control
 		public GameObject GetGuard(int identifier)
 		{
 			// Returns null when the id has no model entry, so callers must check the result.
-			var guard = _databaseController.Lookup<ItemModelMeta>(identifier);
+			var modelMeta = _databaseController.Lookup<ItemModelMeta>(identifier);
 
-			if (guard == null)
+			if (modelMeta == null)
 			{
 				return null;
 			}
 
 			// Runs synchronously even though the async flag is passed as true; the flag is never
 			// read.
-			return GetGameObject(guard.Identifier, guard.Bundle, true);
+			return GetGameObject(modelMeta.Identifier, modelMeta.Bundle, true);
 		}
 		
 		public void GetGuard(int identifier, Action<GameObject> onComplete)
 		{
-			var guard = _databaseController.Lookup<ItemModelMeta>(identifier);
+			var modelMeta = _databaseController.Lookup<ItemModelMeta>(identifier);
 			
-			if (guard == null)
+			if (modelMeta == null)
 			{
 				// The callback still fires with null on a miss, so a caller waiting on it is never
 				// left hanging.
@@ -77,7 +77,7 @@ namespace CaldaNex.Control
 				return;
 			}
 
-			GetAsset(guard.Identifier, guard.Bundle, onComplete);
+			GetAsset(modelMeta.Identifier, modelMeta.Bundle, onComplete);
 		}
 
 		public GameObject GetGameObject(string aAssetName, string aBundleName, bool aAsync)
