@@ -104,10 +104,10 @@ namespace CaldaNex.UI.GamesparksUIUpdates.Player
         /// <returns></returns>
         private bool VerifyPassword(string password, string verify)
         {
-            var hasNumber = new Regex(@"[0-9]+");
-            var hasUpperChar = new Regex(@"[A-Z]+");
-            var hasLowerChar = new Regex(@"[a-z]+");
-            var hasMinChars = new Regex(@".{8,}");
+            var digitPattern = new Regex(@"[0-9]+");
+            var upperCasePattern = new Regex(@"[A-Z]+");
+            var lowerCasePattern = new Regex(@"[a-z]+");
+            var minLengthPattern = new Regex(@".{8,}");
 
             if (string.IsNullOrEmpty(password))
             {
@@ -116,10 +116,10 @@ namespace CaldaNex.UI.GamesparksUIUpdates.Player
                 return false;
             }
 
-            if (hasNumber.IsMatch(password) is false
-                || hasUpperChar.IsMatch(password) is false
-                || hasMinChars.IsMatch(password) is false
-                || hasLowerChar.IsMatch(password) is false)
+            if (digitPattern.IsMatch(password) is false
+                || upperCasePattern.IsMatch(password) is false
+                || minLengthPattern.IsMatch(password) is false
+                || lowerCasePattern.IsMatch(password) is false)
             {
                 // A rule failure shows a notice popup rather than a toast, so the full rules text
                 // fits.
