@@ -88,7 +88,7 @@ namespace CaldaNex.Tools
             
         }
 
-        public void Trigger(string something)
+        public void Trigger(string key)
         {
             if (_counterOverall == null)
             {
@@ -119,28 +119,28 @@ namespace CaldaNex.Tools
                 subscribed = true;
             }
             
-            if (_counterOverall.ContainsKey(something))
+            if (_counterOverall.ContainsKey(key))
             {
-                _counterOverall[something]++;
-                _counterSession[something]++;
+                _counterOverall[key]++;
+                _counterSession[key]++;
 
-                var elem = _timeSinceLast[something];
-                elem.Trigger();
+                var times = _timeSinceLast[key];
+                times.Trigger();
 
                 // Warns when two calls of one key are under 4 seconds apart; the first call of a
                 // session never warns because the count must exceed one.
-                if (elem.SecondsPassed < 4&&_counterSession[something]>1)
+                if (times.SecondsPassed < 4&&_counterSession[key]>1)
                 {
-                    Debug.LogWarning($"{something} called in less than 4 seconds.");
+                    Debug.LogWarning($"{key} called in less than 4 seconds.");
                 }
             }
             else
             {
                 // A new key is added already counted once, with no previous time to compare
                 // against.
-                _counterOverall.Add(something, 1);
-                _counterSession.Add(something, 1);
-                _timeSinceLast.Add(something, new Times(DateTime.Now));
+                _counterOverall.Add(key, 1);
+                _counterSession.Add(key, 1);
+                _timeSinceLast.Add(key, new Times(DateTime.Now));
             }
         }
 
