@@ -13,17 +13,17 @@ public class DebugBattle : MonoBehaviour
 {
     private SignalBus _signalBus;
 
-    private IBattleController _BC;
+    private IBattleController _battleController;
     [SerializeField] public string BattleID;
     [SerializeField] private TMP_Dropdown _dropdown;
 
     private List<string> _battlesResources;
 
     [Inject]
-    public void Construct(IBattleController aBC, SignalBus signalBus)
+    public void Construct(IBattleController battleController, SignalBus signalBus)
     {
         _signalBus = signalBus;
-        _BC = aBC;
+        _battleController = battleController;
         _battlesResources = new List<string>();
         // Options list the names of every asset under Resources/Battles; loading them all happens
         // once at injection.
@@ -37,15 +37,15 @@ public class DebugBattle : MonoBehaviour
         _dropdown.onValueChanged.AddListener(SelectedBattle);
     }
 
-    private void SelectedBattle(int arg0)
+    private void SelectedBattle(int index)
     {
         // Stores the option text as the battle id.
-        BattleID = _dropdown.options[arg0].text;
+        BattleID = _dropdown.options[index].text;
     }
 
     public void StartDebugBattle()
     {
-        _BC.StartDebugBattle(BattleID);
+        _battleController.StartDebugBattle(BattleID);
     }
 
     /// <summary>
@@ -53,7 +53,7 @@ public class DebugBattle : MonoBehaviour
     /// </summary>
     public void StartBattleFromGS()
     {
-        _BC.LoadBattleByReservationId(BattleID);
+        _battleController.LoadBattleByReservationId(BattleID);
     }
 
     public void StartDropdownBattle()

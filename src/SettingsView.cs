@@ -88,10 +88,10 @@ public class SettingsView : BaseView
 		IsLoadingCompleted = true;
 	}
 
-	private void OnLanguageValueChanged(int arg0)
+	private void OnLanguageValueChanged(int index)
 	{
 		// The option text must be a language name the localization controller accepts.
-		ChooseLanguage(_langaugeDropdown.options[arg0].text);
+		ChooseLanguage(_langaugeDropdown.options[index].text);
 	}
 
 	protected override void OnDispose()
