@@ -147,10 +147,10 @@ namespace CaldaNex.Battle {
         }
 
         public void AssignGuardsToSlots() {
-            var grid = _cloudSyncController.QueryCache<GridsCache, GridInfo>(x => x.gridID == _battleData.AttackerGrid);
-            var grid2 = _cloudSyncController.QueryCache<GridsCache, GridInfo>(x => x.gridID == _battleData.DefenderGrid);
-            FriendlySquad = LoadGuards(_battleData.AttackingSquad.Units, _battleField.friendlySlots, TakingTeam.Player, grid.rowCount);
-            EnemySquad = LoadGuards(_battleData.DefendingSquad.Units, _battleField.enemySlots, TakingTeam.Enemy, grid2.rowCount);
+            var attackerGrid = _cloudSyncController.QueryCache<GridsCache, GridInfo>(x => x.gridID == _battleData.AttackerGrid);
+            var defenderGrid = _cloudSyncController.QueryCache<GridsCache, GridInfo>(x => x.gridID == _battleData.DefenderGrid);
+            FriendlySquad = LoadGuards(_battleData.AttackingSquad.Units, _battleField.friendlySlots, TakingTeam.Player, attackerGrid.rowCount);
+            EnemySquad = LoadGuards(_battleData.DefendingSquad.Units, _battleField.enemySlots, TakingTeam.Enemy, defenderGrid.rowCount);
         }
 
         public void UnloadBattle() {
@@ -308,19 +308,19 @@ namespace CaldaNex.Battle {
             var fakeBundle = Resources.Load<FakeAssetBundle>("FakeBundles/AllFakeBundles");
             switch (type) {
                 case EffectType.Basic:
-                    var result = _databaseController.Lookup<BattleEffectBasicMeta>(id);
+                    var basicMeta = _databaseController.Lookup<BattleEffectBasicMeta>(id);
                     // The bundle name is matched without regard to case, but the effect name must
                     // match exactly. First throws if either one is missing.
-                    return (fakeBundle.assets.First(ab => ab.name.Equals(result.Bundle, StringComparison.OrdinalIgnoreCase)) as FakeAssetBundle)
-                        .assets.First(effect => effect.name == result.Identifier) as GameObject;
+                    return (fakeBundle.assets.First(ab => ab.name.Equals(basicMeta.Bundle, StringComparison.OrdinalIgnoreCase)) as FakeAssetBundle)
+                        .assets.First(effect => effect.name == basicMeta.Identifier) as GameObject;
                 case EffectType.Special:
-                    var result2 = _databaseController.Lookup<BattleEffectSpecialMeta>(id);
-                    return (fakeBundle.assets.First(ab => ab.name.Equals(result2.Bundle, StringComparison.OrdinalIgnoreCase)) as FakeAssetBundle)
-                        .assets.First(effect => effect.name == result2.Identifier) as GameObject;
+                    var specialMeta = _databaseController.Lookup<BattleEffectSpecialMeta>(id);
+                    return (fakeBundle.assets.First(ab => ab.name.Equals(specialMeta.Bundle, StringComparison.OrdinalIgnoreCase)) as FakeAssetBundle)
+                        .assets.First(effect => effect.name == specialMeta.Identifier) as GameObject;
                 case EffectType.Other:
-                    var result3 = _databaseController.Lookup<BattleEffectOtherMeta>(id);
-                    return (fakeBundle.assets.First(ab => ab.name.Equals(result3.Bundle, StringComparison.OrdinalIgnoreCase)) as FakeAssetBundle)
-                        .assets.First(effect => effect.name == result3.Identifier) as GameObject;
+                    var otherMeta = _databaseController.Lookup<BattleEffectOtherMeta>(id);
+                    return (fakeBundle.assets.First(ab => ab.name.Equals(otherMeta.Bundle, StringComparison.OrdinalIgnoreCase)) as FakeAssetBundle)
+                        .assets.First(effect => effect.name == otherMeta.Identifier) as GameObject;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(type), type, null);
             }
