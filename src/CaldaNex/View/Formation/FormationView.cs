@@ -742,12 +742,12 @@ namespace CaldaNex.View.Formation
             int fingerID = -1;
             // A vertical drag raycasts from where the press began, so the row under the original
             // press stays targeted while the list scrolls.
-            Vector3 vector = _isVerticalDrag ? _startPosition : Input.mousePosition;
+            Vector3 pointerPosition = _isVerticalDrag ? _startPosition : Input.mousePosition;
             if (Input.touchCount > 0)
             {
                 Touch touch = Input.GetTouch(0);
                 fingerID = touch.fingerId;
-                vector = touch.position;
+                pointerPosition = touch.position;
             }
 
             if (_mouseInput == null)
@@ -755,32 +755,32 @@ namespace CaldaNex.View.Formation
                 _mouseInput = EventSystem.current.GetComponent<StandaloneInputModuleCustom>();
             }
             PointerEventData lastPointerEventDataPublic = _mouseInput?.GetLastPointerEventDataPublic(fingerID);
-            List<RaycastResult> list = new List<RaycastResult>();
+            List<RaycastResult> uiHits = new List<RaycastResult>();
             if (lastPointerEventDataPublic != null)
             {
-                EventSystem.current.RaycastAll(lastPointerEventDataPublic, list);    
+                EventSystem.current.RaycastAll(lastPointerEventDataPublic, uiHits);    
             }
             
             
-            List<ICustomDragEventElement> generic = new List<ICustomDragEventElement>();
+            List<ICustomDragEventElement> dragElements = new List<ICustomDragEventElement>();
             // Hits without the drag interface add nulls here; they are stripped at the end once
             // the 3D hits have been merged.
-            generic.AddRange(list.Select(r => { return r.gameObject.GetComponent<ICustomDragEventElement>();}));
-            hitGraphic = list.Any(x => x.gameObject.GetComponent<Graphic>());
+            dragElements.AddRange(uiHits.Select(r => { return r.gameObject.GetComponent<ICustomDragEventElement>();}));
+            hitGraphic = uiHits.Any(x => x.gameObject.GetComponent<Graphic>());
             
             if (_camera)
             {
-                var raycast = Physics.RaycastAll(_camera.ScreenPointToRay(vector));
+                var raycast = Physics.RaycastAll(_camera.ScreenPointToRay(pointerPosition));
                 RaycastHit hit = default(RaycastHit);
                 bool gotHit = false;
                 raycast.ForEach(x =>
                 {
                     if (x.transform != null)
                     {
-                        var generic1 = x.transform.GetComponent<ICustomDragEventElement>();
-                        if (generic1 != null)
+                        var dragElement = x.transform.GetComponent<ICustomDragEventElement>();
+                        if (dragElement != null)
                         {
-                            generic.Add(generic1);
+                            dragElements.Add(dragElement);
                         }
                         else if(!gotHit && x.transform.GetComponent<GuardObject>() == null)
                         {
@@ -794,8 +794,8 @@ namespace CaldaNex.View.Formation
             else
                 rayHit = default(RaycastHit);
             
-            generic.RemoveAll(x => x == null);
-            elements = generic;
+            dragElements.RemoveAll(x => x == null);
+            elements = dragElements;
         }
 
         private void GetRaycastHits(out Tile tile, out FormationPanelUnit unit, out RaycastHit rayHit, out bool hitGraphic)
@@ -803,12 +803,12 @@ namespace CaldaNex.View.Formation
             hitGraphic = false;
             int touchCount = Input.touchCount;
             int fingerID = -1;
-            Vector3 vector = _isVerticalDrag ? _startPosition : Input.mousePosition;
+            Vector3 pointerPosition = _isVerticalDrag ? _startPosition : Input.mousePosition;
             if (Input.touchCount > 0)
             {
                 Touch touch = Input.GetTouch(0);
                 fingerID = touch.fingerId;
-                vector = touch.position;
+                pointerPosition = touch.position;
             }
 
             if (_mouseInput == null)
@@ -817,16 +817,16 @@ namespace CaldaNex.View.Formation
             }
 
             PointerEventData lastPointerEventDataPublic = _mouseInput.GetLastPointerEventDataPublic(fingerID);
-            List<RaycastResult> list = new List<RaycastResult>();
+            List<RaycastResult> uiHits = new List<RaycastResult>();
             if (lastPointerEventDataPublic != null)
             {
-                EventSystem.current.RaycastAll(lastPointerEventDataPublic, list);    
+                EventSystem.current.RaycastAll(lastPointerEventDataPublic, uiHits);    
             }
             
-            for (int i = 0; i < list.Count; i++)
+            for (int i = 0; i < uiHits.Count; i++)
             {
                 // Any valid UI raycast result marks a graphic as hit.
-                hitGraphic = list[i].isValid;
+                hitGraphic = uiHits[i].isValid;
                 if (hitGraphic)
                     break;
             }
@@ -835,23 +835,23 @@ namespace CaldaNex.View.Formation
             {
                 // Non-allocating cast into a fixed 10-slot buffer; hits beyond ten are dropped,
                 // and only the first count entries are valid.
-                var count = Physics.RaycastNonAlloc(_camera.ScreenPointToRay(vector), _hits);
+                var count = Physics.RaycastNonAlloc(_camera.ScreenPointToRay(pointerPosition), _hits);
                 RaycastHit hit = default(RaycastHit);
                 bool gotHit = false;
                 Tile hitTile = null;
                 FormationPanelUnit formationUnit = null;
                 for (int i = 0; i < count; i++)
                 {
-                    var generic1 = _eventManager?.Find(_hits[i].transform);
-                    if (generic1 != null)
+                    var dragElement = _eventManager?.Find(_hits[i].transform);
+                    if (dragElement != null)
                     {
-                        if (hitTile == null && generic1 is Tile)
+                        if (hitTile == null && dragElement is Tile)
                         {
-                            hitTile = generic1 as Tile;
+                            hitTile = dragElement as Tile;
                         }
-                        else if (formationUnit == null && generic1 is FormationPanelUnit)
+                        else if (formationUnit == null && dragElement is FormationPanelUnit)
                         {
-                            formationUnit = generic1 as FormationPanelUnit;
+                            formationUnit = dragElement as FormationPanelUnit;
                         }
                     }
                     else if (!gotHit)
