@@ -109,14 +109,14 @@ namespace CaldaNex.Control
         void OnCloudSyncSourceDetailsUpdated()
         {
             Debug.Log("Source: cloudsync details updated");
-            var rv = _cloudSyncController.QueryCacheWhere<SourceDetailsCache, SourceDetails>(x => x != null);
+            var cachedDetails = _cloudSyncController.QueryCacheWhere<SourceDetailsCache, SourceDetails>(x => x != null);
 
             for (var i = 0; i < _sourceDetails.Count; i++)
             {
                 if (_sourceDetails[i] == null) continue;
                 // Replaces entries in place to keep index order. An id no longer in the cache
                 // becomes null and is not removed.
-                _sourceDetails[i] = rv.FirstOrDefault(x => x.SourceId == _sourceDetails[i].SourceId);
+                _sourceDetails[i] = cachedDetails.FirstOrDefault(x => x.SourceId == _sourceDetails[i].SourceId);
             }
             
             OnSourceDetailsChanged?.Invoke(this, EventArgs.Empty);
@@ -318,8 +318,8 @@ namespace CaldaNex.Control
                 {
                     if (!IsSourceAvailableFree(data))
                     {
-                        long tt = (long)GetSourceNextFreeAvailableInSeconds(data);
-                        if(tt >= 0 && timeToReset > tt) timeToReset = tt;
+                        long secondsToFree = (long)GetSourceNextFreeAvailableInSeconds(data);
+                        if(secondsToFree >= 0 && timeToReset > secondsToFree) timeToReset = secondsToFree;
                     }
                 }
                 
