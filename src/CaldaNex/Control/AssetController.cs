@@ -53,8 +53,8 @@ namespace CaldaNex.Control
 
         private void SpriteAtlasManager_atlasRequested(string tag, Action<SpriteAtlas> action)
         {
-            SpriteAtlas sa = Resources.Load<SpriteAtlas>("Sheets/" + tag);
-            action(sa);
+            SpriteAtlas atlas = Resources.Load<SpriteAtlas>("Sheets/" + tag);
+            action(atlas);
         }
 
         public IEnumerator LoadLevelAsync(string levelName, bool isAdditive)
@@ -128,10 +128,10 @@ namespace CaldaNex.Control
             if (bundle.Contains("AssetBundleManifest") && !_primaryAssetBundleManifest)
             {
                 _primaryAssetBundleManifest = bundle.LoadAsset<AssetBundleManifest>("AssetBundleManifest");
-                var str = _primaryAssetBundleManifest.GetAllAssetBundles();
-                foreach (var bun in str)
+                var bundleNames = _primaryAssetBundleManifest.GetAllAssetBundles();
+                foreach (var listedBundleName in bundleNames)
                 {
-                    var c = _primaryAssetBundleManifest.GetAllDependencies(bun);
+                    var c = _primaryAssetBundleManifest.GetAllDependencies(listedBundleName);
                     foreach (var item in c)
                     {
                     
@@ -147,14 +147,14 @@ namespace CaldaNex.Control
             if (_primaryAssetBundleManifest != null)
             {
                 //get all bundles
-                var str = _primaryAssetBundleManifest.GetAllAssetBundles();
-                foreach (var bun in str)
+                var bundleNames = _primaryAssetBundleManifest.GetAllAssetBundles();
+                foreach (var listedBundleName in bundleNames)
                 {
                     //get the asset bundle that needed to load
-                    if (bun != bundleName)
+                    if (listedBundleName != bundleName)
                         continue;
                     //load all dependencies for it
-                    var deps = _primaryAssetBundleManifest.GetAllDependencies(bun);
+                    var deps = _primaryAssetBundleManifest.GetAllDependencies(listedBundleName);
                     foreach (var dep in deps)
                     {
                         //load each one, making sure the bundle isn't already loaded
@@ -331,12 +331,12 @@ namespace CaldaNex.Control
                 loadedBundle.Unload(false);
                 return null;
             }
-            foreach (UnityEngine.Object sp in sheetSprites)
+            foreach (UnityEngine.Object asset in sheetSprites)
             {
-                if (sp is Sprite)
+                if (asset is Sprite)
                 {
-                    Sprite clonedSprite = UnityEngine.Object.Instantiate(sp as Sprite);
-                    clonedSprite.name = sp.name;
+                    Sprite clonedSprite = UnityEngine.Object.Instantiate(asset as Sprite);
+                    clonedSprite.name = asset.name;
                     // Add throws if a sprite of that name is already cached, for example when a
                     // second sheet holds the same name.
                     _sprites.Add(clonedSprite.name, clonedSprite);
