@@ -96,10 +96,10 @@ namespace CaldaNex.Control
                         // Only the latest caller that hid the spinner is remembered; its own
                         // complete or fail restores the spinner.
                         hideCaller = signal.Caller;
-                        var bp = _blocker.GetComponent<Blocker>();
-                        if (bp)
+                        var blocker = _blocker.GetComponent<Blocker>();
+                        if (blocker)
                         {
-                            bp.spinner.gameObject.SetActive(false);
+                            blocker.spinner.gameObject.SetActive(false);
                         }
                     }
                     // Ignored signals still hide the spinner but never count toward the overlay.
@@ -164,10 +164,10 @@ namespace CaldaNex.Control
                     }
                     if (signal.ShowGraphic && !string.IsNullOrWhiteSpace(hideCaller) && hideCaller == signal.Caller)
                     {
-                        var bp = _blocker.GetComponent<Blocker>();
-                        if (bp)
+                        var blocker = _blocker.GetComponent<Blocker>();
+                        if (blocker)
                         {
-                            bp.spinner.gameObject.SetActive(true);
+                            blocker.spinner.gameObject.SetActive(true);
                         }
                     }
 
