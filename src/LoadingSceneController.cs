@@ -151,15 +151,15 @@ public class LoadingSceneController : MonoBehaviour
         {
             // Sets up the canvases found now and those gathered by OnSceneLoaded; one that shows
             // up in both lists is faded twice.
-            UiCanvasController FT = uiCanvasList[i].GetComponent<UiCanvasController>();
-            if (FT == null)
+            UiCanvasController canvasController = uiCanvasList[i].GetComponent<UiCanvasController>();
+            if (canvasController == null)
             {
-                FT = uiCanvasList[i].gameObject.AddComponent<UiCanvasController>();
-                FT.loadingcontroller = this;
+                canvasController = uiCanvasList[i].gameObject.AddComponent<UiCanvasController>();
+                canvasController.loadingcontroller = this;
             }
             
-            FT.coroutineController = _coroutineController;
-            FT.FadeInCanvasGroups(FT.uiFadetime);
+            canvasController.coroutineController = _coroutineController;
+            canvasController.FadeInCanvasGroups(canvasController.uiFadetime);
             // Canvases are re-enabled only after the fade-in starts at alpha 0, so they do not
             // flash at full opacity.
             uiCanvasList[i].enabled = true;
@@ -167,15 +167,15 @@ public class LoadingSceneController : MonoBehaviour
 
         for (int i = 0; i < _newSceneCanvas.Count; i++)
         {
-            UiCanvasController FT = _newSceneCanvas[i].GetComponent<UiCanvasController>();
-            if (FT == null)
+            UiCanvasController canvasController = _newSceneCanvas[i].GetComponent<UiCanvasController>();
+            if (canvasController == null)
             {
-                FT = _newSceneCanvas[i].gameObject.AddComponent<UiCanvasController>();
-                FT.loadingcontroller = this;
+                canvasController = _newSceneCanvas[i].gameObject.AddComponent<UiCanvasController>();
+                canvasController.loadingcontroller = this;
             }
 
-            FT.coroutineController = _coroutineController;
-            FT.FadeInCanvasGroups(FT.uiFadetime);
+            canvasController.coroutineController = _coroutineController;
+            canvasController.FadeInCanvasGroups(canvasController.uiFadetime);
             _newSceneCanvas[i].enabled = true;
         }
 
