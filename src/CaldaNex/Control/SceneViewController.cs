@@ -70,10 +70,10 @@ namespace CaldaNex.Control
 		private void CreateView(ChangeViewSignal changeViewParams)
 		{
 			AsyncOperation loadOperation = SceneManager.LoadSceneAsync(changeViewParams.State.ToString(), LoadSceneMode.Additive);
-			CoroutineController co = _coroutineController as CoroutineController;
+			CoroutineController coroutineController = _coroutineController as CoroutineController;
 			if (_coroutineController != null)
 			{
-				if (co.gameObject.activeInHierarchy)
+				if (coroutineController.gameObject.activeInHierarchy)
 				{
 					_coroutineController.RunCoroutine(TrackLoadingProgress(loadOperation, changeViewParams.State.ToString()));
 					// Only the first scene to start tracking launches the aggregating coroutine,
