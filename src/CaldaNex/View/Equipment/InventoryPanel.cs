@@ -231,13 +231,13 @@ namespace CaldaNex.View.Equipment
         // squad members still appear and are marked as equipped.
         foreach(Unit unit in _squadController.CurrentSquad.Units)
         {
-          foreach(ItemData? item1 in unit.GetItemDataEnumerator())
+          foreach(ItemData? equippedItem in unit.GetItemDataEnumerator())
           {
-            if(item1.HasValue)
+            if(equippedItem.HasValue)
             {
-              if(!string.IsNullOrEmpty(item1.Value.EquipmentId))
+              if(!string.IsNullOrEmpty(equippedItem.Value.EquipmentId))
               {
-                if(item1.Value.EquipmentId==item.Key.EquipmentId && unit.Index==_equipmentView.CurrentUnitIndex)
+                if(equippedItem.Value.EquipmentId==item.Key.EquipmentId && unit.Index==_equipmentView.CurrentUnitIndex)
                 {
                   shouldSkipItem = true;
                   // This break leaves only the inner loop; the outer loop keeps scanning the other
@@ -308,13 +308,13 @@ namespace CaldaNex.View.Equipment
         bool shouldSkipItem = false;
         foreach(Unit unit in _squadController.CurrentSquad.Units)
         {
-          foreach(ItemData? item1 in unit.GetItemDataEnumerator())
+          foreach(ItemData? equippedItem in unit.GetItemDataEnumerator())
           {
-            if(item1.HasValue)
+            if(equippedItem.HasValue)
             {
-              if(!string.IsNullOrEmpty(item1.Value.EquipmentId))
+              if(!string.IsNullOrEmpty(equippedItem.Value.EquipmentId))
               {
-                if(item1.Value.EquipmentId==itemDataFound.EquipmentId && unit.Index==_equipmentView.CurrentUnitIndex)
+                if(equippedItem.Value.EquipmentId==itemDataFound.EquipmentId && unit.Index==_equipmentView.CurrentUnitIndex)
                 {
                   shouldSkipItem = true;
                   break;
