@@ -126,10 +126,10 @@ namespace CaldaNex.View.Formation
 
             if (_guardInteractionHandler.gameObject)
             {
-                GuardObject o = _guardInteractionHandler.GetComponent<GuardObject>();
-                if (o != null)
+                GuardObject guard = _guardInteractionHandler.GetComponent<GuardObject>();
+                if (guard != null)
                 {
-                    _guardFactory.DeSpawn(o.GuardId, o);
+                    _guardFactory.DeSpawn(guard.GuardId, guard);
                 }
                 else
                 {
