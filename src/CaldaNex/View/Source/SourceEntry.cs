@@ -520,8 +520,8 @@ namespace CaldaNex.View.Source
         private void ShowDetailedInfo()
         {
             // Reads SourceData directly, so this fails if no data has been set.
-            var params1 = new NoticePopup.Signal(_localizationController.GetTranslation($"{SourceData.SourceId}", "Packages/SourceEvent/Info"), ButtonTextId.Ok);
-            _signalBus.Fire(params1);
+            var infoNotice = new NoticePopup.Signal(_localizationController.GetTranslation($"{SourceData.SourceId}", "Packages/SourceEvent/Info"), ButtonTextId.Ok);
+            _signalBus.Fire(infoNotice);
         }
 
         /// <summary>
