@@ -219,8 +219,8 @@ namespace CaldaNex.View.Common.Pilot
 
                 var sprite = _assetController.GetPilotPortrait(squadUnit.Pilot.Value.Id ?? itemId);
 
-                var pilotVisuals2 = _pilotVisualFactory.Create(new PilotVisual.Data(_pilotVisualsParent, sprite, squadUnit.Index, true));
-                _pilotVisuals.Add(pilotVisuals2);
+                var portraitVisual = _pilotVisualFactory.Create(new PilotVisual.Data(_pilotVisualsParent, sprite, squadUnit.Index, true));
+                _pilotVisuals.Add(portraitVisual);
             }
         }
 
