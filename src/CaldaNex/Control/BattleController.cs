@@ -163,11 +163,11 @@ namespace CaldaNex.Control
 
             if (isTutorial && overrideSquad != null)
             {
-                Unit uniformTutorialLoc = overrideSquad.Units.FirstOrDefault();
+                Unit tutorialUnit = overrideSquad.Units.FirstOrDefault();
                 // Assumes the override squad and the recorded attacking squad each have at least
                 // one unit, and that the unit has a location; otherwise this throws.
-                BattleData.AttackingSquad.Units.FirstOrDefault().Locations = uniformTutorialLoc.Locations;
-                var genericLocation = uniformTutorialLoc.Locations.FirstOrDefault().Value;
+                BattleData.AttackingSquad.Units.FirstOrDefault().Locations = tutorialUnit.Locations;
+                var genericLocation = tutorialUnit.Locations.FirstOrDefault().Value;
                 var col = genericLocation.Column;
                 var row = genericLocation.Row;
                 for (int i = 0; i < BattleData.Rounds.Count; i++)
@@ -421,7 +421,7 @@ namespace CaldaNex.Control
             ChallengeData = challengeData;
         }
 
-        private States CanPlayerGoToArena()
+        private States ArenaOrLoungeState()
         {
             return this._featureController.FeatureActive("arena") ? States.Arena : States.Lounge;
         }
@@ -437,7 +437,7 @@ namespace CaldaNex.Control
             _timer.Terminate = true;
             UnityEngine.Events.UnityAction retryAction = () =>
             {
-                _signalBus.Fire(new ChangeViewSignal(CanPlayerGoToArena()));
+                _signalBus.Fire(new ChangeViewSignal(ArenaOrLoungeState()));
                 _requestingBattle = false;
             };
             _signalBus.Fire(new NoticeSignal(
@@ -458,11 +458,11 @@ namespace CaldaNex.Control
                 _requestingBattle = false;
                 _timer.Terminate = true;
                 _signalBus.Fire(new NoticeSignal(ScriptLocalization.Errors.invalid_reservation,
-                    new NoticeButtonData(() => { _signalBus.Fire(new ChangeViewSignal(CanPlayerGoToArena())); },
+                    new NoticeButtonData(() => { _signalBus.Fire(new ChangeViewSignal(ArenaOrLoungeState())); },
                         ButtonTextId.Ok, ButtonIconType.None),
                     () =>
                     {
-                        _signalBus.Fire(new ChangeViewSignal(CanPlayerGoToArena()));
+                        _signalBus.Fire(new ChangeViewSignal(ArenaOrLoungeState()));
                     }
                 ));
 
@@ -722,11 +722,11 @@ namespace CaldaNex.Control
             // The server no longer holds the expired reservation, so the way back asks no retreat.
             BattleReservationData = null;
             _signalBus.Fire(new NoticeSignal(ScriptLocalization.Errors.reservation_expired,
-                    new NoticeButtonData(() => { this._signalBus.Fire(new ChangeViewSignal(CanPlayerGoToArena())); },
+                    new NoticeButtonData(() => { this._signalBus.Fire(new ChangeViewSignal(ArenaOrLoungeState())); },
                         ButtonTextId.Ok, ButtonIconType.None),
                     () =>
                     {
-                        this._signalBus.Fire(new ChangeViewSignal(CanPlayerGoToArena()));
+                        this._signalBus.Fire(new ChangeViewSignal(ArenaOrLoungeState()));
                     }
                 ));
 
