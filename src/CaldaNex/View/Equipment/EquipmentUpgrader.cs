@@ -403,9 +403,9 @@ namespace CaldaNex.View.Equipment
         private void UpdateItemEquipmentId(int unitIndex)
         {
             var gsItem  = _gameItemController.GetItem(_itemData);
-            var cat     = (ItemCategory)gsItem.CategoryID.GetValueOrDefault(0);
+            var category = (ItemCategory)gsItem.CategoryID.GetValueOrDefault(0);
 
-            _itemData    = _squadController.CurrentSquad.Units[unitIndex][cat];
+            _itemData    = _squadController.CurrentSquad.Units[unitIndex][category];
         }
 
         private void HandleUpgradeOrLevelUp()
