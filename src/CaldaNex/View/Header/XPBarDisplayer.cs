@@ -44,7 +44,7 @@ namespace CaldaNex.View.Header
             _signalBus.Fire(new ToggleXPBarSignal());
         }
 
-        private void CharacterController_OnCharacterChanged(object sender, EventArgs ars)
+        private void CharacterController_OnCharacterChanged(object sender, EventArgs args)
         {
             PopulateProgressBar();
         }
