@@ -253,9 +253,9 @@ namespace CaldaNex.Control
             PlayerPrefs.Save();
         }
 
-        public void GetSprite(string web, Slide.Data slide)
+        public void GetSprite(string url, Slide.Data slide)
         {
-            _downloadController.GetImage(new Uri(web), x => { slide.Sprite = x; });
+            _downloadController.GetImage(new Uri(url), x => { slide.Sprite = x; });
         }
 
         private void TutorialCheckPoint()
