@@ -73,7 +73,7 @@ public class MenuTileContentFitter : MonoBehaviour
         SetHeight(rTransform, -sumHeight);
 
 
-        int i2 = 0;
+        int positionIndex = 0;
         for (int i = 0; i < childSumHeight.Count; i++)
         {
             RectTransform child = rTransform.GetChild(childSumHeight.Keys.ElementAt(i)) as RectTransform;
@@ -82,11 +82,12 @@ public class MenuTileContentFitter : MonoBehaviour
                 continue;
             }
 
-            // The first loop adds keys in order, so the i2-th value lines up with the i-th key.
-            child.anchoredPosition = new Vector2(0, childSumHeight.Values.ElementAt(i2));
+            // The first loop adds keys in order, so the value at positionIndex lines up with the
+            // key at i.
+            child.anchoredPosition = new Vector2(0, childSumHeight.Values.ElementAt(positionIndex));
             child.anchorMin = Vector2.zero;
             child.anchorMax = Vector2.one;
-            i2++;
+            positionIndex++;
         }
 
         childCount = transform.childCount;

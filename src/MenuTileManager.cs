@@ -313,7 +313,7 @@ public class MenuTileManager : MonoBehaviour
 
                 GameObject instance = null;
                 // An amount of zero or less adds no instances.
-                for (int i2 = 0; i2 < data.dynamicTiles[i].amount; i2++)
+                for (int copyIndex = 0; copyIndex < data.dynamicTiles[i].amount; copyIndex++)
                 {
                     instance = _context.InstantiatePrefab(data.dynamicTiles[i].Tile);
 
