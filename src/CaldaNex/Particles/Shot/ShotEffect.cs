@@ -163,15 +163,15 @@ namespace CaldaNex.Particles.Shot
                 {
                     // Disposal is handed to the owning guard once the impact particle has
                     // finished.
-                    _particleWait.WaitForSystem(particle, () => Kill(guardObject));
+                    _particleWait.WaitForSystem(particle, () => ReleaseShot(guardObject));
                 }
             }
             
         }
 
-        private void Kill(GuardObject aGO)
+        private void ReleaseShot(GuardObject guard)
         {
-            aGO.DisposeShot(this);
+            guard.DisposeShot(this);
         }
 
         private void RowImpact()
@@ -194,7 +194,7 @@ namespace CaldaNex.Particles.Shot
 
                 if (particle.gameObject.activeInHierarchy)
                 {
-                    _particleWait.WaitForSystem(particle, () => Kill(guardObject));
+                    _particleWait.WaitForSystem(particle, () => ReleaseShot(guardObject));
                 }
             }
         }
@@ -218,7 +218,7 @@ namespace CaldaNex.Particles.Shot
 
             if (particle.gameObject.activeInHierarchy)
             {
-                _particleWait.WaitForSystem(particle, () => Kill(guardObject));
+                _particleWait.WaitForSystem(particle, () => ReleaseShot(guardObject));
             }
         }
 
@@ -240,7 +240,7 @@ namespace CaldaNex.Particles.Shot
 
             if (particle.gameObject.activeInHierarchy)
             {
-                _particleWait.WaitForSystem(particle, () => Kill(guardObject));
+                _particleWait.WaitForSystem(particle, () => ReleaseShot(guardObject));
             }
         }
 
