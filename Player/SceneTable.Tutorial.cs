@@ -77,16 +77,16 @@ namespace Player
             battle.GetComponent<Button>().onClick.AddListener(battle.GetComponent<TutorialStartBattle>().OnClick);
             Reported(battle, "TutorialBattle");
             battle.SetActive(false);
-            var shown = battle.AddComponent<TutorialPopupTrigger>();
+            var trigger = battle.AddComponent<TutorialPopupTrigger>();
             var onActivation = new TutorialPopupTrigger.PopupTriggerAction();
             onActivation.AddListener(battle.SetActive);
-            Set(shown, "OnActivation", onActivation);
-            Set(shown, "canvas", battle.GetComponent<Canvas>());
-            Set(shown, "ActivationString", TutorialHooks.Activate_Battle_Button);
-            Set(shown, "CompletonString", TutorialHooks.Start_Battle);
-            Set(shown, "HoleInBackground", battle.transform);
-            Set(shown, "_boarderPrefab", Prefab("TutorialBorder"));
-            Bound(shown);
+            Set(trigger, "OnActivation", onActivation);
+            Set(trigger, "canvas", battle.GetComponent<Canvas>());
+            Set(trigger, "ActivationString", TutorialHooks.Activate_Battle_Button);
+            Set(trigger, "CompletonString", TutorialHooks.Start_Battle);
+            Set(trigger, "HoleInBackground", battle.transform);
+            Set(trigger, "_boarderPrefab", Prefab("TutorialBorder"));
+            Bound(trigger);
             Bound(popup);
         }
 

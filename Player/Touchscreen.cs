@@ -197,10 +197,10 @@ namespace Player
                 input.onEndEdit.Invoke(text);
                 return;
             }
-            var tmp = target.GetComponent<TMP_InputField>();
-            if (tmp == null) throw new ArgumentException(target.name + " has no input field");
-            tmp.text = text;
-            tmp.onEndEdit.Invoke(text);
+            var tmpInput = target.GetComponent<TMP_InputField>();
+            if (tmpInput == null) throw new ArgumentException(target.name + " has no input field");
+            tmpInput.text = text;
+            tmpInput.onEndEdit.Invoke(text);
         }
 
         /// <summary>The active objects as an indented tree, with their texts, sprites and state.</summary>
