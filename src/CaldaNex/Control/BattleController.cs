@@ -215,6 +215,14 @@ namespace CaldaNex.Control
             int total = response.DefensiveSquad.units.Count;
             int guardsLoaded = 0;
 
+            void CountGuard()
+            {
+                if (++guardsLoaded == total)
+                {
+                    onComplete?.Invoke(response.DefensiveSquad);
+                }
+            }
+
             // For this kind of defender, ChallengeData is rebuilt from the reservation. A quest
             // payload is used only when IsQuestChallenge is true and a QuestLineId exists; a daily
             // payload is used when IsQuestChallenge is false. Otherwise the payload stays null.
@@ -264,19 +272,13 @@ namespace CaldaNex.Control
             {
                 if (unit.Locations == null || unit.Guard?.Id == null)
                 {
-                    if (++guardsLoaded == total)
-                    {
-                        onComplete?.Invoke(response.DefensiveSquad);
-                    }
+                    CountGuard();
                     continue;
                 }
                 Location anyGuardLocation = unit.Locations?.First().Value;
                 if (anyGuardLocation == null)
                 {
-                    if (++guardsLoaded == total)
-                    {
-                        onComplete?.Invoke(response.DefensiveSquad);
-                    }
+                    CountGuard();
                     continue;
                 }
                 Transform guardOn;
@@ -292,10 +294,7 @@ namespace CaldaNex.Control
                         guardObject =>
                         {
                             guardsList.Add(guardObject.gameObject);
-                            if (++guardsLoaded == total)
-                            {
-                                onComplete?.Invoke(response.DefensiveSquad);
-                            }
+                            CountGuard();
                         });
             }
         }
