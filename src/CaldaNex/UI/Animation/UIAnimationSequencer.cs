@@ -49,19 +49,7 @@ namespace CaldaNex.UI.Animation
                 return;
             }
 
-            if (_playAnimationDelayCoroutines != null)
-            {
-                foreach (Coroutine pendingCoroutine in _playAnimationDelayCoroutines)
-                {
-                    StopCoroutine(pendingCoroutine);
-                }
-            }
-
-            if (_nextSequenceDelayCoroutine != null)
-            {
-                StopCoroutine(_nextSequenceDelayCoroutine);
-                _nextSequenceDelayCoroutine = null;
-            }
+            StopDelayedCalls();
 
             _playAnimationDelayCoroutines = new List<Coroutine>();
             // Group i starts at Delay times (i+1); with Delay 0.5 and three groups they start at
@@ -103,7 +91,28 @@ namespace CaldaNex.UI.Animation
             // Clearing the flag also makes any DelayedCall that is already finishing its wait skip
             // its action.
             _isPlaying = false;
-            
+            StopDelayedCalls();
+
+            // Groups that have not started yet still get StopAnimation, which raises OnFinished on
+            // each of their states.
+            foreach (UIAnimationGroup uiAnimationGroup in UIAnimationGroups)
+            {
+                uiAnimationGroup.StopAnimations();
+            }
+
+            // Recurses down the chain; a chain that loops back on itself would recurse without
+            // end.
+            if (NextSequencer != null)
+            {
+                NextSequencer.Stop();
+            }
+        }
+
+        /// <summary>
+        /// Stops the group starts and the next step that are still waiting for their delay.
+        /// </summary>
+        private void StopDelayedCalls()
+        {
             if (_playAnimationDelayCoroutines != null)
             {
                 foreach (Coroutine playAnimationDelayCoroutine in _playAnimationDelayCoroutines)
@@ -118,20 +127,6 @@ namespace CaldaNex.UI.Animation
             {
                 StopCoroutine(_nextSequenceDelayCoroutine);
                 _nextSequenceDelayCoroutine = null;
-            }
-
-            // Groups that have not started yet still get StopAnimation, which raises OnFinished on
-            // each of their states.
-            foreach (UIAnimationGroup uiAnimationGroup in UIAnimationGroups)
-            {
-                uiAnimationGroup.StopAnimations();
-            }
-
-            // Recurses down the chain; a chain that loops back on itself would recurse without
-            // end.
-            if (NextSequencer != null)
-            {
-                NextSequencer.Stop();
             }
         }
         
