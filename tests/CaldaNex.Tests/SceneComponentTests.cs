@@ -199,6 +199,25 @@ namespace CaldaNex.Tests
         }
 
         [Fact]
+        public void SwipeNamesTheWayTheFingerMovedUpOrDown()
+        {
+            var swipe = Make("Swipe", typeof(CaldaNex.Components.Swipe)).GetComponent<CaldaNex.Components.Swipe>();
+            var seen = new List<string>();
+            swipe.OnSwipeUp.AddListener(() => seen.Add("up"));
+            swipe.OnSwipeDown.AddListener(() => seen.Add("down"));
+
+            foreach (float endY in new[] { 100f, 900f })
+            {
+                Input.SetTouches(new Touch { position = new Vector2(500, 500), phase = TouchPhase.Began });
+                Engine.Frames(1);
+                Input.SetTouches(new Touch { position = new Vector2(500, endY), phase = TouchPhase.Ended });
+                Engine.Frames(1);
+            }
+
+            Assert.Equal(new[] { "down", "up" }, seen);
+        }
+
+        [Fact]
         public void ScreenShakeSwitchesTheNoiseForItsDuration()
         {
             var vcam = Make("Vcam", typeof(CinemachineVirtualCamera), typeof(CinemachineBasicMultiChannelPerlin));

@@ -77,9 +77,9 @@ namespace CaldaNex.Components
             }
             else if (IsVertical())
             {
-                // Screen y grows upward, so a start y above the end y (a downward finger movement)
+                // Screen y grows upward, so an end y above the start y (an upward finger movement)
                 // raises OnSwipeUp.
-                if (_downPosition.y - _position.y > 0)
+                if (_downPosition.y - _position.y < 0)
                 {
                     OnSwipeUp?.Invoke();
                 }
