@@ -132,12 +132,10 @@ public class SalaryRank : MonoBehaviour
             _rewardFactory.Create(assetController.GetItemIcon(i.Id), i.Count ?? 1, null, _content);
         });
 
-        // Both branches hide the frozen button. Only the player's own tier starts with an active
-        // freeze button.
+        // Only the player's own tier starts with an active freeze button; the others hide both.
         if (isInPlayerRange)
         {
             ShowLockNow(false);
-            HideLock();
         }
         else
         {

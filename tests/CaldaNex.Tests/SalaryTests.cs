@@ -1,7 +1,10 @@
 using System.Linq;
+using CaldaNex.Data.Common;
+using CaldaNex.Data.Signals;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using Zenject;
 
 namespace CaldaNex.Tests
 {
@@ -38,6 +41,18 @@ namespace CaldaNex.Tests
             Assert.True(Engine.RunUntil(() => Backend.Find<FreezeSalaryPopup>() == null, 300));
 
             Assert.Equal(6, (int)backend.Sent("FREEZE_SALARY").Single()["freezeDuration"]);
+        }
+
+        [Fact]
+        public void ABalanceChangeKeepsTheFreezeButtonOnThePlayersTier()
+        {
+            using var backend = new Backend();
+            SalaryOpen();
+
+            Backend.Main.Resolve<SignalBus>().Fire(new BalanceTransactionSignal(null, null, new GSBalance(), "test"));
+            Engine.Frames(2);
+
+            Assert.True(Player.Touchscreen.Find(Rank + "/_lockNowButton").activeInHierarchy);
         }
 
         [Fact]
