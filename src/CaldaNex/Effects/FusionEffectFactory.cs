@@ -72,10 +72,7 @@ namespace CaldaNex.Effects
         {
             if (_loadedEffects[type].TryGetValue(id, out var effect))
             {
-                // Instances made from a cached prefab are injected a second time after
-                // InstantiatePrefab.
                 var effectInstance = _container.InstantiatePrefab(effect);
-                _container.InjectGameObject(effectInstance);
                 var battleEffect = effectInstance.GetComponent<IBattleEffect>();
                 battleEffect.Id = id;
                 return battleEffect;
