@@ -172,7 +172,15 @@ namespace CaldaNex.Battle.TimelinePlayer
 		/// </summary>
 		public virtual void Attack_Event()
 		{
-			AttackingSquad[AttackAction.UnitIndex].GuardAnimationController.PlayAnimation_AttackSpecial();
+			// Matches the charge-up chosen in Aim_Event.
+			if (AttackAction.Data.Id == ActionR.Basic_Attack)
+			{
+				AttackingSquad[AttackAction.UnitIndex].GuardAnimationController.PlayAnimation_AttackAttack();
+			}
+			else
+			{
+				AttackingSquad[AttackAction.UnitIndex].GuardAnimationController.PlayAnimation_AttackSpecial();
+			}
 		}
 
 		/// <summary>
