@@ -240,9 +240,9 @@ namespace CaldaNex.Components
             }
 
             transform.position = pos;
-            // The tilt is applied in world space after the side rotation, so railAngle pitches
-            // around the world x axis rather than the camera's own axis.
-            transform.Rotate(Vector3.right, railAngle, Space.World);
+            // The tilt is applied after the side rotation, about the camera's own x axis, so
+            // railAngle pitches the camera down on every side.
+            transform.Rotate(Vector3.right, railAngle, Space.Self);
         }
         
         private IEnumerator MoveToSide()
