@@ -329,6 +329,7 @@ namespace CaldaNex.Control
             {
                 Debug.LogError("Could not unload asset " + assetName + "! Are you sure this asset exists in bundle " + bundleName + "?");
                 loadedBundle.Unload(false);
+                _bundles.Remove(bundleName);
                 return null;
             }
             foreach (UnityEngine.Object asset in sheetSprites)
