@@ -158,9 +158,9 @@ namespace CaldaNex.View.Equipment
 
         public void UpdateItem(ItemData itemData)
         {
-            // While the tutorial is on the equipment view, the current card and description are
-            // kept as they are.
-            if (_ftueController.TutorialIsInProgress && _ftueController.CurrentViewState == States.Equipment)
+            // While the tutorial is on the equipment view, a card already shown and its
+            // description are kept as they are.
+            if (_activeItemCard != null && _ftueController.TutorialIsInProgress && _ftueController.CurrentViewState == States.Equipment)
             {
                 return;
             }
