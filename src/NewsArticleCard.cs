@@ -85,6 +85,7 @@ public class NewsArticleCard : MonoBehaviour
     private void Empty()
     {
         _eventIcon.color = Color.clear;
+        _openLinkButton?.gameObject?.SetActive(false);
         _titleLabel.Term = "EMPTY";
         _sublineLabel.Term = "EMPTY";
         if (_descriptionLabel)
@@ -115,14 +116,14 @@ public class NewsArticleCard : MonoBehaviour
             _shortDescriptionLabel.Term = article.DescriptionShort;
         }
 
-        // Hidden by default and shown only when the article has a link.
+        // Hidden by default and shown only when the article has a link; an earlier article's
+        // links are dropped.
         _openLinkButton?.gameObject?.SetActive(false);
+        _openLinkButton?.onClick.RemoveAllListeners();
         
         if (!string.IsNullOrWhiteSpace(article.Link))
         {
             _openLinkButton?.gameObject?.SetActive(true);
-            // Listeners here are never removed, so calling SetArticle again on the same card adds
-            // more; a click then runs all of them.
             _openLinkButton?.onClick.AddListener(
                 () => Application.OpenURL(article.Link)
             );
